@@ -1,0 +1,2618 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Web.Services;
+using ConvertDataTableAndList;
+using SoapExceptionHelper;
+using PublicVar;
+
+namespace priteTor
+{
+public partial class ccsBaseService : System.Web.Services.WebService
+{        
+    #region 添加方法
+    [WebMethod]
+    public int AddRecno(string pUserLoginId,string tFrmName, byte[] tZipByte1, byte[] tZipByte2, ref byte[] tRetByte)
+    {
+        if (checkUserLoginTime(pUserLoginId))
+        {
+            SetUserSession("ServerUp", "False");
+            throw CapturingError.throwErrMsg("用户登录已过期，请重新登录"+ '\n' + dtWork.Errmsg.Trim());
+        }
+        DataTable dt = new DataTable(tFrmName);
+        DataTable dt1 = new DataTable(tFrmName);
+        DataTable dt3 = new DataTable();
+        DataSet ds = new DataSet();
+        DataSet ds1 = new DataSet();
+
+        int AddNo = 0;
+        string errMsg = "";
+
+        DataRow dr = null;
+        int Max1 = 0;
+        string tCode = "";
+        string tbrand = "";
+        string[] str = null;
+        int start = 0;
+        int end = 0;
+        ConvertDataTableAndList.BaseInforManager.OneCompany oneCompany = null;
+        DataRow[] dArr = null;
+        DataRow[] dArr1 = null;
+        int i1 = 0;
+        int i2 = 0;
+        int i3 = 0;
+        int i4 = 0;
+        int i5 = 0;
+        ConvertDataTableAndList.BaseInforManager.TwoCompany twoCompany = null;
+        string qCode = "";
+        ConvertDataTableAndList.BaseInforManager.TwoBranch twoBranch = null;
+        ConvertDataTableAndList.BaseInforManager.BusiNess busiNess = null;
+        int i6 = 0;
+        int i9 = 0;
+        int j1 = 0;
+        int j2 = 0;
+        int j6 = 0;
+        int j7 = 0;
+        int j8 = 0;
+        int j9 = 0;
+        int j10 = 0;
+        int j11 = 0;
+        int j15 = 0;
+        int j16 = 0;
+        int j17 = 0;
+        ConvertDataTableAndList.BaseInforManager.BusiShop busiShop = null;
+        string tSerialNumber="";
+        int serialNumber = 0;
+        
+        int i13 = 0;
+        ConvertDataTableAndList.BaseInforManager.BusiBranch busiBranch = null;
+        ConvertDataTableAndList.CommonSH.CommonData c = null;
+        ConvertDataTableAndList.BaseInforManager.Brand brand = null;
+        ConvertDataTableAndList.BaseInforManager.MateGrp mateGrp = null;
+        ConvertDataTableAndList.BaseInforManager.ProdKind prodKind = null;
+        ConvertDataTableAndList.BaseInforManager.ProdSeries prodSeries = null;
+        ConvertDataTableAndList.BaseInforManager.Product product = null;
+        ConvertDataTableAndList.BaseInforManager.ContractDisc contractDisc = null;
+        ConvertDataTableAndList.BaseInforManager.PromoDisc promoDisc = null;
+        ConvertDataTableAndList.BaseInforManager.DownArea downArea = null;
+        ConvertDataTableAndList.CommonSH.CommonData c1 = null;
+        ConvertDataTableAndList.CommonSH.CommonData c2 = null;
+        ConvertDataTableAndList.BaseInforManager.DownSupplier downSupplier = null;       
+        ConvertDataTableAndList.BaseInforManager.DownStock downStock = null;
+        ConvertDataTableAndList.BaseInforManager.AccountOpenStorage accountOpenStorage = null;
+        ConvertDataTableAndList.BaseInforManager.AccountOpenBill accountOpenBill = null;
+        ConvertDataTableAndList.BaseInforManager.AccountOpenGetherRecord accountOpenGetherRecord = null;
+        ConvertDataTableAndList.BaseInforManager.DownExpresscompany downExpresscompany = null;
+        ConvertDataTableAndList.BaseInforManager.DownMobilarea downMobilarea = null;
+        ConvertDataTableAndList.BaseInforManager.DownDeliperson downDeliperson = null;
+        int i18 = 0;
+        ConvertDataTableAndList.BaseInforManager.ContractDisc contractDisc1 = null;        
+        int i19 = 0;
+        string qCode1 = "";
+        ConvertDataTableAndList.CommonSH.CommonData c3 = null;
+        ConvertDataTableAndList.BaseInforManager.CommissionSet commissionSet = null;
+        string qqCode = "";
+        DataSet ds2 = new DataSet();
+        int i20 = 0;
+        int i21 = 0;
+        ConvertDataTableAndList.CommonSH.CommonData c5 = null;
+        int i22 = 0;
+        int i23 = 0;
+        int i24 = 0;
+        try
+        {
+            switch (tFrmName.ToUpper().Trim())
+            {
+                case "FRMONECOMPANY"://代理商
+                    {
+                        if ((tZipByte1 == null) || (tZipByte2 == null)) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        oneCompany = (ConvertDataTableAndList.BaseInforManager.OneCompany)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.OneCompany>(tZipByte1));
+                        if (!dtWork.ExecuteSQL("select company_id from company where company_id = '" + oneCompany.company_id.Trim() + "' and compkind<>'区域'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(oneCompany.company_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("select company_id from company where company_na = '" + oneCompany.company_na.Trim() + "' and compkind<>'区域'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(oneCompany.company_na.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,accountdate,sale_name," +
+                                                                       "intercondition,cumspec,representative,registercapital,registeraddr," +
+                                                                       "depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile," +
+                                                                        "DeliveryFormat,DeliveryPrintFormat,ReturnFormat,deliverypriority," +
+                                                                        "EmailSend,EmailSend1,MobileSend,EnableEmailSend,EnableEmailSend1,EnableMobileSend," +
+                                                                        "evaluate,creditLevel,CompanyType,empLast,searchkeywords,ifwinning,disc," +
+                                                                        "brand_name,corpaddr,memo1,compkind,company_h,busikind,sale_id,cumtype,beat_id,beat_name" +
+                                                                        ",provice_id,provice_name,area_id,area_name,belarea_name,Collect,Mailingname,IisSelfPackage) "
+                                                                 + "values('"
+                                                                 + oneCompany.company_id.Trim() + "','"
+                                                                 + oneCompany.company_na.Trim() + "','"
+                                                                 + oneCompany.accountdate.Trim() + "','"
+                                                                 + oneCompany.sale_name.Trim() + "','"
+                                                                 + oneCompany.intercondition.Trim() + "','"
+                                                                 + oneCompany.cumspec.Trim() + "','"
+                                                                 + oneCompany.representative.Trim() + "',"
+                                                                 + oneCompany.registercapital + ",'"
+                                                                 + oneCompany.registeraddr.Trim() + "','"
+                                                                 + oneCompany.depositbank.Trim() + "','"
+                                                                 + oneCompany.bankaccount.Trim() + "','"
+                                                                 + oneCompany.invoicekind.Trim() + "','"
+                                                                 + oneCompany.dutyparagraph.Trim() + "','"
+                                                                 + oneCompany.tel.Trim() + "','"
+                                                                 + oneCompany.fax.Trim() + "','"
+                                                                 + oneCompany.link.Trim() + "','"
+                                                                 + oneCompany.job.Trim() + "','"
+                                                                 + oneCompany.mobile.Trim() + "','"
+                                                                 + oneCompany.deliveryFormat.Trim() + "','"
+                                                                 + oneCompany.deliveryPrintFormat.Trim() + "','"
+                                                                 + oneCompany.returnFormat.Trim() + "','"
+                                                                 + oneCompany.deliverypriority.Trim() + "','"
+                                                                 + oneCompany.emailSend.Trim() + "','"
+                                                                 + oneCompany.emailSend1.Trim() + "','"
+                                                                 + oneCompany.mobileSend.Trim() + "',"
+                                                                 + (oneCompany.enableEmailSend == false ? 0 : 1) + ","
+                                                                 + (oneCompany.enableEmailSend1 == false ? 0 : 1) + ","
+                                                                 + (oneCompany.enableMobileSend == false ? 0 : 1) + ",'"
+                                                                 + oneCompany.evaluate.Trim() + "','"
+                                                                 + oneCompany.creditLevel.Trim() + "','"
+                                                                 + oneCompany.companyType.Trim() + "','"
+                                                                 + oneCompany.empLast.Trim() + "','"
+                                                                 + oneCompany.searchkeywords.Trim() + "',"
+                                                                 + (oneCompany.ifwinning == false ? 0 : 1) + ","
+                                                                 + oneCompany.disc + ",'"
+                                                                 + oneCompany.brand_name.Trim() + "','"
+                                                                 + oneCompany.corpaddr.Trim() + "','"
+                                                                 + oneCompany.memo1.Trim() + "','"
+                                                                 + "代理商',0,'"
+                                                                 + ""
+                                                                 + "','"
+                                                                 + oneCompany.sale_id.Trim() + "','"
+                                                                 + "批发" + "','"
+                                                                 + oneCompany.beat_id.Trim() + "','"
+                                                                 + oneCompany.beat_name.Trim() + "','" 
+                                                                 + oneCompany.provice_id + "','"
+                                                                 + oneCompany.provice_name + "','"
+                                                                 + oneCompany.area_id + "','"
+                                                                 + oneCompany.area_name + "','"
+                                                                 + oneCompany.belarea_name + "',"
+                                                                 + (oneCompany.Collect == false ? 0 : 1) + ",'"
+                                                                 + oneCompany.mailingname + "',"
+                                                                 + (oneCompany.IisSelfPackage == false ? 0 : 1) + ")"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        AddNo = 0;
+                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='代理商' and company_id  = '" + oneCompany.company_id.Trim() + "'", ref AddNo))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前笔数据流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        i1 = AddNo;
+
+
+                        dt1 = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
+
+                        for (i2 = 0; i2 < dt1.Rows.Count; i2++)
+                        {
+                            if (string.IsNullOrEmpty(dt1.Rows[i2]["company_id"].ToString().Trim()))
+                            {
+                                dt1.Rows.RemoveAt(i2);
+                                break;
+                            }
+                        }
+                        dt3 = dt1.Copy();
+                        dArr = dt1.Select("area_id='0000'");
+                        if (dArr.Length > 0)
+                        {
+                            for (i3 = 0; i3 < dArr.Length; i3++)
+                            {
+                                if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind) "
+                                                     + "values('"
+                                                     + dArr[i3]["company_id"].ToString().Trim() + "','"
+                                                     + dArr[i3]["company_na"].ToString().Trim() + "', '区域','0000',"
+                                                     + AddNo + ",'"
+                                                     + oneCompany.company_id.Trim() + "','')"))
+                                {
+                                    SetUserSession("ServerUp", "False");
+                                    throw CapturingError.throwErrMsg("新增省份失败！" + '\n' + dtWork.Errmsg.Trim());
+                                }
+                                if (!dtWork.GetDataSet("select company_no from company where company_id='"
+                                                           + dArr[i3]["company_id"].ToString().Trim() + "' and  company_na='"
+                                                           + dArr[i3]["company_na"].ToString().Trim() + "' and compkind='区域' and area_id='0000' and  company_h="
+                                                           + AddNo + " and suser_id='"
+                                                           + oneCompany.company_id.Trim() + "'", "tmpArea", ref ds))
+                                {
+                                    SetUserSession("ServerUp", "False");
+                                    throw CapturingError.throwErrMsg("获取当前新增省份流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                                }
+                                i6 = int.Parse(ds.Tables[0].Rows[0]["company_no"].ToString().Trim());
+
+                                for (j1 = 0; j1 < dt3.Rows.Count; j1++)
+                                {
+                                    if (dt3.Rows[j1]["company_id"].ToString().Trim() == dArr[i3]["company_id"].ToString().Trim()
+                                        && dt3.Rows[j1]["company_na"].ToString().Trim() == dArr[i3]["company_na"].ToString().Trim()
+                                        && dt3.Rows[j1]["area_id"].ToString().Trim() == "0000")
+                                    {
+                                        dt3.Rows[j1]["company_h"] = AddNo;
+                                        dt3.Rows[j1]["company_no"] = i6;
+                                        break;
+                                    }
+                                }
+
+                                i4 = 0;
+                                dArr1 =dt1.Select("company_h=" + dArr[i3]["company_no"]);
+                                for (i5 = 0; i5 < dArr1.Length; i5++)
+                                {
+
+                                    if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind,provice_id,provice_name) "
+                                                                 + "values('"
+                                                                 + dArr1[i5]["company_id"].ToString().Trim() + "','"
+                                                                 + dArr1[i5]["company_na"].ToString().Trim() + "', '区域','',"
+                                                                 + i6 + ",'"
+                                                                 + oneCompany.company_id.Trim() + "','','"
+                                                                 + dArr[i3]["company_id"].ToString().Trim()
+                                                                 + "','"
+                                                                 + dArr[i3]["company_na"].ToString().Trim() + "')"))
+                                    {
+                                        SetUserSession("ServerUp", "False");
+                                        throw CapturingError.throwErrMsg("新增城市失败！" + '\n' + dtWork.Errmsg.Trim());
+                                    }
+                                    if (!dtWork.GetDataSet("select company_no from company where company_id='"
+                                                               + dArr1[i5]["company_id"].ToString().Trim() + "' and  company_na='"
+                                                               + dArr1[i5]["company_na"].ToString().Trim() + "' and compkind='区域' and  company_h="
+                                                               + i6 + " and  suser_id='"
+                                                               + oneCompany.company_id.Trim() + "'", "tmpArea", ref ds))
+                                    {
+                                        SetUserSession("ServerUp", "False");
+                                        throw CapturingError.throwErrMsg("获取当前新增城市流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                                    }
+                                    i4 = int.Parse(ds.Tables[0].Rows[0]["company_no"].ToString().Trim());
+                                    for (j1 = 0; j1 < dt3.Rows.Count; j1++)
+                                    {
+                                        if (dt3.Rows[j1]["company_id"].ToString().Trim() == dArr1[i5]["company_id"].ToString().Trim()
+                                            && dt3.Rows[j1]["company_na"].ToString().Trim() == dArr1[i5]["company_na"].ToString().Trim())
+                                        {
+                                            dt3.Rows[j1]["company_h"] = i6;
+                                            dt3.Rows[j1]["company_no"] = i4;
+
+                                            break;
+                                        }
+                                    }
+                                }
+                            }
+                        }
+
+                        if (dt3.Rows.Count == 0)
+                        {
+                            dr = dt3.NewRow();
+                            dr["company_id"] = "";
+                            dr["company_na"] = "";
+                            dr["company_h"] = AddNo;
+                            dr["company_no"] = 0;
+                            dr["area_id"] = "0000";
+                            dr["recnstatus"] = 0;
+                            dr["select_log"] = false;
+                            dt3.Rows.Add(dr);
+                        }
+
+
+                        //20110421 新增代理商时，将初始化折扣值插入表中
+                        tbrand = oneCompany.brand_name.Trim();
+                        if (!dtWork.ExecuteSQL("delete from initialdisc where company_id='" + oneCompany.company_id.Trim() + "' "))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("删除当前代理商初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(tbrand))
+                        {
+                            if (!string.IsNullOrEmpty(tbrand) && tbrand != "无")
+                            {
+                                str = tbrand.Split(',');
+                                //循环添加数据
+                                for (j2 = 0; j2 < str.Length; j2++)
+                                {
+                                    if (str[j2].ToString().Trim().IndexOf("[") >= 0 && str[j2].ToString().Trim().IndexOf("]") >= 0)
+                                    {
+                                        start = str[j2].ToString().Trim().IndexOf("[") + 1;
+                                        end = str[j2].ToString().Trim().IndexOf("]");
+                                        if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) "
+                                                    + "values('"
+                                                    + oneCompany.company_id.Trim() + "','"
+                                                    + str[j2].ToString().Trim().Substring(0, start - 1) + "',"
+                                                    + decimal.Parse(str[j2].ToString().Trim().Substring(start, end - start))
+                                                    + ",'1')"))
+                                        {
+                                            SetUserSession("ServerUp", "False");
+                                            throw CapturingError.throwErrMsg("新增代理商初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            if (!dtWork.GetDataSet("select brand_name from brand ", tFrmName, ref ds))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+
+                            for (j1 = 0; j1 < ds.Tables[tFrmName].Rows.Count; j1++)
+                            {
+                                if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) "
+                                                           + "values('"
+                                                           + oneCompany.company_id.Trim() + "','"
+                                                           + ds.Tables[tFrmName].Rows[j1]["brand_name"].ToString().Trim()
+                                                           + "',100,'1')"))
+                                {
+                                    SetUserSession("ServerUp", "False");
+                                    throw CapturingError.throwErrMsg("新增代理商初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
+                                }
+
+                            }
+                        }
+
+
+
+                        SetUserSession("ServerUp", "True");
+                        tRetByte = ConvertDataTableAndList.ZipClass.BZipCompress(ConvertDataTableAndList.ConvertTableAndList.OleDataTableToList(dt3));
+                        return i1;
+                    }
+                case "FRMTWOCOMPANY"://零售商
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        twoCompany = (ConvertDataTableAndList.BaseInforManager.TwoCompany)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.TwoCompany>(tZipByte1));
+
+                        if (!dtWork.GetDataSet("select max(serialnumber) as serialnumber from company where compkind='零售商'", tFrmName, ref ds))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (ds.Tables[tFrmName].Rows[0]["serialnumber"] is System.DBNull || string.IsNullOrEmpty(ds.Tables[tFrmName].Rows[0]["serialnumber"].ToString().Trim()))
+                        {
+                            tSerialNumber = "000001";
+                        }
+                        else
+                        {
+                            serialNumber = int.Parse(ds.Tables[tFrmName].Rows[0]["serialnumber"].ToString().Trim()) + 1;
+                            tSerialNumber = serialNumber.ToString("D6");
+                        }
+
+
+
+
+                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_id = '"
+                                             + twoCompany.company_id.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(twoCompany.company_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_na = '"
+                                            + twoCompany.company_na.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(twoCompany.company_na.Trim() + "，已经存在，请不要重复添加！");
+                        }
+                        if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name," +
+                                                                     "intercondition,cumspec,representative,registercapital,registeraddr,depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile,deliverypriority," +
+                                                                       "searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,askno,brand_name,corpaddr,memo1,compkind,company_h," +
+                                                                     "suser_id,provice_id,provice_name,area_id,area_name,belarea_name,sale_id,busikind,serialnumber,businessLicense,businessLicenseName,MEmail" +
+                                                                        ",shoptype1,isLablePeiN) "
+                                                                  + "values('"
+                                                                  + twoCompany.company_id.Trim() + "','"
+                                                                  + twoCompany.company_na.Trim() + "','"
+                                                                  + twoCompany.latentcompany_id.Trim() + "','"
+                                                                  + twoCompany.latentcompany_name.Trim() + "','"
+                                                                  + twoCompany.company_id.Trim() + "','"
+                                                                  + twoCompany.accountdate.Trim() + "','"
+                                                                  + twoCompany.sale_name.Trim() + "','"
+                                                                  + twoCompany.intercondition.Trim() + "','"
+                                                                  + twoCompany.cumspec.Trim() + "','"
+                                                                  + twoCompany.representative.Trim() + "',"
+                                                                  + twoCompany.registercapital + ",'"
+                                                                  + twoCompany.registeraddr.Trim() + "','"
+                                                                  + twoCompany.depositbank.Trim() + "','"
+                                                                  + twoCompany.bankaccount.Trim() + "','"
+                                                                  + twoCompany.invoicekind.Trim() + "','"
+                                                                  + twoCompany.dutyparagraph.Trim() + "','"
+                                                                  + twoCompany.tel.Trim() + "','"
+                                                                  + twoCompany.fax.Trim() + "','"
+                                                                  + twoCompany.link.Trim() + "','"
+                                                                  + twoCompany.job.Trim() + "','"
+                                                                  + twoCompany.mobile.Trim() + "','"
+                                                                  + twoCompany.deliverypriority.Trim() + "','"
+                                                                  + twoCompany.searchkeywords.Trim() + "',"
+                                                                  + twoCompany.storesnub + ",'"
+                                                                  + twoCompany.cumtype.Trim() + "','"
+                                                                  + twoCompany.kacum.Trim() + "',"
+                                                                  + (twoCompany.ifwinning == false ? 0 : 1) + " ,"
+                                                                  + (twoCompany.salstatus == false ? 0 : 1) + ",'"
+                                                                  + twoCompany.salesgrade.Trim() + "',"
+                                                                  + (twoCompany.blacklist == false ? 0 : 1) + " ,'"
+                                                                  + twoCompany.jindu.Trim() + "','"
+                                                                  + twoCompany.weidu.Trim() + "',"
+                                                                  + twoCompany.disc + ","
+                                                                  + twoCompany.askno + ",'"
+                                                                  + twoCompany.brand_name.Trim() + "','"
+                                                                  + twoCompany.corpaddr.Trim() + "','"
+                                                                  + twoCompany.memo1.Trim() + "','"
+                                                                  + "零售商',"
+                                                                  + twoCompany.company_h + ",'"
+                                                                  + twoCompany.suser_id.Trim() + "','"
+                                                                  + twoCompany.provice_id.Trim() + "','"
+                                                                  + twoCompany.provice_name.Trim() + "','"
+                                                                  + twoCompany.area_id.Trim() + "','"
+                                                                  + twoCompany.area_name.Trim() + "','"
+                                                                  + twoCompany.belarea_name.Trim() + "','"
+                                                                  + twoCompany.sale_id.Trim() + "','"
+                                                                  + "" + "','"
+                                                                  + tSerialNumber + "','"
+                                                                  + twoCompany.businessLicense+"','"
+                                                                  + twoCompany.businessLicenseName+"','"
+                                                                  + twoCompany.mEmail+"','"
+                                                                  + twoCompany.shopType1 + "',"
+                                                                  + (twoCompany.isLablePeiN ? 1 : 0) + ")"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        //当添加一个零售商时，需向company中添加实际分销商ID为自身零售商ID加后缀"SH",只能为一,且分销店编号也以零售商编号
+
+                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='零售商' and company_id  = '" + twoCompany.company_id.Trim() + "'", ref AddNo))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前零售商流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        qCode = "";
+                        //工厂换新加门店后缀"SH"
+                        qCode = twoCompany.company_id.Trim() + "SH";
+                        if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name," +
+                                                                     "intercondition,cumspec,representative,registercapital,registeraddr,depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile,deliverypriority," +
+                                                                       "searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,askno,brand_name,corpaddr,memo1,compkind,company_h," +
+                                                                     "suser_id,provice_id,provice_name,area_id,area_name,belarea_name,sale_id,busikind,serialnumber,businessLicense,businessLicenseName,MEmail) "
+                                                                  + "values('"
+                                                                  + qCode + "','"
+                                                                  + twoCompany.company_na.Trim() + "','"
+                                                                  + twoCompany.latentcompany_id.Trim() + "','"
+                                                                  + twoCompany.latentcompany_name.Trim() + "','"
+                                                                  + twoCompany.company_id.Trim() + "','"
+                                                                  + twoCompany.accountdate.Trim() + "','"
+                                                                  + twoCompany.sale_name.Trim() + "','"
+                                                                  + twoCompany.intercondition.Trim() + "','"
+                                                                  + twoCompany.cumspec.Trim() + "','"
+                                                                  + twoCompany.representative.Trim() + "',"
+                                                                  + twoCompany.registercapital + ",'"
+                                                                  + twoCompany.registeraddr.Trim() + "','"
+                                                                  + twoCompany.depositbank.Trim() + "','"
+                                                                  + twoCompany.bankaccount.Trim() + "','"
+                                                                  + twoCompany.invoicekind.Trim() + "','"
+                                                                  + twoCompany.dutyparagraph.Trim() + "','"
+                                                                  + twoCompany.tel.Trim() + "','"
+                                                                  + twoCompany.fax.Trim() + "','"
+                                                                  + twoCompany.link.Trim() + "','"
+                                                                  + twoCompany.job.Trim() + "','"
+                                                                  + twoCompany.mobile.Trim() + "','"
+                                                                  + twoCompany.deliverypriority.Trim() + "','"
+                                                                  + twoCompany.searchkeywords.Trim() + "',"
+                                                                  + twoCompany.storesnub + ",'"
+                                                                  + twoCompany.cumtype.Trim() + "','"
+                                                                  + twoCompany.kacum.Trim() + "',"
+                                                                  + (twoCompany.ifwinning == false ? 0 : 1) + " ,"
+                                                                  + (twoCompany.salstatus == false ? 0 : 1) + ",'"
+                                                                  + twoCompany.salesgrade.Trim() + "',"
+                                                                  + (twoCompany.blacklist == false ? 0 : 1) + " ,'"
+                                                                  + twoCompany.jindu.Trim() + "','"
+                                                                  + twoCompany.weidu.Trim() + "',"
+                                                                  + twoCompany.disc + ","
+                                                                  + twoCompany.askno + ",'"
+                                                                  + twoCompany.brand_name.Trim() + "','"
+                                                                  + twoCompany.corpaddr.Trim() + "','"
+                                                                  + twoCompany.memo1.Trim() + "','"
+                                                                  + "分销店',"
+                                                                  + AddNo + ",'"
+                                                                  + twoCompany.suser_id.Trim() + "','"
+                                                                  + twoCompany.provice_id.Trim() + "','"
+                                                                  + twoCompany.provice_name.Trim() + "','"
+                                                                  + twoCompany.area_id.Trim() + "','"
+                                                                  + twoCompany.area_name.Trim() + "','"
+                                                                  + twoCompany.belarea_name.Trim() + "','"
+                                                                  + twoCompany.sale_id.Trim() + "','"
+                                                                  + "" + "','"
+                                                                  + tSerialNumber + "','"
+                                                                  + twoCompany.businessLicense + "','"
+                                                                  + twoCompany.businessLicenseName + "','"
+                                                                  + twoCompany.mEmail + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        i1 = AddNo;
+
+                        SetUserSession("ServerUp", "True");
+
+                        return i1;
+                    }
+
+                case "FRMTWOCOMPSHOP"://分销店
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        twoBranch = (ConvertDataTableAndList.BaseInforManager.TwoBranch)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.TwoBranch>(tZipByte1));
+                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_id = '"
+                                                + twoBranch.company_id.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(twoBranch.company_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+                        if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,mothercompany_id,whetheroffice,district,tel,fax,link,job,mobile,shoparea," +
+                                                                   "salesmoney,salesgrade,mktgrade,otherbrand,cooperation,lightbrand,vmchance,shoplocation,thefloor," +
+                                                                   "brand_name,brandbar,brandadvert,corpaddr,memo1,company_h,suser_id,provice_id,provice_name,area_id,area_name,belarea_name,compkind,busikind,shoptype) "
+                                                             + "values('"
+                                                             + twoBranch.company_id.Trim() + "', '"
+                                                             + twoBranch.company_na.Trim() + "','"
+                                                             + twoBranch.company_id.Trim() + "',"
+                                                             + (twoBranch.whetheroffice == false ? 0 : 1) + " ,'"
+                                                             + twoBranch.district.Trim() + "','"
+                                                             + twoBranch.tel.Trim() + "','"
+                                                             + twoBranch.fax.Trim() + "','"
+                                                             + twoBranch.link.Trim() + "','"
+                                                             + twoBranch.job.Trim() + "','"
+                                                             + twoBranch.mobile.Trim() + "',"
+                                                             + twoBranch.shoparea + ","
+                                                             + twoBranch.salesmoney + ",'"
+                                                             + twoBranch.salesgrade.Trim() + "','"
+                                                             + twoBranch.mktgrade.Trim() + "','"
+                                                             + twoBranch.otherbrand.Trim() + "','"
+                                                             + twoBranch.cooperation.Trim() + "','"
+                                                             + twoBranch.lightbrand.Trim() + "','"
+                                                             + twoBranch.vmchance.Trim() + "','"
+                                                             + twoBranch.shoplocation.Trim() + "','"
+                                                             + twoBranch.thefloor.Trim() + "','"
+                                                             + twoBranch.brand_name.Trim() + "','"
+                                                             + twoBranch.brandbar.Trim() + "','"
+                                                             + twoBranch.brandadvert.Trim() + "','"
+                                                             + twoBranch.corpaddr.Trim() + "','"
+                                                             + twoBranch.memo1.Trim() + "',"
+                                                             + twoBranch.company_h + ",'"
+                                                             + twoBranch.suser_id.Trim() + "','"
+                                                             + twoBranch.provice_id.Trim() + "','"
+                                                             + twoBranch.provice_name.Trim() + "','"
+                                                             + twoBranch.area_id.Trim() + "','"
+                                                             + twoBranch.area_name.Trim() + "','"
+                                                             + twoBranch.belarea_name.Trim() + "','"
+                                                             + "分销店','','"
+                                                             + twoBranch.shop_type + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='分销店' and company_id  = '" + twoBranch.company_id.Trim() + "'", ref AddNo))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("下载当前直营分销店流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        i1 = AddNo;
+
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMBUSINESS"://直营客户 
+                    {
+
+                        if ((tZipByte1 == null) || (tZipByte2 == null)) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        busiNess = (ConvertDataTableAndList.BaseInforManager.BusiNess)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.BusiNess>(tZipByte1));
+
+                        if (!dtWork.ExecuteSQL("select company_id from company where company_id = '"
+                                                + busiNess.company_id.Trim() + "' and compkind<>'区域'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(busiNess.company_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("select company_id from company where company_na = '"
+                                               + busiNess.company_na.Trim() + "' and compkind<>'区域'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(busiNess.company_na.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,accountdate,sale_name," +
+                                                                       "intercondition,cumspec,representative,registercapital,registeraddr," +
+                                                                       "depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile," +
+                                                                       "deliverypriority,searchkeywords,ifwinning,disc," +
+                                                                       "brand_name,corpaddr,memo1,compkind,company_h,busikind,sale_id)  "
+                                                                 + "values('"
+                                                                 + busiNess.company_id.Trim() + "','"
+                                                                 + busiNess.company_na.Trim() + "','"
+                                                                 + busiNess.accountdate.Trim() + "','"
+                                                                 + busiNess.sale_name.Trim() + "','"
+                                                                 + busiNess.intercondition.Trim() + "','"
+                                                                 + busiNess.cumspec.Trim() + "','"
+                                                                 + busiNess.representative.Trim() + "',"
+                                                                 + busiNess.registercapital + ",'"
+                                                                 + busiNess.registeraddr.Trim() + "','"
+                                                                 + busiNess.depositbank.Trim() + "','"
+                                                                 + busiNess.bankaccount.Trim() + "','"
+                                                                 + busiNess.invoicekind.Trim() + "','"
+                                                                 + busiNess.dutyparagraph.Trim() + "','"
+                                                                 + busiNess.tel.Trim() + "','"
+                                                                 + busiNess.fax.Trim() + "','"
+                                                                 + busiNess.link.Trim() + "','"
+                                                                 + busiNess.job.Trim() + "','"
+                                                                 + busiNess.mobile.Trim() + "','"
+                                                                 + busiNess.deliverypriority.Trim() + "','"
+                                                                 + busiNess.searchkeywords.Trim() + "',"
+                                                                 + (busiNess.ifwinning == false ? 0 : 1) + ","
+                                                                 + busiNess.disc + ",'"
+                                                                 + busiNess.brand_name.Trim() + "','"
+                                                                 + busiNess.corpaddr.Trim() + "','"
+                                                                 + busiNess.memo1.Trim() + "','"
+                                                                 + "代理商',0,'直营','"
+                                                                 + busiNess.sale_id.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        AddNo = 0;
+                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='代理商' and company_id  = '" + busiNess.company_id.Trim() + "'", ref AddNo))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前笔数据流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        i1 = AddNo;
+
+
+
+                        dt1 = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
+
+                        for (j6 = 0; j6 < dt1.Rows.Count; j6++)
+                        {
+                            if (string.IsNullOrEmpty(dt1.Rows[j6]["company_id"].ToString().Trim()))
+                            {
+                                dt1.Rows.RemoveAt(j6);
+                                break;
+                            }
+
+                        }
+                        dt3 = dt1.Copy();
+                        dArr = dt1.Select("area_id='0000'");
+                        if (dArr.Length > 0)
+                        {
+                            for (j7 = 0; j7 < dArr.Length; j7++)
+                            {
+                                if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind)  "
+                                                     + "values('"
+                                                     + dArr[j7]["company_id"].ToString().Trim() + "','"
+                                                     + dArr[j7]["company_na"].ToString().Trim() + "', '区域','0000',"
+                                                     + AddNo + ",'"
+                                                     + busiNess.company_id.Trim() + "','直营')"))
+                                {
+                                    SetUserSession("ServerUp", "False");
+                                    throw CapturingError.throwErrMsg("新增省份失败！" + '\n' + dtWork.Errmsg.Trim());
+                                }
+                                if (!dtWork.GetDataSet("select company_no from company where company_id='"
+                                                           + dArr[j7]["company_id"].ToString().Trim() + "' and  company_na='"
+                                                           + dArr[j7]["company_na"].ToString().Trim() + "' and compkind='区域' and area_id='0000' and  company_h="
+                                                           + AddNo + " and suser_id='"
+                                                           + busiNess.company_id.Trim() + "'", "tmpArea", ref ds))
+                                {
+                                    SetUserSession("ServerUp", "False");
+                                    throw CapturingError.throwErrMsg("获取当前新增省份流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                                }
+                                i6 = int.Parse(ds.Tables[0].Rows[0]["company_no"].ToString().Trim());
+
+                                for (j8 = 0; j8 < dt3.Rows.Count; j8++)
+                                {
+                                    if (dt3.Rows[j8]["company_id"].ToString().Trim() == dArr[j7]["company_id"].ToString().Trim()
+                                        && dt3.Rows[j8]["company_na"].ToString().Trim() == dArr[j7]["company_na"].ToString().Trim()
+                                        && dt3.Rows[j8]["area_id"].ToString().Trim() == "0000")
+                                    {
+                                        dt3.Rows[j8]["company_h"] = AddNo;
+                                        dt3.Rows[j8]["company_no"] = i6;
+                                        break;
+                                    }
+                                }
+
+                                i9 = 0;
+                                dArr1 = dt1.Select("company_h=" + dArr[j7]["company_no"]);
+                                for (j9 = 0; j9 < dArr1.Length; j9++)
+                                {
+
+                                    if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind,provice_id,provice_name) "
+                                                                 + "values('"
+                                                                 + dArr1[j9]["company_id"].ToString().Trim() + "','"
+                                                                 + dArr1[j9]["company_na"].ToString().Trim() + "', '区域','',"
+                                                                 + i6 + ",'"
+                                                                 + busiNess.company_id.Trim() + "','直营','"
+                                                                 + dArr[j7]["company_id"].ToString().Trim()
+                                                                 + "','"
+                                                                 + dArr[j7]["company_na"].ToString().Trim() + "')"))
+                                    {
+                                        SetUserSession("ServerUp", "False");
+                                        throw CapturingError.throwErrMsg("新增城市失败！" + '\n' + dtWork.Errmsg.Trim());
+                                    }
+                                    if (!dtWork.GetDataSet("select company_no from company where company_id='"
+                                                               + dArr1[j9]["company_id"].ToString().Trim() + "' and  company_na='"
+                                                               + dArr1[j9]["company_na"].ToString().Trim() + "' and compkind='区域' and  company_h="
+                                                               + i6 + " and  suser_id='"
+                                                               + busiNess.company_id.Trim() + "'", "tmpArea", ref ds))
+                                    {
+                                        SetUserSession("ServerUp", "False");
+                                        throw CapturingError.throwErrMsg("获取当前新增城市流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                                    }
+                                    i9 = int.Parse(ds.Tables[0].Rows[0]["company_no"].ToString().Trim());
+                                    for (j10 = 0; j10 < dt3.Rows.Count; j10++)
+                                    {
+                                        if (dt3.Rows[j10]["company_id"].ToString().Trim() == dArr1[j9]["company_id"].ToString().Trim()
+                                            && dt3.Rows[j10]["company_na"].ToString().Trim() == dArr1[j9]["company_na"].ToString().Trim())
+                                        {
+                                            dt3.Rows[j10]["company_h"] = i6;
+                                            dt3.Rows[j10]["company_no"] = i9;
+
+                                            break;
+                                        }
+                                    }
+
+
+                                }
+
+
+                            }
+                        }
+
+                        if (dt3.Rows.Count == 0)
+                        {
+                            dr = dt3.NewRow();
+                            dr["company_id"] = "";
+                            dr["company_na"] = "";
+                            dr["company_h"] = AddNo;
+                            dr["company_no"] = 0;
+                            dr["area_id"] = "0000";
+                            dr["recnstatus"] = 0;
+                            dr["select_log"] = false;
+                            dt3.Rows.Add(dr);
+                        }
+
+                        SetUserSession("ServerUp", "True");
+                        tRetByte = ConvertDataTableAndList.ZipClass.BZipCompress(ConvertDataTableAndList.ConvertTableAndList.OleDataTableToList(dt3));
+
+                        return i1;
+                    }
+                case "FRMBUSISHOP"://直营店
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        busiShop = (ConvertDataTableAndList.BaseInforManager.BusiShop)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.BusiShop>(tZipByte1));
+
+                        if (!dtWork.GetDataSet("select max(serialnumber) as serialnumber from company where compkind='零售商'", tFrmName, ref ds))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (ds.Tables[tFrmName].Rows[0]["serialnumber"] is System.DBNull || string.IsNullOrEmpty(ds.Tables[tFrmName].Rows[0]["serialnumber"].ToString().Trim()))
+                        {
+                            tSerialNumber = "000001";
+                        }
+                        else
+                        {
+                            serialNumber = int.Parse(ds.Tables[tFrmName].Rows[0]["serialnumber"].ToString().Trim()) + 1;
+                            tSerialNumber = serialNumber.ToString("D6");
+                        }
+                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_id = '"
+                                                + busiShop.company_id.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(busiShop.company_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_na = '"
+                                             + busiShop.company_na.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(busiShop.company_na.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,payer,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name," +
+                                                                     "intercondition,cumspec,representative,registercapital,registeraddr,depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile," +
+                                                                        "DeliveryFormat,DeliveryPrintFormat,ReturnFormat,EmailSend,EmailSend1,MobileSend,EnableEmailSend,EnableEmailSend1,EnableMobileSend,evaluate,creditLevel,CompanyType,empLast,"+
+                                                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,askno,brand_name,corpaddr,memo1,compkind,company_h,"+
+                                                                     "suser_id,provice_id,provice_name,area_id,area_name,belarea_name,sale_id,busikind,serialnumber,beat_id,beat_name,companyclass" +
+                                                                     ",isMergePrint,isLablePeiN,Collect,Mailingname,IisSelfPackage) "
+                                                                  + "values('"
+                                                                  + busiShop.company_id.Trim() + "','"
+                                                                  + busiShop.company_na.Trim() + "','"
+                                                                  + busiShop.payer.Trim() + "','"
+                                                                  + busiShop.latentcompany_id.Trim() + "','"
+                                                                  + busiShop.latentcompany_name.Trim() + "','"
+                                                                  + busiShop.company_id.Trim() + "','"
+                                                                  + busiShop.accountdate.Trim() + "','"
+                                                                  + busiShop.sale_name.Trim() + "','"
+                                                                  + busiShop.intercondition.Trim() + "','"
+                                                                  + busiShop.cumspec.Trim() + "','"
+                                                                  + busiShop.representative.Trim() + "',"
+                                                                  + busiShop.registercapital + ",'"
+                                                                  + busiShop.registeraddr.Trim() + "','"
+                                                                  + busiShop.depositbank.Trim() + "','"
+                                                                  + busiShop.bankaccount.Trim() + "','"
+                                                                  + busiShop.invoicekind.Trim() + "','"
+                                                                  + busiShop.dutyparagraph.Trim() + "','"
+                                                                  + busiShop.tel.Trim() + "','"
+                                                                  + busiShop.fax.Trim() + "','"
+                                                                  + busiShop.link.Trim() + "','"
+                                                                  + busiShop.job.Trim() + "','"
+                                                                  + busiShop.mobile.Trim() + "','"
+                                                                  + busiShop.deliveryFormat.Trim() + "','"
+                                                                  + busiShop.deliveryPrintFormat.Trim() + "','"
+                                                                  + busiShop.returnFormat.Trim() + "','"
+                                                                  + busiShop.emailSend.Trim() + "','"
+                                                                  + busiShop.emailSend1.Trim() + "','"
+                                                                  + busiShop.mobileSend.Trim() + "',"
+                                                                  + (busiShop.enableEmailSend == false ? 0 : 1) + ","
+                                                                  + (busiShop.enableEmailSend1 == false ? 0 : 1) + ","
+                                                                  + (busiShop.enableMobileSend == false ? 0 : 1) + ",'"
+                                                                  + busiShop.evaluate.Trim() + "','"
+                                                                  + busiShop.creditLevel.Trim() + "','"
+                                                                  + busiShop.evaluate.Trim() + "','"
+                                                                  + busiShop.creditLevel.Trim() + "','"
+                                                                  + busiShop.deliverypriority.Trim() + "','"
+                                                                  + busiShop.searchkeywords.Trim() + "',"
+                                                                  + busiShop.storesnub + ",'"
+                                                                  + busiShop.cumtype.Trim() + "','"
+                                                                  + busiShop.kacum.Trim() + "',"
+                                                                  + (busiShop.ifwinning == false ? 0 : 1) + " ,"
+                                                                  + (busiShop.salstatus == false ? 0 : 1) + ",'"
+                                                                  + busiShop.salesgrade.Trim() + "',"
+                                                                  + (busiShop.blacklist == false ? 0 : 1) + " ,'"
+                                                                  + busiShop.jindu.Trim() + "','"
+                                                                  + busiShop.weidu.Trim() + "',"
+                                                                  + busiShop.disc + ","
+                                                                  + busiShop.askno + ",'"
+                                                                  + busiShop.brand_name.Trim() + "','"
+                                                                  + busiShop.corpaddr.Trim() + "','"
+                                                                  + busiShop.memo1.Trim() + "','"
+                                                                  + "零售商',"
+                                                                  + busiShop.company_h + ",'"
+                                                                  + busiShop.suser_id.Trim() + "','"
+                                                                  + busiShop.provice_id.Trim() + "','"
+                                                                  + busiShop.provice_name.Trim() + "','"
+                                                                  + busiShop.area_id.Trim() + "','"
+                                                                  + busiShop.area_name.Trim() + "','"
+                                                                  + busiShop.belarea_name.Trim() + "','"
+                                                                  + busiShop.sale_id.Trim() + "','"
+                                                                  + "直营" + "','"
+                                                                  + tSerialNumber + "','"
+                                                                  + busiShop.beat_id.Trim() + "','"
+                                                                  + busiShop.beat_name.Trim() + "','"
+                                                                  + busiShop.company_class.Trim() + "',"
+                                                                  + (busiShop.isMergePrint ? 1 : 0) + ","
+                                                                  + (busiShop.isLablePeiN ? 1 : 0) + ","
+                                                                  + (busiShop.Collect ? 1 : 0) + ",'"
+                                                                  + busiShop.mailingname + "',"
+                                                                  + (busiShop.IisSelfPackage ? 1 : 0) + ")"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        //当添加一个零售商时，需向company中添加实际分销商ID为自身零售商ID加后缀"SH",只能为一
+
+                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='零售商' and company_id  = '" + busiShop.company_id.Trim() + "'", ref AddNo))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前直营店流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        //下面新增该零售商实际分销商ID
+                        qCode = "";
+                        //工厂换新加门店后缀"SH"
+                        qCode = busiShop.company_id.Trim() + "SH";
+                        if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name," +
+                                                                     "intercondition,cumspec,representative,registercapital,registeraddr,depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile,deliverypriority," +
+                                                                       "searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,askno,brand_name,corpaddr,memo1,compkind,company_h," +
+                                                                     "suser_id,provice_id,provice_name,area_id,area_name,belarea_name,sale_id,busikind,serialnumber,beat_id,beat_name) "
+                                                                  + "values('"
+                                                                  + qCode + "','"
+                                                                  + busiShop.company_na.Trim() + "','"
+                                                                  + busiShop.latentcompany_id.Trim() + "','"
+                                                                  + busiShop.latentcompany_name.Trim() + "','"
+                                                                  + busiShop.company_id.Trim() + "','"
+                                                                  + busiShop.accountdate.Trim() + "','"
+                                                                  + busiShop.sale_name.Trim() + "','"
+                                                                  + busiShop.intercondition.Trim() + "','"
+                                                                  + busiShop.cumspec.Trim() + "','"
+                                                                  + busiShop.representative.Trim() + "',"
+                                                                  + busiShop.registercapital + ",'"
+                                                                  + busiShop.registeraddr.Trim() + "','"
+                                                                  + busiShop.depositbank.Trim() + "','"
+                                                                  + busiShop.bankaccount.Trim() + "','"
+                                                                  + busiShop.invoicekind.Trim() + "','"
+                                                                  + busiShop.dutyparagraph.Trim() + "','"
+                                                                  + busiShop.tel.Trim() + "','"
+                                                                  + busiShop.fax.Trim() + "','"
+                                                                  + busiShop.link.Trim() + "','"
+                                                                  + busiShop.job.Trim() + "','"
+                                                                  + busiShop.mobile.Trim() + "','"
+                                                                  + busiShop.deliverypriority.Trim() + "','"
+                                                                  + busiShop.searchkeywords.Trim() + "',"
+                                                                  + busiShop.storesnub + ",'"
+                                                                  + busiShop.cumtype.Trim() + "','"
+                                                                  + busiShop.kacum.Trim() + "',"
+                                                                  + (busiShop.ifwinning == false ? 0 : 1) + " ,"
+                                                                  + (busiShop.salstatus == false ? 0 : 1) + ",'"
+                                                                  + busiShop.salesgrade.Trim() + "',"
+                                                                  + (busiShop.blacklist == false ? 0 : 1) + " ,'"
+                                                                  + busiShop.jindu.Trim() + "','"
+                                                                  + busiShop.weidu.Trim() + "',"
+                                                                  + busiShop.disc + ","
+                                                                  + busiShop.askno + ",'"
+                                                                  + busiShop.brand_name.Trim() + "','"
+                                                                  + busiShop.corpaddr.Trim() + "','"
+                                                                  + busiShop.memo1.Trim() + "','"
+                                                                  + "分销店',"
+                                                                  + AddNo + ",'"
+                                                                  + busiShop.suser_id.Trim() + "','"
+                                                                  + busiShop.provice_id.Trim() + "','"
+                                                                  + busiShop.provice_name.Trim() + "','"
+                                                                  + busiShop.area_id.Trim() + "','"
+                                                                  + busiShop.area_name.Trim() + "','"
+                                                                  + busiShop.belarea_name.Trim() + "','"
+                                                                  + busiShop.sale_id.Trim() + "','"
+                                                                  + "直营" + "','"
+                                                                  + tSerialNumber + "','"
+                                                                  + busiShop.beat_id.Trim() + "','"
+                                                                  + busiShop.beat_name.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        //20110421 新增直营客户时，将初始化折扣值插入表中
+                        tbrand = busiShop.brand_name.Trim();
+                        if (!dtWork.ExecuteSQL("delete from initialdisc where company_id='" + busiShop.company_id.Trim() + "'"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("删除当前直营店原初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!string.IsNullOrEmpty(tbrand))
+                        {
+                            if (!string.IsNullOrEmpty(tbrand) && tbrand != "无")
+                            {
+                                str = tbrand.Split(',');
+                                //循环添加数据
+                                for (j11 = 0; j11 < str.Length; j11++)
+                                {
+                                    if (str[j11].ToString().Trim().IndexOf("[") >= 0 && str[j11].ToString().Trim().IndexOf("]") >= 0)
+                                    {
+                                        start = str[j11].ToString().Trim().IndexOf("[") + 1;
+                                        end = str[j11].ToString().Trim().IndexOf("]");
+                                        if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) "
+                                                    + "values('"
+                                                    + busiShop.company_id.Trim() + "','"
+                                                    + str[j11].ToString().Trim().Substring(0, start - 1) + "',"
+                                                    + decimal.Parse(str[j11].ToString().Trim().Substring(start, end - start))
+                                                    + ",'2')"))
+                                        {
+                                            SetUserSession("ServerUp", "False");
+                                            throw CapturingError.throwErrMsg("新增直营店初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            if (!dtWork.GetDataSet("select brand_name from brand ", tFrmName, ref ds))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+
+                            for (j11 = 0; j11 < ds.Tables[tFrmName].Rows.Count; j11++)
+                            {
+                                if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) "
+                                                           + "values('"
+                                                           + busiShop.company_id.Trim() + "','"
+                                                           + ds.Tables[tFrmName].Rows[j11]["brand_name"].ToString().Trim()
+                                                           + "',100,'2')"))
+                                {
+                                    SetUserSession("ServerUp", "False");
+                                    throw CapturingError.throwErrMsg("新增直营店初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
+                                }
+
+                            }
+
+                        }
+                        i1 = AddNo;
+
+                        SetUserSession("ServerUp", "True");
+
+                        return i1;
+                    }
+
+                case "FRMBUSIBRANCH"://直营分销店 
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        busiBranch = (ConvertDataTableAndList.BaseInforManager.BusiBranch)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.BusiBranch>(tZipByte1));
+                        if (!dtWork.ExecuteSQL("select company_id from company where compkind='分销店' and company_id = '"
+                                                + busiBranch.company_id.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(busiBranch.company_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,mothercompany_id,whetheroffice,district,tel,fax,link,job,mobile,EmailSend,MobileSend,EnableEmailSend,EnableMobileSend,shoparea," +
+                                                                   "salesmoney,salesgrade,mktgrade,otherbrand,cooperation,lightbrand,vmchance,shoplocation,thefloor," +
+                                                                   "brand_name,brandbar,brandadvert,corpaddr,memo1,company_h,suser_id,provice_id,provice_name,area_id,area_name,belarea_name,compkind,busikind,coperadeBrand_name,salstatus,storeLevel) "
+                                                             + "values('"
+                                                             + busiBranch.company_id.Trim() + "', '"
+                                                             + busiBranch.company_na.Trim() + "','"
+                                                             + busiBranch.company_id.Trim() + "',"
+                                                             + (busiBranch.whetheroffice == false ? 0 : 1) + " ,'"
+                                                             + busiBranch.district.Trim() + "','"
+                                                             + busiBranch.tel.Trim() + "','"
+                                                             + busiBranch.fax.Trim() + "','"
+                                                             + busiBranch.link.Trim() + "','"
+                                                             + busiBranch.job.Trim() + "','"
+                                                             + busiBranch.mobile.Trim() + "','"
+                                                             + busiBranch.emailSend.Trim() + "','"
+                                                             + busiBranch.mobileSend.Trim() + "',"
+                                                             + (busiBranch.enableEmailSend == false ? 0 : 1) + ","
+                                                             + (busiBranch.enableMobileSend == false ? 0 : 1) + ","
+                                                             + busiBranch.shoparea + ","
+                                                             + busiBranch.salesmoney + ",'"
+                                                             + busiBranch.salesgrade.Trim() + "','"
+                                                             + busiBranch.mktgrade.Trim() + "','"
+                                                             + busiBranch.otherbrand.Trim() + "','"
+                                                             + busiBranch.cooperation.Trim() + "','"
+                                                             + busiBranch.lightbrand.Trim() + "','"
+                                                             + busiBranch.vmchance.Trim() + "','"
+                                                             + busiBranch.shoplocation.Trim() + "','"
+                                                             + busiBranch.thefloor.Trim() + "','"
+                                                             + busiBranch.brand_name.Trim() + "','"
+                                                             + busiBranch.brandbar.Trim() + "','"
+                                                             + busiBranch.brandadvert.Trim() + "','"
+                                                             + busiBranch.corpaddr.Trim() + "','"
+                                                             + busiBranch.memo1.Trim() + "',"
+                                                             + busiBranch.company_h + ",'"
+                                                             + busiBranch.suser_id.Trim() + "','"
+                                                             + busiBranch.provice_id.Trim() + "','"
+                                                             + busiBranch.provice_name.Trim() + "','"
+                                                             + busiBranch.area_id.Trim() + "','"
+                                                             + busiBranch.area_name.Trim() + "','"
+                                                             + busiBranch.belarea_name.Trim() + "','"
+                                                             + "分销店','直营','"
+                                                             + busiBranch.coperadeBrand_name.Trim() + "',"
+                                                             + (busiBranch.salstatus == false ? 0 : 1) + ",'"
+                                                             + busiBranch.store_level.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='分销店' and company_id  = '" + busiBranch.company_id.Trim() + "'", ref AddNo))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("下载当前直营分销店流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        i1 = AddNo;
+
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+                case "FRMPARA"://数据参数
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        dt = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte1), tFrmName);
+                        for (i13 = 0; i13 < dt.Rows.Count; i13++)
+                        {
+                            if (!dtWork.GetDataSet("select paraId from sparadictionary where parament = '" + dt.Rows[i13]["parament"].ToString().Trim() + "' and  paratype='" + dt.Rows[i13]["paratype"].ToString().Trim() + "'", "tmpPara", ref ds))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                            if (ds.Tables["tmpPara"].Rows.Count == 0)
+                            {
+                                tCode = "";
+                                Max1 = 0;
+                                if (!dtWork.GetDataSet("select max(paraId) as paraId from SParaDictionary where paratype = '" + dt.Rows[i13]["paratype"].ToString().Trim() + "' and  paraId like 'AUTO%'", "MaxId", ref ds1))
+                                {
+                                    SetUserSession("ServerUp", "False");
+                                    throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                                }
+                                if (ds1.Tables["MaxId"].Rows[0]["paraId"] is System.DBNull)
+                                {
+                                    tCode = "AUTO0001";
+                                }
+                                else
+                                {
+                                    Max1 = int.Parse(ds1.Tables["MaxId"].Rows[0]["paraId"].ToString().Trim().Substring(4, 4)) + 1;
+                                    tCode = "AUTO" + Max1.ToString("D4");
+                                }
+
+
+
+                                if (!dtWork.ExecuteSQL("insert into sparadictionary(paraId,parament,paratype) "
+                                                       + "values('"
+                                                       + tCode + "','"
+                                                       + dt.Rows[i13]["parament"].ToString().Trim() + "','"
+                                                       + dt.Rows[i13]["paratype"].ToString().Trim() + "')"))
+                                {
+                                    SetUserSession("ServerUp", "False");
+                                    throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                                }
+                            }
+                        }
+
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMAREARETURNLIMIT": //退货限制
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        c = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1);
+
+                        if (!dtWork.ExecuteSQL("select * from AreaReturnLimit where areaCode = '" + c.Field2 + "' ", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(c.Field2 + "，已经存在，请不要重复添加！");
+                        }
+                        if (!dtWork.ExecuteSQL("insert into AreaReturnLimit(areaCode,areaName,peiNum,overProtectionNum) "
+                                                + "values('"
+                                                + c.Field2 + "','"
+                                                + c.Field1 + "',"
+                                                + c.Int_field1 + ","
+                                                + c.Int_field2 + ")"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+
+                        if (!dtWork.ExecuteSQL("Select recid from AreaReturnLimit where areaCode  = '" + c.Field2 + "' ", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前品牌流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMBRAND"://品牌
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        brand = (ConvertDataTableAndList.BaseInforManager.Brand)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.Brand>(tZipByte1));
+
+                        if (!dtWork.ExecuteSQL("select brand_id from brand where brand_id = '" + brand.brand_id.Trim() + "' ", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(brand.brand_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+                        if (!dtWork.ExecuteSQL("insert into brand(brand_id,brand_name,showorder,ifshow) "
+                                               + "values('"
+                                               + brand.brand_id.Trim() + "','"
+                                               + brand.brand_name.Trim() + "','"
+                                               + brand.showorder.Trim() + "',"
+                                               + (brand.ifshow == false ? 0 : 1) + ")"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from brand where brand_id  = '" + brand.brand_id.Trim() + "' ", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前品牌流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+                case "FRMMATEGRP"://物料组
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        mateGrp = (ConvertDataTableAndList.BaseInforManager.MateGrp)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.MateGrp>(tZipByte1));
+
+                        if (!dtWork.ExecuteSQL("select mategrp_id from mategrp where mategrp_id = '" + mateGrp.mategrp_id.Trim() + "' ", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(mateGrp.mategrp_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("select mategrp_name from mategrp where mategrp_name = '" + mateGrp.mategrp_name.Trim() + "' ", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(mateGrp.mategrp_name.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("insert into mategrp(mategrp_id,mategrp_name) "
+                                               + "values('"
+                                               + mateGrp.mategrp_id.Trim() + "','"
+                                               + mateGrp.mategrp_name.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from mategrp where mategrp_id  = '" + mateGrp.mategrp_id.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前物料组流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMPRODKIND"://商品类别
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        prodKind = (ConvertDataTableAndList.BaseInforManager.ProdKind)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ProdKind>(tZipByte1));
+
+                        if (!dtWork.ExecuteSQL("select paraId from SParaDictionary where paraId = '" + prodKind.prodkind_id.Trim() + "' and paratype='商品类别'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(prodKind.prodkind_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+
+
+                        if (!dtWork.ExecuteSQL("select parament from SParaDictionary where parament = '" + prodKind.prodkind_name.Trim() + "' and paratype='商品类别'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(prodKind.prodkind_name.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("insert into SParaDictionary(paraId,parament,paratype) "
+                                               + "values('"
+                                               + prodKind.prodkind_id.Trim() + "','"
+                                               + prodKind.prodkind_name.Trim() + "','商品类别')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from SParaDictionary where paraId  = '" + prodKind.prodkind_id.Trim() + "' and paratype='商品类别'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前类别流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMPRODSERIES"://商品系列 
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        prodSeries = (ConvertDataTableAndList.BaseInforManager.ProdSeries)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ProdSeries>(tZipByte1));
+
+                        if (!dtWork.ExecuteSQL("select series_id from brandseries where series_id = '" + prodSeries.series_id.Trim() + "' and brand_id='" + prodSeries.brand_id + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(prodSeries.series_id.Trim() + "系列与" + prodSeries.brand_name + "品牌组合已经存在，请不要重复添加！");
+                        }
+                        if (!dtWork.ExecuteSQL("select series_id from brandseries where series_name = '" + prodSeries.series_name.Trim() + "' and  brand_name='" + prodSeries.brand_name.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(prodSeries.series_name.Trim() + "已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("select series_name from brandseries where series_id = '" + prodSeries.series_id.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            if (errMsg != prodSeries.series_name)
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg(prodSeries.series_name + "系列名与系统中存在的同代号的系列的系列名不一致,");
+                            }
+                        }
+
+                        if (!dtWork.ExecuteSQL("insert into brandseries(series_id,series_name,brand_id,brand_name) "
+                                               + "values('"
+                                               + prodSeries.series_id.Trim() + "','"
+                                               + prodSeries.series_name.Trim() + "','"
+                                               + prodSeries.brand_id.Trim() + "','"
+                                               + prodSeries.brand_name.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from brandseries where series_id  = '" + prodSeries.series_id.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前系列流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMPRODUCT"://商品
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        product = (ConvertDataTableAndList.BaseInforManager.Product)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.Product>(tZipByte1));
+
+                        if (!dtWork.ExecuteSQL("select product_id from product where product_id = '" + product.product_id.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(product.product_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+                        if (product.bytepic != null)
+                        {
+                            if (!SavePic(product.product_id.Trim(), "GoodsPic", product.bytepic))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("保存图片失败! ");
+                            }
+                        }
+                        if (!dtWork.ExecuteSQL("insert into product(productyear,prodkind_name,brand_id,brand_name,prodseries_name,product_id,product_name,englishname,modelm,colors,sizes,price,costprice,prodstyles,units,glasskflood,glasspflood,winning,factorystyle,saleorganization,prodtype," +
+                                                            "labetype,colordescrip,proddescrip,salechannel,subbrand,brandlevel,materialgroup,priceunit,currencycode,glasskcolor,glasspcolor,iislock,mirrorboxid,billingrate,webaddr,picfilepatch,producttype" +
+                                                            ",designrt,profitrt,Mirrorboxid2,Mirrorboxid3,PeiJian,PeiJian2,PeiJian3,PJTongHe,PJTongHe2,PJTongHe3,productgrade,ProductType1,GlassFrameShape,SizeBS,BabyTitle) "
+                                                    + "values('"
+                                                    + product.productyear.Trim() + "','"
+                                                    + product.prodkind_name.Trim() + "','"
+                                                    + product.brand_id.Trim() + "','"
+                                                    + product.brand_name.Trim() + "','"
+                                                    + product.prodseries_name.Trim() + "','"
+                                                    + product.product_id.Trim() + "','"
+                                                    + product.product_name.Trim() + "','"
+                                                    + product.englishname.Trim() + "','"
+                                                    + product.modelm.Trim() + "','"           //由imode改为modelm20090924
+                                                    + product.colors.Trim() + "','"
+                                                    + product.sizes.Trim() + "',"
+                                                    + product.price + ","
+                                                    + product.costprice + ",'"
+                                                    + product.prodstyles.Trim() + "','"
+                                                    + product.units.Trim() + "','"
+                                                    + product.glasskflood.Trim() + "','"
+                                                    + product.glasspflood.Trim() + "',"
+                                                    + product.winning + ",'"
+                                                    + product.factorystyle.Trim() + "','"
+                                                    + product.saleorganization.Trim() + "','"
+                                                    + product.prodtype.Trim() + "','"
+                                                    + product.labetype.Trim() + "','"
+                                                    + product.colordescrip.Trim() + "','"
+                                                    + product.proddescrip.Trim() + "','"
+                                                    + product.salechannel.Trim() + "','"
+                                                    + product.subbrand.Trim() + "','"
+                                                    + product.brandlevel.Trim() + "','"
+                                                    + product.materialgroup.Trim() + "','"
+                                                    + product.priceunit.Trim() + "','"
+                                                    + product.currencycode.Trim() + "','"
+                                                    + product.glasskcolor.Trim() + "','"
+                                                    + product.glasspcolor.Trim() + "',"
+                                                    + (product.iislock == false ? 0 : 1) + ",'"
+                                                    + product.mirrorboxid.Trim() + "',"
+                                                    + product.billingrate + ",'"
+                                                    + product.webaddr.Trim() + "','"
+                                                    + product.picfilepatch + "','"
+                                                    + product.producttype.Trim() + "','"
+                                                    + product.designproting.Trim() + "','"
+                                                    + product.profitproting.Trim() + "','"
+                                                    + product.mirrorboxid2 + "','"
+                                                    + product.mirrorboxid3 + "','"
+                                                    + product.peiJian + "','"
+                                                    + product.peiJian2 + "','"
+                                                    + product.peiJian3 + "',"
+                                                    + (product.pJTongHe == false ? 0 : 1) + ","
+                                                    + (product.pJTongHe2 == false ? 0 : 1) + ","
+                                                    + (product.pJTongHe == false ? 0 : 1) + ",'"
+                                                    + product.productgrade.Trim() + "','"
+                                                    + product.productType1 + "','"
+                                                    + product.glassFrameShape + "','"
+                                                    + product.sizeBS + "','"
+                                                    + product.BabyTitle.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from product where product_id  = '" + product.product_id.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前商品流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+                case "FRMCOMPANYSTANDPRICEEDIT"://标准价
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        dt = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte1), tFrmName);
+
+                        if (dt.Rows.Count > 0)
+                        {
+                            if (!dtWork.ExecuteSQL("delete from tnomalset where onecompany_id='"
+                                                   + dt.Rows[0]["onecompany_id"].ToString().Trim() + "' and  cumkind='"
+                                                   + dt.Rows[0]["cumkind"].ToString().Trim() + "'"))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("删除原有数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                        }
+
+                        for (j15 = 0; j15 < dt.Rows.Count; j15++)
+                        {
+                            if (!dtWork.ExecuteSQL("insert into tnomalset(onecompany_id,product_id,price,cumkind) "
+                                                 + "values('"
+                                                 + dt.Rows[j15]["onecompany_id"].ToString().Trim() + "','"
+                                                 + dt.Rows[j15]["product_id"].ToString().Trim() + "',"
+                                                 + decimal.Parse(dt.Rows[j15]["price"].ToString().Trim()) + ",'"
+                                                 + dt.Rows[j15]["cumkind"].ToString().Trim() + "')"))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMCOMPANYPACTDISC"://合同折扣
+                    {
+                        if ((tZipByte1 == null) || (tZipByte2 == null)) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        contractDisc = (ConvertDataTableAndList.BaseInforManager.ContractDisc)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ContractDisc>(tZipByte1));
+                        dt = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
+                        if (!dtWork.GetDataSet("select max(effenddate) as effenddate from contractdisc where company_id='" + contractDisc.company_id.Trim() + "' and brandname=  '" + contractDisc.brandname.Trim() + "'", tFrmName, ref ds))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!(ds.Tables[tFrmName].Rows[0]["effenddate"] is System.DBNull) && DateTime.Parse(contractDisc.effstartdate.Trim()) <= DateTime.Parse(ds.Tables[tFrmName].Rows[0]["effenddate"].ToString().Trim()))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("当前客户品牌有效期还未失效！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!dtWork.ExecuteSQL("insert into contractdisc(contractid,contractname,contractkind,effstartdate,effenddate,company_id,cumkind,brandname,contractstart,contractend) "
+                                              + "values('"
+                                              + contractDisc.contractid.Trim() + "','"
+                                              + contractDisc.contractname.Trim() + "','"
+                                              + contractDisc.contractkind.Trim() + "','"
+                                              + contractDisc.effstartdate.Trim() + "','"
+                                              + contractDisc.effenddate.Trim() + "','"
+                                              + contractDisc.company_id.Trim() + "','"
+                                              + contractDisc.cumkind.Trim() + "','"
+                                              + contractDisc.brandname.Trim() + "','"
+                                              + contractDisc.contractstart.Trim() + "','"
+                                              + contractDisc.contractend.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入表头数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        for (j16 = 0; j16 < dt.Rows.Count; j16++)
+                        {
+                            if (!dtWork.ExecuteSQL("insert into contractbrandseries(contractid,brand_name,prodseries_name,product_id,contractkind,pricedisc) "
+                                                 + "values('"
+                                                 + contractDisc.contractid.Trim() + "','"
+                                                 + dt.Rows[j16]["brand_name"].ToString().Trim() + "','"
+                                                 + dt.Rows[j16]["prodseries_name"].ToString().Trim() + "','"
+                                                 + dt.Rows[j16]["product_id"].ToString().Trim() + "','"
+                                                 + dt.Rows[j16]["contractkind"].ToString().Trim() + "',"
+                                                 + dt.Rows[j16]["pricedisc"] + ")"))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("插入明细数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from contractdisc where contractid  = '" + contractDisc.contractid.Trim() + "' and brandname=  '" + contractDisc.brandname.Trim()
+                                                + "'  and contractstart='" + contractDisc.contractstart.Trim() + "' and contractend='" + contractDisc.contractend.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前类别流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+
+                case "FRMCOMPANYPROMODISC"://促销折扣
+                    {
+                        if ((tZipByte1 == null) || (tZipByte2 == null)) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        promoDisc = (ConvertDataTableAndList.BaseInforManager.PromoDisc)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.PromoDisc>(tZipByte1));
+
+                        dt = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
+
+                        if (!dtWork.ExecuteSQL("select promoid from promodisc where promoid = '" + promoDisc.promoid.Trim() + "' ", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(promoDisc.promoid.Trim() + "，已经存在，请不要重复添加！");
+                        }
+                        if (!dtWork.ExecuteSQL("insert into promodisc(promoid,promoname,promokind,effstartdate,effenddate,contractid,cumkind) "
+                                              + "values('"
+                                              + promoDisc.promoid.Trim() + "','"
+                                              + promoDisc.promoname.Trim() + "','"
+                                              + promoDisc.promokind.Trim() + "','"
+                                              + promoDisc.effstartdate.Trim() + "','"
+                                              + promoDisc.effenddate.Trim() + "','"
+                                              + promoDisc.contractid.Trim() + "','"
+                                              + promoDisc.cumkind.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入表头数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        for (j17 = 0; j17 < dt.Rows.Count; j17++)
+                        {
+                            if (dt.Rows[j17]["kindno"].ToString().Trim() == "1")
+                            {
+                                if (!dtWork.ExecuteSQL("insert into promobrandseries(promoid,brand_name,prodseries_name,product_id,pricedisc) "
+                                                     + "values('"
+                                                     + promoDisc.promoid.Trim() + "','"
+                                                     + dt.Rows[j17]["brand_name"].ToString().Trim() + "','"
+                                                     + dt.Rows[j17]["prodseries_name"].ToString().Trim() + "','"
+                                                     + dt.Rows[j17]["product_id"].ToString().Trim() + "',"
+                                                     + dt.Rows[j17]["pricedisc"] + ")"))
+                                {
+                                    SetUserSession("ServerUp", "False");
+                                    throw CapturingError.throwErrMsg("插入明细数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                                }
+                            }
+                            else
+                            {
+                                if (!dtWork.ExecuteSQL("insert into promoareacompany(promoid,city_id,city_name,company_id,city_no,belonecompany_id) "
+                                                      + "values('"
+                                                      + promoDisc.promoid.Trim() + "','"
+                                                      + dt.Rows[j17]["city_id"].ToString().Trim() + "','"
+                                                      + dt.Rows[j17]["city_name"].ToString().Trim() + "','"
+                                                      + dt.Rows[j17]["company_id"].ToString().Trim() + "',"
+                                                      + int.Parse(dt.Rows[j17]["city_no"].ToString().Trim()) + ",'"
+                                                      + dt.Rows[j17]["belonecompany_id"].ToString().Trim()
+                                                      + "')"))
+                                {
+                                    SetUserSession("ServerUp", "False");
+                                    throw CapturingError.throwErrMsg("插入明细数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                                }
+                            }
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from promodisc where promoid  = '" + promoDisc.promoid.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前类别流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMAREA"://地区
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        downArea = (ConvertDataTableAndList.BaseInforManager.DownArea)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownArea>(tZipByte1));
+
+                        if (!dtWork.ExecuteSQL("select area_id from area where area_id = '" + downArea.area_id.Trim() + "' and area_name = '" + downArea.area_name.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(downArea.area_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+                        if (!dtWork.ExecuteSQL("insert into area(area_id,area_name,area_h) "
+                                                 + "values('"
+                                                 + downArea.area_id.Trim() + "','"
+                                                 + downArea.area_name.Trim() + "',"
+                                                 + downArea.area_h + ")"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select area_no from area where area_id  = '" + downArea.area_id.Trim() + "' and area_name = '" + downArea.area_name.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("返回当前记录流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMCREDITMANAGE"://信用管理
+                    {
+                        c1 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1);
+                        if (!dtWork.ExecuteSQL("select consumer from creditManage where consumer = '" + c1.Field1.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(c1.Field1.Trim() + "，已经存在，请不要重复添加！");
+                        }
+                        if (!dtWork.ExecuteSQL("insert into creditManage(consumer,consumerName,isLock,creditStanding) "
+                                              + "values('"
+                                              + c1.Field1.Trim() + "','"
+                                              + c1.Field4.Trim() + "','"
+                                              + c1.Field2.Trim() + "',"
+                                              + c1.Field3.Trim() + ")"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        return i1;
+                    }
+                case "FRMCREDITMANAGEBATCH"://信用管理导入
+                    {
+                        c2 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1);
+
+                        if (!dtWork.ExecuteSQL("select consumer from creditManage where consumer = '" + c2.Field3.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            if (!dtWork.ExecuteSQL(c2.Field2, ref errMsg))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("数据库更新发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+
+                        }
+                        else
+                        {
+                            if (!dtWork.ExecuteSQL(c2.Field1, ref errMsg))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("数据库添加发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                        }
+                        return i1;
+                    }
+                case "FRMSUPPLIER"://供应商
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        downSupplier = (ConvertDataTableAndList.BaseInforManager.DownSupplier)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownSupplier>(tZipByte1));
+                        if (!dtWork.ExecuteSQL("select supplier_id from supplier where supplier_id = '" + downSupplier.supplier_id.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(downSupplier.supplier_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+                        if (!dtWork.ExecuteSQL("insert into supplier(supplier_id,supplier_na,link,job,tel,mobile,fax,corpaddr) "
+                                               + "values('"
+                                               + downSupplier.supplier_id.Trim() + "','"
+                                               + downSupplier.supplier_na.Trim() + "','"
+                                               + downSupplier.link.Trim() + "','"
+                                               + downSupplier.job.Trim() + "','"
+                                               + downSupplier.tel.Trim() + "','"
+                                               + downSupplier.mobile.Trim() + "','"
+                                               + downSupplier.fax.Trim() + "','"
+                                               + downSupplier.corpaddr.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from supplier where supplier_id  = '" + downSupplier.supplier_id.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMSTOCK"://仓库
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        downStock = (ConvertDataTableAndList.BaseInforManager.DownStock)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownStock>(tZipByte1));
+
+                        if (!dtWork.ExecuteSQL("select stock_name from stock where stock_id = '" + downStock.stock_id.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(downStock.stock_id.Trim() + "，已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("insert into stock(stock_id,stock_name,ifcalculate,tel,addr) "
+                                               + "values('"
+                                               + downStock.stock_id.Trim() + "','"
+                                               + downStock.stock_name.Trim() + "',"
+                                               + (downStock.ifcalculate == false ? 0 : 1) + ",'"
+                                               + downStock.tel.Trim() + "','"
+                                               + downStock.addr.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from stock where stock_id  = '" + downStock.stock_id.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("返回当前仓库流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMSTORAGEINSOPEN"://初始化库存
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        accountOpenStorage = (ConvertDataTableAndList.BaseInforManager.AccountOpenStorage)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenStorage>(tZipByte1));
+                        if (!dtWork.ExecuteSQL("select company_id  from company where company_id= '" + accountOpenStorage.company_id.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("新增数据失败！" + '\n' + "客户编号：" + accountOpenStorage.company_id.Trim() + " 没有维护\n");
+                        }
+                        errMsg = "";
+
+                        if (!dtWork.ExecuteSQL("select brand_id  from brand  where brand_id= '" + accountOpenStorage.brand_id.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("新增数据失败！" + '\n' + "品牌编号：" + accountOpenStorage.brand_id.Trim() + " 没有维护\n");
+                        }
+                        errMsg = "";
+
+                        if (!dtWork.ExecuteSQL("select recid from AccountOpenStorage where syear='"
+                                               + accountOpenStorage.syear.Trim() + "' and  company_id = '"
+                                               + accountOpenStorage.company_id.Trim() + "' and brand_id = '"
+                                               + accountOpenStorage.brand_id.Trim() + "' and stype = '"
+                                               + accountOpenStorage.stype.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        //已经存在则修改数量和金额
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            if (!dtWork.ExecuteSQL("update AccountOpenStorage set sqty=" + accountOpenStorage.sqty + ",sprice=" + accountOpenStorage.sprice + " "
+                                                    + " where syear='" + accountOpenStorage.syear.Trim() + "' and   brand_id = '" + accountOpenStorage.brand_id.Trim() + "' and  company_id = '" + accountOpenStorage.company_id.Trim() + "' and stype='" + accountOpenStorage.stype.Trim() + "'"))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("修改数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                        }
+                        else
+                        {
+                            if (!dtWork.ExecuteSQL("insert into AccountOpenStorage(stype,syear,company_id,brand_name,brand_id,sqty,sprice) "
+                                                  + "values('"
+                                                  + accountOpenStorage.stype.Trim() + "','"
+                                                  + accountOpenStorage.syear.Trim() + "','"
+                                                  + accountOpenStorage.company_id.Trim() + "','"
+                                                  + accountOpenStorage.brand_name.Trim() + "','"
+                                                  + accountOpenStorage.brand_id.Trim() + "',"
+                                                  + accountOpenStorage.sqty + ","
+                                                  + accountOpenStorage.sprice + ")"))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                        }
+                        if (!dtWork.ExecuteSQL("select recid from AccountOpenStorage where syear='"
+                                               + accountOpenStorage.syear.Trim() + "' and  company_id = '"
+                                               + accountOpenStorage.company_id.Trim() + "' and brand_id = '"
+                                               + accountOpenStorage.brand_id.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMVATBILLINAOPEN"://初始化应收单
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        accountOpenBill = (ConvertDataTableAndList.BaseInforManager.AccountOpenBill)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenBill>(tZipByte1));
+                        if (!dtWork.ExecuteSQL("select recid from peigdno where peigoodlno='" + accountOpenBill.peigoodlno.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("修改数据失败！" + '\n' + "配货\\退货单编号不存在，请重新输入 !\n");
+                        }
+                        errMsg = "";
+
+
+                        if (!dtWork.ExecuteSQL("select recid from AccountOpenBill where peigoodlno='" + accountOpenBill.peigoodlno.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            if (!dtWork.ExecuteSQL("update AccountOpenBill set BankCertificate='" + accountOpenBill.bankCertificate + "' where peigoodlno='" + accountOpenBill.peigoodlno.Trim() + "'"))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("修改数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                        }
+                        else
+                        {
+                            if (!dtWork.ExecuteSQL("insert into AccountOpenBill(peigoodlno,BankCertificate) "
+                                                  + "values('"
+                                                  + accountOpenBill.peigoodlno.Trim() + "','"
+                                                  + accountOpenBill.bankCertificate.Trim() + "')"))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                        }
+                        if (!dtWork.ExecuteSQL("select recid from AccountOpenBill where peigoodlno='" + accountOpenBill.peigoodlno.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMGATHERINGINAOPEN"://初始化收款单
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        accountOpenGetherRecord = (ConvertDataTableAndList.BaseInforManager.AccountOpenGetherRecord)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenGetherRecord>(tZipByte1));
+                        if (!dtWork.ExecuteSQL("select company_id from company where company_id='" + accountOpenGetherRecord.company_id.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("修改数据失败！" + "客户编号：" + accountOpenGetherRecord.company_id.Trim() + " 没有维护\n");
+                        }
+                        errMsg = "";
+                        if (!dtWork.ExecuteSQL("insert into AccountOpenGetherRecord(company_id,getherDate,getherprice) "
+                                                + "values('" + accountOpenGetherRecord.company_id + "','"
+                                                + accountOpenGetherRecord.getherDate.ToString("yyyy-MM-dd") + "','"
+                                                + accountOpenGetherRecord.getherprice + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("select max(recid) as recid from AccountOpenGetherRecord where company_id='" + accountOpenGetherRecord.company_id.Trim() + "' and getherDate='" + accountOpenGetherRecord.getherDate.ToString("yyyy-MM-dd") + "' and getherprice='" + accountOpenGetherRecord.getherprice + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMEXPRESSCOMPANY"://物流公司
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        downExpresscompany = (ConvertDataTableAndList.BaseInforManager.DownExpresscompany)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownExpresscompany>(tZipByte1));
+                        if (!dtWork.ExecuteSQL("select expressname from expresscompany where expressname = '" + downExpresscompany.expressname.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(downExpresscompany.expressname.Trim() + "，已经存在，请不要重复添加！");
+                        }
+                        if (!dtWork.ExecuteSQL("insert into expresscompany(expressname,expresstel,expressman) "
+                                                 + "values('"
+                                                 + downExpresscompany.expressname.Trim() + "','"
+                                                 + downExpresscompany.expresstel.Trim() + "','"
+                                                 + downExpresscompany.expressman.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from expresscompany where expressname  = '" + downExpresscompany.expressname.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("获取当前物流公司流水号失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMMOBILAREA"://手机区域
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        downMobilarea = (ConvertDataTableAndList.BaseInforManager.DownMobilarea)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownMobilarea>(tZipByte1));
+                        if (!dtWork.ExecuteSQL("select mobnum from captcha..mobilarea where mobnum = '" + downMobilarea.mobnum.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(downMobilarea.mobnum.Trim() + "，已经存在，请不要重复添加！");
+                        }
+                        if (!dtWork.ExecuteSQL("insert into captcha..mobilarea(mobnum,area_id,area_name) "
+                                                 + "values('"
+                                                 + downMobilarea.mobnum.Trim() + "','"
+                                                 + downMobilarea.area_id.Trim() + "','"
+                                                 + downMobilarea.area_name.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from captcha..mobilarea where mobnum  = '" + downMobilarea.mobnum.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("返回数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMDELIPERSON"://收货人信息
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        downDeliperson = (ConvertDataTableAndList.BaseInforManager.DownDeliperson)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownDeliperson>(tZipByte1));
+                        if (!dtWork.ExecuteSQL("Select deliperson from delivery where deliperson  = '" + downDeliperson.deliperson.Trim() + "' and linktel  = '" + downDeliperson.linktel.Trim() + "' and deliaddr='" + downDeliperson.deliaddr.Trim() + "' and company_id='" + downDeliperson.company_id.Trim() + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(downDeliperson.deliperson.Trim() + "，收货信息已存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("insert into delivery(deliperson,linktel,deliaddr,company_id) "
+                                                 + "values('"
+                                                 + downDeliperson.deliperson.Trim() + "','"
+                                                 + downDeliperson.linktel.Trim() + "','"
+                                                 + downDeliperson.deliaddr.Trim() + "','"
+                                                 + downDeliperson.company_id.Trim() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from delivery where deliperson  = '" + downDeliperson.deliperson.Trim() + "' and linktel  = '" + downDeliperson.linktel.Trim() + "' and deliaddr='" + downDeliperson.deliaddr.Trim() + "' and company_id='" + downDeliperson.company_id.Trim() + "'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMCUSTCHANGEBEAT":
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        dt = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte1), tFrmName);
+                        for (i18 = 0; i18 < dt.Rows.Count; i18++)
+                        {
+                            //更改大店
+                            if (!dtWork.ExecuteSQL("update company set suser_id='"
+                                                    + dt.Rows[i18]["suser_id"].ToString().Trim() + "',provice_id='"
+                                                    + dt.Rows[i18]["provice_id"].ToString().Trim() + "',provice_name='"
+                                                    + dt.Rows[i18]["provice_name"].ToString().Trim() + "',area_id='"
+                                                    + dt.Rows[i18]["area_id"].ToString().Trim() + "',area_name='"
+                                                    + dt.Rows[i18]["area_name"].ToString().Trim() + "',belarea_name='"
+                                                    + dt.Rows[i18]["belarea_name"].ToString().Trim() + "',company_h="
+                                                    + int.Parse(dt.Rows[i18]["company_h"].ToString().Trim())
+                                                    + " where company_no=" + int.Parse(dt.Rows[i18]["company_no"].ToString().Trim()) + " and compkind='零售商'"))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("变更客户归属区域数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+
+                            //更改小店
+
+                            if (!dtWork.ExecuteSQL("update company set suser_id='"
+                                               + dt.Rows[i18]["suser_id"].ToString().Trim() + "',provice_id='"
+                                               + dt.Rows[i18]["provice_id"].ToString().Trim() + "',provice_name='"
+                                               + dt.Rows[i18]["provice_name"].ToString().Trim() + "',area_id='"
+                                               + dt.Rows[i18]["area_id"].ToString().Trim() + "',area_name='"
+                                               + dt.Rows[i18]["area_name"].ToString().Trim() + "',belarea_name='"
+                                               + dt.Rows[i18]["belarea_name"].ToString().Trim() 
+                                               + "' where company_h=" + int.Parse(dt.Rows[i18]["company_no"].ToString().Trim()) + " and compkind='分销店'"))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("变更分销店归属区域数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMCONTROCTDISCOUNT":
+                    {
+                        if ((tZipByte1 == null) || (tZipByte2 == null)) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+                        contractDisc1 = (ConvertDataTableAndList.BaseInforManager.ContractDisc)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ContractDisc>(tZipByte1));
+
+                        dt1 = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
+                        for (i19 = 0; i19 < dt1.Rows.Count; i19++)
+                        {
+                            if (!dtWork.ExecuteSQL("insert into ContractDiscount(customer_id,brand,frame_type,account_type,payment_term,rebate_index,rebate_amount,return_rate,special_clause,discount,remark,contract_id)"
+                                                    + "values('"
+                                                    + contractDisc1.company_id.Trim() + "','"
+                                                    + dt1.Rows[i19]["brand"].ToString().Trim() + "','"
+                                                    + dt1.Rows[i19]["frame_type"].ToString().Trim() + "','"
+                                                    + dt1.Rows[i19]["account_type"].ToString().Trim() + "','"
+                                                    + dt1.Rows[i19]["payment_term"].ToString().Trim() + "','"
+                                                    + dt1.Rows[i19]["rebate_index"].ToString().Trim() + "','"
+                                                    + dt1.Rows[i19]["rebate_amount"].ToString().Trim() + "','"
+                                                    + dt1.Rows[i19]["return_rate"].ToString().Trim() + "','"
+                                                    + dt1.Rows[i19]["special_clause"].ToString().Trim() + "','"
+                                                    + dt1.Rows[i19]["discount"].ToString().Trim() + "','"
+                                                    + dt1.Rows[i19]["remark"].ToString().Trim() + "','"
+                                                    + contractDisc1.contractid.Trim() + "' )"))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMCREDITBASICALLOCIT":
+
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        c3 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1);
+
+                        if (!dtWork.ExecuteSQL("select * from CreditBasicAllocat where CooperativeBrand = '" + c3.Field1.Trim() + "'and StoreKind = '" + c3.Field2.Trim()
+                            + "'and StoreLevel = '" + c3.Field3.Trim() + "'and StandardShowNum = '" + c3.Field5.Trim() + "'and AverUnitPrice = '" + c3.Field4.Trim()
+                            + "'", ref errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("数据已经存在，请不要重复添加！");
+                        }
+
+                        if (!dtWork.ExecuteSQL("insert into CreditBasicAllocat(CooperativeBrand,StoreKind,StoreLevel,AverUnitPrice,StandardShowNum) "
+                            + "values('" + c3.Field1.Trim() + "','" + c3.Field2.Trim() + "','" + c3.Field3.Trim() + "','" + c3.Field4.Trim() + "','" + c3.Field5.Trim()
+                            + " ')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("Select recid from CreditBasicAllocat where CooperativeBrand  = '" + c3.Field1.Trim() + "'and StoreKind = '"
+                            + c3.Field2.Trim() + "'and StoreLevel = '" + c3.Field3.Trim() + "' ", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("返回数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+                
+
+                case "FRMCOMMISSIONSET":
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        commissionSet = (ConvertDataTableAndList.BaseInforManager.CommissionSet)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.CommissionSet>(tZipByte1));
+
+                        if (!dtWork.ExecuteSQL("insert into commissionSet(startdate,enddate,companyType,areaName,IsNewArea,brand,glassName,salesID,salesType,saleSbalance) " +
+                        "values ('" + commissionSet.startdate.Trim() + "','" + commissionSet.enddate.Trim() + "','" + commissionSet.companyType.Trim() +
+                        "','" + commissionSet.areaName.Trim() + "','" + commissionSet.isNewArea.Trim() + "','" + commissionSet.brand.Trim() + "','" + commissionSet.glassName.Trim()
+                        + "','" + commissionSet.salesNo.Trim() + "','" + commissionSet.salesType.Trim() + "','" + commissionSet.saleSbalance.ToString() + "')"))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+                        if (!dtWork.ExecuteSQL("select recid from commissionSet where startdate =  '" + commissionSet.startdate.Trim()
+                            +"' and  enddate= '"+ commissionSet.enddate.Trim()+"' and brand ='"+commissionSet.brand.Trim()+"' and  glassName='"+commissionSet.glassName.Trim()+"' and IsNewArea='"+commissionSet.isNewArea.Trim()+
+                            "' and companyType='"+commissionSet.companyType.Trim()+"' and salesID='"+commissionSet.salesNo.Trim()+"' and saleSbalance='"+commissionSet.saleSbalance.ToString()+"'", ref i1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg("返回数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                        }
+
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+                case "FRMIMPORTDIRECTCUST":
+                    {
+                        if (tZipByte2 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        dt1 = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
+                        
+                        dtWork.addPara("@tTableName", "#" + tFrmName, SqlDbType.VarChar, 60);
+                        dtWork.addPara("@retValue", "", SqlDbType.VarChar, 300, ParameterDirection.Output);
+                        if (!dtWork.StoreTemporaryGetString(dt1, "AddImportDirectCust", AccessDataSource.AccessDataSource_Win.Exectype.TemporaryTable, ref qCode1))
+                        {
+                            SetUserSession("ServerUp", "False");
+                            throw CapturingError.throwErrMsg(dtWork.Errmsg.Trim());
+                        }
+                        return int.Parse(qCode1);
+                    }
+
+                case "FRMCOMPANYDATAUP1":
+                    {
+                        if (tZipByte2 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        dt1 = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
+                        qqCode = "";
+                        for (i20 = 0; i20 < dt1.Rows.Count; i20++)
+                        { 
+                            //验证客户编码是否已经存在
+                            ds2 = new DataSet();
+                            if (!dtWork.GetDataSet("select * from company where compkind<>'区域' and company_id = '" + dt1.Rows[i20]["company_id"].ToString().Trim() + "'", tFrmName, ref ds2))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("查询客户的流水号发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                            if (ds2.Tables[0].Rows.Count > 0)
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("客户已经存在！");
+                            }
+                            qqCode = "insert into company(company_id,company_na,company_name,tel, mobile,link,corpaddr," +
+                             " beat_name, beat_id,sale_name, sale_id,cumtype,intercondition,deliverypriority,salstatus,MobileSend,searchkeywords,EmailSend,EmailSend1,provice_name,provice_id,area_name,area_id,belarea_name,company_h,compkind,busikind,disc,suser_id,accountdate) "
+                             + "values('"
+                             + dt1.Rows[i20]["company_id"].ToString().Trim() + "','"
+                             + dt1.Rows[i20]["company_na"].ToString().Trim() + "','"
+                             + dt1.Rows[i20]["company_name"].ToString().Trim() + "','"
+                             + dt1.Rows[i20]["tel"].ToString().Trim() + "','"
+                             + dt1.Rows[i20]["mobile"].ToString().Trim() + "','"
+                             + dt1.Rows[i20]["link"].ToString().Trim() + "','"
+                             + dt1.Rows[i20]["corpaddr"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["beat_name"].ToString ().Trim ()  + "','"
+                              + dt1.Rows[i20]["beat_id"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["sale_name"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["sale_id"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["cumtype"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["intercondition"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["deliverypriority"].ToString().Trim() + "',"
+                              + " " + (dt1.Rows[i20]["salstatus"].ToString().Trim() == "正常销售" ? 1 : 0) + ",'"
+                              + dt1.Rows[i20]["MobileSend"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["searchkeywords"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["EmailSend"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["EmailSend1"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["provice_name"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["provice_id"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["area_name"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["area_id"].ToString().Trim() + "','"
+                              + dt1.Rows[i20]["belarea_name"].ToString().Trim() + "',"
+                              + dt1.Rows[i20]["company_h"].ToString().Trim() + ",'零售商','直营',100,'"
+                              + dt1.Rows[i20]["beat_id"].ToString().Trim() + "','"
+                              + DateTime.Now.ToString("yyyy-MM-dd") + "')";
+                                
+                            if (!dtWork.ExecuteSQL(qqCode))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg(dt1.Rows[i20]["company_id"].ToString().Trim() + "客户导入失败,错误为:" + dtWork.Errmsg.Trim());
+                            }
+                            ds2 = new DataSet();
+                            if (!dtWork.GetDataSet("select company_no from company where compkind<>'区域' and company_id = '" + dt1.Rows[i20]["company_id"].ToString().Trim() + "'", tFrmName, ref ds2))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("查询客户的流水号发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                            if (ds2.Tables[0].Rows.Count <= 0)
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("未找到刚写入的"+ dt1.Rows[i20]["company_id"].ToString().Trim() + "客户，将无法创建主分店！");
+                            }
+
+                            qqCode = "insert into company(company_id,company_na,company_name,tel, mobile,link,corpaddr," +
+                         " beat_name, beat_id,sale_name, sale_id,cumtype,intercondition,deliverypriority,salstatus,MobileSend,searchkeywords,EmailSend,EmailSend1,provice_name,provice_id,area_name,area_id,belarea_name,company_h,compkind,busikind,disc,suser_id,accountdate) "
+                         + "values('"
+                         + dt1.Rows[i20]["company_id"].ToString().Trim() + "SH','"
+                         + dt1.Rows[i20]["company_na"].ToString().Trim() + "','"
+                         + dt1.Rows[i20]["company_name"].ToString().Trim() + "','"
+                         + dt1.Rows[i20]["tel"].ToString().Trim() + "','"
+                         + dt1.Rows[i20]["mobile"].ToString().Trim() + "','"
+                         + dt1.Rows[i20]["link"].ToString().Trim() + "','"
+                         + dt1.Rows[i20]["corpaddr"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["beat_name"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["beat_id"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["sale_name"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["sale_id"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["cumtype"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["intercondition"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["deliverypriority"].ToString().Trim() + "',"
+                          + " " + (dt1.Rows[i20]["salstatus"].ToString().Trim() == "正常销售" ? 1 : 0) + ",'"
+                          + dt1.Rows[i20]["MobileSend"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["searchkeywords"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["EmailSend"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["EmailSend1"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["provice_name"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["provice_id"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["area_name"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["area_id"].ToString().Trim() + "','"
+                          + dt1.Rows[i20]["belarea_name"].ToString().Trim() + "',"
+                          + ds2.Tables[0].Rows[0][0].ToString() + " ,'分销店','直营',100,'"
+                          + dt1.Rows[i20]["beat_id"].ToString().Trim() + "','"
+                          + DateTime.Now.ToString("yyyy-MM-dd") + "')";
+                            if (!dtWork.ExecuteSQL(qqCode))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg(dt1.Rows[i20]["company_id"].ToString().Trim() + "客户的主分店创建失败,错误为:" + dtWork.Errmsg.Trim());
+                            }
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMCOMPANYDATAUP":
+                    {
+                        if (tZipByte2 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        dt1 = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
+                     
+                        for (i21 = 0; i21 < dt1.Rows.Count; i21++)
+                        { 
+                            if (!dtWork.ExecuteSQL("insert into company(company_na,Latentcompany_id,latentcompany_name,sale_name ,intercondition," +
+                                                    "cumspec, representative,registercapital,registeraddr,depositbank," +
+                                                    "invoicekind,dutyparagraph,tel,fax,link,job,mobile,MobileSend,EnableMobileSend,EmailSend,EnableEmailSend," +
+                                                    "EnableEmailSend1,EmailSend1,deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salesgrade," +
+                                                    "brand_name,corpaddr,memo1,accountdate,company_h,provice_name,area_name,beat_name," +
+                                                    "evaluate,creditLevel,CompanyType,empLast,DeliveryFormat,DeliveryPrintFormat,ReturnFormat," +
+                                                    "companyclass,sale_id,company_id,compkind,busikind)"
+                                                  +"values('"
+                                                  + dt1.Rows[i21]["company_na"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["Latentcompany_id"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["latentcompany_name"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["sale_name"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["intercondition"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["cumspec"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["representative"].ToString().Trim() + "',"
+                                                  + decimal.Parse(dt1.Rows[i21]["registercapital"].ToString().Trim()) + ",'"
+                                                  + dt1.Rows[i21]["registeraddr"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["depositbank"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["invoicekind"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["dutyparagraph"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["tel"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["fax"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["link"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["job"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["mobile"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["MobileSend"].ToString().Trim() + "','"
+                                                  + (dt1.Rows[i21]["EnableMobileSend"].ToString().Trim() == "是" ? 1 : 0) + "','"
+                                                  + dt1.Rows[i21]["EmailSend"].ToString().Trim() + "','"
+                                                  + (dt1.Rows[i21]["EnableEmailSend"].ToString().Trim() == "是" ? 1 : 0) + "','"
+                                                  + (dt1.Rows[i21]["EnableEmailSend1"].ToString().Trim() == "是" ? 1 : 0) + "','"
+                                                  + dt1.Rows[i21]["EmailSend1"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["deliverypriority"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["searchkeywords"].ToString().Trim() + "','"
+                                                  + decimal.Parse(dt1.Rows[i21]["storesnub"].ToString().Trim()) + "','"
+                                                  + dt1.Rows[i21]["cumtype"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["kacum"].ToString().Trim() + "','"
+                                                  + (dt1.Rows[i21]["ifwinning"].ToString().Trim() == "是" ? 1 : 0) + "','"
+                                                  + dt1.Rows[i21]["salesgrade"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["brand_name"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["corpaddr"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["memo1"].ToString().Trim() + "','"
+                                                  + DateTime.Now.Date.ToString("yyyy-MM-dd") + "',"
+                                                  + decimal.Parse(dt1.Rows[i21]["company_h"].ToString().Trim()) + ",'"
+                                                  + dt1.Rows[i21]["provice_name"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["area_name"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["beat_name"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["evaluate"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["creditLevel"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["CompanyType"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["empLast"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["DeliveryFormat"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["DeliveryPrintFormat"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["ReturnFormat"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["companyclass"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["sale_id"].ToString().Trim() + "','"
+                                                  + dt1.Rows[i21]["company_id"].ToString().Trim() + "','零售商','直营')"))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMCOMPANYDATACHILDUP":
+                    {
+                        if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        c5 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1);
+                        if (tZipByte2 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+                        dt1 = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
+
+                        for (i22 = 0; i22 < dt1.Rows.Count; i22++)
+                        {
+                            i23 = 0;
+                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,whetheroffice,tel,link,job,mobile,beat_name,provice_name,area_name,compkind,busikind,company_h)"
+                                                 + "values('"
+                                                 + dt1.Rows[i22]["company_id"].ToString().Trim() + "SH','"
+                                                 + dt1.Rows[i22]["company_na"].ToString().Trim() + "',"
+                                                 + i23 + ",'"
+                                                 + dt1.Rows[i22]["tel"].ToString().Trim() + "','"
+                                                 + dt1.Rows[i22]["link"].ToString().Trim() + "','"
+                                                 + dt1.Rows[i22]["job"].ToString().Trim() + "','"
+                                                 + dt1.Rows[i22]["mobile"].ToString().Trim() + "','"
+                                                 + dt1.Rows[i22]["beat_name"].ToString().Trim() + "','"
+                                                 + dt1.Rows[i22]["provice_name"].ToString().Trim() + "','"
+                                                 + dt1.Rows[i22]["area_name"].ToString().Trim() + "','分销店','直营',"
+                                                 + decimal.Parse(c5.Field1) + ")"))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+                case "FRMCOMPANYDATACHILDALLUP":
+                    {
+                        if (tZipByte2 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
+
+                        dt1 = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
+
+                        for (i24 = 0; i24 < dt1.Rows.Count; i24++)
+                        {
+                            if (!dtWork.ExecuteSQL("select * from company where company_id = '" + dt1.Rows[i24]["company_id"].ToString().Trim() + "'", ref errMsg))
+                            {
+                                SetUserSession("ServerUp", "False");
+                                throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
+                            }
+                            if (!string.IsNullOrEmpty(errMsg))
+                            {
+                                if (!dtWork.ExecuteSQL(string.Format("update company set company_na='{0}',whetheroffice='{1}',district='{2}',tel='{3}',link='{4}',job='{5}',mobile='{6}',"
+                                                                           + "shoparea='{7}',salesmoney='{8}',salesgrade='{9}',mktgrade='{10}',otherbrand='{11}',cooperation='{12}',"
+                                                                           + "lightbrand='{13}',vmchance='{14}',shoplocation='{15}',thefloor='{16}',"
+                                                                           + "brand_name='{17}',brandbar='{18}',brandadvert='{19}',corpaddr='{20}',beat_name='{21}',"
+                                                                           + "provice_name='{22}',area_name='{23}',company_h='{24}'"
+                                                                           + " where company_id='{25}'",
+                                                      dt1.Rows[i24]["company_na"].ToString().Trim(),
+                                                      (dt1.Rows[i24]["whetheroffice"].ToString().Trim() == "是" ? 1 : 0),
+                                                      dt1.Rows[i24]["district"].ToString().Trim(),
+                                                      dt1.Rows[i24]["tel"].ToString().Trim(),
+                                                      dt1.Rows[i24]["link"].ToString().Trim(),
+                                                      dt1.Rows[i24]["job"].ToString().Trim(),
+                                                      dt1.Rows[i24]["mobile"].ToString().Trim(),
+                                                      decimal.Parse(dt1.Rows[i24]["shoparea"].ToString().Trim()),
+                                                      decimal.Parse(dt1.Rows[i24]["salesmoney"].ToString().Trim()),
+                                                      dt1.Rows[i24]["salesgrade"].ToString().Trim(),
+                                                      dt1.Rows[i24]["mktgrade"].ToString().Trim(),
+                                                      dt1.Rows[i24]["otherbrand"].ToString().Trim(),
+                                                      dt1.Rows[i24]["cooperation"].ToString().Trim(),
+                                                      dt1.Rows[i24]["lightbrand"].ToString().Trim(),
+                                                      dt1.Rows[i24]["vmchance"].ToString().Trim(),
+                                                      (dt1.Rows[i24]["shoplocation"].ToString().Trim() == "是" ? 1 : 0),
+                                                      dt1.Rows[i24]["thefloor"].ToString().Trim(),
+                                                      (dt1.Rows[i24]["brand_name"].ToString().Trim() == "是" ? 1 : 0),
+                                                      (dt1.Rows[i24]["brandbar"].ToString().Trim() == "是" ? 1 : 0),
+                                                      dt1.Rows[i24]["brandadvert"].ToString().Trim(),
+                                                      dt1.Rows[i24]["corpaddr"].ToString().Trim(),
+                                                      dt1.Rows[i24]["beat_name"].ToString().Trim(),
+                                                      dt1.Rows[i24]["provice_name"].ToString().Trim(),
+                                                      dt1.Rows[i24]["area_name"].ToString().Trim(),
+                                                      decimal.Parse(dt1.Rows[i24]["company_h"].ToString().Trim()),
+                                                      dt1.Rows[i24]["company_id"].ToString().Trim())))
+                                {
+                                    SetUserSession("ServerUp", "False");
+                                    throw CapturingError.throwErrMsg("数据更新失败！" + '\n' + dtWork.Errmsg.Trim());
+                                }
+                            }
+                            else
+                            {
+                                if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,whetheroffice,district,tel,link,job,mobile,"
+                                                                          + "shoparea,salesmoney,salesgrade,mktgrade,otherbrand,cooperation,"
+                                                                          + "lightbrand,vmchance,shoplocation,thefloor,"
+                                                                          + "brand_name,brandbar,brandadvert,corpaddr,beat_name,"
+                                                                          + "provice_name,area_name,company_h,compkind,busikind)"
+                                                                + "values('"
+                                                                + dt1.Rows[i24]["company_id"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["company_na"].ToString().Trim() + "',"
+                                                                + (dt1.Rows[i24]["whetheroffice"].ToString().Trim() == "是" ? 1 : 0) + ",'"
+                                                                + dt1.Rows[i24]["district"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["tel"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["link"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["job"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["mobile"].ToString().Trim() + "',"
+                                                                + decimal.Parse(dt1.Rows[i24]["shoparea"].ToString().Trim()) + ","
+                                                                + decimal.Parse(dt1.Rows[i24]["salesmoney"].ToString().Trim()) + ",'"
+                                                                + dt1.Rows[i24]["salesgrade"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["mktgrade"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["otherbrand"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["cooperation"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["lightbrand"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["vmchance"].ToString().Trim() + "',"
+                                                                + (dt1.Rows[i24]["shoplocation"].ToString().Trim() == "是" ? 1 : 0) + ",'"
+                                                                + dt1.Rows[i24]["thefloor"].ToString().Trim() + "',"
+                                                                + (dt1.Rows[i24]["brand_name"].ToString().Trim() == "是" ? 1 : 0) + ","
+                                                                + (dt1.Rows[i24]["brandbar"].ToString().Trim() == "是" ? 1 : 0) + ",'"
+                                                                + dt1.Rows[i24]["brandadvert"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["corpaddr"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["beat_name"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["provice_name"].ToString().Trim() + "','"
+                                                                + dt1.Rows[i24]["area_name"].ToString().Trim() + "',"
+                                                                + decimal.Parse(dt1.Rows[i24]["company_h"].ToString().Trim()) + ",'分销店','直营')"))
+                                {
+                                    SetUserSession("ServerUp", "False");
+                                    throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
+                                }
+                            }
+                        }
+                        SetUserSession("ServerUp", "True");
+                        return i1;
+                    }
+
+
+                default:
+                    SetUserSession("ServerUp", "False");
+                    CapturingError.throwErrMsg(this + "不存在.");
+                    break;
+            }
+
+        }
+        catch (Exception err)
+        {
+            SetUserSession("ServerUp", "False");
+            throw CapturingError.throwErrMsg(err.Message.Trim());
+        }
+        return i1;
+
+    }
+    #endregion
+}
+}
