@@ -6,10 +6,6 @@ using System.Web.Caching;
 using System.Data;
 using System.Web.Security;
 using AccessDataSource;
-using CayType;
-using CCS_Model;
-using CCS_DAL;
-using PublicVar;
 
 
 

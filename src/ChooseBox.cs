@@ -20,6 +20,10 @@ namespace priteTor
 {
     public partial class ChooseBox : System.Web.Services.WebService
     {
+        AccessDataSource.AccessDataSource_Win dtWork = new AccessDataSource.AccessDataSource_Win(CCS2012.Pubvar.cServerIp.Trim(), CCS2012.Pubvar.cDbfName.Trim(), CCS2012.Pubvar.cDbfId.Trim(), CCS2012.Pubvar.cDbfPass.Trim(), AccessDataSource.AccessDataSource_Win.conntype.SqlClient);
+        LoginCheck.LoginInfoCheck loginchk = new LoginCheck.LoginInfoCheck();
+        private void SetUserSession(string key, string value) { loginchk.set_userSession(key, value); }
+        private bool checkUserLoginTime(string loginId) { return loginchk.checkUserLoginTime(loginId); }
         #region 按筛选控件名取参数
         /// <summary>
         /// Maps a filter box name to the helper that builds its list in table "tmpFilterData". An

@@ -7,8 +7,6 @@ using System.Web.Services;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using CCS_DAL;
-using CCS_Model;
 using ConvertDataTableAndList;
 
 namespace priteTor

@@ -7,8 +7,6 @@ using System.Web.Services;
 using AccessDataSource;
 using ConvertDataTableAndList;
 using ZipSerial;
-using CCS_Model;
-using CCS_DAL;
 namespace priteTor
 {
     public partial class ccsSaleService : System.Web.Services.WebService

@@ -13,10 +13,8 @@ using SendSMS;
 
 using ConvertDataTableAndList;
 using AccessDataSource;
-using PublicVar;
 using ZipSerial;
 using SoapExceptionHelper;
-using Holyes.Core.Filter;
 
 namespace priteTor
 {

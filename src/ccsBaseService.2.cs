@@ -6,11 +6,8 @@ using AccessDataSource;
 using System.Data.OleDb;
 using LoginCheck;
 using ConvertDataTableAndList;
-using CCS_Model;
-using CCS_DAL;
 using ZipSerial;
 using SoapExceptionHelper;
-using PublicVar;
 
 namespace priteTor
 {

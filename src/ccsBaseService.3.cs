@@ -12,6 +12,9 @@ namespace priteTor
 {
     public partial class ccsBaseService : System.Web.Services.WebService
     {
+        LoginCheck.LoginInfoCheck loginchk = new LoginCheck.LoginInfoCheck();
+        private void SetUserSession(string key, string value) { loginchk.set_userSession(key, value); }
+        private bool checkUserLoginTime(string loginId) { return loginchk.checkUserLoginTime(loginId); }
         AccessDataSource.AccessDataSource_Win dtWork = new AccessDataSource.AccessDataSource_Win(CCS2012.Pubvar.cServerIp.Trim(), CCS2012.Pubvar.cDbfName.Trim(), CCS2012.Pubvar.cDbfId.Trim(), CCS2012.Pubvar.cDbfPass.Trim(), AccessDataSource.AccessDataSource_Win.conntype.SqlClient);
         AccessDataSource.AccessDataSource_Win webSession = new AccessDataSource.AccessDataSource_Win(CCS2012.Pubvar.cServerIp.Trim(), "ccssession", CCS2012.Pubvar.cDbfId.Trim(), CCS2012.Pubvar.cDbfPass.Trim(), AccessDataSource.AccessDataSource_Win.conntype.SqlClient);
         string userLoginId = "";

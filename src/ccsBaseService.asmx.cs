@@ -7,7 +7,6 @@ using System.Web;
 using System.Web.Services;
 using AccessDataSource;
 using ConvertDataTableAndList;
-using HolyesFilterBox;
 using LoginCheck;
 using PayWeb;
 using SendSMS;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Web.Services;
 using ConvertDataTableAndList;
 using SoapExceptionHelper;
-using PublicVar;
 
 namespace priteTor
 {

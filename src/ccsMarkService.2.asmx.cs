@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Services;
 using AccessDataSource;
-using HolyesFilterBox;
 using ConvertDataTableAndList;
 using System.Linq;
 using System.Data.SqlClient;

@@ -8,7 +8,6 @@ using System.Net.Mail;
 using System.Web.Services;
 
 using System.Security.Cryptography.X509Certificates;
-using WebService;
 using System.Net.Security;
 using AccessDataSource;
 using ZipSerial;
@@ -17,7 +16,6 @@ using SendSMS;
 using ConvertDataTableAndList;
 using PayWeb;
 
-using HolyesFilterBox;
 
 namespace priteTor
 {
@@ -26,6 +24,11 @@ namespace priteTor
     [System.ComponentModel.ToolboxItem(false)]
     public partial class ccsMarkService : System.Web.Services.WebService
     {
+        AccessDataSource.AccessDataSource_Win dtWork = new AccessDataSource.AccessDataSource_Win(CCS2012.Pubvar.cServerIp.Trim(), CCS2012.Pubvar.cDbfName.Trim(), CCS2012.Pubvar.cDbfId.Trim(), CCS2012.Pubvar.cDbfPass.Trim(), AccessDataSource.AccessDataSource_Win.conntype.SqlClient);
+        LoginCheck.LoginInfoCheck loginchk = new LoginCheck.LoginInfoCheck();
+        ZipSerial.Zip _zip = new ZipSerial.Zip();
+        private void SetUserSession(string key, string value) { loginchk.set_userSession(key, value); }
+        private bool checkUserLoginTime(string loginId) { return loginchk.checkUserLoginTime(loginId); }
         #region 下载过滤条件和数据
 
         [WebMethod(true)]

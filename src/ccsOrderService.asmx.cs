@@ -3,15 +3,10 @@ using System.Web;
 using System.Web.Services;
 using System.Data;
 
-using PublicVar;
-using CCS_Model;
-using CCS_DAL;
 using ConvertDataTableAndList;
 using ZipSerial;
 using LoginCheck;
-using AccessDataSource_Win;
 using CCS2012;
-using DalberoFilterBox;
 using PayWeb;
 using SendSMS;
 using SoapExceptionHelper;

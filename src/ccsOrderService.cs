@@ -14,14 +14,17 @@ using priteTor;
 
 
 using System.Data.SqlClient;
-using DBUtility;
-using CCS.EF;
 
 namespace priteTor
 {
     public partial class ccsOrderService : System.Web.Services.WebService
     {
 
+        AccessDataSource.AccessDataSource_Win dtWork = new AccessDataSource.AccessDataSource_Win(CCS2012.Pubvar.cServerIp.Trim(), CCS2012.Pubvar.cDbfName.Trim(), CCS2012.Pubvar.cDbfId.Trim(), CCS2012.Pubvar.cDbfPass.Trim(), AccessDataSource.AccessDataSource_Win.conntype.SqlClient);
+        LoginCheck.LoginInfoCheck loginchk = new LoginCheck.LoginInfoCheck();
+        ZipSerial.Zip _zip = new ZipSerial.Zip();
+        private void SetUserSession(string key, string value) { loginchk.set_userSession(key, value); }
+        private bool checkUserLoginTime(string loginId) { return loginchk.checkUserLoginTime(loginId); }
         #region 删除单据
 
         /// <summary>

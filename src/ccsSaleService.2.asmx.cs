@@ -4,13 +4,8 @@ using System.Web;
 using System.Web.Services;
 using AccessDataSource;
 using System.Data;
-using ConvertDataTableAndEntityList;
-using CCS_DAL;
-using CCS_Model;
 using LoginCheck;
-using HolyesFilterBox;
 using PayWeb;
-using ccsDataPackage;
 
 namespace priteTor
 {

@@ -7,9 +7,6 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Data.SqlClient;
 using System.Web.UI.WebControls;
-using Model;
-using Common;
-using BLL;
 #endregion
 
 namespace priteTor

@@ -2,13 +2,16 @@ using System;
 using System.Web.Services; //调用ws库
 using AccessDataSource; //数据库
 using PayWeb;  //支付宝,银联接口
-using PublicVar;
 using System.Data;
 
 namespace priteTor
 {
     public partial class ccsSaleService : WebService
     {
+        AccessDataSource.AccessDataSource_Win dtWork = new AccessDataSource.AccessDataSource_Win(CCS2012.Pubvar.cServerIp.Trim(), CCS2012.Pubvar.cDbfName.Trim(), CCS2012.Pubvar.cDbfId.Trim(), CCS2012.Pubvar.cDbfPass.Trim(), AccessDataSource.AccessDataSource_Win.conntype.SqlClient);
+        LoginCheck.LoginInfoCheck loginchk = new LoginCheck.LoginInfoCheck();
+        private void SetUserSession(string key, string value) { loginchk.set_userSession(key, value); }
+        private bool checkUserLoginTime(string loginId) { return loginchk.checkUserLoginTime(loginId); }
         #region 业务单据流水号
 
         //业务单据解压后写入数据库，返回流水号

@@ -5,7 +5,6 @@ using System.Web.Security;
 using System.Web.Services;
 using System.Data;
 using System.Security.Cryptography;
-using Dalbero.ZipSerial;
 using CCS2012;
 using System.Data.SqlClient;
 using System.Web.Services.Protocols;

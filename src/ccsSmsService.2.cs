@@ -12,7 +12,6 @@ using ZipSerial;
 using ConvertDataTableAndList;
 using ConvertDataTableAndList.SmsManager;
 using CCS2012;
-using CapturingError;
 
 namespace priteTor
 {

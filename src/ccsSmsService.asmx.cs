@@ -3,21 +3,11 @@ using System.Linq;
 using System.Web;
 using System.Web.Services;
 using System.Data;
-using PublicInterfaceClass;
-using OleDb.ConfigInfo;
-using SecurityAccessDataSource;
-using OleDb;
 using AccessDataSource;
 using ConvertDataTableAndList;
-using soapException;
 using PayWeb;
 using ZipSerial;
 using LoginCheck;
-using PublicVar;
-using WebService.ForTask;
-using CCS_Model.Model;
-using CCS_DAL.DALFactory;
-using CCS_DAL.IDAL;
 using SendSMS;
 
 namespace priteTor

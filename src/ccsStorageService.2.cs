@@ -4,13 +4,7 @@ using System.Data;
 using System.Web;
 using System.Web.Services;
 using System.Web.UI;
-using priteTor.ccsEfficacyServices;
-using priteTor.ccsHISService;
 using ConvertDataTableAndList;
-using CCS_Model;
-using PublicVar;
-using CCS_Model.FilterModel;
-using HOLYES.Net.Sms;
 using System.Linq;
 
 namespace priteTor

@@ -6,14 +6,11 @@ using System.Data;
 using System.Globalization;
 using AccessDataSource;
 using SendSMS;
-using HolyesFilterBox;
 using PayWeb;
 using LoginCheck;
-using bll;
 using ConvertDataTableAndList.SaleManager;
 using ConvertDataTableAndList;
 using SoapExceptionHelper;
-using entity;
 
 
 namespace priteTor

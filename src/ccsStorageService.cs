@@ -7,8 +7,6 @@ using System.Xml.Serialization;
 using ZipSerial;
 using AccessDataSource;
 using CCS2012;
-using DataConvertList;
-using HolyesFilterBox;
 using SendSMS;
 using System.Security.Cryptography;
 using LoginCheck;
@@ -18,6 +16,12 @@ namespace priteTor
 {
     public partial class ccsStorageService : System.Web.Services.WebService
     {
+        AccessDataSource.AccessDataSource_Win dtWork = new AccessDataSource.AccessDataSource_Win(CCS2012.Pubvar.cServerIp.Trim(), CCS2012.Pubvar.cDbfName.Trim(), CCS2012.Pubvar.cDbfId.Trim(), CCS2012.Pubvar.cDbfPass.Trim(), AccessDataSource.AccessDataSource_Win.conntype.SqlClient);
+        LoginCheck.LoginInfoCheck loginchk = new LoginCheck.LoginInfoCheck();
+        ZipSerial.Zip _zip = new ZipSerial.Zip();
+        private void SetUserSession(string key, string value) { loginchk.set_userSession(key, value); }
+        private bool checkUserLoginTime(string loginId) { return loginchk.checkUserLoginTime(loginId); }
+        private string getWhereStr(CCS2012.SeekCondition _condition) { return _condition.getWhereStr(); }
         #region 通用业务查询
         /// <summary>
         /// 查询出入库及批发单据

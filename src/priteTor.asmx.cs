@@ -9,18 +9,13 @@ using System.Text;
 using System.IO;
 
 using CCS2012;
-using CCS_Model;
-using CCS_DAL;
 
 namespace priteTor
 {
     /// <summary>
     /// WebService1 的摘要说明
     /// </summary>
-    [WebService(Namespace = "http://tempuri.org/")]
-    [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
-    [System.ComponentModel.ToolboxItem(false)]
-    public class ccsSmsService : System.Web.Services.WebService
+    public partial class ccsSmsService : System.Web.Services.WebService
     {
         AccessDataSource.AccessDataSource_Win dtWork = new AccessDataSource.AccessDataSource_Win(Pubvar.cServerIp.Trim(), Pubvar.cDbfName.Trim(), Pubvar.cDbfId.Trim(), Pubvar.cDbfPass.Trim(), AccessDataSource.AccessDataSource_Win.conntype.sqlserver);//sqlserver 
         LoginCheck.LoginInfoCheck loginchk = new LoginCheck.LoginInfoCheck();
@@ -272,10 +267,6 @@ namespace priteTor
             sw.WriteLine(tMsg);
             sw.Close();
             sw = null;
-        }
-        private static string SqlText(string tValue)
-        {
-            return tValue == null ? tValue : tValue.Replace("'", "''");
         }
 
     }

@@ -4,8 +4,6 @@ using System.Web.Services;
 using PayWeb;
 using System.Net.Mail;
 using System.IO;
-using PublicVar;
-using AccessDataSource_Win;
 using System.Text;
 using System.Security;
 using System.Security.Cryptography;

@@ -1,7 +1,7 @@
 namespace priteTor
 {
     using AccessDataSource;
-    using VELRANEX2012;
+    using CCS2012;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -12,6 +12,12 @@ namespace priteTor
     [WebService(Namespace="http://tempuri.org/"), WebServiceBinding(ConformsTo=WsiProfiles.BasicProfile1_1), ToolboxItem(false)]
     public class velranexMarkService : WebService
     {
+        AccessDataSource.AccessDataSource_Win dtWork = new AccessDataSource.AccessDataSource_Win(CCS2012.Pubvar.cServerIp.Trim(), CCS2012.Pubvar.cDbfName.Trim(), CCS2012.Pubvar.cDbfId.Trim(), CCS2012.Pubvar.cDbfPass.Trim(), AccessDataSource.AccessDataSource_Win.conntype.SqlClient);
+        LoginCheck.LoginInfoCheck loginchk = new LoginCheck.LoginInfoCheck();
+        ZipSerial.Zip _zip = new ZipSerial.Zip();
+        private void SetUserSession(string key, string value) { loginchk.set_userSession(key, value); }
+        private bool checkUserLoginTime(string loginId) { return loginchk.checkUserLoginTime(loginId); }
+        private string getWhereStr(CCS2012.SeekCondition _condition) { return _condition.getWhereStr(); }
         [WebMethod(true)]
         public DataSet DownLoadFilter20(string pUserLoginId, string tFrmName, byte[] tFilter)
         {

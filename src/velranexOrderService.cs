@@ -7,19 +7,19 @@ namespace priteTor
 using System.Collections.Generic;
     using System.Globalization;
     using AccessDataSource;
-    using Basic;
-    using CommonClass;
     using ConvertDataTableAndList;
     using SendSMS;
     using PayWeb;
-    using HolyesFilterBox;
-    using QueryControl;
 
     /// <summary>
     /// Summary description for velranexOrderService
     /// </summary>
     public partial class velranexOrderService : WebService 
     {
+        AccessDataSource.AccessDataSource_Win dtWork = new AccessDataSource.AccessDataSource_Win(CCS2012.Pubvar.cServerIp.Trim(), CCS2012.Pubvar.cDbfName.Trim(), CCS2012.Pubvar.cDbfId.Trim(), CCS2012.Pubvar.cDbfPass.Trim(), AccessDataSource.AccessDataSource_Win.conntype.SqlClient);
+        LoginCheck.LoginInfoCheck loginchk = new LoginCheck.LoginInfoCheck();
+        private void SetUserSession(string key, string value) { loginchk.set_userSession(key, value); }
+        private bool checkUserLoginTime(string loginId) { return loginchk.checkUserLoginTime(loginId); }
         private static string EscapeSqlLiteral(string value)
         {
             return value == null ? null : value.Replace("'", "''");

@@ -10,7 +10,7 @@ using System.IO;
 using System.Text;
 using System.Web.Configuration;
 using SoapExceptionHelper;
-using VELRANEX2012;
+using CCS2012;
 namespace priteTor
 {
     [WebService(Namespace = "http://tempuri.org/")]
@@ -273,7 +273,7 @@ namespace priteTor
 
             try
             {
-                VELRANEX2012.SeekCondition tseekCondition = (VELRANEX2012.SeekCondition)this._zip.DeCompress(tFilter);
+                CCS2012.SeekCondition tseekCondition = (CCS2012.SeekCondition)this._zip.DeCompress(tFilter);
                 DataSet ds = new DataSet();
                 switch (tFrmName.ToLower().Trim())
                 {
@@ -308,7 +308,7 @@ namespace priteTor
             }
         }
 
-        private DataSet getRegWinningDetail(VELRANEX2012.SeekCondition tseekCondition)
+        private DataSet getRegWinningDetail(CCS2012.SeekCondition tseekCondition)
         {
             string tWhere = "";
             string tSql = "";
@@ -323,7 +323,7 @@ namespace priteTor
             return tDs;
         }
 
-        private DataSet getRegWinningSum(VELRANEX2012.SeekCondition tseekCondition)
+        private DataSet getRegWinningSum(CCS2012.SeekCondition tseekCondition)
         {
             string tWhere = "";
             string tSql = "";

@@ -1,0 +1,1 @@
+-- The main database (cDbfName): the tables and views the services read and write.

@@ -1,0 +1,396 @@
+// STAND-IN for Microsoft SQL Server (not the real thing): a small ADO.NET provider over SQLite
+// (Mono.Data.Sqlite) for running the services on a machine with no SQL Server. Each database name is a
+// file <name>.db in the folder that the CCS_DATA_DIR environment variable or the cDataDir setting names,
+// created on first open from the T-SQL schema <cSchemaDir>/<name>.sql. Each command's T-SQL is rewritten
+// into SQLite (top N, convert, dateadd/datediff/datepart, N'..', dbo., #temp tables, string '+'); the
+// T-SQL functions (isnull, getdate, len, left, right, charindex, ...) are SQLite functions registered below.
+// A form it does not rewrite fails with SQLite's message. It has no stored procedures and says so.
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data;
+using System.Data.Common;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using Mono.Data.Sqlite;
+
+namespace SqlServerStandIn
+{
+    public sealed class StandInFactory : DbProviderFactory
+    {
+        public static readonly StandInFactory Instance = new StandInFactory();
+
+        public override DbConnection CreateConnection() { return new StandInConnection(); }
+        public override DbCommand CreateCommand() { return new StandInCommand(new SqliteCommand()); }
+        public override DbParameter CreateParameter() { return new SqliteParameter(); }
+    }
+
+    public sealed class StandInConnection : DbConnection
+    {
+        private static readonly object createLock = new object();
+        private string connectionString = "";
+        private string database = "";
+        internal SqliteConnection Inner;
+
+        static StandInConnection()
+        {
+            foreach (Type f in typeof(TSqlFunctions).GetNestedTypes())
+            {
+                if (f.IsDefined(typeof(SqliteFunctionAttribute), false))
+                    SqliteFunction.RegisterFunction(f);
+            }
+        }
+
+        public override string ConnectionString
+        {
+            get { return connectionString; }
+            set
+            {
+                connectionString = value ?? "";
+                Match m = Regex.Match(connectionString, @"(?:^|;)\s*(?:Database|Initial Catalog)\s*=\s*([^;]*)", RegexOptions.IgnoreCase);
+                database = m.Success ? m.Groups[1].Value.Trim() : "";
+            }
+        }
+
+        public override string Database { get { return database; } }
+        public override string DataSource { get { return DataDir(); } }
+        public override string ServerVersion { get { return "SQLite stand-in"; } }
+        public override ConnectionState State { get { return Inner == null ? ConnectionState.Closed : Inner.State; } }
+
+        private static string DataDir()
+        {
+            string dir = Environment.GetEnvironmentVariable("CCS_DATA_DIR");
+            if (string.IsNullOrEmpty(dir))
+                dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["cDataDir"] ?? "../data");
+            return dir;
+        }
+
+        public override void Open()
+        {
+            if (database.Length == 0 || database.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+                throw new ArgumentException("no valid database name in the connection string");
+            string file = Path.Combine(DataDir(), database + ".db");
+            lock (createLock)
+            {
+                bool create = !File.Exists(file);
+                if (create)
+                {
+                    string schema = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["cSchemaDir"] ?? "../db", database + ".sql");
+                    if (!File.Exists(schema))
+                        throw new ArgumentException("database '" + database + "' does not exist (no schema " + schema + ")");
+                    Directory.CreateDirectory(DataDir());
+                    string script = File.ReadAllText(schema);
+                    Inner = new SqliteConnection("Data Source=" + file + ";Version=3");
+                    Inner.Open();
+                    using (SqliteTransaction tran = Inner.BeginTransaction())
+                    {
+                        foreach (string statement in Regex.Split(script, @";|^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
+                        {
+                            if (statement.Trim().Length == 0)
+                                continue;
+                            using (SqliteCommand cmd = new SqliteCommand(TSql.RewriteSchema(statement), Inner, tran))
+                                cmd.ExecuteNonQuery();
+                        }
+                        tran.Commit();
+                    }
+                    return;
+                }
+            }
+            Inner = new SqliteConnection("Data Source=" + file + ";Version=3;Default Timeout=30");
+            Inner.Open();
+        }
+
+        public override void Close()
+        {
+            if (Inner != null)
+                Inner.Close();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Inner != null)
+            {
+                Inner.Dispose();
+                Inner = null;
+            }
+            base.Dispose(disposing);
+        }
+
+        public override void ChangeDatabase(string databaseName) { throw new NotSupportedException(); }
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) { return Inner.BeginTransaction(); }
+        protected override DbCommand CreateDbCommand() { return new StandInCommand(new SqliteCommand()) { Connection = this }; }
+    }
+
+    public sealed class StandInCommand : DbCommand
+    {
+        private readonly SqliteCommand inner;
+        private StandInConnection connection;
+
+        public StandInCommand(SqliteCommand inner) { this.inner = inner; }
+
+        public override string CommandText { get; set; }
+        public override int CommandTimeout { get { return inner.CommandTimeout; } set { inner.CommandTimeout = value; } }
+        public override CommandType CommandType { get; set; }
+        public override bool DesignTimeVisible { get; set; }
+        public override UpdateRowSource UpdatedRowSource { get; set; }
+        protected override DbConnection DbConnection { get { return connection; } set { connection = (StandInConnection)value; } }
+        protected override DbParameterCollection DbParameterCollection { get { return inner.Parameters; } }
+        protected override DbTransaction DbTransaction { get { return inner.Transaction; } set { inner.Transaction = (SqliteTransaction)value; } }
+
+        public override void Cancel() { inner.Cancel(); }
+        public override void Prepare() { }
+        protected override DbParameter CreateDbParameter() { return new SqliteParameter(); }
+
+        private SqliteCommand Ready()
+        {
+            Match exec = Regex.Match(CommandText ?? "", @"^\s*exec(?:ute)?\s+([\w.\[\]]+)", RegexOptions.IgnoreCase);
+            if (CommandType == CommandType.StoredProcedure || exec.Success)
+                throw new InvalidOperationException("Could not find stored procedure '" + (exec.Success ? exec.Groups[1].Value : CommandText) + "': the SQLite stand-in for SQL Server has no stored procedures.");
+            inner.Connection = connection.Inner;
+            inner.CommandText = TSql.Rewrite(CommandText);
+            return inner;
+        }
+
+        public override int ExecuteNonQuery() { return Ready().ExecuteNonQuery(); }
+        public override object ExecuteScalar() { return Ready().ExecuteScalar(); }
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) { return Ready().ExecuteReader(behavior); }
+    }
+
+    /// <summary>Rewrites the T-SQL forms the services use into SQLite.</summary>
+    public static class TSql
+    {
+        private const RegexOptions I = RegexOptions.IgnoreCase;
+
+        public static string RewriteSchema(string sql)
+        {
+            sql = Regex.Replace(sql, @"\b(int|bigint)\s+identity\s*\(\s*\d+\s*,\s*\d+\s*\)(\s+not\s+null)?(\s+primary\s+key)?", "integer primary key autoincrement", I);
+            sql = Regex.Replace(sql, @"\(\s*max\s*\)", "", I);
+            return Rewrite(sql);
+        }
+
+        public static string Rewrite(string sql)
+        {
+            // string literals out of the way first, so that only the SQL around them is rewritten
+            List<string> literals = new List<string>();
+            sql = Regex.Replace(sql, @"\bN?'((?:[^']|'')*)'", m => { literals.Add("'" + m.Groups[1].Value + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
+
+            sql = Regex.Replace(sql, @"(\[dbo\]|\bdbo)\.", "", I);
+            sql = Regex.Replace(sql, @"\bcreate\s+table\s+(\[?)#", "create temp table $1", I);
+            sql = Regex.Replace(sql, @"#(?=\w)", "");
+            sql = Regex.Replace(sql, @"\bconvert\s*\(\s*(\w+(?:\s*\(\s*\d+(?:\s*,\s*\d+)?\s*\))?)\s*,", m => "convert('" + m.Groups[1].Value + "',", I);
+            sql = Regex.Replace(sql, @"\b(datediff|dateadd|datepart)\s*\(\s*(\w+)\s*,", "$1('$2',", I);
+            sql = Regex.Replace(sql, @"\b(left|right)\s*\(", "t_$1(", I);
+            sql = Regex.Replace(sql, @"\bas\s+(small)?datetime\s*\)", "as text)", I);
+            sql = Regex.Replace(sql, @"(\u0002|\bconvert\('n?(?:var)?char[^)]*\)[^()]*\))\s*\+", "$1 ||", I);
+            sql = Regex.Replace(sql, @"\+\s*(?=\u0001|convert\('n?(?:var)?char)", "|| ", I);
+            sql = MoveTop(sql);
+
+            return Regex.Replace(sql, "\u0001(\\d+)\u0002", m => literals[int.Parse(m.Groups[1].Value)]);
+        }
+
+        /// <summary>select [distinct] top N ... becomes select [distinct] ... limit N, at the end of that select.</summary>
+        private static string MoveTop(string sql)
+        {
+            Regex top = new Regex(@"\bselect\s+(distinct\s+)?top\s*\(?\s*(\d+)\s*\)?\s", I);
+            Match m;
+            while ((m = top.Match(sql)).Success)
+            {
+                int depth = 0, end = m.Index + m.Length;
+                for (; end < sql.Length; end++)
+                {
+                    char c = sql[end];
+                    if (c == '(') depth++;
+                    else if (c == ')' && --depth < 0) break;
+                    else if (c == ';' && depth == 0) break;
+                    else if (depth == 0 && Regex.IsMatch(sql.Substring(end), @"^\s+union\b", I)) break;
+                }
+                sql = sql.Substring(0, m.Index) + "select " + m.Groups[1].Value + sql.Substring(m.Index + m.Length, end - m.Index - m.Length) + " limit " + m.Groups[2].Value + " " + sql.Substring(end);
+            }
+            return sql;
+        }
+    }
+
+    /// <summary>The T-SQL functions the services call, as SQLite functions.</summary>
+    public static class TSqlFunctions
+    {
+        private static string Text(object o) { return o == null || o is DBNull ? null : Convert.ToString(o, CultureInfo.InvariantCulture); }
+
+        private static DateTime? Date(object o)
+        {
+            DateTime d;
+            string s = Text(o);
+            return s != null && DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d) ? d : (DateTime?)null;
+        }
+
+        private static string DateText(DateTime d) { return d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture); }
+
+        private static string Part(object o)
+        {
+            switch (Text(o).ToLowerInvariant())
+            {
+                case "yy": case "yyyy": case "year": return "year";
+                case "mm": case "m": case "month": return "month";
+                case "dd": case "d": case "day": return "day";
+                case "hh": case "hour": return "hour";
+                case "mi": case "n": case "minute": return "minute";
+                default: return "second";
+            }
+        }
+
+        [SqliteFunction(Name = "getdate", Arguments = 0, FuncType = FunctionType.Scalar)]
+        public class GetDate : SqliteFunction
+        {
+            public override object Invoke(object[] args) { return DateText(DateTime.Now); }
+        }
+
+        [SqliteFunction(Name = "isnull", Arguments = 2, FuncType = FunctionType.Scalar)]
+        public class IsNull : SqliteFunction
+        {
+            public override object Invoke(object[] args) { return args[0] == null || args[0] is DBNull ? args[1] : args[0]; }
+        }
+
+        [SqliteFunction(Name = "len", Arguments = 1, FuncType = FunctionType.Scalar)]
+        public class Len : SqliteFunction
+        {
+            public override object Invoke(object[] args) { string s = Text(args[0]); return s == null ? (object)DBNull.Value : s.TrimEnd(' ').Length; }
+        }
+
+        [SqliteFunction(Name = "t_left", Arguments = 2, FuncType = FunctionType.Scalar)]
+        public class Left : SqliteFunction
+        {
+            public override object Invoke(object[] args) { string s = Text(args[0]); int n = Convert.ToInt32(args[1]); return s == null ? (object)DBNull.Value : s.Substring(0, Math.Min(n, s.Length)); }
+        }
+
+        [SqliteFunction(Name = "t_right", Arguments = 2, FuncType = FunctionType.Scalar)]
+        public class Right : SqliteFunction
+        {
+            public override object Invoke(object[] args) { string s = Text(args[0]); int n = Convert.ToInt32(args[1]); return s == null ? (object)DBNull.Value : s.Substring(Math.Max(0, s.Length - n)); }
+        }
+
+        [SqliteFunction(Name = "charindex", Arguments = 2, FuncType = FunctionType.Scalar)]
+        public class CharIndex : SqliteFunction
+        {
+            public override object Invoke(object[] args) { string find = Text(args[0]), s = Text(args[1]); return find == null || s == null ? (object)DBNull.Value : s.IndexOf(find, StringComparison.OrdinalIgnoreCase) + 1; }
+        }
+
+        [SqliteFunction(Name = "month", Arguments = 1, FuncType = FunctionType.Scalar)]
+        public class Month : SqliteFunction
+        {
+            public override object Invoke(object[] args) { DateTime? d = Date(args[0]); return d.HasValue ? (object)d.Value.Month : DBNull.Value; }
+        }
+
+        [SqliteFunction(Name = "datepart", Arguments = 2, FuncType = FunctionType.Scalar)]
+        public class DatePart : SqliteFunction
+        {
+            public override object Invoke(object[] args)
+            {
+                DateTime? d = Date(args[1]);
+                if (!d.HasValue) return DBNull.Value;
+                switch (Part(args[0]))
+                {
+                    case "year": return d.Value.Year;
+                    case "month": return d.Value.Month;
+                    case "day": return d.Value.Day;
+                    case "hour": return d.Value.Hour;
+                    case "minute": return d.Value.Minute;
+                    default: return d.Value.Second;
+                }
+            }
+        }
+
+        [SqliteFunction(Name = "dateadd", Arguments = 3, FuncType = FunctionType.Scalar)]
+        public class DateAdd : SqliteFunction
+        {
+            public override object Invoke(object[] args)
+            {
+                DateTime? d = Date(args[2]);
+                if (!d.HasValue) return DBNull.Value;
+                int n = Convert.ToInt32(args[1]);
+                switch (Part(args[0]))
+                {
+                    case "year": return DateText(d.Value.AddYears(n));
+                    case "month": return DateText(d.Value.AddMonths(n));
+                    case "day": return DateText(d.Value.AddDays(n));
+                    case "hour": return DateText(d.Value.AddHours(n));
+                    case "minute": return DateText(d.Value.AddMinutes(n));
+                    default: return DateText(d.Value.AddSeconds(n));
+                }
+            }
+        }
+
+        /// <summary>datediff counts the boundaries of the part crossed between the two dates, as SQL Server does.</summary>
+        [SqliteFunction(Name = "datediff", Arguments = 3, FuncType = FunctionType.Scalar)]
+        public class DateDiff : SqliteFunction
+        {
+            public override object Invoke(object[] args)
+            {
+                DateTime? a = Date(args[1]), b = Date(args[2]);
+                if (!a.HasValue || !b.HasValue) return DBNull.Value;
+                switch (Part(args[0]))
+                {
+                    case "year": return b.Value.Year - a.Value.Year;
+                    case "month": return (b.Value.Year - a.Value.Year) * 12 + b.Value.Month - a.Value.Month;
+                    case "day": return (int)(b.Value.Date - a.Value.Date).TotalDays;
+                    case "hour": return (long)(b.Value - a.Value).TotalHours;
+                    case "minute": return (long)(b.Value - a.Value).TotalMinutes;
+                    default: return (long)(b.Value - a.Value).TotalSeconds;
+                }
+            }
+        }
+
+        /// <summary>convert(type, value[, style]); the type arrives as text, the rewrite quotes it.</summary>
+        public class ConvertBase : SqliteFunction
+        {
+            public override object Invoke(object[] args)
+            {
+                string type = Text(args[0]).ToLowerInvariant().Replace(" ", "");
+                object value = args[1];
+                if (value == null || value is DBNull) return DBNull.Value;
+                Match m = Regex.Match(type, @"^(\w+)(?:\((\d+)(?:,(\d+))?\))?$");
+                string name = m.Groups[1].Value;
+                if (name.EndsWith("char"))
+                {
+                    string s = Text(value);
+                    DateTime? d = value is string && Regex.IsMatch(s, @"^\d{4}-\d{1,2}-\d{1,2}") ? Date(value) : null;
+                    if (d.HasValue && args.Length > 2)
+                    {
+                        switch (Convert.ToInt32(args[2]))
+                        {
+                            case 23: s = d.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture); break;
+                            case 111: s = d.Value.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture); break;
+                            case 112: s = d.Value.ToString("yyyyMMdd", CultureInfo.InvariantCulture); break;
+                            case 108: s = d.Value.ToString("HH:mm:ss", CultureInfo.InvariantCulture); break;
+                            default: s = DateText(d.Value); break;
+                        }
+                    }
+                    int len = m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 30;
+                    return s.Length > len ? s.Substring(0, len) : s;
+                }
+                switch (name)
+                {
+                    case "int": case "bigint": case "smallint": case "tinyint":
+                        return (long)Math.Truncate(Convert.ToDouble(value, CultureInfo.InvariantCulture));
+                    case "bit":
+                        return Convert.ToDouble(value, CultureInfo.InvariantCulture) != 0 ? 1 : 0;
+                    case "decimal": case "numeric": case "money": case "float": case "real":
+                        double v = Convert.ToDouble(value, CultureInfo.InvariantCulture);
+                        return m.Groups[3].Success ? Math.Round(v, int.Parse(m.Groups[3].Value), MidpointRounding.AwayFromZero) : v;
+                    case "date":
+                        DateTime? day = Date(value);
+                        return day.HasValue ? day.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : value;
+                    default:
+                        DateTime? when = Date(value);
+                        return when.HasValue ? DateText(when.Value) : value;
+                }
+            }
+        }
+
+        [SqliteFunction(Name = "convert", Arguments = 2, FuncType = FunctionType.Scalar)]
+        public class Convert2 : ConvertBase { }
+
+        [SqliteFunction(Name = "convert", Arguments = 3, FuncType = FunctionType.Scalar)]
+        public class Convert3 : ConvertBase { }
+    }
+}
