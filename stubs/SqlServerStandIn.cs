@@ -1,7 +1,7 @@
 // STAND-IN for Microsoft SQL Server (not the real thing): a small ADO.NET provider over SQLite
 // (Mono.Data.Sqlite) for running the services on a machine with no SQL Server. Each database name is a
 // file <name>.db in the folder that the CCS_DATA_DIR environment variable or the cDataDir setting names,
-// created on first open from the T-SQL schema <cSchemaDir>/<name>.sql. Each command's T-SQL is rewritten
+// created on first open from the T-SQL schema <name>.sql in CCS_SCHEMA_DIR or the cSchemaDir setting. Each command's T-SQL is rewritten
 // into SQLite (top N, convert, dateadd/datediff/datepart, N'..', dbo., #temp tables, string '+'); the
 // T-SQL functions (isnull, getdate, len, left, right, charindex, ...) are SQLite functions registered below.
 // A form it does not rewrite fails with SQLite's message. It has no stored procedures and says so.
@@ -77,7 +77,10 @@ namespace SqlServerStandIn
                 bool create = !File.Exists(file);
                 if (create)
                 {
-                    string schema = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["cSchemaDir"] ?? "../db", database + ".sql");
+                    string schemaDir = Environment.GetEnvironmentVariable("CCS_SCHEMA_DIR");
+                    if (string.IsNullOrEmpty(schemaDir))
+                        schemaDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["cSchemaDir"] ?? "../db");
+                    string schema = Path.Combine(schemaDir, database + ".sql");
                     if (!File.Exists(schema))
                         throw new ArgumentException("database '" + database + "' does not exist (no schema " + schema + ")");
                     Directory.CreateDirectory(DataDir());

@@ -178,12 +178,27 @@ namespace ConvertDataTableAndList.OrderManager
     [Serializable]
     public class PurCheck
     {
+        public string fauditdate { get; set; }
+        public string fauditmemo { get; set; }
+        public string fauditstatus { get; set; }
+        public string fauditsuser_id { get; set; }
+        public string fauditsuser_name { get; set; }
+        public string gmethod { get; set; }
+        public string lnostatus { get; set; }
         public string memo1 { get; set; }
+        public string opstatus { get; set; }
+        public string purcheckdate { get; set; }
         public string purchecklno { get; set; }
         public string purchecksuser_id { get; set; }
+        public string purchecksuser_name { get; set; }
+        public int recid { get; set; }
+        public string saplno { get; set; }
         public string solno { get; set; }
         public string stock_id { get; set; }
+        public string stock_name { get; set; }
         public string supplier_id { get; set; }
+        public string supplier_na { get; set; }
+        public decimal tnoinstockqty { get; set; }
         public decimal tokinstockqty { get; set; }
         public decimal tpurcheckqty { get; set; }
     }
@@ -191,5 +206,17 @@ namespace ConvertDataTableAndList.OrderManager
     [Serializable]
     public class PurCheckDetail
     {
+        public string brand_name { get; set; }
+        public decimal checkqty { get; set; }
+        public string colors { get; set; }
+        public decimal disc { get; set; }
+        public string modelm { get; set; }
+        public decimal noingoodqty { get; set; }
+        public decimal okingoodqty { get; set; }
+        public decimal price { get; set; }
+        public string prodkind_name { get; set; }
+        public string product_id { get; set; }
+        public int recid { get; set; }
+        public string recnoModel { get; set; }
     }
 }

@@ -5,6 +5,10 @@ namespace ConvertDataTableAndList.SaleManager
     [Serializable]
     public class allotdetail
     {
+        public decimal allotqty { get; set; }
+        public string itemno { get; set; }
+        public string product_id { get; set; }
+        public string recnoModel { get; set; }
     }
 
     [Serializable]
@@ -22,6 +26,11 @@ namespace ConvertDataTableAndList.SaleManager
     [Serializable]
     public class Ap
     {
+        public decimal chekqty { get; set; }
+        public decimal pdqty { get; set; }
+        public string product_id { get; set; }
+        public string recnoModel { get; set; }
+        public decimal subqty { get; set; }
     }
 
     [Serializable]
@@ -54,6 +63,13 @@ namespace ConvertDataTableAndList.SaleManager
     [Serializable]
     public class Pd
     {
+        public decimal chekqty { get; set; }
+        public string itemno { get; set; }
+        public decimal pdqty { get; set; }
+        public string product_id { get; set; }
+        public int recid { get; set; }
+        public string recnoModel { get; set; }
+        public decimal subqty { get; set; }
     }
 
     [Serializable]
@@ -114,24 +130,49 @@ namespace ConvertDataTableAndList.SaleManager
     [Serializable]
     public class salesMaintiondetail
     {
-        public string IsLastDate { get; set; }
+        public string completedate { get; set; }
+        public decimal feePrice { get; set; }
+        public string isableM { get; set; }
+        public bool IsLastDate { get; set; }
         public string itemno { get; set; }
         public string LastSendDate { get; set; }
+        public string MainTainDept { get; set; }
+        public string memo { get; set; }
         public string MouldNo { get; set; }
+        public string opstatus { get; set; }
         public string orderslno { get; set; }
         public string OrderType { get; set; }
+        public string product_id { get; set; }
+        public string question { get; set; }
         public int Recid { get; set; }
+        public string Result { get; set; }
         public string Saleslno { get; set; }
     }
 
     [Serializable]
     public class salesMaintiondetialstart
     {
+        public string isLastDate { get; set; }
+        public string itemno { get; set; }
+        public string LastSendDate { get; set; }
+        public string memo { get; set; }
+        public string MouldNo { get; set; }
+        public decimal oksendqty { get; set; }
+        public string OrderType { get; set; }
+        public decimal peigoodqty { get; set; }
     }
 
     [Serializable]
     public class TradeDetail
     {
+        public decimal disc { get; set; }
+        public string fileno { get; set; }
+        public string itemno { get; set; }
+        public string po { get; set; }
+        public decimal price { get; set; }
+        public string product_id { get; set; }
+        public string recnoModel { get; set; }
+        public decimal tradeqty { get; set; }
     }
 
     [Serializable]
