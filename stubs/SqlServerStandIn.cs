@@ -84,7 +84,7 @@ namespace SqlServerStandIn
                     if (!File.Exists(schema))
                         throw new ArgumentException("database '" + database + "' does not exist (no schema " + schema + ")");
                     Directory.CreateDirectory(DataDir());
-                    string script = File.ReadAllText(schema);
+                    string script = Regex.Replace(File.ReadAllText(schema), @"--[^\n]*", "");
                     Inner = new SqliteConnection("Data Source=" + file + ";Version=3");
                     Inner.Open();
                     using (SqliteTransaction tran = Inner.BeginTransaction())
