@@ -43,3 +43,58 @@ create table suser_role (
     suser_id varchar(20) not null primary key,
     suser_role nvarchar(20) null
 );
+
+-- ccsSapAbutMent
+create table product (
+    product_id varchar(30) not null primary key,
+    productyear nvarchar(20) null,
+    product_name nvarchar(100) null,
+    prodkind_name nvarchar(50) null,
+    modelm nvarchar(50) null,
+    colors nvarchar(50) null,
+    labetype nvarchar(50) null,
+    prodtype nvarchar(50) null,
+    glasskflood nvarchar(50) null,
+    glasspflood nvarchar(50) null,
+    winning decimal(18,2) null,
+    billingrate decimal(18,4) null,
+    price decimal(18,2) null
+);
+create table company (
+    company_no int identity(1,1) primary key,
+    company_id varchar(20) null,
+    mothercompany_id varchar(20) null,
+    company_name nvarchar(100) null,
+    company_na nvarchar(100) null,
+    link nvarchar(50) null,
+    tel varchar(50) null,
+    fax varchar(50) null,
+    mobile varchar(50) null,
+    corpaddr nvarchar(200) null,
+    sdaddr nvarchar(200) null,
+    brand_name nvarchar(200) null,
+    compkind nvarchar(20) null,
+    company_h int null,
+    busikind nvarchar(20) null,
+    disc decimal(18,2) null,
+    area_id varchar(20) null,
+    area_name nvarchar(50) null,
+    suser_id varchar(20) null,
+    belarea_name nvarchar(50) null
+);
+create table delivery (
+    recid int identity(1,1) primary key,
+    company_id varchar(20) null,
+    deliperson nvarchar(50) null,
+    linktel varchar(50) null,
+    deliaddr nvarchar(200) null
+);
+create table productsummer (
+    recid int identity(1,1) primary key,
+    product_id varchar(30) null,
+    parcompany_id varchar(20) null,
+    soncompany_id varchar(20) null,
+    transtatus varchar(10) null,
+    tranqty decimal(18,2) null,
+    trandate datetime null
+);

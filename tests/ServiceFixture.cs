@@ -177,10 +177,10 @@ namespace Tests
             }
             if (value is DataSet)
             {
-                StringWriter w = new StringWriter();
-                ((DataSet)value).WriteXml(w, XmlWriteMode.WriteSchema);
-                XElement data = XElement.Parse(w.ToString());
-                return new XElement(name, data.Elements());
+                StringWriter schema = new StringWriter(), diffgram = new StringWriter();
+                ((DataSet)value).WriteXmlSchema(schema);
+                ((DataSet)value).WriteXml(diffgram, XmlWriteMode.DiffGram);
+                return new XElement(name, XElement.Parse(schema.ToString()), XElement.Parse(diffgram.ToString()));
             }
             if (value is bool)
                 return new XElement(name, (bool)value ? "true" : "false");

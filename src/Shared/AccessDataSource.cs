@@ -118,7 +118,7 @@ namespace AccessDataSource
             return ok;
         }
 
-        /// <summary>Adds the rows the query answers to the table of that name in the DataSet.</summary>
+        /// <summary>Fills the table of that name in the DataSet (added where missing) with what the query answers.</summary>
         public bool GetDataSet(string sql, string tableName, ref DataSet ds)
         {
             if (ds == null)
@@ -129,6 +129,8 @@ namespace AccessDataSource
                 using (DbDataReader reader = NewCommand(conn, sql, CommandType.Text).ExecuteReader())
                 {
                     DataTable table = target.Tables.Contains(tableName) ? target.Tables[tableName] : target.Tables.Add(tableName);
+                    table.Clear();
+                    table.Columns.Clear();
                     for (int i = 0; i < reader.FieldCount; i++)
                     {
                         if (!table.Columns.Contains(reader.GetName(i)))
