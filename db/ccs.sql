@@ -58,7 +58,8 @@ create table product (
     glasspflood nvarchar(50) null,
     winning decimal(18,2) null,
     billingrate decimal(18,4) null,
-    price decimal(18,2) null
+    price decimal(18,2) null,
+    uprecndate datetime null
 );
 create table company (
     company_no int identity(1,1) primary key,
@@ -97,4 +98,32 @@ create table productsummer (
     transtatus varchar(10) null,
     tranqty decimal(18,2) null,
     trandate datetime null
+);
+
+-- ccsSapBelmeliaService
+create table brand (
+    recid int identity(1,1) primary key,
+    brand_id varchar(20) null,
+    brand_name nvarchar(50) null,
+    brandeglish nvarchar(50) null,
+    lnoprefix varchar(10) null
+);
+create table prodkind (
+    prodkind_name nvarchar(50) not null primary key
+);
+create table stock (
+    stock_id varchar(20) not null primary key,
+    stock_name nvarchar(50) null,
+    uprecndate datetime null
+);
+create table supplier (
+    supplier_id varchar(20) not null primary key,
+    supplier_name nvarchar(100) null,
+    supplier_na nvarchar(50) null,
+    link nvarchar(50) null,
+    tel varchar(50) null,
+    fax varchar(50) null,
+    mobile varchar(50) null,
+    corpaddr nvarchar(200) null,
+    uprecndate datetime null
 );
