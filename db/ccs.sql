@@ -1,1 +1,334 @@
 -- The main database (cDbfName): the tables and views the services read and write.
+-- ccsSaleService
+create table corptrade (
+    recid int identity(1,1) primary key,
+    tranlno varchar(30) null,
+    trandate datetime null,
+    stock_id varchar(20) null,
+    socompany_id varchar(20) null,
+    mdcompany_id varchar(20) null,
+    tranqty decimal(18,2) null,
+    tranamt decimal(18,2) null,
+    gmethod int null,
+    oasuser_id varchar(20) null,
+    fauditstatus nvarchar(20) null,
+    fauditdate datetime null,
+    fauditsuser_id varchar(20) null,
+    fauditmemo nvarchar(200) null,
+    deliperson nvarchar(50) null,
+    linktel varchar(50) null,
+    deliaddr nvarchar(200) null,
+    mailingdate datetime null,
+    mailingnumber varchar(50) null,
+    mailingname nvarchar(50) null,
+    trankind varchar(10) null,
+    ifaffirm int null,
+    ifzf int null,
+    solno varchar(30) null,
+    sale_id varchar(20) null,
+    memo1 nvarchar(200) null
+);
+create table companytrade (
+    recid int identity(1,1) primary key,
+    tranlno varchar(30) null,
+    trandate datetime null,
+    stock_id varchar(20) null,
+    socompany_id varchar(20) null,
+    mdcompany_id varchar(20) null,
+    tranqty decimal(18,2) null,
+    tranamt decimal(18,2) null,
+    gmethod int null,
+    oasuser_id varchar(20) null,
+    fauditstatus nvarchar(20) null,
+    fauditdate datetime null,
+    fauditsuser_id varchar(20) null,
+    fauditmemo nvarchar(200) null,
+    deliperson nvarchar(50) null,
+    linktel varchar(50) null,
+    deliaddr nvarchar(200) null,
+    mailingdate datetime null,
+    mailingnumber varchar(50) null,
+    mailingname nvarchar(50) null,
+    trankind varchar(10) null,
+    solno varchar(30) null,
+    sale_id varchar(20) null,
+    memo1 nvarchar(200) null
+);
+create table productsummertmp (
+    recid int identity(1,1) primary key,
+    transtatus varchar(10) null,
+    lno varchar(30) null,
+    peigoodlno varchar(30) null,
+    trandate datetime null,
+    parcompany_id varchar(20) null,
+    soncompany_id varchar(20) null,
+    stock_id varchar(20) null,
+    product_id varchar(30) null,
+    tranqty decimal(18,2) null,
+    price decimal(18,2) null,
+    disc decimal(18,2) null,
+    itemno varchar(30) null,
+    fileno varchar(30) null,
+    po varchar(30) null
+);
+create table productsummer (
+    recid int identity(1,1) primary key,
+    transtatus varchar(10) null,
+    lno varchar(30) null,
+    peigoodlno varchar(30) null,
+    trandate datetime null,
+    parcompany_id varchar(20) null,
+    soncompany_id varchar(20) null,
+    stock_id varchar(20) null,
+    product_id varchar(30) null,
+    tranqty decimal(18,2) null,
+    price decimal(18,2) null,
+    disc decimal(18,2) null,
+    itemno varchar(30) null,
+    fileno varchar(30) null,
+    po varchar(30) null
+);
+create table product (
+    product_id varchar(30) not null primary key,
+    brand_name nvarchar(50) null,
+    prodseries_name nvarchar(50) null,
+    modelm nvarchar(50) null,
+    colors nvarchar(50) null
+);
+create table stock (
+    stock_id varchar(20) not null primary key,
+    stock_name nvarchar(50) null
+);
+create table supplier (
+    supplier_id varchar(20) not null primary key,
+    supplier_na nvarchar(100) null
+);
+create table suser (
+    suser_id varchar(20) not null primary key,
+    suser_name nvarchar(50) null,
+    showtree varchar(1) null
+);
+create table company (
+    company_id varchar(20) not null primary key,
+    company_na nvarchar(100) null,
+    company_no varchar(20) null,
+    company_h varchar(20) null,
+    compkind nvarchar(20) null,
+    suser_id varchar(20) null,
+    sale_name nvarchar(50) null,
+    beat_name nvarchar(50) null
+);
+create table compright (
+    suser_id varchar(20) null,
+    company_no varchar(20) null,
+    company_id varchar(20) null,
+    ifshop int null
+);
+create table pdno (
+    recid int identity(1,1) primary key,
+    pdlno varchar(30) null,
+    pddate datetime null,
+    stock_id varchar(20) null,
+    tpdqty decimal(18,2) null,
+    tchekqty decimal(18,2) null,
+    tsubqty decimal(18,2) null,
+    pdsuser_id varchar(20) null,
+    fauditstatus nvarchar(20) null,
+    fauditdate datetime null,
+    fauditsuser_id varchar(20) null,
+    memo1 nvarchar(200) null
+);
+create table pd (
+    recid int identity(1,1) primary key,
+    pdlno varchar(30) null,
+    product_id varchar(30) null,
+    pdqty decimal(18,2) null,
+    chekqty decimal(18,2) null,
+    subqty decimal(18,2) null,
+    itemno varchar(30) null
+);
+create table apno (
+    recid int identity(1,1) primary key,
+    aplno varchar(30) null,
+    apdate datetime null,
+    onecompany_id varchar(20) null,
+    stock_id varchar(20) null,
+    tpdqty decimal(18,2) null,
+    tchekqty decimal(18,2) null,
+    tsubqty decimal(18,2) null,
+    pdsuser_id varchar(20) null,
+    fauditstatus nvarchar(20) null,
+    fauditdate datetime null,
+    fauditsuser_id varchar(20) null,
+    memo1 nvarchar(200) null
+);
+create table ap (
+    recid int identity(1,1) primary key,
+    aplno varchar(30) null,
+    product_id varchar(30) null,
+    pdqty decimal(18,2) null,
+    chekqty decimal(18,2) null,
+    subqty decimal(18,2) null
+);
+create table allots (
+    recid int identity(1,1) primary key,
+    allotlno varchar(30) null,
+    allotdate datetime null,
+    outstock_id varchar(20) null,
+    instock_id varchar(20) null,
+    tallotqty decimal(18,2) null,
+    tokqty decimal(18,2) null,
+    opstatus nvarchar(20) null,
+    gmethod int null,
+    saplno varchar(30) null,
+    memo1 nvarchar(200) null,
+    allotsuser_id varchar(20) null,
+    fauditstatus nvarchar(20) null,
+    fauditdate datetime null,
+    fauditsuser_id varchar(20) null
+);
+create table allotdetail (
+    recid int identity(1,1) primary key,
+    allotlno varchar(30) null,
+    product_id varchar(30) null,
+    allotqty decimal(18,2) null,
+    okqty decimal(18,2) null,
+    itemno varchar(30) null
+);
+create table saporderdetail (
+    recid int identity(1,1) primary key,
+    orderslno varchar(30) null,
+    product_id varchar(30) null,
+    itemno varchar(30) null,
+    BillType nvarchar(20) null
+);
+create table menapply (
+    recid int identity(1,1) primary key,
+    applyNo varchar(30) null,
+    finishmark bit null,
+    finishdate datetime null,
+    finishsuser varchar(20) null,
+    verifymark bit null,
+    verifydate datetime null,
+    verifysuser varchar(20) null,
+    chekmark bit null
+);
+create table menbar (
+    recid int identity(1,1) primary key,
+    applyNo varchar(30) null,
+    barcode varchar(50) null
+);
+create table tspectset (
+    recid int identity(1,1) primary key,
+    twocompany_id varchar(20) null,
+    product_id varchar(30) null,
+    saleway nvarchar(20) null,
+    arrate decimal(18,2) null,
+    disc decimal(18,2) null,
+    price decimal(18,2) null,
+    pricgrade varchar(20) null,
+    askno varchar(30) null,
+    ifwinning int null,
+    winning decimal(18,2) null
+);
+create table corpstorage (
+    recid int identity(1,1) primary key,
+    stock_id varchar(20) null,
+    product_id varchar(30) null,
+    skuplace nvarchar(50) null
+);
+create table ProductAmound (
+    recid int identity(1,1) primary key,
+    Material varchar(30) null,
+    Producting int null
+);
+create table DropParaInfo (
+    recid int identity(1,1) primary key,
+    Material varchar(30) null
+);
+create table userdefine (
+    recid int identity(1,1) primary key,
+    tabName varchar(50) null,
+    fieldType varchar(50) null,
+    fieldValue nvarchar(100) null
+);
+create table peigdno (
+    recid int identity(1,1) primary key,
+    peigoodlno varchar(30) null,
+    peigooddate datetime null,
+    solno varchar(30) null,
+    lnokind nvarchar(20) null,
+    opstatus nvarchar(20) null,
+    picknub varchar(30) null,
+    completedate datetime null
+);
+create table orders (
+    recid int identity(1,1) primary key,
+    orderslno varchar(30) null,
+    peigoodlno varchar(30) null,
+    opstatus nvarchar(20) null,
+    orderdate datetime null
+);
+create table orderdetail (
+    recid int identity(1,1) primary key,
+    orderslno varchar(30) null,
+    product_id varchar(30) null,
+    affirmqty decimal(18,2) null
+);
+create table salesMaintion (
+    recid int identity(1,1) primary key,
+    SaleslNo varchar(30) null,
+    SalesDate datetime null,
+    Peigoodlno varchar(30) null,
+    Company_id varchar(20) null,
+    brand_name nvarchar(50) null,
+    Salesqty decimal(18,2) null,
+    Mailingnumber varchar(50) null,
+    Mailingname nvarchar(50) null,
+    Mailingqty decimal(18,2) null,
+    ReceiveDate datetime null,
+    ConfirmDate datetime null,
+    Completedate datetime null,
+    IsOrder varchar(10) null,
+    sendAddress nvarchar(200) null,
+    sendPerson nvarchar(50) null,
+    PersonLink varchar(50) null,
+    sendMailingnumber varchar(50) null,
+    sendMailingname nvarchar(50) null,
+    sendMailingqty decimal(18,2) null,
+    SendDate datetime null,
+    Opstatus nvarchar(20) null,
+    memo nvarchar(200) null
+);
+create table salesMaintionDetail (
+    recid int identity(1,1) primary key,
+    Saleslno varchar(30) null,
+    mouldNo varchar(30) null,
+    Salesqty decimal(18,2) null,
+    OrderType nvarchar(20) null,
+    LastSendDate varchar(30) null,
+    isLastDate varchar(10) null,
+    itemno varchar(30) null,
+    orderslno varchar(30) null,
+    product_id varchar(30) null,
+    question nvarchar(200) null,
+    MainTainDept nvarchar(50) null,
+    Result nvarchar(50) null,
+    feePrice decimal(18,2) null,
+    isableM varchar(10) null,
+    Opstatus nvarchar(20) null,
+    completedate datetime null,
+    memo nvarchar(200) null
+);
+create table salesMaintionDetailStart (
+    recid int identity(1,1) primary key,
+    Saleslno varchar(30) null,
+    MouldNo varchar(30) null,
+    peigoodqty decimal(18,2) null,
+    oksendqty decimal(18,2) null,
+    memo nvarchar(200) null,
+    OrderType nvarchar(20) null,
+    LastSendDate varchar(30) null,
+    isLastDate varchar(10) null,
+    itemno varchar(30) null
+);
