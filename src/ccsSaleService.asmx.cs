@@ -155,7 +155,7 @@ namespace priteTor
                         break;
 					default:
 						SetUserSession("ServerUp", "False");
-						CapturingError.throwErrMsg(tTableName + "不存在.");
+						throw CapturingError.throwErrMsg(tTableName + "不存在.");
 						break;
 				}
 
@@ -523,7 +523,7 @@ namespace priteTor
                         break;
                     default:
                         SetUserSession("ServerUp", "False");
-                        CapturingError.throwErrMsg(tTableName + "不存在.");
+                        throw CapturingError.throwErrMsg(tTableName + "不存在.");
                         break;
                 }
             }
