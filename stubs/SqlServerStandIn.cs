@@ -175,9 +175,10 @@ namespace SqlServerStandIn
 
         public static string Rewrite(string sql)
         {
-            // string literals out of the way first, so that only the SQL around them is rewritten
+            // string literals out of the way first, so that only the SQL around them is rewritten; a date
+            // literal 'M/d/yyyy' (SQL Server's us_english date format) becomes 'yyyy-MM-dd'
             List<string> literals = new List<string>();
-            sql = Regex.Replace(sql, @"(?:\bN)?'((?:[^']|'')*)'", m => { literals.Add("'" + m.Groups[1].Value + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
+            sql = Regex.Replace(sql, @"(?:\bN)?'((?:[^']|'')*)'", m => { literals.Add("'" + Regex.Replace(m.Groups[1].Value, @"^(\d{1,2})/(\d{1,2})/(\d{4})$", d => d.Groups[3].Value + "-" + d.Groups[1].Value.PadLeft(2, '0') + "-" + d.Groups[2].Value.PadLeft(2, '0')) + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
 
             sql = Regex.Replace(sql, @"(\[dbo\]|\bdbo)\.", "", I);
             sql = Regex.Replace(sql, @"\binsert\s+(?!into\b)", "insert into ", I);

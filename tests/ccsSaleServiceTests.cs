@@ -322,6 +322,13 @@ namespace Tests
             t = Download(login, "FRMCORPOUTNO", "corpout", new[] { "2021-03-01", "2021-03-31", "全部", stock, "全部", "全部" });
             Assert.Equal(other, Assert.Single(t.Select())["tranlno"]);
 
+            // the "VERIFY" list: submitted purchases of the last 30 days, such as one saved just now
+            string saved = Key("IN");
+            fx.Call(Svc, "LnoAddRecno", "pUserLoginId", login, "tTableName", "FRMCORPINNO", "tZipByte1", Pack(Header(saved, stock, "SUP1")), "tZipByte2", Pack(new List<TradeDetail>()));
+            t = Download(login, "FRMCORPINNO", "verify", new[] { "VERIFY" });
+            Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), Assert.Single(t.Select("tranlno='" + saved + "'"))["trandate"]);
+            Assert.Empty(t.Select("tranlno='" + inside + "'"));
+
             // details of one document: approved and pending rows with their product
             string product = Key("P");
             fx.Exec("insert into product(product_id, brand_name, modelm) values('" + product + "','B','M')");
