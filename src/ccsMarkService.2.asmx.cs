@@ -523,7 +523,7 @@ namespace priteTor
                         #endregion
                     default:
                         SetUserSession("ServerUp", "False");
-                        CapturingError.throwErrMsg(this + "不存在.");
+                        throw CapturingError.throwErrMsg(tFrmName + "不存在.");
                        
                         break;
                 }

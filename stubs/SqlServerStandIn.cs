@@ -2,7 +2,7 @@
 // (Mono.Data.Sqlite) for running the services on a machine with no SQL Server. Each database name is a
 // file <name>.db in the folder that the CCS_DATA_DIR environment variable or the cDataDir setting names,
 // created on first open from the T-SQL schema <name>.sql in CCS_SCHEMA_DIR or the cSchemaDir setting. Each command's T-SQL is rewritten
-// into SQLite (top N, convert, dateadd/datediff/datepart, N'..', dbo., #temp tables, string '+'); the
+// into SQLite (insert/delete without into/from, top N, convert, dateadd/datediff/datepart, N'..', dbo., #temp tables, string '+'); the
 // T-SQL functions (isnull, getdate, len, left, right, charindex, ...) are SQLite functions registered below.
 // A form it does not rewrite fails with SQLite's message. It has no stored procedures and says so.
 using System;
@@ -180,6 +180,8 @@ namespace SqlServerStandIn
             sql = Regex.Replace(sql, @"\bN?'((?:[^']|'')*)'", m => { literals.Add("'" + m.Groups[1].Value + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
 
             sql = Regex.Replace(sql, @"(\[dbo\]|\bdbo)\.", "", I);
+            sql = Regex.Replace(sql, @"^\s*insert\s+(?!into\b)", "insert into ", I);
+            sql = Regex.Replace(sql, @"^\s*delete\s+(?!from\b)", "delete from ", I);
             sql = Regex.Replace(sql, @"\bcreate\s+table\s+(\[?)#", "create temp table $1", I);
             sql = Regex.Replace(sql, @"#(?=\w)", "");
             sql = Regex.Replace(sql, @"\bconvert\s*\(\s*(\w+(?:\s*\(\s*\d+(?:\s*,\s*\d+)?\s*\))?)\s*,", m => "convert('" + m.Groups[1].Value + "',", I);
