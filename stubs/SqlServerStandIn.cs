@@ -2,7 +2,7 @@
 // (Mono.Data.Sqlite) for running the services on a machine with no SQL Server. Each database name is a
 // file <name>.db in the folder that the CCS_DATA_DIR environment variable or the cDataDir setting names,
 // created on first open from the T-SQL schema <name>.sql in CCS_SCHEMA_DIR or the cSchemaDir setting. Each command's T-SQL is rewritten
-// into SQLite (insert/delete without into/from, top N, convert, dateadd/datediff/datepart, N'..', dbo., #temp tables, string '+'); the
+// into SQLite (insert/delete without into/from, name = (expr) in a select list, top N, convert, dateadd/datediff/datepart, N'..', dbo., #temp tables, string '+'); the
 // T-SQL functions (isnull, getdate, len, left, right, charindex, ...) are SQLite functions registered below.
 // A form it does not rewrite fails with SQLite's message. It has no stored procedures and says so.
 using System;
@@ -177,7 +177,7 @@ namespace SqlServerStandIn
         {
             // string literals out of the way first, so that only the SQL around them is rewritten
             List<string> literals = new List<string>();
-            sql = Regex.Replace(sql, @"\bN?'((?:[^']|'')*)'", m => { literals.Add("'" + m.Groups[1].Value + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
+            sql = Regex.Replace(sql, @"(?:\bN)?'((?:[^']|'')*)'", m => { literals.Add("'" + m.Groups[1].Value + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
 
             sql = Regex.Replace(sql, @"(\[dbo\]|\bdbo)\.", "", I);
             sql = Regex.Replace(sql, @"^\s*insert\s+(?!into\b)", "insert into ", I);
@@ -190,9 +190,57 @@ namespace SqlServerStandIn
             sql = Regex.Replace(sql, @"\bas\s+(small)?datetime\s*\)", "as text)", I);
             sql = Regex.Replace(sql, @"(\u0002|\bconvert\('n?(?:var)?char[^)]*\)[^()]*\))\s*\+", "$1 ||", I);
             sql = Regex.Replace(sql, @"\+\s*(?=\u0001|convert\('n?(?:var)?char)", "|| ", I);
+            sql = AliasEquals(sql);
             sql = MoveTop(sql);
 
             return Regex.Replace(sql, "\u0001(\\d+)\u0002", m => literals[int.Parse(m.Groups[1].Value)]);
+        }
+
+        /// <summary>name = (expr) in a select list (T-SQL's alias form) becomes (expr) as name.</summary>
+        private static string AliasEquals(string sql)
+        {
+            Regex alias = new Regex(@"(\bselect\s+(?:distinct\s+)?(?:top\s*\(?\s*\d+\s*\)?\s+)?|,\s*)(\[?\w+\]?)\s*=\s*\(", I);
+            Match m;
+            int start = 0;
+            while ((m = alias.Match(sql, start)).Success)
+            {
+                int open = m.Index + m.Length - 1, close = open, depth = 0;
+                start = open;
+                if (m.Groups[1].Value.StartsWith(",") && !InSelectList(sql, m.Index))
+                    continue;
+                for (; close < sql.Length; close++)
+                {
+                    if (sql[close] == '(') depth++;
+                    else if (sql[close] == ')' && --depth == 0) break;
+                }
+                if (close >= sql.Length)
+                    continue;
+                sql = sql.Substring(0, m.Groups[2].Index) + sql.Substring(open, close + 1 - open) + " as " + m.Groups[2].Value + sql.Substring(close + 1);
+                start = m.Groups[2].Index;
+            }
+            return sql;
+        }
+
+        /// <summary>Whether the comma at index is in a select list: the nearest clause word before it, at its depth, is select.</summary>
+        private static bool InSelectList(string sql, int index)
+        {
+            int depth = 0;
+            for (int i = index - 1; i >= 0; i--)
+            {
+                char c = sql[i];
+                if (c == ')') depth++;
+                else if (c == '(' && --depth < 0) return false;
+                else if (depth == 0 && char.IsLetter(c) && (i == 0 || !(char.IsLetterOrDigit(sql[i - 1]) || sql[i - 1] == '_' || sql[i - 1] == '.')))
+                {
+                    Match w = Regex.Match(sql.Substring(i), @"^\w+");
+                    switch (w.Value.ToLowerInvariant())
+                    {
+                        case "select": return true;
+                        case "from": case "where": case "set": case "on": case "having": case "values": case "by": case "into": case "join": return false;
+                    }
+                }
+            }
+            return false;
         }
 
         /// <summary>select [distinct] top N ... becomes select [distinct] ... limit N, at the end of that select.</summary>

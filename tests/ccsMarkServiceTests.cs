@@ -166,6 +166,9 @@ namespace Tests
             Assert.Equal("PDF", logs.Rows[0]["content3"]);
             Assert.Equal("mail", logs.Rows[1]["content3"]);
             Assert.NotEqual(DBNull.Value, logs.Rows[1]["RecordDateTime"]);
+            DataTable shown = DownLoad(login, "FrmCheckAccountLogs", "F" + key + ".pdf", "财务");
+            Assert.Equal(2, shown.Rows.Count);
+            Assert.Contains(shown.Select(), r => (string)r["content3"] == "邮件");
 
             AddRecno(login, "FrmCommissionList", new CommonSH.CommonData { Field1 = "S2", Field2 = "王五", Field3 = "张三", Field4 = "A2", Field5 = "华北", Field6 = "华东", Field7 = "R" + key, Field8 = "admin" });
             DataTable log = DownLoad(login, "FrmCommissionList", "R" + key);
