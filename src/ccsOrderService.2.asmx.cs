@@ -12,6 +12,9 @@ using System.Data;
 using System.Web.Configuration;
 using SoapExceptionHelper;
 using ConvertDataTableAndList;
+using OrderManager = ConvertDataTableAndList.OrderManager;
+using BaseInforManager = ConvertDataTableAndList.BaseInforManager;
+using CommonSH = ConvertDataTableAndList.CommonSH;
 
 namespace priteTor
 {
