@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
+using System.Data.SqlClient;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -24,7 +25,8 @@ namespace SqlServerStandIn
 
         public override DbConnection CreateConnection() { return new StandInConnection(); }
         public override DbCommand CreateCommand() { return new StandInCommand(new SqliteCommand()); }
-        public override DbParameter CreateParameter() { return new SqliteParameter(); }
+        // SqlParameter: SQLite's own refuses output parameters, which the stored-procedure calls add
+        public override DbParameter CreateParameter() { return new SqlParameter(); }
     }
 
     public sealed class StandInConnection : DbConnection
@@ -129,6 +131,7 @@ namespace SqlServerStandIn
     public sealed class StandInCommand : DbCommand
     {
         private readonly SqliteCommand inner;
+        private readonly SqlParameterCollection parameters = new SqlCommand().Parameters;
         private StandInConnection connection;
 
         public StandInCommand(SqliteCommand inner) { this.inner = inner; }
@@ -139,7 +142,7 @@ namespace SqlServerStandIn
         public override bool DesignTimeVisible { get; set; }
         public override UpdateRowSource UpdatedRowSource { get; set; }
         protected override DbConnection DbConnection { get { return connection; } set { connection = (StandInConnection)value; } }
-        protected override DbParameterCollection DbParameterCollection { get { return inner.Parameters; } }
+        protected override DbParameterCollection DbParameterCollection { get { return parameters; } }
         protected override DbTransaction DbTransaction { get { return inner.Transaction; } set { inner.Transaction = (SqliteTransaction)value; } }
 
         public override void Cancel() { inner.Cancel(); }
@@ -152,6 +155,9 @@ namespace SqlServerStandIn
             if (CommandType == CommandType.StoredProcedure || exec.Success)
                 throw new InvalidOperationException("Could not find stored procedure '" + (exec.Success ? exec.Groups[1].Value : CommandText) + "': the SQLite stand-in for SQL Server has no stored procedures.");
             inner.Connection = connection.Inner;
+            inner.Parameters.Clear();
+            foreach (SqlParameter p in parameters)
+                inner.Parameters.Add(new SqliteParameter(p.ParameterName, p.DbType) { Value = p.Value });
             inner.CommandText = TSql.Rewrite(CommandText);
             return inner;
         }
@@ -177,7 +183,7 @@ namespace SqlServerStandIn
         {
             // string literals out of the way first, so that only the SQL around them is rewritten
             List<string> literals = new List<string>();
-            sql = Regex.Replace(sql, @"\bN?'((?:[^']|'')*)'", m => { literals.Add("'" + m.Groups[1].Value + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
+            sql = Regex.Replace(sql, @"(?:\bN)?'((?:[^']|'')*)'", m => { literals.Add("'" + m.Groups[1].Value + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
 
             sql = Regex.Replace(sql, @"(\[dbo\]|\bdbo)\.", "", I);
             sql = Regex.Replace(sql, @"\bcreate\s+table\s+(\[?)#", "create temp table $1", I);
