@@ -1106,5 +1106,168 @@ namespace priteTor
             return pDts;
         }
         #endregion
+
+        #region (private)结账方式绑定
+        /// <summary>
+        ///结账方式绑定 uiName--
+        /// </summary> 
+        /// <param name="pTempTableName">临时表名</param>
+        /// <param name="pDts">缓存dts</param>
+        /// <param name="pPara">0-</param>
+        private DataSet AccountkindSelect(System.Data.DataRow dpNew, string pTempTableName, System.Data.DataSet pDts, string[] pPara)
+        {
+            return ParamentSelect(dpNew, pTempTableName, pDts, "结账方式");
+        }
+        #endregion
+
+        #region (private)购买者类型绑定
+        /// <summary>
+        ///购买者类型绑定 uiName--
+        /// </summary> 
+        /// <param name="pTempTableName">临时表名</param>
+        /// <param name="pDts">缓存dts</param>
+        /// <param name="pPara">0-</param>
+        private DataSet FileterCustType(System.Data.DataRow dpNew, string pTempTableName, System.Data.DataSet pDts, string[] pPara)
+        {
+            return ParamentSelect(dpNew, pTempTableName, pDts, "购买者类型");
+        }
+        #endregion
+
+        #region (private)客户类型绑定
+        /// <summary>
+        ///客户类型绑定 uiName--
+        /// </summary> 
+        /// <param name="pTempTableName">临时表名</param>
+        /// <param name="pDts">缓存dts</param>
+        /// <param name="pPara">0-</param>
+        private DataSet SaleTypeSelectName(System.Data.DataRow dpNew, string pTempTableName, System.Data.DataSet pDts, string[] pPara)
+        {
+            return ParamentSelect(dpNew, pTempTableName, pDts, "客户类型");
+        }
+        #endregion
+
+        #region (private)参数表某一类型绑定
+        /// <summary>
+        /// The parament values of one paratype in SParaDictionary, led by 全部.
+        /// </summary> 
+        private DataSet ParamentSelect(System.Data.DataRow dpNew, string pTempTableName, System.Data.DataSet pDts, string pParaType)
+        {
+            return ListSelect(dpNew, pTempTableName, pDts, "select parament from SParaDictionary where paratype=@paratype", "@paratype", pParaType, new string[] { "parament" });
+        }
+        #endregion
+
+        #region (private)消费者/电商/零售商/代理商名称绑定
+        /// <summary>
+        /// The companies of one compkind (消费者, 电商, 零售商, 代理商), led by 全部 with an empty company_id.
+        /// </summary> 
+        /// <param name="pTempTableName">临时表名</param>
+        /// <param name="pDts">缓存dts</param>
+        /// <param name="pPara">0-</param>
+        /// <param name="pCompkind">公司类型</param>
+        private DataSet ConsumerSelect(System.Data.DataRow dpNew, string pTempTableName, System.Data.DataSet pDts, string[] pPara, string pCompkind)
+        {
+            return ListSelect(dpNew, pTempTableName, pDts, "select company_id,company_na from company where compkind=@compkind order by company_id", "@compkind", pCompkind, new string[] { "company_id", "company_na" });
+        }
+        #endregion
+
+        #region (private)配件材料编码绑定
+        /// <summary>
+        ///配件材料编码绑定 uiName--
+        /// </summary> 
+        /// <param name="pTempTableName">临时表名</param>
+        /// <param name="pDts">缓存dts</param>
+        /// <param name="pPara">0-</param>
+        private DataSet MateBarCodeSelect(System.Data.DataRow dpNew, string pTempTableName, System.Data.DataSet pDts, string[] pPara)
+        {
+            return ListSelect(dpNew, pTempTableName, pDts, "select mategrp_id,mategrp_name from mategrp order by mategrp_id", null, null, new string[] { "mategrp_id", "mategrp_name" });
+        }
+        #endregion
+
+        #region (private)邮寄单位绑定
+        /// <summary>
+        ///邮寄单位绑定 uiName--
+        /// </summary> 
+        /// <param name="pTempTableName">临时表名</param>
+        /// <param name="pDts">缓存dts</param>
+        /// <param name="pPara">0-</param>
+        private DataSet MailingSelect(System.Data.DataRow dpNew, string pTempTableName, System.Data.DataSet pDts, string[] pPara)
+        {
+            return ListSelect(dpNew, pTempTableName, pDts, "select mailingname from convertOrder where mailingname<>'' group by mailingname", null, null, new string[] { "mailingname" });
+        }
+        #endregion
+
+        #region (private)业务单据类型绑定
+        /// <summary>
+        ///业务单据类型绑定 uiName--
+        /// </summary> 
+        /// <param name="pTempTableName">临时表名</param>
+        /// <param name="pDts">缓存dts</param>
+        /// <param name="pPara">0-</param>
+        private DataSet LnokindSelect(System.Data.DataRow dpNew, string pTempTableName, System.Data.DataSet pDts, string[] pPara)
+        {
+            return ListSelect(dpNew, pTempTableName, pDts, "select lnokind from peigdno group by lnokind", null, null, new string[] { "lnokind" });
+        }
+        #endregion
+
+        #region (private)发货月份绑定
+        /// <summary>
+        ///发货月份绑定 uiName--
+        /// </summary> 
+        /// <param name="pTempTableName">临时表名</param>
+        /// <param name="pDts">缓存dts</param>
+        /// <param name="pPara">0-</param>
+        private DataSet DeliMonthSelect(System.Data.DataRow dpNew, string pTempTableName, System.Data.DataSet pDts, string[] pPara)
+        {
+            return ListSelect(dpNew, pTempTableName, pDts, "select convert(varchar(7),delivdate,120) as delimonth from orders group by convert(varchar(7),delivdate,120) order by delimonth", null, null, new string[] { "delimonth" });
+        }
+        #endregion
+
+        #region (private)一厂家品牌绑定
+        /// <summary>
+        /// The brands of the mend orders of one first-level company (pPara[0], its company_id); a
+        /// null or empty array, or 全部, "00" or blank, lists the brands of every company.
+        /// </summary> 
+        /// <param name="pTempTableName">临时表名</param>
+        /// <param name="pDts">缓存dts</param>
+        /// <param name="pPara">0-一厂家编号</param>
+        private DataSet OneCompanyBrandSelect(System.Data.DataRow dpNew, string pTempTableName, System.Data.DataSet pDts, string[] pPara)
+        {
+            if (pPara == null || pPara.Length == 0 || pPara[0] == null || pPara[0].Trim() == "全部" || pPara[0].Trim() == "00" || string.IsNullOrEmpty(pPara[0].Trim()))
+                return ListSelect(dpNew, pTempTableName, pDts, "select brand_name from mendorder group by brand_name", null, null, new string[] { "brand_name" });
+            return ListSelect(dpNew, pTempTableName, pDts, "select brand_name from mendorder where onecompany_id=@company_id group by brand_name", "@company_id", pPara[0].Trim(), new string[] { "brand_name" });
+        }
+        #endregion
+
+        #region (private)下拉列表通用
+        /// <summary>
+        /// Runs one list query (with at most one parameter) into pTempTableName and puts the 全部 row
+        /// first: the last column gets 全部, the columns before it an empty string.
+        /// </summary> 
+        private DataSet ListSelect(System.Data.DataRow dpNew, string pTempTableName, System.Data.DataSet pDts, string pSql, string pParaName, string pParaValue, string[] pColumns)
+        {
+            try
+            {
+                if (pParaName != null)
+                    dtWork.addPara(pParaName, pParaValue, SqlDbType.NVarChar, 100);
+                if (!dtWork.GetDataSet(pSql, pTempTableName, ref pDts))
+                {
+                    SetUserSession("ServerUp", "False");
+                    throw CapturingError.throwErrMsg(dtWork.Errmsg);
+                }
+
+                dpNew = pDts.Tables[pTempTableName].NewRow();
+                for (int i = 0; i < pColumns.Length - 1; i++)
+                    dpNew[pColumns[i]] = "";
+                dpNew[pColumns[pColumns.Length - 1]] = "全部";
+                pDts.Tables[pTempTableName].Rows.InsertAt(dpNew, 0);
+            }
+            catch (Exception ex)
+            {
+                SetUserSession("ServerUp", "False");
+                throw CapturingError.throwErrMsg(ex.Message.Trim());
+            }
+            return pDts;
+        }
+        #endregion
     }
 }

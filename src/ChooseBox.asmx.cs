@@ -1573,11 +1573,11 @@ namespace priteTor
                         // shares a helper with "prodkind": both use ProdKindSelect.
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -1585,7 +1585,7 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -1600,11 +1600,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -1612,11 +1612,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -1631,11 +1631,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -1643,11 +1643,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         // Unlike the order-entry screens, this salesperson box passes the caller's
                         // tPara through.
@@ -1668,11 +1668,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -1680,11 +1680,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "sale":
                             //业务员
@@ -1788,11 +1788,11 @@ namespace priteTor
                     {
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -1800,11 +1800,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -1815,11 +1815,11 @@ namespace priteTor
                     {
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -1827,11 +1827,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2029,11 +2029,11 @@ namespace priteTor
                             //一厂家
                             ds1 = OneCompanySelect(v_dr, TableName1, ds1, tPara);
                             break;
-                        // "oasuser" maps to SuserSelect. The annual-account screens use
-                        // "twooasuser" and TwoSuserSelect instead.
+                        // "oasuser" maps to OneSaleSelect. The annual-account screens use
+                        // "twooasuser" and TwoSaleSelect instead.
                         case "oasuser":
                             //操作人
-                            ds1 = SuserSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = OneSaleSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2048,7 +2048,7 @@ namespace priteTor
                             break;
                         case "oasuser":
                             //操作人
-                            ds1 = SuserSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = OneSaleSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2075,7 +2075,7 @@ namespace priteTor
                             break;
                         case "oasuser":
                             //操作人
-                            ds1 = SuserSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = OneSaleSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2125,11 +2125,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -2137,11 +2137,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2294,11 +2294,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -2306,11 +2306,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2325,11 +2325,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -2337,11 +2337,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2356,11 +2356,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -2368,11 +2368,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2387,11 +2387,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -2399,11 +2399,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2474,7 +2474,7 @@ namespace priteTor
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2508,11 +2508,11 @@ namespace priteTor
                     {
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -2520,11 +2520,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2535,11 +2535,11 @@ namespace priteTor
                     {
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -2547,11 +2547,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2562,11 +2562,11 @@ namespace priteTor
                     {
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -2574,11 +2574,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2589,11 +2589,11 @@ namespace priteTor
                     {
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -2601,11 +2601,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2943,11 +2943,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -2955,11 +2955,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -2986,11 +2986,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -2998,11 +2998,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3017,11 +3017,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3029,11 +3029,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3049,11 +3049,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3061,11 +3061,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3080,11 +3080,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3092,11 +3092,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3112,11 +3112,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3124,11 +3124,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3144,11 +3144,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3156,11 +3156,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3175,11 +3175,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3187,11 +3187,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3219,11 +3219,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3231,11 +3231,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3262,11 +3262,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3274,11 +3274,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3305,11 +3305,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3317,11 +3317,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3348,11 +3348,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3360,11 +3360,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3375,11 +3375,11 @@ namespace priteTor
                     {
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3387,11 +3387,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3406,11 +3406,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3418,11 +3418,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3437,11 +3437,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3449,11 +3449,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3480,11 +3480,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3492,11 +3492,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3523,11 +3523,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3535,11 +3535,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3550,11 +3550,11 @@ namespace priteTor
                     {
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3562,11 +3562,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3577,11 +3577,11 @@ namespace priteTor
                     {
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3589,11 +3589,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3620,11 +3620,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3632,11 +3632,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3663,11 +3663,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3675,11 +3675,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3706,11 +3706,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3718,11 +3718,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3749,11 +3749,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3761,11 +3761,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3776,11 +3776,11 @@ namespace priteTor
                     {
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3788,11 +3788,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3808,11 +3808,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3820,11 +3820,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3835,11 +3835,11 @@ namespace priteTor
                     {
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3847,11 +3847,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3890,11 +3890,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3902,15 +3902,15 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "oasuser":
                             //操作人
-                            ds1 = SuserSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = OneSaleSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3935,11 +3935,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3947,17 +3947,17 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
-                        // "twooasuser" goes to TwoSuserSelect, not the SuserSelect used for
+                        // "twooasuser" goes to TwoSaleSelect, not the OneSaleSelect used for
                         // "oasuser".
                         case "twooasuser":
                             //操作人
-                            ds1 = TwoSuserSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = TwoSaleSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -3984,11 +3984,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -3996,11 +3996,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "oasuser":
                             //操作人
-                            ds1 = SuserSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = OneSaleSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4027,11 +4027,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4039,11 +4039,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4070,11 +4070,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4082,11 +4082,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4109,11 +4109,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4121,15 +4121,15 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "twooasuser":
                             //操作人
-                            ds1 = TwoSuserSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = TwoSaleSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4152,11 +4152,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4164,15 +4164,15 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "twooasuser":
                             //操作人
-                            ds1 = TwoSuserSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = TwoSaleSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4195,11 +4195,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4207,15 +4207,15 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "twooasuser":
                             //操作人
-                            ds1 = TwoSuserSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = TwoSaleSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4242,11 +4242,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4254,15 +4254,15 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "oasuser":
                             //操作人
-                            ds1 = SuserSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = OneSaleSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4289,11 +4289,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4301,11 +4301,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4321,11 +4321,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4333,11 +4333,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4364,11 +4364,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4376,11 +4376,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4395,11 +4395,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4407,11 +4407,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4426,11 +4426,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4438,11 +4438,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4457,11 +4457,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4469,11 +4469,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4500,11 +4500,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4512,11 +4512,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4543,11 +4543,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4555,11 +4555,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4575,11 +4575,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4587,11 +4587,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4618,11 +4618,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4630,11 +4630,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4661,11 +4661,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4673,11 +4673,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4704,11 +4704,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4716,11 +4716,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4747,11 +4747,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4759,11 +4759,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4778,11 +4778,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4790,11 +4790,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -4821,11 +4821,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -4833,11 +4833,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -5247,11 +5247,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -5259,11 +5259,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -5301,11 +5301,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -5313,11 +5313,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -5353,11 +5353,11 @@ namespace priteTor
                     {
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -5365,11 +5365,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -5396,11 +5396,11 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -5408,11 +5408,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -5506,27 +5506,27 @@ namespace priteTor
                     switch ((BoxName).ToLower())
                     {
                         // The box names here are spelled "fileter..." and only match when sent
-                        // exactly that way. "fileterage" is served by FileterOneCompany and
-                        // "fileterbrand" by FilterBrandSelect.
+                        // exactly that way. "fileterage" is served by OneCompanySelect and
+                        // "fileterbrand" by BrandSelect.
                         case "filetercusttype":
                             //购买者类型
                             ds1 = FileterCustType(v_dr, TableName1, ds1, tPara);
                             break;
                         case "fileterage":
                             //年账
-                            ds1 = FileterOneCompany(v_dr, TableName1, ds1, tPara);
+                            ds1 = OneCompanySelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "fileterbrand":
                             //品牌
-                            ds1 = FilterBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -5534,11 +5534,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -5554,19 +5554,19 @@ namespace priteTor
                             break;
                         case "fileterage":
                             //年账
-                            ds1 = FileterOneCompany(v_dr, TableName1, ds1, tPara);
+                            ds1 = OneCompanySelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "fileterbrand":
                             //品牌
-                            ds1 = FilterBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productbrand":
                             //产品品牌
-                            ds1 = ProdBrandSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = BrandSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productkind":
                             //产品类型
@@ -5574,11 +5574,11 @@ namespace priteTor
                             break;
                         case "productmodel":
                             //产品型号
-                            ds1 = ProdModelSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ModelSelect(v_dr, TableName1, ds1, tPara);
                             break;
                         case "productcolors":
                             //产品颜色
-                            ds1 = ProdColorsSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = ColorsSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
@@ -5791,7 +5791,7 @@ namespace priteTor
                             break;
                         case "productyear":
                             //产品年款
-                            ds1 = ProductYearSelect(v_dr, TableName1, ds1, tPara);
+                            ds1 = YearSelect(v_dr, TableName1, ds1, tPara);
                             break;
                     }
                     break;
