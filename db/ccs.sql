@@ -61,7 +61,9 @@ create table product (
     price decimal(18,2) null,
     uprecndate datetime null,
     brand_name nvarchar(50) null,
-    prodseries_name nvarchar(50) null
+    prodseries_name nvarchar(50) null,
+    brand_id varchar(20) null,
+    colordescrip nvarchar(100) null
 );
 create table company (
     company_no int identity(1,1) primary key,
@@ -220,13 +222,17 @@ create table suser (
     suser_name nvarchar(50) null,
     showtree varchar(1) null,
     remark nvarchar(50) null,
-    parentna nvarchar(50) null
+    parentna nvarchar(50) null,
+    suser_no int null,
+    suser_h int null,
+    parentid varchar(20) null
 );
 create table compright (
     suser_id varchar(20) null,
     company_no varchar(20) null,
     company_id varchar(20) null,
-    ifshop int null
+    ifshop int null,
+    area_no int null
 );
 create table pdno (
     recid int identity(1,1) primary key,
@@ -785,4 +791,29 @@ create table BackGoodMailRecipient (
     recid int identity(1,1) primary key,
     userName nvarchar(50),
     mailAddress varchar(100)
+);
+-- ChooseBox
+create table latentcompany (
+    company_id varchar(20) null,
+    company_na nvarchar(100) null
+);
+create table brandseries (
+    series_name nvarchar(50) null
+);
+create table salevisit (
+    sale_id varchar(20) null
+);
+create table NewOldStyleDetail (
+    客户 nvarchar(100) null
+);
+create table mategrp (
+    mategrp_id varchar(20) null,
+    mategrp_name nvarchar(50) null
+);
+create table convertOrder (
+    mailingname nvarchar(50) null
+);
+create table mendorder (
+    onecompany_id varchar(20) null,
+    brand_name nvarchar(50) null
 );
