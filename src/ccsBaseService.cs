@@ -2599,7 +2599,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                 default:
                     SetUserSession("ServerUp", "False");
-                    CapturingError.throwErrMsg(this + "不存在.");
+                    throw CapturingError.throwErrMsg(tFrmName + "不存在.");
                     break;
             }
 

@@ -2,7 +2,7 @@
 // (Mono.Data.Sqlite) for running the services on a machine with no SQL Server. Each database name is a
 // file <name>.db in the folder that the CCS_DATA_DIR environment variable or the cDataDir setting names,
 // created on first open from the T-SQL schema <name>.sql in CCS_SCHEMA_DIR or the cSchemaDir setting. Each command's T-SQL is rewritten
-// into SQLite (top N, convert, dateadd/datediff/datepart, N'..', dbo., #temp tables, string '+'); the
+// into SQLite (top N, convert, dateadd/datediff/datepart, N'..', dbo., #temp tables, string '+', alias = (select ...)); the
 // T-SQL functions (isnull, getdate, len, left, right, charindex, ...) are SQLite functions registered below.
 // A form it does not rewrite fails with SQLite's message. It has no stored procedures and says so.
 using System;
@@ -189,8 +189,28 @@ namespace SqlServerStandIn
             sql = Regex.Replace(sql, @"(\u0002|\bconvert\('n?(?:var)?char[^)]*\)[^()]*\))\s*\+", "$1 ||", I);
             sql = Regex.Replace(sql, @"\+\s*(?=\u0001|convert\('n?(?:var)?char)", "|| ", I);
             sql = MoveTop(sql);
+            sql = SelectAlias(sql);
 
             return Regex.Replace(sql, "\u0001(\\d+)\u0002", m => literals[int.Parse(m.Groups[1].Value)]);
+        }
+
+        /// <summary>alias = (select ...) in a select list becomes (select ...) as alias.</summary>
+        private static string SelectAlias(string sql)
+        {
+            if (!Regex.IsMatch(sql, @"^\s*select\b", I)) return sql;
+            Regex alias = new Regex(@"(\bselect\s+(?:distinct\s+)?|,\s*)(\w+)\s*=\s*\((?=\s*select\b)", I);
+            Match m;
+            while ((m = alias.Match(sql)).Success)
+            {
+                int depth = 1, end = m.Index + m.Length;
+                for (; end < sql.Length && depth > 0; end++)
+                {
+                    if (sql[end] == '(') depth++;
+                    else if (sql[end] == ')') depth--;
+                }
+                sql = sql.Substring(0, m.Index) + m.Groups[1].Value + "(" + sql.Substring(m.Index + m.Length, end - m.Index - m.Length) + " as " + m.Groups[2].Value + sql.Substring(end);
+            }
+            return sql;
         }
 
         /// <summary>select [distinct] top N ... becomes select [distinct] ... limit N, at the end of that select.</summary>
