@@ -52,7 +52,8 @@ namespace AccessDataSource
             p.ParameterName = name;
             p.DbType = new SqlParameter { SqlDbType = type }.DbType;
             p.Size = size;
-            p.Direction = direction;
+            try { p.Direction = direction; }
+            catch (NotSupportedException) { } // the SQLite stand-in's parameters are input only (it has no stored procedures)
             p.Value = value ?? DBNull.Value;
             paras.Add(p);
         }
