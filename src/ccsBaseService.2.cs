@@ -259,9 +259,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMBRAND":
-                        // The same element is matched against product.brand_name here and against
-                        // brand.brand_id in the delete below.
-                        if (dtWork.ExecuteSQL(string.Format("select top 1 brand_name from product where brand_name = '{0}' ", EscapeSqlValue(tFilterArray[0].Trim())), ref tStrMsg) == false)
+                        if (dtWork.ExecuteSQL(string.Format("select top 1 brand_name from product where brand_id = '{0}' ", EscapeSqlValue(tFilterArray[0].Trim())), ref tStrMsg) == false)
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("查找资料失败！" + '\n' + dtWork.Errmsg.Trim());

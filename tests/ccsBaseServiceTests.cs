@@ -170,6 +170,12 @@ namespace Tests
             Assert.Contains("产品资料已存在该数据", group.Message);
             Assert.Single(fx.Query("select * from mategrp where mategrp_id = 'M" + u + "'").Rows);
 
+            fx.Exec("insert into brand(brand_id, brand_name) values ('B" + u + "', 'Brand " + u + "')");
+            fx.Exec("insert into product(product_id, brand_id, brand_name) values ('Q" + u + "', 'B" + u + "', 'Brand " + u + "')");
+            SoapFault brand = Assert.Throws<SoapFault>(() => fx.Call(Svc, "DeleteRecno", "pUserLoginId", login, "tFrmName", "FRMBRAND", "tFilterArray", new[] { "B" + u }));
+            Assert.Contains("商品资料已存在该数据", brand.Message);
+            Assert.Single(fx.Query("select * from brand where brand_id = 'B" + u + "'").Rows);
+
             SoapFault unknown = Assert.Throws<SoapFault>(() => fx.Call(Svc, "DeleteRecno", "pUserLoginId", login, "tFrmName", "FRMNOSUCHFORM", "tFilterArray", new[] { "x" }));
             Assert.Contains("FRMNOSUCHFORM不存在", unknown.Message);
         }
