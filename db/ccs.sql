@@ -40,13 +40,16 @@ create table q_outstanding2 (
     createdate datetime null
 );
 create table suser_role (
-    suser_id varchar(20) not null primary key,
-    suser_role nvarchar(20) null
+    recid int identity(1,1) primary key,
+    suser_id varchar(20) not null,
+    suser_role nvarchar(20) null,
+    suser_employeeNo varchar(20) null
 );
 
 -- ccsSapAbutMent
 create table product (
-    product_id varchar(30) not null primary key,
+    recid int identity(1,1) primary key,
+    product_id varchar(30) not null,
     productyear nvarchar(20) null,
     product_name nvarchar(100) null,
     prodkind_name nvarchar(50) null,
@@ -63,7 +66,8 @@ create table product (
     brand_name nvarchar(50) null,
     prodseries_name nvarchar(50) null,
     brand_id varchar(20) null,
-    colordescrip nvarchar(100) null
+    colordescrip nvarchar(100) null,
+    materialgroup nvarchar(50) null
 );
 create table company (
     company_no int identity(1,1) primary key,
@@ -91,6 +95,7 @@ create table company (
     sale_id varchar(50) null,
     empLast nvarchar(50) null,
     CompanyType nvarchar(50) null,
+    recid int,
     isMergePrint bit
 );
 create table delivery (
@@ -124,18 +129,25 @@ create table brand (
     brand_id varchar(20) null,
     brand_name nvarchar(50) null,
     brandeglish nvarchar(50) null,
-    lnoprefix varchar(10) null
+    lnoprefix varchar(10) null,
+    showorder varchar(20) null,
+    ifshow bit null
 );
 create table prodkind (
     prodkind_name nvarchar(50) not null primary key
 );
 create table stock (
-    stock_id varchar(20) not null primary key,
+    recid int identity(1,1) primary key,
+    stock_id varchar(20) not null,
     stock_name nvarchar(50) null,
-    uprecndate datetime null
+    uprecndate datetime null,
+    ifcalculate bit null,
+    tel varchar(50) null,
+    addr nvarchar(200) null
 );
 create table supplier (
-    supplier_id varchar(20) not null primary key,
+    recid int identity(1,1) primary key,
+    supplier_id varchar(20) not null,
     supplier_name nvarchar(100) null,
     supplier_na nvarchar(50) null,
     link nvarchar(50) null,
@@ -143,8 +155,10 @@ create table supplier (
     fax varchar(50) null,
     mobile varchar(50) null,
     corpaddr nvarchar(200) null,
-    uprecndate datetime null
+    uprecndate datetime null,
+    job nvarchar(50) null
 );
+
 -- ccsSaleService
 create table corptrade (
     recid int identity(1,1) primary key,
@@ -172,7 +186,8 @@ create table corptrade (
     ifzf int null,
     solno varchar(30) null,
     sale_id varchar(20) null,
-    memo1 nvarchar(200) null
+    memo1 nvarchar(200) null,
+    brand_name nvarchar(50) null
 );
 create table companytrade (
     recid int identity(1,1) primary key,
@@ -218,7 +233,8 @@ create table productsummertmp (
     po varchar(30) null
 );
 create table suser (
-    suser_id varchar(20) not null primary key,
+    recid int identity(1,1) primary key,
+    suser_id varchar(20) not null,
     suser_name nvarchar(50) null,
     showtree varchar(1) null,
     remark nvarchar(50) null,
@@ -232,6 +248,7 @@ create table compright (
     company_no varchar(20) null,
     company_id varchar(20) null,
     ifshop int null,
+    recid int identity(1,1) primary key,
     area_no int null
 );
 create table pdno (
@@ -345,7 +362,8 @@ create table corpstorage (
     recid int identity(1,1) primary key,
     stock_id varchar(20) null,
     product_id varchar(30) null,
-    skuplace nvarchar(50) null
+    skuplace nvarchar(50) null,
+    beginventory decimal(18,2) null
 );
 create table ProductAmound (
     recid int identity(1,1) primary key,
@@ -592,6 +610,7 @@ create table salesMaintionDetailStart (
     isLastDate varchar(10) null,
     itemno varchar(30) null
 );
+
 -- ccsMarkService
 create table receivalbes (
     empLast nvarchar(50) null,
@@ -628,7 +647,12 @@ create table Logs (
     RecordDateTime datetime null,
     ConnectionNo nvarchar(200) null,
     recordname nvarchar(100) null,
-    content3 nvarchar(200) null
+    content3 nvarchar(200) null,
+    recid int identity(1,1) primary key,
+    content1 nvarchar(200) null,
+    content2 nvarchar(200) null,
+    content4 nvarchar(200) null,
+    content5 nvarchar(200) null
 );
 create table AccountFile (
     recid int identity(1,1) primary key,
@@ -688,6 +712,7 @@ create table CheckAccountPromotion (
     memo nvarchar(200) null,
     isVisible bit null
 );
+
 -- ccsOrderService
 create table poster (
     recid int identity(1,1) primary key,
@@ -792,13 +817,18 @@ create table BackGoodMailRecipient (
     userName nvarchar(50),
     mailAddress varchar(100)
 );
+
 -- ChooseBox
 create table latentcompany (
     company_id varchar(20) null,
     company_na nvarchar(100) null
 );
 create table brandseries (
-    series_name nvarchar(50) null
+    series_name nvarchar(50) null,
+    recid int identity(1,1) primary key,
+    series_id varchar(20) null,
+    brand_id varchar(20) null,
+    brand_name nvarchar(50) null
 );
 create table salevisit (
     sale_id varchar(20) null
@@ -808,7 +838,8 @@ create table NewOldStyleDetail (
 );
 create table mategrp (
     mategrp_id varchar(20) null,
-    mategrp_name nvarchar(50) null
+    mategrp_name nvarchar(50) null,
+    recid int identity(1,1) primary key
 );
 create table convertOrder (
     mailingname nvarchar(50) null
@@ -816,4 +847,62 @@ create table convertOrder (
 create table mendorder (
     onecompany_id varchar(20) null,
     brand_name nvarchar(50) null
+);
+
+-- ccsBaseService
+create table area (
+    area_no int identity(1,1) primary key,
+    area_id varchar(20) null,
+    area_name nvarchar(50) null,
+    area_h int null
+);
+create table suppmaterialset (
+    recid int identity(1,1) primary key,
+    supplier_id varchar(20) null
+);
+create table dpatch (
+    recid int identity(1,1) primary key,
+    onecompany_id varchar(20) null,
+    twocompany_id varchar(20) null,
+    product_id varchar(50) null,
+    stock_id varchar(20) null
+);
+create table initialdisc (
+    recid int identity(1,1) primary key,
+    brand_name nvarchar(50) null
+);
+create table contractbrandseries (
+    recid int identity(1,1) primary key,
+    brand_name nvarchar(50) null
+);
+create table promobrandseries (
+    recid int identity(1,1) primary key,
+    brand_name nvarchar(50) null
+);
+create table creditManage (
+    recid int identity(1,1) primary key,
+    consumer varchar(20) null,
+    consumerName nvarchar(100) null,
+    isLock varchar(10) null,
+    creditStanding decimal(18,2) null
+);
+create table commissionSet (
+    recid int identity(1,1) primary key,
+    startdate datetime null,
+    enddate datetime null,
+    companyType nvarchar(20) null,
+    IsNewArea nvarchar(10) null,
+    areaName nvarchar(50) null,
+    brand varchar(20) null,
+    glassName nvarchar(50) null,
+    salestype varchar(20) null,
+    salesID varchar(20) null,
+    saleSbalance decimal(18,2) null
+);
+create table V_companylist4 (
+    company_id varchar(20) null,
+    company_na nvarchar(100) null,
+    compkind nvarchar(20) null,
+    sale_name nvarchar(50) null,
+    area_name nvarchar(50) null
 );
