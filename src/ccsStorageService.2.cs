@@ -2236,7 +2236,7 @@ namespace priteTor
                     default:
                         {
                             SetUserSession("ServerUp", "False");
-                            CapturingError.throwErrMsg(tFrmName + "不存在.");
+                            throw CapturingError.throwErrMsg(tFrmName + "不存在.");
                         }
                         break;
 
