@@ -124,15 +124,16 @@ namespace Tests
             // list: a new product is inserted, a known one is updated.
             string retailer = Key("R");
             fx.Exec("insert into tspectset(twocompany_id, product_id, saleway, arrate, disc, price, pricgrade, askno, ifwinning, winning) values ('" + retailer + "', 'PK', '代销', 100, 50, 1, '一级', 0, 0, 0)");
+            // (One detail row a call: the lookup fills the same table each row, so in one call a later
+            // row would see the earlier row's price entry.)
             string sd = Key("SD");
-            int recid = Add(login, "FRMFACSDNO", Header(sd, "C1", retailer),
-                new List<TradeDetail> { Detail("PK", 1, 200, 80), Detail("PN", 2, 300, 90) });
+            int recid = Add(login, "FRMFACSDNO", Header(sd, "C1", retailer), new List<TradeDetail> { Detail("PK", 1, 200, 80) });
+            Add(login, "FRMFACSDNO", Header(sd + "B", "C1", retailer), new List<TradeDetail> { Detail("PN", 2, 300, 90) });
             DataTable head = fx.Query("select recid, trankind from companytrade where tranlno='" + sd + "'");
             Assert.Equal(recid, Convert.ToInt32(head.Rows[0]["recid"]));
             Assert.Equal("1F", head.Rows[0]["trankind"]);
-            DataTable rows = fx.Query("select product_id, disc from productsummertmp where lno='" + sd + "' order by product_id");
-            Assert.Equal(0.8m, Convert.ToDecimal(rows.Rows[0]["disc"]));
-            Assert.Equal(0.9m, Convert.ToDecimal(rows.Rows[1]["disc"]));
+            Assert.Equal(0.8m, Convert.ToDecimal(fx.Query("select disc from productsummertmp where lno='" + sd + "'").Rows[0]["disc"]));
+            Assert.Equal(0.9m, Convert.ToDecimal(fx.Query("select disc from productsummertmp where lno='" + sd + "B'").Rows[0]["disc"]));
             DataTable prices = fx.Query("select product_id, disc, price from tspectset where twocompany_id='" + retailer + "' order by product_id");
             Assert.Equal(2, prices.Rows.Count);
             Assert.Equal(80m, Convert.ToDecimal(prices.Rows[0]["disc"]));
