@@ -187,7 +187,10 @@ create table corptrade (
     solno varchar(30) null,
     sale_id varchar(20) null,
     memo1 nvarchar(200) null,
-    brand_name nvarchar(50) null
+    brand_name nvarchar(50) null,
+    disckind nvarchar(20) null,
+    discnumber decimal(18,2) null,
+    accountkind nvarchar(20) null
 );
 create table companytrade (
     recid int identity(1,1) primary key,
@@ -906,3 +909,5 @@ create table V_companylist4 (
     sale_name nvarchar(50) null,
     area_name nvarchar(50) null
 );
+
+-- ccsStorageService
