@@ -233,7 +233,7 @@ using System.Collections.Generic;
                         #endregion
                     default:
                         SetUserSession("ServerUp", "False");
-                        CapturingError.throwErrMsg(tFrmName+"不存在.");
+                        throw CapturingError.throwErrMsg(tFrmName+"不存在.");
                         break;
                 }
             }
@@ -279,7 +279,7 @@ using System.Collections.Generic;
                         break;                   
                     default:
                         SetUserSession("ServerUp", "False");
-                        CapturingError.throwErrMsg(tFrmName + "不存在.");
+                        throw CapturingError.throwErrMsg(tFrmName + "不存在.");
                         break;
                 }
             }
@@ -406,7 +406,7 @@ using System.Collections.Generic;
  
                     default:
                         SetUserSession("ServerUp", "False");
-                        CapturingError.throwErrMsg(tFrmName+"不存在.");
+                        throw CapturingError.throwErrMsg(tFrmName+"不存在.");
                         break;
                 }
             }
