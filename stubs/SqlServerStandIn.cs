@@ -177,7 +177,7 @@ namespace SqlServerStandIn
         {
             // string literals out of the way first, so that only the SQL around them is rewritten
             List<string> literals = new List<string>();
-            sql = Regex.Replace(sql, @"\bN?'((?:[^']|'')*)'", m => { literals.Add("'" + m.Groups[1].Value + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
+            sql = Regex.Replace(sql, @"(?:\bN)?'((?:[^']|'')*)'", m => { literals.Add("'" + DateLiteral(m.Groups[1].Value) + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
 
             sql = Regex.Replace(sql, @"(\[dbo\]|\bdbo)\.", "", I);
             sql = Regex.Replace(sql, @"\bcreate\s+table\s+(\[?)#", "create temp table $1", I);
@@ -191,6 +191,15 @@ namespace SqlServerStandIn
             sql = MoveTop(sql);
 
             return Regex.Replace(sql, "\u0001(\\d+)\u0002", m => literals[int.Parse(m.Groups[1].Value)]);
+        }
+
+        /// <summary>A date in the form DateTime.ToString() gives here (M/d/yyyy[ H:mm:ss]) is read by SQL Server into its datetime: stored as ISO text.</summary>
+        private static string DateLiteral(string s)
+        {
+            DateTime d;
+            if (!Regex.IsMatch(s, @"^\d{1,2}/\d{1,2}/\d{4}( \d{1,2}:\d{2}(:\d{2})?( [AP]M)?)?$") || !DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
+                return s;
+            return d.ToString(s.Contains(":") ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
 
         /// <summary>select [distinct] top N ... becomes select [distinct] ... limit N, at the end of that select.</summary>
