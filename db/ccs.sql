@@ -91,7 +91,9 @@ create table company (
     sale_id varchar(50) null,
     empLast nvarchar(50) null,
     CompanyType nvarchar(50) null,
-    isMergePrint bit
+    isMergePrint bit,
+    uprecndate datetime null,
+    pricgrade nvarchar(20) null
 );
 create table delivery (
     recid int identity(1,1) primary key,
@@ -144,6 +146,19 @@ create table supplier (
     mobile varchar(50) null,
     corpaddr nvarchar(200) null,
     uprecndate datetime null
+);
+create table area (
+    area_no int identity(1,1) primary key,
+    area_id varchar(20) null,
+    area_name nvarchar(50) null,
+    area_h int null
+);
+create table tnomalset (
+    recid int identity(1,1) primary key,
+    onecompany_id varchar(20) null,
+    product_id varchar(30) null,
+    price decimal(18,2) null,
+    disc decimal(18,2) null
 );
 -- ccsSaleService
 create table corptrade (
@@ -295,7 +310,8 @@ create table allots (
     allotsuser_id varchar(20) null,
     fauditstatus nvarchar(20) null,
     fauditdate datetime null,
-    fauditsuser_id varchar(20) null
+    fauditsuser_id varchar(20) null,
+    fauditmemo nvarchar(200) null
 );
 create table allotdetail (
     recid int identity(1,1) primary key,
@@ -450,7 +466,10 @@ create table peigdno (
     fauditdate datetime,
     framelno varchar(50),
     BackRateInfo nvarchar(200),
-    RetuRateStatus nvarchar(20)
+    RetuRateStatus nvarchar(20),
+    fauditstatus nvarchar(20),
+    fauditsuser_id varchar(30),
+    fauditmemo nvarchar(200)
 );
 create table orders (
     recid int identity(1,1) primary key,

@@ -182,9 +182,9 @@ namespace SqlServerStandIn
         public static string Rewrite(string sql)
         {
             // string literals out of the way first, so that only the SQL around them is rewritten; a date
-            // literal 'M/d/yyyy' (SQL Server's us_english date format) becomes 'yyyy-MM-dd'
+            // literal 'M/d/yyyy[ H:mm:ss]' (SQL Server's us_english date format) becomes ISO text
             List<string> literals = new List<string>();
-            sql = Regex.Replace(sql, @"(?:\bN)?'((?:[^']|'')*)'", m => { literals.Add("'" + Regex.Replace(m.Groups[1].Value, @"^(\d{1,2})/(\d{1,2})/(\d{4})$", d => d.Groups[3].Value + "-" + d.Groups[1].Value.PadLeft(2, '0') + "-" + d.Groups[2].Value.PadLeft(2, '0')) + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
+            sql = Regex.Replace(sql, @"(?:\bN)?'((?:[^']|'')*)'", m => { literals.Add("'" + DateLiteral(m.Groups[1].Value) + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
 
             sql = Regex.Replace(sql, @"(\[dbo\]|\bdbo)\.", "", I);
             sql = Regex.Replace(sql, @"\binsert\s+(?!into\b)(?=[\w\[])", "insert into ", I);
@@ -201,6 +201,15 @@ namespace SqlServerStandIn
             sql = MoveTop(sql);
 
             return Regex.Replace(sql, "\u0001(\\d+)\u0002", m => literals[int.Parse(m.Groups[1].Value)]);
+        }
+
+        /// <summary>A date in the form DateTime.ToString() gives here (M/d/yyyy[ H:mm:ss]) is read by SQL Server into its datetime: stored as ISO text.</summary>
+        private static string DateLiteral(string s)
+        {
+            DateTime d;
+            if (!Regex.IsMatch(s, @"^\d{1,2}/\d{1,2}/\d{4}( \d{1,2}:\d{2}(:\d{2})?( [AP]M)?)?$") || !DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
+                return s;
+            return d.ToString(s.Contains(":") ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
 
         /// <summary>name = (expr) in a select list (T-SQL's alias form) becomes (expr) as name.</summary>
