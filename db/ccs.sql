@@ -98,6 +98,9 @@ create table company (
     CompanyType nvarchar(50) null,
     recid int,
     isMergePrint bit
+    isMergePrint bit,
+    uprecndate datetime null,
+    pricgrade nvarchar(20) null
 );
 create table delivery (
     recid int identity(1,1) primary key,
@@ -160,6 +163,19 @@ create table supplier (
     job nvarchar(50) null
 );
 
+create table area (
+    area_no int identity(1,1) primary key,
+    area_id varchar(20) null,
+    area_name nvarchar(50) null,
+    area_h int null
+);
+create table tnomalset (
+    recid int identity(1,1) primary key,
+    onecompany_id varchar(20) null,
+    product_id varchar(30) null,
+    price decimal(18,2) null,
+    disc decimal(18,2) null
+);
 -- ccsSaleService
 create table corptrade (
     recid int identity(1,1) primary key,
@@ -316,7 +332,8 @@ create table allots (
     allotsuser_id varchar(20) null,
     fauditstatus nvarchar(20) null,
     fauditdate datetime null,
-    fauditsuser_id varchar(20) null
+    fauditsuser_id varchar(20) null,
+    fauditmemo nvarchar(200) null
 );
 create table allotdetail (
     recid int identity(1,1) primary key,
@@ -476,6 +493,9 @@ create table peigdno (
     fauditstatus nvarchar(20) null,
     fauditmemo nvarchar(200) null,
     fauditsuser_id varchar(20) null
+    fauditstatus nvarchar(20),
+    fauditsuser_id varchar(30),
+    fauditmemo nvarchar(200)
 );
 create table orders (
     recid int identity(1,1) primary key,
