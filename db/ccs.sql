@@ -97,7 +97,6 @@ create table company (
     empLast nvarchar(50) null,
     CompanyType nvarchar(50) null,
     recid int,
-    isMergePrint bit
     isMergePrint bit,
     uprecndate datetime null,
     pricgrade nvarchar(20) null
@@ -493,9 +492,6 @@ create table peigdno (
     fauditstatus nvarchar(20) null,
     fauditmemo nvarchar(200) null,
     fauditsuser_id varchar(20) null
-    fauditstatus nvarchar(20),
-    fauditsuser_id varchar(30),
-    fauditmemo nvarchar(200)
 );
 create table orders (
     recid int identity(1,1) primary key,
@@ -923,12 +919,6 @@ create table mendorder (
 );
 
 -- ccsBaseService
-create table area (
-    area_no int identity(1,1) primary key,
-    area_id varchar(20) null,
-    area_name nvarchar(50) null,
-    area_h int null
-);
 create table suppmaterialset (
     recid int identity(1,1) primary key,
     supplier_id varchar(20) null
@@ -1078,3 +1068,4 @@ create table mendorderdetail (
     mendmoney decimal(18,2) null,
     changeorderqty decimal(18,2) null
 );
+

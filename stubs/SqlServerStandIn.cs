@@ -259,15 +259,6 @@ namespace SqlServerStandIn
             return false;
         }
 
-        /// <summary>A date in the form DateTime.ToString() gives here (M/d/yyyy[ H:mm:ss]) is read by SQL Server into its datetime: stored as ISO text.</summary>
-        private static string DateLiteral(string s)
-        {
-            DateTime d;
-            if (!Regex.IsMatch(s, @"^\d{1,2}/\d{1,2}/\d{4}( \d{1,2}:\d{2}(:\d{2})?( [AP]M)?)?$") || !DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
-                return s;
-            return d.ToString(s.Contains(":") ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd", CultureInfo.InvariantCulture);
-        }
-
         /// <summary>select [distinct] top N ... becomes select [distinct] ... limit N, at the end of that select.</summary>
         private static string MoveTop(string sql)
         {
