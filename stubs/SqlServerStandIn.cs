@@ -76,8 +76,7 @@ namespace SqlServerStandIn
             string file = Path.Combine(DataDir(), database + ".db");
             lock (createLock)
             {
-                bool create = !File.Exists(file);
-                if (create)
+                if (!File.Exists(file))
                 {
                     string schemaDir = Environment.GetEnvironmentVariable("CCS_SCHEMA_DIR");
                     if (string.IsNullOrEmpty(schemaDir))
@@ -87,20 +86,31 @@ namespace SqlServerStandIn
                         throw new ArgumentException("database '" + database + "' does not exist (no schema " + schema + ")");
                     Directory.CreateDirectory(DataDir());
                     string script = Regex.Replace(File.ReadAllText(schema), @"--[^\n]*", "");
-                    Inner = new SqliteConnection("Data Source=" + file + ";Version=3");
-                    Inner.Open();
-                    using (SqliteTransaction tran = Inner.BeginTransaction())
+                    // built under another name and moved into place, so that another process never opens it half made
+                    string building = file + "." + Guid.NewGuid().ToString("N") + ".tmp";
+                    using (SqliteConnection conn = new SqliteConnection("Data Source=" + building + ";Version=3"))
                     {
-                        foreach (string statement in Regex.Split(script, @";|^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
+                        conn.Open();
+                        using (SqliteTransaction tran = conn.BeginTransaction())
                         {
-                            if (statement.Trim().Length == 0)
-                                continue;
-                            using (SqliteCommand cmd = new SqliteCommand(TSql.RewriteSchema(statement), Inner, tran))
-                                cmd.ExecuteNonQuery();
+                            foreach (string statement in Regex.Split(script, @";|^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
+                            {
+                                if (statement.Trim().Length == 0)
+                                    continue;
+                                using (SqliteCommand cmd = new SqliteCommand(TSql.RewriteSchema(statement), conn, tran))
+                                    cmd.ExecuteNonQuery();
+                            }
+                            tran.Commit();
                         }
-                        tran.Commit();
                     }
-                    return;
+                    try
+                    {
+                        File.Move(building, file);
+                    }
+                    catch (IOException)
+                    {
+                        File.Delete(building);
+                    }
                 }
             }
             Inner = new SqliteConnection("Data Source=" + file + ";Version=3;Default Timeout=30");
