@@ -339,7 +339,7 @@ namespace priteTor
                         }
                         break;
                     case "frmagentdrawlotterydetail":
-                        tds1 = getCorpDrawLotteryDetail(tseekCondition);
+                        tds1 = getAgentDrawLotteryDetail(tseekCondition);
                         tFilename = SaveDataSet.Save(tds1, Server.MapPath("/"), pUserLoginId);
                         if (tFilename != "")
                         {

@@ -63,7 +63,7 @@ namespace priteTor
                         // means no ID exists yet for today.
                         if (tDataSet.Tables[tempTablenName].Rows[0]["clerk_id"] is DBNull)
                         {
-                            tMaxid = tFilterArray[0].Trim() + "0001";
+                            tMaxid = tMakeID.Trim() + "0001";
                         }
                         else
                         {
