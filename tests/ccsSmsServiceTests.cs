@@ -60,6 +60,18 @@ namespace Tests
             return new ZipSerial.Zip().Compress(c);
         }
 
+        /// <summary>A report's DataSet: the answer, or the file it was saved to (for velranexFpService to serve) when large.</summary>
+        private DataSet Report(System.Xml.Linq.XElement resp, string fileParam)
+        {
+            string file = ServiceFixture.Text(resp, fileParam);
+            if (string.IsNullOrEmpty(file))
+                return ServiceFixture.DataSet(resp);
+            string path = Path.Combine(fx.Top, "src", "FpDownload", file);
+            DataSet ds = (DataSet)new ZipSerial.Zip().DeCompress(File.ReadAllBytes(path));
+            File.Delete(path);
+            return ds;
+        }
+
         private string Scalar(string sql)
         {
             DataTable t = fx.Query(sql);
@@ -257,13 +269,13 @@ namespace Tests
 
             fx.Exec("insert into clerk(clerk_id, clerk_name, mobile, company_id, soncompany_id) values ('R" + u + "', 'Rep', '133" + u + "', '', '')");
             resp = fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmclerk", "tFilter", Seek(new[] { "" }, "", "clerk.mobile", "=", "133" + u), "tFilename", "");
-            Assert.Equal("Rep", ServiceFixture.DataSet(resp).Tables["temp"].Rows.Cast<DataRow>().Single()["clerk_name"]);
+            Assert.Equal("Rep", Report(resp, "tFilename").Tables["temp"].Rows.Cast<DataRow>().Single()["clerk_name"]);
 
             fx.Exec("insert into company(company_id, company_na, compkind) values ('RT" + u + "', 'Shop', '零售商')");
             fx.Exec("insert into convertorder(orderNo, onecompany_id, twocompany_id, clerk_name, giftgroup) values ('O1" + u + "', 'AG" + u + "', 'RT" + u + "', 'Win', '抽奖')");
             fx.Exec("insert into convertorder(orderNo, onecompany_id, twocompany_id, clerk_name, giftgroup) values ('O2" + u + "', 'OTHER" + u + "', 'RT" + u + "', 'Win', '抽奖')");
             resp = fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmAgentDrawLotteryDetail", "tFilter", Seek(new[] { "AG" + u }, ""), "tFilename", "");
-            Assert.Equal("O1" + u, ServiceFixture.DataSet(resp).Tables["temp"].Rows.Cast<DataRow>().Single()["orderNo"]);
+            Assert.Equal("O1" + u, Report(resp, "tFilename").Tables["temp"].Rows.Cast<DataRow>().Single()["orderNo"]);
         }
 
         [Fact]
@@ -272,16 +284,7 @@ namespace Tests
             string login = fx.Login(), u = U();
             fx.Exec("insert into company(company_id, company_na, compkind, ifwinning, convertwinning) values ('P" + u + "', 'Point', '零售商', 1, 7)");
             System.Xml.Linq.XElement resp = fx.Call(Svc, "DownLoladArry", "pUserLoginId", login, "tFrmName", "frmTwoCompanyPointSet", "tFilter", new[] { "" }, "tFileName", "");
-            string file = ServiceFixture.Text(resp, "tFileName");
-            DataSet ds = ServiceFixture.DataSet(resp);
-            if (file != "")
-            {
-                // a large list is saved for velranexFpService to serve; the answer is then empty
-                string path = Path.Combine(fx.Top, "src", "FpDownload", file);
-                ds = (DataSet)new ZipSerial.Zip().DeCompress(File.ReadAllBytes(path));
-                File.Delete(path);
-            }
-            Assert.Equal("Point", ds.Tables["frmTwoCompanyPointSet"].Select("company_id = 'P" + u + "'").Single()["company_na"]);
+            Assert.Equal("Point", Report(resp, "tFileName").Tables["frmTwoCompanyPointSet"].Select("company_id = 'P" + u + "'").Single()["company_na"]);
 
             string no = AddBill(login, "arr" + u, "G" + u);
             resp = fx.Call(Svc, "DownLoladArry", "pUserLoginId", login, "tFrmName", "frmReaGoods", "tFilter", new[] { no }, "tFileName", "");
