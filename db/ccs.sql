@@ -155,6 +155,16 @@ create table convertorder (
     addr nvarchar(200) null,
     giftgroup nvarchar(20) null
 );
+create table convertpoint (
+    orderNo varchar(30) null,
+    mobile varchar(20) null,
+    convertdate datetime null,
+    oasuser_id varchar(20) null,
+    overallwinning decimal(18,2) null,
+    ceasewinning decimal(18,2) null,
+    convertwinning decimal(18,2) null,
+    subwinning decimal(18,2) null
+);
 create table syspass (
     email varchar(100) null
 );

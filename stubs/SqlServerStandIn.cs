@@ -184,7 +184,7 @@ namespace SqlServerStandIn
             sql = Regex.Replace(sql, @"#(?=\w)", "");
             sql = Regex.Replace(sql, @"\bconvert\s*\(\s*(\w+(?:\s*\(\s*\d+(?:\s*,\s*\d+)?\s*\))?)\s*,", m => "convert('" + m.Groups[1].Value + "',", I);
             sql = Regex.Replace(sql, @"\b(datediff|dateadd|datepart)\s*\(\s*(\w+)\s*,", "$1('$2',", I);
-            sql = Regex.Replace(sql, @"\b(left|right)\s*\(", "t_$1(", I);
+            sql = Regex.Replace(sql, @"\b(left|right|isnull)\s*\(", "t_$1(", I);
             sql = Regex.Replace(sql, @"\bas\s+(small)?datetime\s*\)", "as text)", I);
             sql = Regex.Replace(sql, @"(\u0002|\bconvert\('n?(?:var)?char[^)]*\)[^()]*\))\s*\+", "$1 ||", I);
             sql = Regex.Replace(sql, @"\+\s*(?=\u0001|convert\('n?(?:var)?char)", "|| ", I);
@@ -248,7 +248,7 @@ namespace SqlServerStandIn
             public override object Invoke(object[] args) { return DateText(DateTime.Now); }
         }
 
-        [SqliteFunction(Name = "isnull", Arguments = 2, FuncType = FunctionType.Scalar)]
+        [SqliteFunction(Name = "t_isnull", Arguments = 2, FuncType = FunctionType.Scalar)]
         public class IsNull : SqliteFunction
         {
             public override object Invoke(object[] args) { return args[0] == null || args[0] is DBNull ? args[1] : args[0]; }

@@ -279,7 +279,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DownLoladArryListsCompaniesAndBillGoods()
+        public void DownLoladArryListsCompaniesBillGoodsAndActivityShops()
         {
             string login = fx.Login(), u = U();
             fx.Exec("insert into company(company_id, company_na, compkind, ifwinning, convertwinning) values ('P" + u + "', 'Point', '零售商', 1, 7)");
@@ -290,6 +290,12 @@ namespace Tests
             resp = fx.Call(Svc, "DownLoladArry", "pUserLoginId", login, "tFrmName", "frmReaGoods", "tFilter", new[] { no }, "tFileName", "");
             Assert.Equal("", ServiceFixture.Text(resp, "tFileName"));
             Assert.Equal("G" + u, ServiceFixture.DataSet(resp).Tables["frmReaGoods"].Rows.Cast<DataRow>().Single()["GoodsId"]);
+
+            // a shop with no activity setting shows the defaults (isnull)
+            resp = fx.Call(Svc, "DownLoladArry", "pUserLoginId", login, "tFrmName", "frmActivityShop", "tFilter", new[] { "" }, "tFileName", "");
+            DataRow shop = Report(resp, "tFileName").Tables["frmActivityShop"].Select("company_id = 'P" + u + "'").Single();
+            Assert.Equal("是", shop["isGift"]);
+            Assert.Equal("0", Convert.ToString(shop["winning"]));
         }
 
         // ---- rules and error paths ----
