@@ -99,7 +99,13 @@ create table company (
     recid int,
     isMergePrint bit,
     uprecndate datetime null,
-    pricgrade nvarchar(20) null
+    pricgrade nvarchar(20) null,
+    convertwinning decimal(18,2) not null default 0,
+    ifwinning bit not null default 0,
+    exchangeway nvarchar(20) null,
+    RedEnvelope bit not null default 0,
+    RedPoint int not null default 0,
+    provice_name nvarchar(50) null
 );
 create table delivery (
     recid int identity(1,1) primary key,
@@ -892,7 +898,8 @@ create table convertOrder (
     payStatus nvarchar(20) null,
     lastdt datetime null,
     lastuser varchar(20) null,
-    remark nvarchar(200) null
+    remark nvarchar(200) null,
+    itemscode varchar(50) null
 );
 create table mendorder (
     onecompany_id varchar(20) null,
@@ -1008,7 +1015,11 @@ create table convertpoint (
     orderNo varchar(30) null,
     overallwinning int null,
     ceasewinning int null,
-    subwinning int null
+    subwinning int null,
+    mobile varchar(20) null,
+    convertdate datetime null,
+    oasuser_id varchar(20) null,
+    convertwinning decimal(18,2) null
 );
 create table clerk (
     recid int identity(1,1) primary key,
@@ -1021,7 +1032,21 @@ create table clerk (
     bankholder nvarchar(50) null,
     bankdeposit nvarchar(100) null,
     bankaccount varchar(50) null,
-    convertwinning int null
+    convertwinning int null,
+    clerk_id varchar(20) null,
+    sex nvarchar(4) null,
+    age int null,
+    birthday datetime null,
+    addr nvarchar(200) null,
+    soncompany_id varchar(20) null,
+    uprecndate datetime null,
+    winning decimal(18,2) not null default 0,
+    exchangeway nvarchar(20) null,
+    iflock bit not null default 0,
+    lockdate varchar(20) null,
+    barcode varchar(50) null,
+    wx_province nvarchar(50) null,
+    wx_city nvarchar(50) null
 );
 create table refundOrder (
     recid int identity(1,1) primary key,
@@ -1042,13 +1067,20 @@ create table timePointSet (
     recid int identity(1,1) primary key,
     startTime varchar(20) null,
     endTime varchar(20) null,
-    priority varchar(20) null
+    priority varchar(20) null,
+    onecompany_id varchar(20) null,
+    product_id varchar(50) null,
+    multiple varchar(20) null,
+    value int null,
+    number int null
 );
 create table activityGift (
     recid int identity(1,1) primary key,
     startTime varchar(20) null,
     endTime varchar(20) null,
-    multiple varchar(20) null
+    multiple varchar(20) null,
+    product_id varchar(50) null,
+    number int null
 );
 create table Wx_regwinning (
     recid int identity(1,1) primary key,
@@ -1069,3 +1101,59 @@ create table mendorderdetail (
     changeorderqty decimal(18,2) null
 );
 
+-- ccsSmsService
+create table StepInfo (
+    RecId int identity(1,1) primary key,
+    Stepkind nvarchar(20) null,
+    StepRade decimal(18,2) null,
+    DownNum decimal(18,2) null,
+    UpNum decimal(18,2) null
+);
+create table clerkLottery (
+    recid int identity(1,1) primary key,
+    mobile varchar(20) null,
+    clerk_name nvarchar(50) null,
+    uprecndate datetime null default (getdate())
+);
+create table ReaBill (
+    ReaNo varchar(20) null,
+    reaName nvarchar(100) null,
+    StartDate datetime null,
+    EndDate datetime null,
+    CorpSendStartDate datetime null,
+    CorpSendEndDate datetime null
+);
+create table ReaGoods (
+    ReaNo varchar(20) null,
+    FrameClass nvarchar(50) null,
+    BrandName nvarchar(50) null,
+    SeriesName nvarchar(50) null,
+    Modelm nvarchar(50) null,
+    GoodsId varchar(50) null,
+    RedAmount int null,
+    Wining int null
+);
+create table ReaCust (
+    ReaNo varchar(20) null,
+    AgentId varchar(20) null,
+    ProviceName nvarchar(50) null,
+    CityName nvarchar(50) null,
+    RetaId varchar(20) null
+);
+create table activityShopSet (
+    company_id varchar(20) null,
+    isGift nvarchar(10) null,
+    winning int null
+);
+create table winningsetting (
+    winningType varchar(20) null
+);
+create table WeiXinRegInfo (
+    Mobile varchar(20) null,
+    RegTime datetime null,
+    GroupKind nvarchar(20) null,
+    WeiXinOpenId varchar(50) null
+);
+create table syspass (
+    email varchar(100) null
+);
