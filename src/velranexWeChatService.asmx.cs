@@ -1438,7 +1438,6 @@ namespace priteTor
 
                         for (int j = 0; j <= tDatatable.Rows.Count - 1; j++)
                         {
-                            tDs.Clear();
                             if (!dtWork.GetDataSet("select paraId from sparadictionary where paratype ='中奖产品' and paraId='" + SqlStr(tDatatable.Rows[j]["paraId"].ToString().Trim()) + "'", "tmpPara", ref tDs))
                             {
                                 loginchk.set_userSession("ServerUp", "False");
