@@ -16,11 +16,6 @@ namespace Tests
             this.fx = fx;
         }
 
-        private static string Key()
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         /// <summary>Calls filterBoxPara as a client does and unpacks the compressed rows.</summary>
         private List<ConvertTableAndList.Item> Box(string login, string box, string form, string[] para)
         {
@@ -36,7 +31,7 @@ namespace Tests
         [Fact]
         public void FilterBoxParaListsTheBoxOfTheForm()
         {
-            string k = Key();
+            string k = ServiceFixture.Key("", 8);
             string login = fx.Login();
             fx.Exec("insert into product(product_id, productyear, prodkind_name, brand_name, modelm, colors) values ('p1" + k + "', 'Y" + k + "', '镜架', 'B1" + k + "', 'M1" + k + "', 'C1" + k + "')");
             fx.Exec("insert into product(product_id, productyear, prodkind_name, brand_name, modelm, colors) values ('p2" + k + "', 'Y" + k + "', '镜架', 'B2" + k + "', 'M2" + k + "', 'C2" + k + "')");
@@ -61,7 +56,7 @@ namespace Tests
         [Fact]
         public void EachFormPicksItsOwnListForTheSameBoxName()
         {
-            string k = Key();
+            string k = ServiceFixture.Key("", 8);
             string login = fx.Login();
             fx.Exec("insert into company(company_id, company_na, compkind, busikind) values ('r" + k + "', 'Retail" + k + "', '零售商', '加盟')");
             fx.Exec("insert into company(company_id, company_na, compkind, busikind) values ('a" + k + "', 'Agent" + k + "', '代理商', '加盟')");
@@ -80,7 +75,7 @@ namespace Tests
         [Fact]
         public void OneCompanyBrandListsTheBrandsOfTheChosenCompanyOrOfAll()
         {
-            string k = Key();
+            string k = ServiceFixture.Key("", 8);
             string login = fx.Login();
             fx.Exec("insert into mendorder(onecompany_id, brand_name) values ('c1" + k + "', 'B1" + k + "')");
             fx.Exec("insert into mendorder(onecompany_id, brand_name) values ('c1" + k + "', 'B1" + k + "')");
@@ -98,7 +93,7 @@ namespace Tests
         [Fact]
         public void BoxWithoutAFormCaseFallsBackToTheBoxNameList()
         {
-            string k = Key();
+            string k = ServiceFixture.Key("", 8);
             string login = fx.Login();
             fx.Exec("insert into suser(suser_id, suser_name, parentna, remark) values ('s" + k + "', 'Sale" + k + "', '业务', '总公司')");
 
@@ -122,7 +117,7 @@ namespace Tests
         [Fact]
         public void UnknownOrStaleLoginAnswersTheLoginFault()
         {
-            SoapFault unknown = Assert.Throws<SoapFault>(() => Box("nosuchlogin" + Key(), "brand", "frmproduct", null));
+            SoapFault unknown = Assert.Throws<SoapFault>(() => Box("nosuchlogin" + ServiceFixture.Key("", 8), "brand", "frmproduct", null));
             Assert.Contains("用户登录已过期", unknown.Message);
             string stale = fx.Login(600);
             SoapFault old = Assert.Throws<SoapFault>(() => Box(stale, "brand", "frmproduct", null));

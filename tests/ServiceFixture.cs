@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Linq;
 using System.Text;
 using System.Xml.Linq;
+using CCS2012;
+using ConvertDataTableAndList;
 using SqlServerStandIn;
 using Xunit;
 
@@ -217,6 +221,55 @@ namespace Tests
             if (diffgram != null)
                 ds.ReadXml(diffgram.CreateReader(), XmlReadMode.DiffGram);
             return ds;
+        }
+
+        /// <summary>A unique key: prefix and length characters of a new Guid.</summary>
+        public static string Key(string prefix = "", int length = 10)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, length);
+        }
+
+        /// <summary>A SeekCondition of constant, group field and (field, mark, value) triples, compressed as a client sends it.</summary>
+        public static byte[] Seek(string[] constant, string group, params string[] fieldMarkValue)
+        {
+            SeekCondition c = new SeekCondition { constant = constant, Groupfield = group };
+            for (int i = 0; i < fieldMarkValue.Length; i += 3)
+                c.Condlist.Add(new SeekConditionParament { Fieldname = fieldMarkValue[i], Mark = fieldMarkValue[i + 1], Value = fieldMarkValue[i + 2] });
+            return new ZipSerial.Zip().Compress(c);
+        }
+
+        public static byte[] Seek(params string[] fieldMarkValue)
+        {
+            return Seek(new[] { "" }, "", fieldMarkValue);
+        }
+
+        /// <summary>The method's result, a compressed List of Item, as a DataTable.</summary>
+        public static DataTable Unpack(XElement resp)
+        {
+            return ConvertTableAndList.ConvertOleListToDataTable(ZipClass.BZipDeCompress<List<ConvertTableAndList.Item>>(Bytes(resp)), "list");
+        }
+
+        /// <summary>The method's result, a compressed DataSet.</summary>
+        public static DataSet Unzip(XElement resp)
+        {
+            return (DataSet)new ZipSerial.Zip().DeCompress(Bytes(resp));
+        }
+
+        /// <summary>A DataTable as the client sends it: a compressed List of Item.</summary>
+        public static byte[] Pack(DataTable t)
+        {
+            return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(t));
+        }
+
+        /// <summary>Rows of text columns, packed as the client sends them.</summary>
+        public static byte[] Rows(string[] names, params object[][] rows)
+        {
+            DataTable t = new DataTable("rows");
+            foreach (string n in names)
+                t.Columns.Add(n, typeof(string));
+            foreach (object[] r in rows)
+                t.Rows.Add(r.Select(v => Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray());
+            return Pack(t);
         }
     }
 

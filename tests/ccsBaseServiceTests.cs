@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using CCS2012;
 using ConvertDataTableAndList;
 using ConvertDataTableAndList.BaseInforManager;
 using Xunit;
@@ -20,32 +18,9 @@ namespace Tests
             this.fx = fx;
         }
 
-        private static string U()
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         private static byte[] Pack(object model)
         {
             return ZipClass.BZipCompress(model);
-        }
-
-        private static byte[] Seek(params string[] fieldMarkValue)
-        {
-            SeekCondition c = new SeekCondition();
-            for (int i = 0; i < fieldMarkValue.Length; i += 3)
-                c.Condlist.Add(new SeekConditionParament { Fieldname = fieldMarkValue[i], Mark = fieldMarkValue[i + 1], Value = fieldMarkValue[i + 2] });
-            return new ZipSerial.Zip().Compress(c);
-        }
-
-        private static DataTable List(System.Xml.Linq.XElement resp)
-        {
-            return ConvertTableAndList.ConvertOleListToDataTable(ZipClass.BZipDeCompress<List<ConvertTableAndList.Item>>(ServiceFixture.Bytes(resp)), "list");
-        }
-
-        private static DataSet Set(System.Xml.Linq.XElement resp)
-        {
-            return (DataSet)new ZipSerial.Zip().DeCompress(ServiceFixture.Bytes(resp));
         }
 
         private int Add(string login, string form, object model, byte[] second = null)
@@ -62,7 +37,7 @@ namespace Tests
         [Fact]
         public void AddRecnoWritesBrandAndStockAndAnswersTheirIds()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             int brandId = Add(login, "frmBrand", new Brand { brand_id = "B" + u, brand_name = "Brand " + u, showorder = "3", ifshow = true });
             DataTable brand = fx.Query("select recid, brand_name, showorder, ifshow from brand where brand_id = 'B" + u + "'");
             Assert.Single(brand.Rows);
@@ -80,7 +55,7 @@ namespace Tests
         [Fact]
         public void AddRecnoRefusesDuplicatesUnknownFormsAndStoredProcedureForms()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             Add(login, "FRMMATEGRP", new MateGrp { mategrp_id = "M" + u, mategrp_name = "Group " + u });
             SoapFault sameId = Assert.Throws<SoapFault>(() => Add(login, "FRMMATEGRP", new MateGrp { mategrp_id = "M" + u, mategrp_name = "Other " + u }));
             Assert.Contains("已经存在", sameId.Message);
@@ -94,14 +69,14 @@ namespace Tests
             DataTable rows = new DataTable("FRMIMPORTDIRECTCUST");
             rows.Columns.Add("company_id");
             rows.Rows.Add("C" + u);
-            SoapFault proc = Assert.Throws<SoapFault>(() => Add(login, "FRMIMPORTDIRECTCUST", new MateGrp(), Pack(ConvertTableAndList.OleDataTableToList(rows))));
+            SoapFault proc = Assert.Throws<SoapFault>(() => Add(login, "FRMIMPORTDIRECTCUST", new MateGrp(), ServiceFixture.Pack(rows)));
             Assert.Contains("Could not find stored procedure", proc.Message);
         }
 
         [Fact]
         public void EditRecnoUpdatesStockAndRenamesBrandEverywhere()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             fx.Exec("insert into stock(stock_id, stock_name, ifcalculate, tel, addr) values ('S" + u + "', 'Old', 0, '1', 'Old road')");
             Assert.Equal("true", ServiceFixture.Text(fx.Call(Svc, "EditRecno", "pUserLoginId", login, "tFrmName", "FRMSTOCK",
                 "tZipByte1", Pack(new DownStock { stock_id = "S" + u, stock_name = "New", ifcalculate = true, tel = "2", addr = "New road" }), "tZipByte2", null, "tRetByte", null)));
@@ -129,7 +104,7 @@ namespace Tests
         [Fact]
         public void EditRecnoRefusesATakenBrandNameAndAnswersFalseForUnknownForms()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             fx.Exec("insert into brand(brand_id, brand_name, showorder, ifshow) values ('A" + u + "', 'First " + u + "', '1', 1)");
             fx.Exec("insert into brand(brand_id, brand_name, showorder, ifshow) values ('B" + u + "', 'Second " + u + "', '1', 1)");
             int recid = Convert.ToInt32(Scalar("select recid from brand where brand_id = 'B" + u + "'"));
@@ -145,7 +120,7 @@ namespace Tests
         [Fact]
         public void DeleteRecnoDeletesStockAndMaterialGroup()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             fx.Exec("insert into stock(stock_id, stock_name) values ('S" + u + "', 'Stock')");
             fx.Exec("insert into mategrp(mategrp_id, mategrp_name) values ('M" + u + "', 'Group " + u + "')");
             Assert.Equal("true", ServiceFixture.Text(fx.Call(Svc, "DeleteRecno", "pUserLoginId", login, "tFrmName", "frmStock ", "tFilterArray", new[] { "S" + u })));
@@ -157,7 +132,7 @@ namespace Tests
         [Fact]
         public void DeleteRecnoRefusesRowsInUseAndUnknownForms()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             fx.Exec("insert into stock(stock_id, stock_name) values ('S" + u + "', 'Stock')");
             fx.Exec("insert into dpatch(stock_id, product_id) values ('S" + u + "', 'P" + u + "')");
             SoapFault stock = Assert.Throws<SoapFault>(() => fx.Call(Svc, "DeleteRecno", "pUserLoginId", login, "tFrmName", "FRMSTOCK", "tFilterArray", new[] { "S" + u }));
@@ -183,14 +158,14 @@ namespace Tests
         [Fact]
         public void DownLoadFilterListsBrandsAndProductKinds()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             fx.Exec("insert into brand(brand_id, brand_name, showorder, ifshow) values ('B" + u + "', 'Brand " + u + "', '2', 1)");
-            DataTable brands = List(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tFrmName", "FRMBRAND", "tFilterArray", new string[0]));
+            DataTable brands = ServiceFixture.Unpack(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tFrmName", "FRMBRAND", "tFilterArray", new string[0]));
             Assert.Equal("Brand " + u, brands.Select("brand_id = 'B" + u + "'").Single()["brand_name"]);
 
             fx.Exec("insert into SParaDictionary(paraId, parament, paratype) values ('K" + u + "', 'Kind " + u + "', '商品类别')");
             fx.Exec("insert into SParaDictionary(paraId, parament, paratype) values ('K" + u + "', 'Other " + u + "', '其他')");
-            DataTable kinds = List(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tFrmName", "frmProdKind", "tFilterArray", new[] { "商品类别" }));
+            DataTable kinds = ServiceFixture.Unpack(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tFrmName", "frmProdKind", "tFilterArray", new[] { "商品类别" }));
             Assert.Equal("Kind " + u, kinds.Select("prodkind_id = 'K" + u + "'").Single()["prodkind_name"]);
         }
 
@@ -207,18 +182,18 @@ namespace Tests
         [Fact]
         public void DownLoadFilter20FiltersSalaryLogsAndCommissionSettings()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             fx.Exec("insert into suser(suser_id, suser_name, showtree) values ('U" + u + "', ' Staff " + u + " ', '0')");
             fx.Exec("insert into suser_role(suser_id, suser_role, suser_employeeNo) values ('U" + u + "', '销售', 'E" + u + "')");
             fx.Exec("insert into Logs(TypeNo, content1, content5) values ('Salary', 'L" + u + "', 'E" + u + "')");
             fx.Exec("insert into Logs(TypeNo, content1, content5) values ('Other', 'L" + u + "', 'E" + u + "')");
-            DataTable logs = Set(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMSALARY", "tFilter", Seek("content1", "=", "L" + u))).Tables["FRMSALARY"];
+            DataTable logs = ServiceFixture.Unzip(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMSALARY", "tFilter", ServiceFixture.Seek("content1", "=", "L" + u))).Tables["FRMSALARY"];
             Assert.Equal("Staff " + u, logs.Rows.Cast<DataRow>().Single()["suser_name"]);
 
             fx.Exec("insert into brand(brand_id, brand_name) values ('B" + u + "', 'Brand " + u + "')");
             fx.Exec("insert into SParaDictionary(paraId, parament, paratype) values ('T" + u + "', 'Type " + u + "', '佣金所属')");
             fx.Exec("insert into commissionSet(startdate, enddate, companyType, brand, glassName, salestype, salesID, saleSbalance) values ('2024-01-01', '2024-12-31', '零售', 'B" + u + "', '光学架', 'T" + u + "', 'U" + u + "', 1.5)");
-            DataTable set = Set(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMCOMMISSIONSET", "tFilter", Seek("salesID", "=", "U" + u))).Tables["FRMCOMMISSIONSET"];
+            DataTable set = ServiceFixture.Unzip(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMCOMMISSIONSET", "tFilter", ServiceFixture.Seek("salesID", "=", "U" + u))).Tables["FRMCOMMISSIONSET"];
             DataRow row = set.Rows.Cast<DataRow>().Single();
             Assert.Equal("Brand " + u, row["brand_name"]);
             Assert.Equal("Type " + u, row["salesType"]);
@@ -229,18 +204,18 @@ namespace Tests
         public void DownLoadFilter20ReachesTheStoredProcedureAndRefusesUnknownForms()
         {
             string login = fx.Login();
-            SoapFault proc = Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMRETURNRATEINIT", "tFilter", Seek("company_id", "in", "'A','B'")));
+            SoapFault proc = Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMRETURNRATEINIT", "tFilter", ServiceFixture.Seek("company_id", "in", "'A','B'")));
             Assert.Contains("Could not find stored procedure 'P_CompanyBrandSalesData'", proc.Message);
-            SoapFault unknown = Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMNOSUCHFORM", "tFilter", Seek()));
+            SoapFault unknown = Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMNOSUCHFORM", "tFilter", ServiceFixture.Seek()));
             Assert.Contains("FRMNOSUCHFORM，不存在", unknown.Message);
         }
 
         [Fact]
         public void BaseDownLoadFilter20SeeksCompaniesAndCustomerCredit()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             fx.Exec("insert into V_companylist4(company_id, company_na, compkind) values ('C" + u + "', 'Company " + u + "', '代理商')");
-            DataTable companies = Set(fx.Call(Svc, "BaseDownLoadFilter20", "pUserLoginId", login, "tFormName", "FrmCompanyInfoSeek", "tCondition", Seek("company_id", "=", "C" + u))).Tables["temp"];
+            DataTable companies = ServiceFixture.Unzip(fx.Call(Svc, "BaseDownLoadFilter20", "pUserLoginId", login, "tFormName", "FrmCompanyInfoSeek", "tCondition", ServiceFixture.Seek("company_id", "=", "C" + u))).Tables["temp"];
             Assert.Equal("Company " + u, companies.Rows.Cast<DataRow>().Single()["company_na"]);
 
             // two customers with credit, only the first with an order
@@ -251,23 +226,23 @@ namespace Tests
             fx.Exec("insert into creditManage(consumer, consumerName, isLock, creditStanding) values ('A" + u + "', 'With order', '否', 100)");
             fx.Exec("insert into creditManage(consumer, consumerName, isLock, creditStanding) values ('B" + u + "', 'Without', '否', 200)");
             string ids = "'A" + u + "','B" + u + "'";
-            DataTable all = Set(fx.Call(Svc, "BaseDownLoadFilter20", "pUserLoginId", login, "tFormName", "FrmCreditManage", "tCondition", Seek("consumer", "in", ids, "isOrder", "=", "否"))).Tables["FrmCreditManage"];
+            DataTable all = ServiceFixture.Unzip(fx.Call(Svc, "BaseDownLoadFilter20", "pUserLoginId", login, "tFormName", "FrmCreditManage", "tCondition", ServiceFixture.Seek("consumer", "in", ids, "isOrder", "=", "否"))).Tables["FrmCreditManage"];
             Assert.Equal(new[] { "A" + u, "B" + u }, all.Rows.Cast<DataRow>().Select(r => (string)r["consumer"]).OrderBy(s => s));
-            DataTable ordered = Set(fx.Call(Svc, "BaseDownLoadFilter20", "pUserLoginId", login, "tFormName", "FrmCreditManage", "tCondition", Seek("consumer", "in", ids, "isOrder", "=", "是"))).Tables["FrmCreditManage"];
+            DataTable ordered = ServiceFixture.Unzip(fx.Call(Svc, "BaseDownLoadFilter20", "pUserLoginId", login, "tFormName", "FrmCreditManage", "tCondition", ServiceFixture.Seek("consumer", "in", ids, "isOrder", "=", "是"))).Tables["FrmCreditManage"];
             Assert.Equal(100m, Convert.ToDecimal(ordered.Rows.Cast<DataRow>().Single(r => (string)r["consumer"] == "A" + u)["creditStanding"]));
             Assert.Single(ordered.Rows);
 
-            SoapFault unknown = Assert.Throws<SoapFault>(() => fx.Call(Svc, "BaseDownLoadFilter20", "pUserLoginId", login, "tFormName", "FRMCREDITMANAGE", "tCondition", Seek()));
+            SoapFault unknown = Assert.Throws<SoapFault>(() => fx.Call(Svc, "BaseDownLoadFilter20", "pUserLoginId", login, "tFormName", "FRMCREDITMANAGE", "tCondition", ServiceFixture.Seek()));
             Assert.Contains("FRMCREDITMANAGE，不存在", unknown.Message);
         }
 
         [Fact]
         public void ReadStockInitListsOpeningStockPlacesWithTheirProducts()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             fx.Exec("insert into product(product_id, prodkind_name, brand_name, modelm, colors) values ('P" + u + "', '光学架', 'Brand " + u + "', 'M1', 'C1')");
             fx.Exec("insert into corpstorage(stock_id, product_id, skuplace, beginventory) values ('S" + u + "', 'P" + u + "', 'A-01', 7)");
-            DataTable t = Set(fx.Call(Svc, "ReadStockInit", "pUserLoginId", login, "tFilterArray", new string[0])).Tables["temp"];
+            DataTable t = ServiceFixture.Unzip(fx.Call(Svc, "ReadStockInit", "pUserLoginId", login, "tFilterArray", new string[0])).Tables["temp"];
             DataRow row = t.Select("stock_id = 'S" + u + "'").Single();
             Assert.Equal("A-01", row["skuplace"]);
             Assert.Equal("Brand " + u, row["brand_name"]);
@@ -284,8 +259,8 @@ namespace Tests
                 Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "EditRecno", "pUserLoginId", login, "tFrmName", "FRMBRAND", "tZipByte1", null, "tZipByte2", null, "tRetByte", null)).Message);
                 Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DeleteRecno", "pUserLoginId", login, "tFrmName", "FRMSTOCK", "tFilterArray", new[] { "x" })).Message);
                 Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tFrmName", "FRMBRAND", "tFilterArray", new string[0])).Message);
-                Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMSALARY", "tFilter", Seek())).Message);
-                Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "BaseDownLoadFilter20", "pUserLoginId", login, "tFormName", "FrmCompanyInfoSeek", "tCondition", Seek())).Message);
+                Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMSALARY", "tFilter", ServiceFixture.Seek())).Message);
+                Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "BaseDownLoadFilter20", "pUserLoginId", login, "tFormName", "FrmCompanyInfoSeek", "tCondition", ServiceFixture.Seek())).Message);
                 Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "ReadStockInit", "pUserLoginId", login, "tFilterArray", new string[0])).Message);
             }
         }

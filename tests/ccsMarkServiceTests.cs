@@ -19,11 +19,6 @@ namespace Tests
             this.fx = fx;
         }
 
-        private static string Key()
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, 10);
-        }
-
         private static SaleManager.salesbudgettarget Target(string key, string brandId, string brandName)
         {
             return new SaleManager.salesbudgettarget
@@ -42,15 +37,13 @@ namespace Tests
 
         private DataTable DownLoad(string login, string form, params string[] filters)
         {
-            byte[] bytes = ServiceFixture.Bytes(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tFrmName", form, "tFilterArray", filters));
-            DataSet ds = (DataSet)new ZipSerial.Zip().DeCompress(bytes);
-            return ds.Tables[form];
+            return ServiceFixture.Unzip(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tFrmName", form, "tFilterArray", filters)).Tables[form];
         }
 
         [Fact]
         public void AddRecnoSavesBudgetTargetAndPromotion()
         {
-            string login = fx.Login(), key = Key();
+            string login = fx.Login(), key = ServiceFixture.Key();
             int recid = AddRecno(login, "FrmSaleBudgetTarget", Target(key, "B" + key, "雷朋"));
             DataTable row = fx.Query("select recid, brand_name, sale_name, budgetqty, budgetmoney, targetqty, targetmoney from salesbudgettarget where saleyear='Y" + key + "'");
             Assert.Equal(1, row.Rows.Count);
@@ -73,7 +66,7 @@ namespace Tests
         [Fact]
         public void DownLoadFilterAnswersBudgetTargetsPromotionsAndAreas()
         {
-            string login = fx.Login(), key = Key();
+            string login = fx.Login(), key = ServiceFixture.Key();
             fx.Exec("insert into brand(brand_id, brand_name) values ('B" + key + "', '暴龙')");
             fx.Exec("insert into salesbudgettarget(saleyear, salemonth, brand_id, brand_name, ditch, saleareaname, sale_id, sale_name, budgetqty, budgetmoney, targetqty, targetmoney) values ('Y" + key + "', '05', 'B" + key + "', '', '零售', '华南', 'S" + key + "', '李四', 5, 50, 6, 60)");
             fx.Exec("insert into company(company_id, company_na, compkind, busikind) values ('C" + key + "', '上海代理', '代理商', '直营')");
@@ -98,7 +91,7 @@ namespace Tests
         [Fact]
         public void SaleBudgetTargetTwiceIsRefusedButDtsFormUpdates()
         {
-            string login = fx.Login(), key = Key();
+            string login = fx.Login(), key = ServiceFixture.Key();
             AddRecno(login, "FrmSaleBudgetTarget", Target(key, "B" + key, "雷朋"));
             SoapFault fault = Assert.Throws<SoapFault>(() => AddRecno(login, "FrmSaleBudgetTarget", Target(key, "B" + key, "雷朋")));
             Assert.Contains("当前业务员销售品牌预算指标已存在", fault.Message);
@@ -121,7 +114,7 @@ namespace Tests
         [Fact]
         public void OpeningBalanceFormsInsertThenUpdateTheSameRow()
         {
-            string login = fx.Login(), key = Key();
+            string login = fx.Login(), key = ServiceFixture.Key();
             SaleManager.salesbudgettarget storage = Target(key, "B" + key, "雷朋");
             storage.sale_name = "期初";
             storage.recid = 12;
@@ -155,7 +148,7 @@ namespace Tests
         [Fact]
         public void CheckAccountMailLogsAndMarksTheFileAndCommissionIsLogged()
         {
-            string login = fx.Login(), key = Key();
+            string login = fx.Login(), key = ServiceFixture.Key();
             fx.Exec("insert into AccountFile(otype, company_id, FileName) values ('1', 'C" + key + "', 'F" + key + ".pdf')");
             AddRecno(login, "FrmCheckAccountMail", new CommonSH.CommonData { Field1 = "F" + key + ".pdf", Field2 = "财务", Field3 = "mail" });
             AddRecno(login, "FrmCheckAccountMail", new CommonSH.CommonData { Field1 = "F" + key + ".pdf", Field2 = "财务", Field3 = "PDF" });
@@ -180,7 +173,7 @@ namespace Tests
         [Fact]
         public void StaleOrUnknownLoginUnknownFormAndStoredProcedureFault()
         {
-            string stale = fx.Login(60), login = fx.Login(), key = Key();
+            string stale = fx.Login(60), login = fx.Login(), key = ServiceFixture.Key();
             foreach (string id in new[] { stale, "nobody" + key })
             {
                 Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => DownLoad(id, "FrmBrandInfor")).Message);

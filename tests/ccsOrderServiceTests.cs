@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using CCS2012;
 using ConvertDataTableAndList;
 using ConvertDataTableAndList.OrderManager;
 using Xunit;
@@ -20,11 +19,6 @@ namespace Tests
             this.fx = fx;
         }
 
-        private static string Key(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
-        }
-
         /// <summary>A header model as a client fills it: every text field set (the service trims them all).</summary>
         private static T Header<T>() where T : new()
         {
@@ -35,31 +29,12 @@ namespace Tests
             return h;
         }
 
-        private static byte[] Rows(params object[][] columnsThenRows)
-        {
-            DataTable t = new DataTable("detail");
-            foreach (object c in columnsThenRows[0])
-                t.Columns.Add((string)c, typeof(string));
-            foreach (object[] r in columnsThenRows.Skip(1))
-                t.Rows.Add(r.Select(v => Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray());
-            return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(t));
-        }
-
-        private static byte[] Seek(string user, params string[] fieldMarkValue)
-        {
-            SeekCondition c = new SeekCondition();
-            c.constant = new[] { user };
-            for (int i = 0; i < fieldMarkValue.Length; i += 3)
-                c.Condlist.Add(new SeekConditionParament { Fieldname = fieldMarkValue[i], Mark = fieldMarkValue[i + 1], Value = fieldMarkValue[i + 2] });
-            return new ZipSerial.Zip().Compress(c);
-        }
-
         private int AddOrder(string login, string form, string lno, string company)
         {
             Orders o = Header<Orders>();
             o.orderslno = lno; o.company_id = company; o.cumkind = "代理商"; o.brand_name = "BR"; o.disckind = "正常";
             o.accountkind = "购销"; o.delivdate = "2026-01-01"; o.fauditstatus = "已提交"; o.lnodisc = 1; o.tordermoney = 300;
-            byte[] detail = Rows(new object[] { "itemno", "product_id", "orderqty", "affirmqty", "price", "disc", "actdisc", "discprice", "ordermoney", "usestockqty", "passageqty", "memo1", "salesItemNo" },
+            byte[] detail = ServiceFixture.Rows(new[] { "itemno", "product_id", "orderqty", "affirmqty", "price", "disc", "actdisc", "discprice", "ordermoney", "usestockqty", "passageqty", "memo1", "salesItemNo" },
                 new object[] { "1", "P1", 2, 2, 100, 90, 80, 80, 160, 0, 0, "m1", "1" },
                 new object[] { "2", "P2", 3, 1, 50, 100, 100, 50, 50, 0, 0, "m2", "2" });
             return int.Parse(ServiceFixture.Text(fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", form, "tZipByte1", ZipClass.BZipCompress(o), "tZipByte2", detail)));
@@ -69,7 +44,7 @@ namespace Tests
         {
             Poster p = Header<Poster>();
             p.orderslno = lno; p.company_id = company; p.cumkind = "代理商"; p.brand_name = "BR"; p.opstatus = "未进行"; p.tordermoney = 40;
-            byte[] detail = Rows(new object[] { "itemno", "product_id", "orderqty", "affirmqty", "price", "ordermoney", "memo1" },
+            byte[] detail = ServiceFixture.Rows(new[] { "itemno", "product_id", "orderqty", "affirmqty", "price", "ordermoney", "memo1" },
                 new object[] { "1", "PS1", 4, 3, 10, 40, "x" });
             return int.Parse(ServiceFixture.Text(fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "frmPoster", "tZipByte1", ZipClass.BZipCompress(p), "tZipByte2", detail)));
         }
@@ -78,7 +53,7 @@ namespace Tests
         public void AddRecnoSavesOrdersAndPostersWithTheirDetailsAndTotals()
         {
             string login = fx.Login();
-            string order = Key("ORD"), poster = Key("PST");
+            string order = ServiceFixture.Key("ORD"), poster = ServiceFixture.Key("PST");
             int orderId = AddOrder(login, "FRMORDERS", order, "C1");
             DataTable head = fx.Query("select recid, torderqty, taffirmqty, opstatus, company_id from orders where orderslno='" + order + "'");
             Assert.Equal(orderId, Convert.ToInt32(head.Rows[0]["recid"]));
@@ -102,14 +77,14 @@ namespace Tests
         public void AddRecnoRefusesATakenNumberAStoredProcedureFormAndAnUnknownForm()
         {
             string login = fx.Login();
-            string order = Key("ORD"), poster = Key("PST");
+            string order = ServiceFixture.Key("ORD"), poster = ServiceFixture.Key("PST");
             AddOrder(login, "FRMORDERS", order, "C1");
             Assert.Contains("该订单号已被其他用占用", Assert.Throws<SoapFault>(() => AddOrder(login, "FRMAGEORDERS", order, "C1")).Message);
             AddPoster(login, poster, "C1");
             Assert.Contains("该宣传品单号已被其他用占用", Assert.Throws<SoapFault>(() => AddPoster(login, poster, "C1")).Message);
             Assert.Equal(1, fx.Query("select * from orders where orderslno='" + order + "'").Rows.Count);
 
-            byte[] detail = Rows(new object[] { "peigoodlno" }, new object[] { "X" });
+            byte[] detail = ServiceFixture.Rows(new[] { "peigoodlno" }, new object[] { "X" });
             SoapFault proc = Assert.Throws<SoapFault>(() => fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "frmPeigdPrint", "tZipByte1", null, "tZipByte2", detail));
             Assert.Contains("Could not find stored procedure", proc.Message);
             Assert.Contains("不存在", Assert.Throws<SoapFault>(() => fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "frmNoSuch", "tZipByte1", null, "tZipByte2", null)).Message);
@@ -119,7 +94,7 @@ namespace Tests
         public void DeleteRecnoDeletesAnOpenPosterAndAnUnauditedOrder()
         {
             string login = fx.Login();
-            string order = Key("ORD"), poster = Key("PST");
+            string order = ServiceFixture.Key("ORD"), poster = ServiceFixture.Key("PST");
             AddOrder(login, "FRMORDERS", order, "C1");
             AddPoster(login, poster, "C1");
             fx.Call(Svc, "DeleteRecno", "pUserLoginId", login, "tFrmName", "frmOrders", "tFilterArray", new[] { order });
@@ -134,7 +109,7 @@ namespace Tests
         public void DeleteRecnoKeepsAuditedOrdersAndStartedPostersAndRefusesAnUnknownForm()
         {
             string login = fx.Login();
-            string order = Key("ORD"), poster = Key("PST");
+            string order = ServiceFixture.Key("ORD"), poster = ServiceFixture.Key("PST");
             AddOrder(login, "FRMORDERS", order, "C1");
             AddPoster(login, poster, "C1");
             fx.Exec("update orders set fauditstatus='审核通过' where orderslno='" + order + "'");
@@ -150,27 +125,27 @@ namespace Tests
         public void DownLoadFilter20ListsOrdersAndPostersByCondition()
         {
             string login = fx.Login();
-            string company = Key("CO"), order = Key("ORD"), poster = Key("PST");
+            string company = ServiceFixture.Key("CO"), order = ServiceFixture.Key("ORD"), poster = ServiceFixture.Key("PST");
             fx.Exec("insert into company(company_id, company_na, compkind) values ('" + company + "', '门店A', '代理商')");
             fx.Exec("insert into suser(suser_id, suser_name, showtree) values ('U" + company + "', '张三', '0')");
             AddOrder(login, "FRMORDERS", order, company);
-            AddOrder(login, "FRMORDERS", Key("ORD"), company);
+            AddOrder(login, "FRMORDERS", ServiceFixture.Key("ORD"), company);
             fx.Exec("update orders set ordersuser_id='U" + company + "' where orderslno='" + order + "'");
             AddPoster(login, poster, company);
 
             DataTable orders = ServiceFixture.DataSet(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmOrders",
-                "tFilter", Seek("", "orderslno", "=", order, "company_na", "=", "全部"))).Tables[0];
+                "tFilter", ServiceFixture.Seek("orderslno", "=", order, "company_na", "=", "全部"))).Tables[0];
             Assert.Equal(1, orders.Rows.Count);
             Assert.Equal("门店A", orders.Rows[0]["company_na"]);
             Assert.Equal("张三", orders.Rows[0]["ordersuser_name"]);
             Assert.Equal(3, Convert.ToInt32(orders.Rows[0]["tnopeigdqty"]));
 
             DataTable all = ServiceFixture.DataSet(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMORDERS",
-                "tFilter", Seek("", "company_id", "=", company))).Tables[0];
+                "tFilter", ServiceFixture.Seek("company_id", "=", company))).Tables[0];
             Assert.Equal(2, all.Rows.Count);
 
             DataTable posters = ServiceFixture.DataSet(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmPoster",
-                "tFilter", Seek("", "company_id", "=", company))).Tables[0];
+                "tFilter", ServiceFixture.Seek("company_id", "=", company))).Tables[0];
             Assert.Equal(poster, posters.Rows.Cast<DataRow>().Single()["orderslno"]);
             Assert.Equal("手工制单", posters.Rows[0]["gmethod"]);
         }
@@ -179,31 +154,31 @@ namespace Tests
         public void DownLoadFilter20LimitsToTheUsersCompaniesAndRefusesAnUnknownForm()
         {
             string login = fx.Login();
-            string mine = Key("CO"), other = Key("CO"), user = Key("U");
+            string mine = ServiceFixture.Key("CO"), other = ServiceFixture.Key("CO"), user = ServiceFixture.Key("U");
             fx.Exec("insert into company(company_id, company_na, compkind, company_h) values ('" + mine + "', '我的', '零售商', 'H" + mine + "')");
             fx.Exec("insert into company(company_id, company_na, compkind, company_h) values ('" + other + "', '别人', '零售商', 'H" + other + "')");
             fx.Exec("insert into compright(suser_id, company_no, ifshop) values ('" + user + "', 'H" + mine + "', 0)");
-            string p1 = Key("PST"), p2 = Key("PST");
+            string p1 = ServiceFixture.Key("PST"), p2 = ServiceFixture.Key("PST");
             AddPoster(login, p1, mine);
             AddPoster(login, p2, other);
             DataTable rows = ServiceFixture.DataSet(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMPOSTER",
-                "tFilter", Seek(user, "company_id", "in", "'" + mine + "','" + other + "'"))).Tables[0];
+                "tFilter", ServiceFixture.Seek(new[] { user }, "", "company_id", "in", "'" + mine + "','" + other + "'"))).Tables[0];
             Assert.Equal(p1, rows.Rows.Cast<DataRow>().Single()["orderslno"]);
 
-            Assert.Contains("不存在", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmNoSuch", "tFilter", Seek(""))).Message);
+            Assert.Contains("不存在", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmNoSuch", "tFilter", ServiceFixture.Seek())).Message);
         }
 
         [Fact]
         public void LnoDownLoadFilterListsPurchaseChecksTheirDetailsAndOrderDetails()
         {
             string login = fx.Login();
-            string check = Key("PC"), supplier = Key("S"), product = Key("P");
+            string check = ServiceFixture.Key("PC"), supplier = ServiceFixture.Key("S"), product = ServiceFixture.Key("P");
             fx.Exec("insert into supplier(supplier_id, supplier_na) values ('" + supplier + "', '供应商甲')");
             fx.Exec("insert into product(product_id, product_name, prodkind_name, modelm, colors) values ('" + product + "', '镜架', '框', 'M1', '黑')");
             fx.Exec("insert into purcheck(purchecklno, supplier_id, stock_id, purcheckdate, tpurcheckqty, tokinstockqty, gmethod, purchecksuser_id, fauditstatus, opstatus, lnostatus, lnokind) "
                 + "values ('" + check + "', '" + supplier + "', 'S1', '2026-03-05 10:00:00', 10, 4, 1, 'SYSTEM', '已审核', '入库中', '交易', '验收单')");
             fx.Exec("insert into purcheck(purchecklno, supplier_id, stock_id, purcheckdate, tpurcheckqty, tokinstockqty, gmethod, lnokind) "
-                + "values ('" + Key("PC") + "', '" + supplier + "', 'S1', '2026-03-06', 5, 0, 1, '退货单')");
+                + "values ('" + ServiceFixture.Key("PC") + "', '" + supplier + "', 'S1', '2026-03-06', 5, 0, 1, '退货单')");
             fx.Exec("insert into purcheckdetail(purchecklno, product_id, checkqty, price, disc, okingoodqty) values ('" + check + "', '" + product + "', 10, 20, 0.5, 4)");
 
             byte[] zipped = ServiceFixture.Bytes(fx.Call(Svc, "LnoDownLoadFilter", "pUserLoginId", login, "tFrmName", "frmPurCheck",
@@ -221,7 +196,7 @@ namespace Tests
             Assert.Equal(6m, line.noingoodqty);
             Assert.Equal("N", line.recnoModel);
 
-            string order = Key("ORD");
+            string order = ServiceFixture.Key("ORD");
             fx.Exec("insert into orderdetail(orderslno, product_id, orderqty, price, disc, ordermoney, peigdqty) values ('" + order + "', '" + product + "', 5, 20, 0.9, 90, 2)");
             zipped = ServiceFixture.Bytes(fx.Call(Svc, "LnoDownLoadFilter", "pUserLoginId", login, "tFrmName", "frmAgeOrderDetail", "tFilterArray", new[] { order }));
             DataTable t = ConvertTableAndList.ConvertOleListToDataTable(ZipClass.BZipDeCompress<List<ConvertTableAndList.Item>>(zipped), "t");
@@ -260,11 +235,11 @@ namespace Tests
         public void EveryMethodAnswersTheLoginFaultForAStaleOrUnknownLogin()
         {
             string stale = fx.Login(60);
-            string order = Key("ORD");
+            string order = ServiceFixture.Key("ORD");
             Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => AddOrder(stale, "FRMORDERS", order, "C1")).Message);
             Assert.Equal(0, fx.Query("select * from orders where orderslno='" + order + "'").Rows.Count);
             Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DeleteRecno", "pUserLoginId", "nobody", "tFrmName", "FRMORDERS", "tFilterArray", new[] { order })).Message);
-            Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", stale, "tFrmName", "FRMORDERS", "tFilter", Seek(""))).Message);
+            Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", stale, "tFrmName", "FRMORDERS", "tFilter", ServiceFixture.Seek())).Message);
             Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "LnoDownLoadFilter", "pUserLoginId", stale, "tFrmName", "FRMPURCHECK", "tFilterArray", new[] { "INIT" })).Message);
             Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "EditBill", "pUserLoginId", stale, "tFrmName", "FRMPICKNOTE", "tEditStatus", "A", "tFilterArray", new[] { "", "" })).Message);
         }

@@ -19,11 +19,6 @@ namespace Tests
             this.fx = fx;
         }
 
-        private static string Key(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
-        }
-
         private static byte[] Pack(object o)
         {
             return ZipClass.BZipCompress(o);
@@ -72,7 +67,7 @@ namespace Tests
             string login = fx.Login();
 
             // store purchase: header in corptrade, details in productsummertmp at price 0 / disc 1, blank rows skipped
-            string lno = Key("IN");
+            string lno = ServiceFixture.Key("IN");
             List<TradeDetail> rows = new List<TradeDetail> { Detail("P1", 3, "A"), Detail("  ", 9, "A"), Detail("P2", 4, "A") };
             int recid = int.Parse(ServiceFixture.Text(fx.Call(Svc, "LnoAddRecno", "pUserLoginId", login, "tTableName", " frmCorpInNo ", "tZipByte1", Pack(Header(lno, "S1", "SUP1")), "tZipByte2", Pack(rows))));
             DataTable head = fx.Query("select recid, trankind, mdcompany_id, fauditstatus, tranqty from corptrade where tranlno='" + lno + "'");
@@ -90,7 +85,7 @@ namespace Tests
             Assert.Equal("ZR", det.Rows[0]["transtatus"]);
 
             // store stocktake: pdno and pd
-            string pdlno = Key("PD");
+            string pdlno = ServiceFixture.Key("PD");
             PdNo pd = new PdNo { pdlno = pdlno, stock_id = "S1", tpdqty = 5, tchekqty = 4, tsubqty = 1, pdsuser_id = "u1", memo1 = "" };
             List<Pd> pdRows = new List<Pd> { new Pd { product_id = "P1", pdqty = 5, chekqty = 4, subqty = 1, itemno = "i1" } };
             int pdRecid = int.Parse(ServiceFixture.Text(fx.Call(Svc, "LnoAddRecno", "pUserLoginId", login, "tTableName", "FRMCORPPDNO", "tZipByte1", Pack(pd), "tZipByte2", Pack(pdRows))));
@@ -98,7 +93,7 @@ namespace Tests
             Assert.Equal(4m, Convert.ToDecimal(Scalar("select chekqty from pd where pdlno='" + pdlno + "' and product_id='P1' and itemno='i1'")));
 
             // repair order: written with T-SQL's "insert table(...)" without into
-            string sl = Key("SM");
+            string sl = ServiceFixture.Key("SM");
             salesMaintion sm = new salesMaintion { Saleslno = sl, Company_id = "C1", Mailingqty = 1, sendMailingqty = 0, ReceiveDate = "2021-03-04", Opstatus = "处理中", memo = "x" };
             List<salesMaintiondetialstart> smRows = new List<salesMaintiondetialstart> { new salesMaintiondetialstart { MouldNo = "M1", peigoodqty = 2, oksendqty = 1, memo = "", OrderType = "o", LastSendDate = "", isLastDate = "0", itemno = "i" } };
             int smRecid = int.Parse(ServiceFixture.Text(fx.Call(Svc, "LnoAddRecno", "pUserLoginId", login, "tTableName", "FRMSALESMAINTAIN", "tZipByte1", Pack(sm), "tZipByte2", Pack(smRows))));
@@ -114,7 +109,7 @@ namespace Tests
             Assert.Contains("FrmNoSuch不存在.", f.Message);
 
             // a header field the case trims is missing: the call fails before anything is written
-            string lno = Key("IN");
+            string lno = ServiceFixture.Key("IN");
             tradeHeader h = Header(lno, "S1", "SUP1");
             h.stock_id = null;
             Assert.Throws<SoapFault>(() => fx.Call(Svc, "LnoAddRecno", "pUserLoginId", login, "tTableName", "FRMCORPINNO", "tZipByte1", Pack(h), "tZipByte2", Pack(new List<TradeDetail>())));
@@ -127,7 +122,7 @@ namespace Tests
             string login = fx.Login();
 
             // store purchase: E of an approved row (productsummer), D of a pending row (productsummertmp), A of a new one
-            string lno = Key("IN");
+            string lno = ServiceFixture.Key("IN");
             CorpTrade(lno, "ZR", "审核通过");
             Summer("productsummer", lno, "P1", 1);
             Summer("productsummertmp", lno, "P2", 2);
@@ -145,7 +140,7 @@ namespace Tests
             Assert.Equal(4m, Convert.ToDecimal(Scalar("select tranqty from productsummertmp where lno='" + lno + "' and product_id='P3'")));
 
             // transfer: header and details; E sets allotqty and okqty, D removes, A adds
-            string al = Key("AL");
+            string al = ServiceFixture.Key("AL");
             fx.Exec("insert into allots(allotlno,allotdate,outstock_id,instock_id,tallotqty,tokqty,opstatus,gmethod,memo1,allotsuser_id,fauditstatus) values('" + al + "','2021-03-04','S1','S2',3,3,'调拨中',1,'','u1','已提交')");
             fx.Exec("insert into allotdetail(allotlno,product_id,allotqty,okqty,itemno) values('" + al + "','P1',1,1,'i')");
             fx.Exec("insert into allotdetail(allotlno,product_id,allotqty,okqty,itemno) values('" + al + "','P2',2,2,'i')");
@@ -175,7 +170,7 @@ namespace Tests
         {
             string login = fx.Login();
 
-            string lno = Key("IN");
+            string lno = ServiceFixture.Key("IN");
             CorpTrade(lno, "ZR", "已提交");
             Summer("productsummer", lno, "P1", 1);
             Summer("productsummertmp", lno, "P2", 2);
@@ -185,7 +180,7 @@ namespace Tests
             Assert.Equal(0L, Count("select count(*) from productsummer where lno='" + lno + "'"));
             Assert.Equal(0L, Count("select count(*) from productsummertmp where lno='" + lno + "'"));
 
-            string al = Key("AL");
+            string al = ServiceFixture.Key("AL");
             fx.Exec("insert into allots(allotlno,opstatus) values('" + al + "','调拨中')");
             fx.Exec("insert into allotdetail(allotlno,product_id,allotqty,okqty) values('" + al + "','P1',1,1)");
             int alRecid = Convert.ToInt32(Scalar("select recid from allots where allotlno='" + al + "'"));
@@ -210,7 +205,7 @@ namespace Tests
         public void LnoVerifyOkReachesTheApprovalProcedure()
         {
             string login = fx.Login();
-            string lno = Key("IN");
+            string lno = ServiceFixture.Key("IN");
             CorpTrade(lno, "ZR", "已提交");
             SoapFault f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "LnoVerifyOk", "pUserLoginId", login, "tTableName", "FRMCORPINNO", "tFilterArray", Filter(lno)));
             Assert.Contains("Could not find stored procedure 'P_CorpRefFaudit'", f.Message);
@@ -223,7 +218,7 @@ namespace Tests
         public void LnoVerifyOkRefusesApprovedDocumentAndUnknownForm()
         {
             string login = fx.Login();
-            string lno = Key("OT");
+            string lno = ServiceFixture.Key("OT");
             CorpTrade(lno, "0T", "审核通过");
             SoapFault f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "LnoVerifyOk", "pUserLoginId", login, "tTableName", "FRMCORPOUTNO", "tFilterArray", Filter(lno)));
             Assert.Contains("该单已被其他用户审核通过！", f.Message);
@@ -236,7 +231,7 @@ namespace Tests
         public void LnoVerifyCancelChecksStatusThenReachesTheProcedure()
         {
             string login = fx.Login();
-            string approved = Key("IN"), pending = Key("IN");
+            string approved = ServiceFixture.Key("IN"), pending = ServiceFixture.Key("IN");
             CorpTrade(approved, "ZR", "审核通过");
             CorpTrade(pending, "ZR", "已提交");
             SoapFault f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "LnoVerifyCancel", "pUserLoginId", login, "tTableName", "FRMCORPINNO", "tFilterArray", Filter(pending)));
@@ -256,11 +251,11 @@ namespace Tests
         public void PdVerifyOkApprovesStocktakeAndCompletesTransferOnce()
         {
             string login = fx.Login();
-            SoapFault f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyOk", "pUserLoginId", login, "tTableName", "FRMCORPPDNO", "tFilterArray", Filter(Key("PD"))));
+            SoapFault f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyOk", "pUserLoginId", login, "tTableName", "FRMCORPPDNO", "tFilterArray", Filter(ServiceFixture.Key("PD"))));
             Assert.Contains("Could not find stored procedure 'P_CorpAgePdFaudit'", f.Message);
 
             // transfer: marked complete, then the approval procedure
-            string al = Key("AL");
+            string al = ServiceFixture.Key("AL");
             fx.Exec("insert into allots(allotlno,outstock_id,instock_id,opstatus) values('" + al + "','S1','S2','调拨中')");
             f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyOk", "pUserLoginId", login, "tTableName", "FRMALLOTS", "tFilterArray", Filter(al)));
             Assert.Contains("Could not find stored procedure 'P_CorpAllotsFaudit'", f.Message);
@@ -268,7 +263,7 @@ namespace Tests
 
             f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyOk", "pUserLoginId", login, "tTableName", "FRMALLOTS", "tFilterArray", Filter(al)));
             Assert.Contains("该单已完成！", f.Message);
-            f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyOk", "pUserLoginId", login, "tTableName", "FRMALLOTS", "tFilterArray", Filter(Key("AL"))));
+            f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyOk", "pUserLoginId", login, "tTableName", "FRMALLOTS", "tFilterArray", Filter(ServiceFixture.Key("AL"))));
             Assert.Contains("该单不存在！", f.Message);
             f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyOk", "pUserLoginId", login, "tTableName", "FrmNoSuch", "tFilterArray", Filter(al)));
             Assert.Contains("FrmNoSuch不存在.", f.Message);
@@ -278,10 +273,10 @@ namespace Tests
         public void PdVerifyCancelReachesTheCancelProcedures()
         {
             string login = fx.Login();
-            string pd = Key("PD");
+            string pd = ServiceFixture.Key("PD");
             SoapFault f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyCancel", "pUserLoginId", login, "tTableName", "FRMAGEPDNO", "tFilterArray", Filter(pd)));
             Assert.Contains("Could not find stored procedure 'P_CorpAgePdCancel'", f.Message);
-            f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyCancel", "pUserLoginId", login, "tTableName", "FRMALLOTS", "tFilterArray", Filter(Key("AL"))));
+            f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyCancel", "pUserLoginId", login, "tTableName", "FRMALLOTS", "tFilterArray", Filter(ServiceFixture.Key("AL"))));
             Assert.Contains("Could not find stored procedure 'P_CorpAlltosCancel'", f.Message);
             f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyCancel", "pUserLoginId", login, "tTableName", "FrmNoSuch", "tFilterArray", Filter(pd)));
             Assert.Contains("FrmNoSuch不存在.", f.Message);
@@ -289,19 +284,17 @@ namespace Tests
 
         private DataTable Download(string login, string form, string table, string[] filter)
         {
-            byte[] packed = ServiceFixture.Bytes(fx.Call(Svc, "LnoDownLoadFilter", "pUserLoginId", login, "tTableName", form, "tempTablenName", table, "tFilterArray", filter));
-            DataSet ds = (DataSet)new ZipSerial.Zip().DeCompress(packed);
-            return ds.Tables[table];
+            return ServiceFixture.Unzip(fx.Call(Svc, "LnoDownLoadFilter", "pUserLoginId", login, "tTableName", form, "tempTablenName", table, "tFilterArray", filter)).Tables[table];
         }
 
         [Fact]
         public void LnoDownLoadFilterAnswersListsAndDetails()
         {
             string login = fx.Login();
-            string stock = Key("S");
-            string inside = Key("IN"), approved = Key("IN"), outside = Key("IN"), other = Key("OT");
+            string stock = ServiceFixture.Key("S");
+            string inside = ServiceFixture.Key("IN"), approved = ServiceFixture.Key("IN"), outside = ServiceFixture.Key("IN"), other = ServiceFixture.Key("OT");
             fx.Exec("insert into stock(stock_id, stock_name) values('" + stock + "','Main store')");
-            fx.Exec("insert into supplier(supplier_id, supplier_na) values('" + Key("SUP") + "','x')");
+            fx.Exec("insert into supplier(supplier_id, supplier_na) values('" + ServiceFixture.Key("SUP") + "','x')");
             CorpTrade(inside, "ZR", "已提交", stock, "2021-03-04");
             CorpTrade(approved, "ZR", "审核通过", stock, "2021-03-05");
             CorpTrade(outside, "ZR", "已提交", stock, "2021-04-04");
@@ -323,14 +316,14 @@ namespace Tests
             Assert.Equal(other, Assert.Single(t.Select())["tranlno"]);
 
             // the "VERIFY" list: submitted purchases of the last 30 days, such as one saved just now
-            string saved = Key("IN");
+            string saved = ServiceFixture.Key("IN");
             fx.Call(Svc, "LnoAddRecno", "pUserLoginId", login, "tTableName", "FRMCORPINNO", "tZipByte1", Pack(Header(saved, stock, "SUP1")), "tZipByte2", Pack(new List<TradeDetail>()));
             t = Download(login, "FRMCORPINNO", "verify", new[] { "VERIFY" });
             Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), Assert.Single(t.Select("tranlno='" + saved + "'"))["trandate"]);
             Assert.Empty(t.Select("tranlno='" + inside + "'"));
 
             // details of one document: approved and pending rows with their product
-            string product = Key("P");
+            string product = ServiceFixture.Key("P");
             fx.Exec("insert into product(product_id, brand_name, modelm) values('" + product + "','B','M')");
             Summer("productsummer", inside, product, 2);
             Summer("productsummertmp", inside, product, 3);
@@ -349,7 +342,7 @@ namespace Tests
         public void CheckInputDataRefusesAnImportedFileRow()
         {
             string login = fx.Login();
-            string file = Key("F"), lno = Key("IN");
+            string file = ServiceFixture.Key("F"), lno = ServiceFixture.Key("IN");
             fx.Exec("insert into productsummer(lno,product_id,fileno,po) values('" + lno + "','P1','" + file + "','PO1')");
             fx.Exec("insert into productsummertmp(lno,product_id,fileno,po) values('" + lno + "','P2','" + file + "','PO2')");
             SoapFault f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "CheckInputData", "pUserLoginId", login, "tFormName", "FrmCorpInDetail", "tValue", new[] { file, "PO1", "P1" }));
@@ -378,7 +371,7 @@ namespace Tests
         public void MenApplyUpdateCompletesCancelsVerifiesAndDeletes()
         {
             string login = fx.Login();
-            string no = Key("AP");
+            string no = ServiceFixture.Key("AP");
             fx.Exec("insert into menapply(applyNo,finishmark,chekmark,verifymark) values('" + no + "',0,0,0)");
 
             // complete needs scan data
@@ -406,7 +399,7 @@ namespace Tests
         public void MenApplyUpdateRefusesCancelOfPostedApplyAndReachesPosting()
         {
             string login = fx.Login();
-            string no = Key("AP");
+            string no = ServiceFixture.Key("AP");
             fx.Exec("insert into menapply(applyNo,finishmark,chekmark) values('" + no + "',1,1)");
             SoapFault f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "MenApplyUpdate", "pUserLoginId", login, "tFilterArray", new[] { "取消", no, "", "u1" }));
             Assert.Contains("该申请单已记帐，不能取消！", f.Message);
@@ -423,7 +416,7 @@ namespace Tests
         public void UnknownOrStaleLoginAnswersTheLoginFault()
         {
             string stale = fx.Login(60);
-            string lno = Key("IN");
+            string lno = ServiceFixture.Key("IN");
             SoapFault f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "LnoAddRecno", "pUserLoginId", stale, "tTableName", "FRMCORPINNO", "tZipByte1", Pack(Header(lno, "S1", "SUP1")), "tZipByte2", Pack(new List<TradeDetail>())));
             Assert.Contains(Expired, f.Message);
             Assert.Equal(0L, Count("select count(*) from corptrade where tranlno='" + lno + "'"));

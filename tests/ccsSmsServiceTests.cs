@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using CCS2012;
 using ConvertDataTableAndList;
 using ConvertDataTableAndList.SmsManager;
 using Xunit;
@@ -21,11 +20,6 @@ namespace Tests
             this.fx = fx;
         }
 
-        private static string U()
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         private static DownClerk Clerk(string id, string name, string mobile, string company)
         {
             return new DownClerk
@@ -34,30 +28,6 @@ namespace Tests
                 bankdeposit = "bank", bankaccount = "6222", bankholder = name, addr = "addr", onecompany_id = "",
                 company_id = company, soncompany_id = "", shopname = "shop", uprecndate = ""
             };
-        }
-
-        /// <summary>A payload of rows as the client sends it: a DataTable as a compressed List of Item.</summary>
-        private static byte[] Rows(string[] names, params object[][] rows)
-        {
-            DataTable t = new DataTable("t");
-            foreach (string n in names)
-                t.Columns.Add(n, typeof(string));
-            foreach (object[] r in rows)
-                t.Rows.Add(r);
-            return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(t));
-        }
-
-        private static DataTable Unpack(System.Xml.Linq.XElement resp)
-        {
-            return ConvertTableAndList.ConvertOleListToDataTable(ZipClass.BZipDeCompress<List<ConvertTableAndList.Item>>(ServiceFixture.Bytes(resp)), "t");
-        }
-
-        private static byte[] Seek(string[] constant, string group, params string[] fieldMarkValue)
-        {
-            SeekCondition c = new SeekCondition { constant = constant, Groupfield = group };
-            for (int i = 0; i < fieldMarkValue.Length; i += 3)
-                c.Condlist.Add(new SeekConditionParament { Fieldname = fieldMarkValue[i], Mark = fieldMarkValue[i + 1], Value = fieldMarkValue[i + 2] });
-            return new ZipSerial.Zip().Compress(c);
         }
 
         /// <summary>A report's DataSet: the answer, or the file it was saved to (for velranexFpService to serve) when large.</summary>
@@ -88,7 +58,7 @@ namespace Tests
         [Fact]
         public void BaseAddRecnoAddsClerkStepAndLottery()
         {
-            string login = fx.Login(), m = "139" + U();
+            string login = fx.Login(), m = ServiceFixture.Key("139", 8);
             int recid = int.Parse(ServiceFixture.Text(fx.Call(Svc, "BaseAddRecno", "pUserLoginId", login, "tTableName", "frmClerk", "tZipByte", ZipClass.BZipCompress(Clerk("A" + m, "Ann", m, "R1")))));
             Assert.True(recid > 0);
             Assert.Equal("Ann", Scalar("select clerk_name from clerk where recid = " + recid));
@@ -98,14 +68,14 @@ namespace Tests
             Assert.Equal("k" + m, Scalar("select Stepkind from StepInfo where RecId = " + step));
 
             fx.Call(Svc, "BaseAddRecno", "pUserLoginId", login, "tTableName", "FRMCLERKLOTTERY", "tZipByte",
-                Rows(new[] { "looktel", "clerk_name" }, new object[] { m, "Ann" }, new object[] { m + "x", "Bob" }));
+                ServiceFixture.Rows(new[] { "looktel", "clerk_name" }, new object[] { m, "Ann" }, new object[] { m + "x", "Bob" }));
             Assert.Equal("2", Scalar("select count(*) from clerkLottery where mobile like '" + m + "%'"));
         }
 
         [Fact]
         public void BaseEditRecnoChangesClerkStepAndAgentRecharge()
         {
-            string login = fx.Login(), m = "138" + U(), agent = "AG" + U();
+            string login = fx.Login(), m = ServiceFixture.Key("138", 8), agent = "AG" + ServiceFixture.Key("", 8);
             fx.Exec("insert into clerk(clerk_id, clerk_name, mobile, company_id) values ('C" + m + "', 'Old', '" + m + "', 'R1')");
             fx.Exec("insert into StepInfo(Stepkind, StepRade, DownNum, UpNum) values ('s', 1, 0, 10)");
             int step = int.Parse(Scalar("select max(RecId) from StepInfo"));
@@ -129,7 +99,7 @@ namespace Tests
         [Fact]
         public void BaseDeleteRecnoDeletesClerkStepAndDraw()
         {
-            string login = fx.Login(), m = "137" + U();
+            string login = fx.Login(), m = ServiceFixture.Key("137", 8);
             fx.Exec("insert into clerk(clerk_name, mobile) values ('Del', '" + m + "')");
             fx.Exec("insert into StepInfo(Stepkind, StepRade, DownNum, UpNum) values ('" + m + "', 1, 0, 10)");
             fx.Exec("insert into clerkLottery(mobile, clerk_name) values ('" + m + "', 'Del')");
@@ -152,14 +122,14 @@ namespace Tests
         {
             return ServiceFixture.Text(fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "FRMREABILL",
                 "tFillArry", new[] { name, "2024-01-01", "2024-12-31", "2024-02-01", "2024-11-30" },
-                "tZipByte1", Rows(GoodsCols, new object[] { "F", "B", "S", "M", goods, "5", "1" }),
-                "tZipByte2", Rows(CustCols, new object[] { "AG1", "P", "C", "全部" })));
+                "tZipByte1", ServiceFixture.Rows(GoodsCols, new object[] { "F", "B", "S", "M", goods, "5", "1" }),
+                "tZipByte2", ServiceFixture.Rows(CustCols, new object[] { "AG1", "P", "C", "全部" })));
         }
 
         [Fact]
         public void AddRecnoWritesBillWithGoodsAndCustomersUnderTheNextNumber()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             string first = AddBill(login, "bill" + u, "G" + u);
             string second = AddBill(login, "bill2" + u, "H" + u);
             Assert.StartsWith(DateTime.Now.ToString("yyyyMMdd"), first);
@@ -172,12 +142,12 @@ namespace Tests
         [Fact]
         public void EditRecnoReplacesBillLinesAndSetsActivityShops()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             string no = AddBill(login, "bill" + u, "G" + u);
             string answer = ServiceFixture.Text(fx.Call(Svc, "EditRecno", "pUserLoginId", login, "tFrmName", "FRMREABILL",
                 "tFillArry", new[] { no, "renamed" + u, "2024-01-01", "2024-12-31", "2024-02-01", "2024-11-30" },
-                "tZipByte1", Rows(GoodsCols, new object[] { "F", "B", "S", "M", "X1" + u, "5", "1" }, new object[] { "F", "B", "S", "M", "X2" + u, "6", "0" }),
-                "tZipByte2", Rows(CustCols, new object[] { "AG2", "P", "C", "R9" })));
+                "tZipByte1", ServiceFixture.Rows(GoodsCols, new object[] { "F", "B", "S", "M", "X1" + u, "5", "1" }, new object[] { "F", "B", "S", "M", "X2" + u, "6", "0" }),
+                "tZipByte2", ServiceFixture.Rows(CustCols, new object[] { "AG2", "P", "C", "R9" })));
             Assert.Equal(no, answer);
             Assert.Equal("renamed" + u, Scalar("select reaName from ReaBill where ReaNo = '" + no + "'"));
             Assert.Equal("2", Scalar("select count(*) from ReaGoods where ReaNo = '" + no + "' and GoodsId like 'X%'"));
@@ -187,7 +157,7 @@ namespace Tests
             string shop = "S" + u;
             fx.Exec("insert into activityShopSet(company_id, isGift, winning) values ('" + shop + "', '否', 1)");
             fx.Call(Svc, "EditRecno", "pUserLoginId", login, "tFrmName", "ACTIVITYSHOPCHOICE", "tFillArry", new string[0],
-                "tZipByte1", Rows(new[] { "company_id", "isGift", "winning" }, new object[] { shop, "是", "8" }), "tZipByte2", null);
+                "tZipByte1", ServiceFixture.Rows(new[] { "company_id", "isGift", "winning" }, new object[] { shop, "是", "8" }), "tZipByte2", null);
             DataTable t = fx.Query("select isGift, winning from activityShopSet where company_id = '" + shop + "'");
             Assert.Equal(1, t.Rows.Count);
             Assert.Equal("是", t.Rows[0]["isGift"]);
@@ -196,7 +166,7 @@ namespace Tests
         [Fact]
         public void DeleteRecnoRemovesBillAndItsLines()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             string no = AddBill(login, "bill" + u, "G" + u);
             fx.Call(Svc, "DeleteRecno", "pUserLoginId", login, "tFrmName", "frmReaBill", "tFillArry", new[] { no });
             Assert.Equal("0", Scalar("select (select count(*) from ReaBill where ReaNo = '" + no + "') + (select count(*) from ReaGoods where ReaNo = '" + no
@@ -206,27 +176,27 @@ namespace Tests
         [Fact]
         public void DownLoadFilterListsAgentsDrawsAndMobiles()
         {
-            string login = fx.Login(), u = U(), agent = "AG" + u, m = "136" + u;
+            string login = fx.Login(), u = ServiceFixture.Key("", 8), agent = "AG" + u, m = "136" + u;
             fx.Exec("insert into company(company_id, company_na, compkind, company_h, exchangeway) values ('" + agent + "', 'Agent " + u + "', '代理商', 0, '现金')");
             fx.Exec("insert into clerkLottery(mobile, clerk_name, uprecndate) values ('" + m + "', 'Lucky', '2024-03-05 10:00:00')");
             fx.Exec("insert into clerk(clerk_name, mobile) values ('M', '" + m + "')");
 
-            DataTable agents = Unpack(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tTableName", "FRMAGENTWINCHANGEWAY", "tempTablenName", "t", "tFilterArray", new[] { "" }));
+            DataTable agents = ServiceFixture.Unpack(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tTableName", "FRMAGENTWINCHANGEWAY", "tempTablenName", "t", "tFilterArray", new[] { "" }));
             DataRow a = agents.Select("company_id = '" + agent + "'").Single();
             Assert.Equal("现金", a["exchangeway"]);
 
-            DataTable draws = Unpack(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tTableName", "FRMDRAW", "tempTablenName", "t",
+            DataTable draws = ServiceFixture.Unpack(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tTableName", "FRMDRAW", "tempTablenName", "t",
                 "tFilterArray", new[] { "2024-03-01", "2024-03-31", m, "全部" }));
             Assert.Equal("Lucky", draws.Rows.Cast<DataRow>().Single()["clerk_name"]);
 
-            DataTable mobile = Unpack(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tTableName", "CLERKMOBILEEXISTS", "tempTablenName", "t", "tFilterArray", new[] { m }));
+            DataTable mobile = ServiceFixture.Unpack(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tTableName", "CLERKMOBILEEXISTS", "tempTablenName", "t", "tFilterArray", new[] { m }));
             Assert.Equal(m, mobile.Rows[0]["mobile"]);
         }
 
         [Fact]
         public void BaseDownLoadFullListsClerksWithCompanyNamesAndSteps()
         {
-            string login = fx.Login(), u = U(), m = "135" + u;
+            string login = fx.Login(), u = ServiceFixture.Key("", 8), m = "135" + u;
             fx.Exec("insert into company(company_id, company_na, compkind, company_h) values ('AG" + u + "', 'Agent " + u + "', '代理商', 0)");
             fx.Exec("insert into company(company_id, company_na, compkind, suser_id) values ('RT" + u + "', 'Shop " + u + "', '零售商', 'AG" + u + "')");
             fx.Exec("insert into clerk(clerk_id, clerk_name, mobile, birthday, company_id, onecompany_id, soncompany_id, winning, convertwinning) values ('F" + u + "', 'Full', '" + m + "', '1990-05-01', 'RT" + u + "', '', '', 10, 4)");
@@ -250,7 +220,7 @@ namespace Tests
             string login = fx.Login(), prefix = DateTime.Now.ToString("yyyyMMdd") + "-66";
             string first = ServiceFixture.Text(fx.Call(Svc, "BaseDownFilterMaxId", "pUserLoginId", login, "tTableName", "FRMCLERK", "tempTablenName", "t", "tFilterArray", new[] { "x" }));
             Assert.Equal(prefix + "0001", first);
-            fx.Exec("insert into clerk(clerk_id, clerk_name, mobile) values ('" + prefix + "0041', 'Max', '134" + U() + "')");
+            fx.Exec("insert into clerk(clerk_id, clerk_name, mobile) values ('" + prefix + "0041', 'Max', '134" + ServiceFixture.Key("", 8) + "')");
             Assert.Equal(prefix + "0042", ServiceFixture.Text(fx.Call(Svc, "BaseDownFilterMaxId", "pUserLoginId", login, "tTableName", "FRMAGECLERK", "tempTablenName", "t", "tFilterArray", new[] { "" })));
             Assert.Equal(prefix + "0042", ServiceFixture.Text(fx.Call(Svc, "BaseDownFilterMaxId", "pUserLoginId", login, "tTableName", "FRMCLERK", "tempTablenName", "t", "tFilterArray", new[] { "" })));
         }
@@ -258,30 +228,30 @@ namespace Tests
         [Fact]
         public void DownLoadFilter20ReportsBillsClerksAndAgentDraws()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             string no = AddBill(login, "rep" + u, "G" + u);
             System.Xml.Linq.XElement resp = fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmReaBill",
-                "tFilter", Seek(new[] { "" }, "", "ReaNo", "=", no), "tFilename", "");
+                "tFilter", ServiceFixture.Seek(new[] { "" }, "", "ReaNo", "=", no), "tFilename", "");
             Assert.Equal("", ServiceFixture.Text(resp, "tFilename"));
             DataRow bill = ServiceFixture.DataSet(resp).Tables["temp"].Rows.Cast<DataRow>().Single();
             Assert.Equal("rep" + u, bill["reaName"]);
             Assert.Equal("2024-12-31", bill["EndDate"]);
 
             fx.Exec("insert into clerk(clerk_id, clerk_name, mobile, company_id, soncompany_id) values ('R" + u + "', 'Rep', '133" + u + "', '', '')");
-            resp = fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmclerk", "tFilter", Seek(new[] { "" }, "", "clerk.mobile", "=", "133" + u), "tFilename", "");
+            resp = fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmclerk", "tFilter", ServiceFixture.Seek(new[] { "" }, "", "clerk.mobile", "=", "133" + u), "tFilename", "");
             Assert.Equal("Rep", Report(resp, "tFilename").Tables["temp"].Rows.Cast<DataRow>().Single()["clerk_name"]);
 
             fx.Exec("insert into company(company_id, company_na, compkind) values ('RT" + u + "', 'Shop', '零售商')");
             fx.Exec("insert into convertorder(orderNo, onecompany_id, twocompany_id, clerk_name, giftgroup) values ('O1" + u + "', 'AG" + u + "', 'RT" + u + "', 'Win', '抽奖')");
             fx.Exec("insert into convertorder(orderNo, onecompany_id, twocompany_id, clerk_name, giftgroup) values ('O2" + u + "', 'OTHER" + u + "', 'RT" + u + "', 'Win', '抽奖')");
-            resp = fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmAgentDrawLotteryDetail", "tFilter", Seek(new[] { "AG" + u }, ""), "tFilename", "");
+            resp = fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmAgentDrawLotteryDetail", "tFilter", ServiceFixture.Seek(new[] { "AG" + u }, ""), "tFilename", "");
             Assert.Equal("O1" + u, Report(resp, "tFilename").Tables["temp"].Rows.Cast<DataRow>().Single()["orderNo"]);
         }
 
         [Fact]
         public void DownLoladArryListsCompaniesBillGoodsAndActivityShops()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             fx.Exec("insert into company(company_id, company_na, compkind, ifwinning, convertwinning) values ('P" + u + "', 'Point', '零售商', 1, 7)");
             System.Xml.Linq.XElement resp = fx.Call(Svc, "DownLoladArry", "pUserLoginId", login, "tFrmName", "frmTwoCompanyPointSet", "tFilter", new[] { "" }, "tFileName", "");
             Assert.Equal("Point", Report(resp, "tFileName").Tables["frmTwoCompanyPointSet"].Select("company_id = 'P" + u + "'").Single()["company_na"]);
@@ -307,7 +277,7 @@ namespace Tests
             Assert.Contains("用户登录已过期", Fault(() => fx.Call(Svc, "BaseAddRecno", "pUserLoginId", "nobody", "tTableName", "FRMCLERK", "tZipByte", new byte[] { 1 })).Message);
             Assert.Contains("用户登录已过期", Fault(() => fx.Call(Svc, "BaseDeleteRecno", "pUserLoginId", stale, "tTableName", "FRMCLERK", "tRecId", 1)).Message);
             Assert.Contains("用户登录已过期", Fault(() => fx.Call(Svc, "DownLoadFilter", "pUserLoginId", stale, "tTableName", "FRMDRAW", "tempTablenName", "t", "tFilterArray", new[] { "" })).Message);
-            Assert.Contains("用户登录已过期", Fault(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", stale, "tFrmName", "frmreabill", "tFilter", Seek(new[] { "" }, ""), "tFilename", "")).Message);
+            Assert.Contains("用户登录已过期", Fault(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", stale, "tFrmName", "frmreabill", "tFilter", ServiceFixture.Seek(new[] { "" }, ""), "tFilename", "")).Message);
             Assert.Contains("用户登录已过期", Fault(() => fx.Call(Svc, "AddRecno", "pUserLoginId", stale, "tFrmName", "FRMREABILL", "tFillArry", new[] { "" }, "tZipByte1", null, "tZipByte2", null)).Message);
         }
 
@@ -329,7 +299,7 @@ namespace Tests
         {
             string login = fx.Login();
             Assert.Contains("Could not find stored procedure 'P_winning_edit_mobile'", Fault(() => fx.Call(Svc, "BaseEditRecno", "pUserLoginId", login, "tTableName", "FRMCLERKMOBILE",
-                "tZipByte", ZipClass.BZipCompress(Clerk("", "n", "132" + U(), "")))).Message);
+                "tZipByte", ZipClass.BZipCompress(Clerk("", "n", ServiceFixture.Key("132", 8), "")))).Message);
             Assert.Contains("Could not find stored procedure 'ClerkWinning'", Fault(() => fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tTableName", "FRMCONVER",
                 "tempTablenName", "t", "tFilterArray", new[] { "OA1", "3" })).Message);
         }
@@ -337,7 +307,7 @@ namespace Tests
         [Fact]
         public void ClerkAddedTwiceWithOneMobileIsUpdated()
         {
-            string login = fx.Login(), m = "131" + U();
+            string login = fx.Login(), m = ServiceFixture.Key("131", 8);
             string first = ServiceFixture.Text(fx.Call(Svc, "BaseAddRecno", "pUserLoginId", login, "tTableName", "FRMAGECLERK", "tZipByte", ZipClass.BZipCompress(Clerk("A" + m, "One", m, "R1"))));
             string second = ServiceFixture.Text(fx.Call(Svc, "BaseAddRecno", "pUserLoginId", login, "tTableName", "FRMCLERK", "tZipByte", ZipClass.BZipCompress(Clerk("A" + m, "O'Two", m, "R3"))));
             Assert.Equal(first, second);
@@ -351,16 +321,16 @@ namespace Tests
         public void SummaryReportNeedsAGroupField()
         {
             string login = fx.Login();
-            Assert.Contains("请选择汇总项", Fault(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmagentwinninggoodsum", "tFilter", Seek(new[] { "AG" }, ""), "tFilename", "")).Message);
+            Assert.Contains("请选择汇总项", Fault(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmagentwinninggoodsum", "tFilter", ServiceFixture.Seek(new[] { "AG" }, ""), "tFilename", "")).Message);
         }
 
         [Fact]
         public void LargeReportIsSavedAndItsFileNameHandedBack()
         {
-            string login = fx.Login(), u = U();
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
             for (int i = 0; i < 60; i++)
                 fx.Exec("insert into clerk(clerk_id, clerk_name, mobile, shopname, company_id, soncompany_id) values ('L" + u + i + "', 'Large " + Guid.NewGuid() + "', '130" + u + i + "', 'big" + u + "', '', '')");
-            System.Xml.Linq.XElement resp = fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmclerk", "tFilter", Seek(new[] { "" }, "", "clerk.shopname", "=", "big" + u), "tFilename", "");
+            System.Xml.Linq.XElement resp = fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmclerk", "tFilter", ServiceFixture.Seek(new[] { "" }, "", "clerk.shopname", "=", "big" + u), "tFilename", "");
             string file = ServiceFixture.Text(resp, "tFilename");
             Assert.StartsWith(login.Replace('.', '_'), file);
             Assert.Equal(0, ServiceFixture.DataSet(resp).Tables.Count);

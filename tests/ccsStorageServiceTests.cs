@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using CCS2012;
 using ConvertDataTableAndList;
 using ConvertDataTableAndList.SaleManager;
 using Xunit;
@@ -17,11 +16,6 @@ namespace Tests
         public ccsStorageServiceTests(ServiceFixture fx)
         {
             this.fx = fx;
-        }
-
-        private static string Key(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
         }
 
         private static tradeHeader Header(string lno, string socompany, string mdcompany)
@@ -48,20 +42,7 @@ namespace Tests
                 t.Columns.Add(c, c == "tradeqty" || c == "price" || c == "disc" ? typeof(decimal) : typeof(string));
             foreach (object[] r in rows)
                 t.Rows.Add(r);
-            return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(t));
-        }
-
-        private static byte[] Condition(string field, string value, string constant = "")
-        {
-            SeekCondition c = new SeekCondition { constant = new[] { constant } };
-            c.Condlist.Add(new SeekConditionParament { Fieldname = field, Mark = "=", Value = value });
-            return new ZipSerial.Zip().Compress(c);
-        }
-
-        private static DataTable Unzip(System.Xml.Linq.XElement resp, string table)
-        {
-            DataSet ds = (DataSet)new ZipSerial.Zip().DeCompress(ServiceFixture.Bytes(resp));
-            return ds.Tables[table];
+            return ServiceFixture.Pack(t);
         }
 
         private int Add(string login, string form, object header, object details)
@@ -76,7 +57,7 @@ namespace Tests
             string login = fx.Login();
 
             // Head office shipment request: header in corptrade (0T), details in productsummertmp.
-            string lno = Key("OT");
+            string lno = ServiceFixture.Key("OT");
             int recid = Add(login, " frmCorpOutNo ", Header(lno, "C1", "C2"),
                 new List<TradeDetail> { Detail("P1", 2, 100, 1), Detail("P2", 3, 50, 0.5m), Detail("  ", 9, 9, 9) });
             DataTable head = fx.Query("select recid, trankind, socompany_id, mdcompany_id, tranqty, tranamt, fauditstatus, deliperson from corptrade where tranlno='" + lno + "'");
@@ -95,7 +76,7 @@ namespace Tests
             Assert.Equal("0T", rows.Rows[1]["transtatus"]);
 
             // Stocktaking: header in pdno, details in pd.
-            string pdlno = Key("PD");
+            string pdlno = ServiceFixture.Key("PD");
             int pdRecid = Add(login, "FRMCORPPDNO",
                 new PdNo { pdlno = pdlno, pddate = "2024-05-06", stock_id = "ST1", tpdqty = 10, tchekqty = 8, tsubqty = 2, pdsuser_id = "U1", memo1 = "m" },
                 new List<Pd> { new Pd { product_id = "P1", pdqty = 10, chekqty = 8, subqty = 2, itemno = "00001" } });
@@ -113,7 +94,7 @@ namespace Tests
             string login = fx.Login();
 
             // Store stock in takes its details as a list of items and stores the disc as sent.
-            string lno = Key("ZR");
+            string lno = ServiceFixture.Key("ZR");
             Add(login, "FRMCORPINNO", Header(lno, "C1", "SUP1"), Items(new object[] { "P1", 4m, 10m, 0.9m, "00001", "F1", "PO1", "A" }));
             DataTable zr = fx.Query("select disc, fileno, po, transtatus from productsummertmp where lno='" + lno + "'");
             Assert.Equal(0.9m, Convert.ToDecimal(zr.Rows[0]["disc"]));
@@ -122,11 +103,11 @@ namespace Tests
 
             // Dispatch to a retailer: companytrade (1F), disc given in percent, and the retailer's price
             // list: a new product is inserted, a known one is updated.
-            string retailer = Key("R");
+            string retailer = ServiceFixture.Key("R");
             fx.Exec("insert into tspectset(twocompany_id, product_id, saleway, arrate, disc, price, pricgrade, askno, ifwinning, winning) values ('" + retailer + "', 'PK', '代销', 100, 50, 1, '一级', 0, 0, 0)");
             // (One detail row a call: the lookup fills the same table each row, so in one call a later
             // row would see the earlier row's price entry.)
-            string sd = Key("SD");
+            string sd = ServiceFixture.Key("SD");
             int recid = Add(login, "FRMFACSDNO", Header(sd, "C1", retailer), new List<TradeDetail> { Detail("PK", 1, 200, 80) });
             Add(login, "FRMFACSDNO", Header(sd + "B", "C1", retailer), new List<TradeDetail> { Detail("PN", 2, 300, 90) });
             DataTable head = fx.Query("select recid, trankind from companytrade where tranlno='" + sd + "'");
@@ -149,7 +130,7 @@ namespace Tests
 
             // Stock in: header changed; A inserts, E changes the unposted row (productsummertmp) or the
             // posted one (productsummer), D deletes either.
-            string lno = Key("ZR");
+            string lno = ServiceFixture.Key("ZR");
             fx.Exec("insert into corptrade(tranlno, trankind, tranqty, tranamt, fauditstatus, memo1) values ('" + lno + "', 'ZR', 1, 1, '审核通过', 'old')");
             fx.Exec("insert into productsummertmp(lno, product_id, tranqty) values ('" + lno + "', 'TMP', 1)");
             fx.Exec("insert into productsummertmp(lno, product_id, tranqty) values ('" + lno + "', 'TMPD', 1)");
@@ -180,7 +161,7 @@ namespace Tests
             Assert.Empty(fx.Query("select * from productsummer where lno='" + lno + "'").Rows);
 
             // Transfer between stores: allots header and allotdetail rows.
-            string allot = Key("AL");
+            string allot = ServiceFixture.Key("AL");
             fx.Exec("insert into allots(allotlno, tallotqty, fauditstatus) values ('" + allot + "', 1, '审核通过')");
             fx.Exec("insert into allotdetail(allotlno, product_id, allotqty, okqty) values ('" + allot + "', 'P1', 1, 1)");
             fx.Exec("insert into allotdetail(allotlno, product_id, allotqty, okqty) values ('" + allot + "', 'P2', 1, 1)");
@@ -207,7 +188,7 @@ namespace Tests
         public void EditRecnoAuditGoesToTheStoredProcedureAfterItsStatusChecks()
         {
             string login = fx.Login();
-            string approved = Key("ZR"), submitted = Key("ZR");
+            string approved = ServiceFixture.Key("ZR"), submitted = ServiceFixture.Key("ZR");
             fx.Exec("insert into corptrade(tranlno, trankind, fauditstatus) values ('" + approved + "', 'ZR', '审核通过')");
             fx.Exec("insert into corptrade(tranlno, trankind, fauditstatus) values ('" + submitted + "', 'ZR', '已提交')");
             Func<string, string, string, SoapFault> audit = (form, lno, status) =>
@@ -232,7 +213,7 @@ namespace Tests
         public void EditRecnoShelfPlaceNeedsTheStockRecord()
         {
             string login = fx.Login();
-            string product = Key("P");
+            string product = ServiceFixture.Key("P");
             fx.Exec("insert into corpstorage(stock_id, product_id, skuplace) values ('ST1', '" + product + "', 'A-01')");
             Action<string> place = p => fx.Call(Svc, "EditRecno", "pUserLoginId", login, "tFrmName", "FRMSKUSTOCKINITPLACEDTS",
                 "tZipByte1", ZipClass.BZipCompress(new ConvertDataTableAndList.StockManager.StockInitPlace { stock_id = "ST1", product_id = p, skuplace = "B-02" }),
@@ -248,7 +229,7 @@ namespace Tests
         public void DownLoadFilterAnswersTheDocumentDetailsOfBothTables()
         {
             string login = fx.Login();
-            string lno = Key("OT"), product = Key("P");
+            string lno = ServiceFixture.Key("OT"), product = ServiceFixture.Key("P");
             fx.Exec("insert into product(product_id, brand_name, prodseries_name, modelm, colors) values ('" + product + "', 'BR', 'SER', 'M1', 'red')");
             fx.Exec("insert into productsummer(lno, product_id, tranqty, price, disc, itemno, fileno, po) values ('" + lno + "', '" + product + "', 2, 10, 0.5, '00001', 'F', 'P')");
             fx.Exec("insert into productsummertmp(lno, product_id, tranqty, price, disc, itemno, fileno, po) values ('" + lno + "', '" + product + "', 3, 10, 0.5, '00001', 'F', 'P')");
@@ -256,7 +237,7 @@ namespace Tests
 
             foreach (string form in new[] { "FRMCORPOUTDETAIL", "frmCorpInNoDetail" })
             {
-                DataTable t = Unzip(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tFrmName", form, "tFilterArray", new[] { lno }), form);
+                DataTable t = ServiceFixture.Unzip(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tFrmName", form, "tFilterArray", new[] { lno })).Tables[form];
                 Assert.Single(t.Rows);
                 Assert.Equal("BR", t.Rows[0]["brand_name"]);
                 Assert.Equal(5m, Convert.ToDecimal(t.Rows[0]["tradeqty"]));
@@ -270,14 +251,14 @@ namespace Tests
         public void DownLoadFilter20AnswersDocumentsOfTheFormsKindAndTheUsersRetailers()
         {
             string login = fx.Login();
-            string lno = Key("ZR"), stock = Key("S");
+            string lno = ServiceFixture.Key("ZR"), stock = ServiceFixture.Key("S");
             fx.Exec("insert into stock(stock_id, stock_name) values ('" + stock + "', '总仓')");
             fx.Exec("insert into supplier(supplier_id, supplier_na) values ('SUP" + stock + "', '供应商甲')");
             fx.Exec("insert into suser(suser_id, suser_name, showtree) values ('U" + stock + "', '李四', '0')");
             fx.Exec("insert into corptrade(tranlno, trandate, stock_id, mdcompany_id, oasuser_id, fauditsuser_id, tranqty, tranamt, gmethod, trankind, fauditstatus, mailingdate, fauditdate) values ('"
                 + lno + "', '2024-05-06', '" + stock + "', 'SUP" + stock + "', 'U" + stock + "', 'SYSTEM', 3, 30, 1, 'ZR', '已提交', '2024-05-07', '1900-01-01')");
 
-            DataTable t = Unzip(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMCORPINNO", "tCondition", Condition("tranlno", lno)), "FRMCORPINNO");
+            DataTable t = ServiceFixture.Unzip(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMCORPINNO", "tCondition", ServiceFixture.Seek("tranlno", "=", lno))).Tables["FRMCORPINNO"];
             Assert.Single(t.Rows);
             Assert.Equal("2024-05-06", t.Rows[0]["trandate"]);
             Assert.Equal("总仓", t.Rows[0]["stock_name"]);
@@ -286,19 +267,19 @@ namespace Tests
             Assert.Equal("系统管理员", t.Rows[0]["fauditsuser_name"]);
             Assert.Equal("手工制单", t.Rows[0]["gmethod"]);
             // Another kind's form does not see it.
-            Assert.Empty(Unzip(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMCORPOUTNO", "tCondition", Condition("tranlno", lno)), "FRMCORPOUTNO").Rows);
+            Assert.Empty(ServiceFixture.Unzip(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMCORPOUTNO", "tCondition", ServiceFixture.Seek("tranlno", "=", lno))).Tables["FRMCORPOUTNO"].Rows);
 
             // Wholesale: the user in constant[0] sees only the retailers his rights name.
-            string user = Key("U"), mine = Key("C"), other = Key("C");
+            string user = ServiceFixture.Key("U"), mine = ServiceFixture.Key("C"), other = ServiceFixture.Key("C");
             fx.Exec("insert into company(company_id, company_na, compkind, company_h, company_no, suser_id) values ('" + mine + "', '我的零售商', '零售商', 99001, 99001, '')");
             fx.Exec("insert into company(company_id, company_na, compkind, company_h, company_no, suser_id) values ('" + other + "', '别的零售商', '零售商', 99002, 99002, '')");
             fx.Exec("insert into compright(suser_id, company_no, company_id, ifshop) values ('" + user + "', '', '" + mine + "', 1)");
-            string batch = Key("B");
+            string batch = ServiceFixture.Key("B");
             fx.Exec("insert into corptrade(tranlno, mdcompany_id, trankind, ifzf, memo1) values ('" + batch + "1', '" + mine + "', 'ZF', 0, '" + batch + "')");
             fx.Exec("insert into corptrade(tranlno, mdcompany_id, trankind, ifzf, memo1) values ('" + batch + "2', '" + other + "', 'ZF', 1, '" + batch + "')");
-            DataTable all = Unzip(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMCORPSDNO", "tCondition", Condition("memo1", batch)), "FRMCORPSDNO");
+            DataTable all = ServiceFixture.Unzip(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMCORPSDNO", "tCondition", ServiceFixture.Seek("memo1", "=", batch))).Tables["FRMCORPSDNO"];
             Assert.Equal(2, all.Rows.Count);
-            DataTable own = Unzip(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMCORPSDNO", "tCondition", Condition("memo1", batch, user)), "FRMCORPSDNO");
+            DataTable own = ServiceFixture.Unzip(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMCORPSDNO", "tCondition", ServiceFixture.Seek(new[] { user }, "", "memo1", "=", batch))).Tables["FRMCORPSDNO"];
             Assert.Single(own.Rows);
             Assert.Equal("我的零售商", own.Rows[0]["mdcompany_na"]);
             Assert.Equal("批发", own.Rows[0]["ifzf"]);
@@ -309,12 +290,12 @@ namespace Tests
         {
             foreach (string login in new[] { fx.Login(60), "nobody" + Guid.NewGuid().ToString("N") })
             {
-                byte[] header = ZipClass.BZipCompress(Header(Key("X"), "C1", "C2"));
+                byte[] header = ZipClass.BZipCompress(Header(ServiceFixture.Key("X"), "C1", "C2"));
                 byte[] details = ZipClass.BZipCompress(new List<TradeDetail>());
                 Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "FRMCORPOUTNO", "tZipByte1", header, "tZipByte2", details)).Message);
                 Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "EditRecno", "pUserLoginId", login, "tFrmName", "FRMCORPOUTNO", "tZipByte1", header, "tZipByte2", details)).Message);
                 Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tFrmName", "FRMCORPOUTDETAIL", "tFilterArray", new[] { "X" })).Message);
-                Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMCORPINNO", "tCondition", Condition("tranlno", "X"))).Message);
+                Assert.Contains("用户登录已过期", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMCORPINNO", "tCondition", ServiceFixture.Seek("tranlno", "=", "X"))).Message);
             }
         }
 
@@ -322,13 +303,13 @@ namespace Tests
         public void EveryMethodAnswersAFaultForAnUnknownForm()
         {
             string login = fx.Login();
-            string lno = Key("X");
+            string lno = ServiceFixture.Key("X");
             byte[] header = ZipClass.BZipCompress(Header(lno, "C1", "C2"));
             byte[] details = ZipClass.BZipCompress(new List<TradeDetail>());
             Assert.Contains("FRMNONE不存在", Assert.Throws<SoapFault>(() => fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "FRMNONE", "tZipByte1", header, "tZipByte2", details)).Message);
             Assert.Contains("FRMNONE不存在", Assert.Throws<SoapFault>(() => fx.Call(Svc, "EditRecno", "pUserLoginId", login, "tFrmName", "FRMNONE", "tZipByte1", header, "tZipByte2", details)).Message);
             Assert.Contains("FRMNONE，不存在", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter", "pUserLoginId", login, "tFrmName", "FRMNONE", "tFilterArray", new[] { "X" })).Message);
-            Assert.Contains("FRMNONE::不存在", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMNONE", "tCondition", Condition("tranlno", "X"))).Message);
+            Assert.Contains("FRMNONE::不存在", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMNONE", "tCondition", ServiceFixture.Seek("tranlno", "=", "X"))).Message);
             Assert.Empty(fx.Query("select * from corptrade where tranlno='" + lno + "'").Rows);
         }
     }

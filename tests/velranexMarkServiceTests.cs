@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using CCS2012;
 using Xunit;
 
 namespace Tests
@@ -15,14 +14,6 @@ namespace Tests
         public velranexMarkServiceTests(ServiceFixture fx)
         {
             this.fx = fx;
-        }
-
-        private static byte[] Condition(params string[] fieldMarkValue)
-        {
-            SeekCondition c = new SeekCondition { constant = new[] { "" } };
-            for (int i = 0; i < fieldMarkValue.Length; i += 3)
-                c.Condlist.Add(new SeekConditionParament { Fieldname = fieldMarkValue[i], Mark = fieldMarkValue[i + 1], Value = fieldMarkValue[i + 2] });
-            return new ZipSerial.Zip().Compress(c);
         }
 
         private DataTable Report(string login, string form, byte[] condition)
@@ -41,11 +32,11 @@ namespace Tests
             fx.Exec("insert into q_outstanding2(company_id,orderslno,itemno,product_id,odqty,otqty) values ('C8','SO-78','1','P1',9,9)");
             string login = fx.Login();
 
-            DataTable budget = Report(login, "FRMSALEBUDGETTARGET", Condition("saleyear", "=", "2031", "brand_id", "in", "'B1','B2'", "sale_name", "=", "全部"));
+            DataTable budget = Report(login, "FRMSALEBUDGETTARGET", ServiceFixture.Seek("saleyear", "=", "2031", "brand_id", "in", "'B1','B2'", "sale_name", "=", "全部"));
             Assert.Equal(new[] { "01", "02" }, budget.Rows.Cast<DataRow>().Select(r => r["salemonth"].ToString()).OrderBy(m => m));
             Assert.Equal(300.5m, budget.Rows.Cast<DataRow>().Sum(r => System.Convert.ToDecimal(r["budgetmoney"])));
 
-            DataTable detail = Report(login, "frmOutstandingDetail", Condition("company_id", "=", "C9"));
+            DataTable detail = Report(login, "frmOutstandingDetail", ServiceFixture.Seek("company_id", "=", "C9"));
             Assert.Equal(new[] { "1", "2" }, detail.Rows.Cast<DataRow>().Select(r => r["itemno"].ToString()));
             Assert.Equal("7", detail.Rows[0]["orderqty"].ToString());
             Assert.Equal("3", detail.Rows[0]["otdqty"].ToString());
@@ -54,7 +45,7 @@ namespace Tests
         [Fact]
         public void LoginMustBeKnownAndFresh()
         {
-            byte[] condition = Condition("saleyear", "=", "2031");
+            byte[] condition = ServiceFixture.Seek("saleyear", "=", "2031");
             SoapFault unknown = Assert.Throws<SoapFault>(() => Report("no-such-login", "FRMSALEBUDGETTARGET", condition));
             Assert.Contains("用户登录已过期，请重新登录", unknown.Message);
             SoapFault stale = Assert.Throws<SoapFault>(() => Report(fx.Login(45), "FRMSALEBUDGETTARGET", condition));
@@ -70,10 +61,10 @@ namespace Tests
         public void FailingSqlAndUnknownFormAnswerFaults()
         {
             string login = fx.Login();
-            SoapFault sql = Assert.Throws<SoapFault>(() => Report(login, "FRMSALEBUDGETTARGET", Condition("no_such_column", "=", "1")));
+            SoapFault sql = Assert.Throws<SoapFault>(() => Report(login, "FRMSALEBUDGETTARGET", ServiceFixture.Seek("no_such_column", "=", "1")));
             Assert.Contains("数据库发生错误！", sql.Message);
             Assert.Contains("no_such_column", sql.Message);
-            SoapFault form = Assert.Throws<SoapFault>(() => Report(login, "FRMNOSUCHFORM", Condition()));
+            SoapFault form = Assert.Throws<SoapFault>(() => Report(login, "FRMNOSUCHFORM", ServiceFixture.Seek()));
             Assert.Contains("FRMNOSUCHFORM，不存在", form.Message);
         }
     }

@@ -19,11 +19,6 @@ namespace Tests
             this.fx = fx;
         }
 
-        private static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
-        }
-
         private static PurCheck Header(string lno, string memo)
         {
             return new PurCheck { purchecklno = lno, supplier_id = "SUP1", stock_id = "ST1", tpurcheckqty = 5, tokinstockqty = 0, purchecksuser_id = "U1", memo1 = memo, solno = "SO1" };
@@ -51,7 +46,7 @@ namespace Tests
             string login = fx.Login();
             foreach (string[] form in new[] { new[] { "FRMPURCHECK", "未入库", "验收单" }, new[] { "frmCheckOut", "未退货", "退货单" } })
             {
-                string lno = Unique("PC");
+                string lno = ServiceFixture.Key("PC");
                 int recid = Add(login, form[0], Header(lno, "first"), Line("P1", 3), Line("", 9), Line("P2", 2));
 
                 DataTable head = fx.Query("select recid, opstatus, lnokind, lnostatus, fauditstatus, supplier_id from purcheck where purchecklno = '" + lno + "'");
@@ -73,7 +68,7 @@ namespace Tests
             string login = fx.Login();
             foreach (string form in new[] { "FRMPURCHECK", "FRMCHECKOUT" })
             {
-                string lno = Unique("PE");
+                string lno = ServiceFixture.Key("PE");
                 Add(login, form, Header(lno, "before"), Line("P1", 3), Line("P2", 2));
                 PurCheck changed = Header(lno, "after");
                 changed.supplier_id = "SUP2";
@@ -95,11 +90,11 @@ namespace Tests
         public void LnoDeleteRecnoVoidsTheDocumentOfEitherForm()
         {
             string login = fx.Login();
-            string kept = Unique("PK");
+            string kept = ServiceFixture.Key("PK");
             Add(login, "FRMPURCHECK", Header(kept, "kept"), Line("P1", 1));
             foreach (string form in new[] { "FRMPURCHECK", "FRMCHECKOUT" })
             {
-                string lno = Unique("PD");
+                string lno = ServiceFixture.Key("PD");
                 int recid = Add(login, form, Header(lno, "void"), Line("P1", 1));
                 fx.Call(Service, "LnoDeleteRecno", "pUserLoginId", login, "tFrmName", form, "tRecId", recid);
                 Assert.Equal("作废", fx.Query("select lnostatus from purcheck where recid = " + recid).Rows[0][0]);
@@ -110,13 +105,13 @@ namespace Tests
         [Fact]
         public void DownLoadFullListsTheCompaniesWithApprovedOrders()
         {
-            string c1 = Unique("C"), c2 = Unique("C"), c3 = Unique("C");
+            string c1 = ServiceFixture.Key("C"), c2 = ServiceFixture.Key("C"), c3 = ServiceFixture.Key("C");
             fx.Exec("insert into company(company_id, company_na, compkind) values ('" + c1 + "', '区域一', '区域')");
             fx.Exec("insert into company(company_id, company_na, compkind) values ('" + c1 + "', '代理一', '代理商')");
             fx.Exec("insert into company(company_id, company_na, compkind) values ('" + c2 + "', '代理二', '代理商')");
             foreach (string c in new[] { c1, c1, c2 })
-                fx.Exec("insert into orders(orderslno, company_id, fauditstatus, tpeigdqty) values ('" + Unique("O") + "', '" + c + "', '审核通过', 0)");
-            fx.Exec("insert into orders(orderslno, company_id, fauditstatus, tpeigdqty) values ('" + Unique("O") + "', '" + c3 + "', '已提交', 0)");
+                fx.Exec("insert into orders(orderslno, company_id, fauditstatus, tpeigdqty) values ('" + ServiceFixture.Key("O") + "', '" + c + "', '审核通过', 0)");
+            fx.Exec("insert into orders(orderslno, company_id, fauditstatus, tpeigdqty) values ('" + ServiceFixture.Key("O") + "', '" + c3 + "', '已提交', 0)");
 
             byte[] zipped = ServiceFixture.Bytes(fx.Call(Service, "DownLoadFull", "pUserLoginId", fx.Login(), "tFrmName", "OrdersOneCompany"));
             DataTable list = ConvertTableAndList.ConvertOleListToDataTable(ZipClass.BZipDeCompress<List<ConvertTableAndList.Item>>(zipped), "list");
@@ -135,7 +130,7 @@ namespace Tests
         public void VerifyUpDateApprovesAndRevokesOrdersAndAllocations()
         {
             string login = fx.Login();
-            string order = Unique("O"), peig = Unique("PG");
+            string order = ServiceFixture.Key("O"), peig = ServiceFixture.Key("PG");
             fx.Exec("insert into orders(orderslno, company_id, fauditstatus, tpeigdqty) values ('" + order + "', 'C1', '已提交', 0)");
             fx.Exec("insert into peigdno(peigoodlno, fauditstatus, sumoksendqty) values ('" + peig + "', '已提交', 0)");
 
@@ -155,7 +150,7 @@ namespace Tests
         public void VerifyUpDateKeepsApprovalOnceGoodsMovedAndReachesTheProcedure()
         {
             string login = fx.Login();
-            string order = Unique("O"), peig = Unique("PG");
+            string order = ServiceFixture.Key("O"), peig = ServiceFixture.Key("PG");
             fx.Exec("insert into orders(orderslno, company_id, fauditstatus, tpeigdqty) values ('" + order + "', 'C1', '审核通过', 3)");
             fx.Exec("insert into peigdno(peigoodlno, fauditstatus, sumoksendqty) values ('" + peig + "', '审核通过', 2)");
 
@@ -175,7 +170,7 @@ namespace Tests
         public void UnknownFormsAnswerTheFault()
         {
             string login = fx.Login();
-            byte[] header = ZipClass.BZipCompress(Header(Unique("PX"), "x")), lines = ZipClass.BZipCompress(new List<PurCheckDetail>());
+            byte[] header = ZipClass.BZipCompress(Header(ServiceFixture.Key("PX"), "x")), lines = ZipClass.BZipCompress(new List<PurCheckDetail>());
             Assert.Contains("FRMNONE不存在.", Assert.Throws<SoapFault>(() => fx.Call(Service, "LnoAddRecno", "pUserLoginId", login, "tFrmName", "FRMNONE", "tZipByte1", header, "tZipByte2", lines)).Message);
             Assert.Contains("FRMNONE不存在.", Assert.Throws<SoapFault>(() => fx.Call(Service, "LnoEditRecno", "pUserLoginId", login, "tFrmName", "FRMNONE", "tZipByte1", header, "tZipByte2", lines)).Message);
             Assert.Contains("FRMNONE不存在.", Assert.Throws<SoapFault>(() => fx.Call(Service, "LnoDeleteRecno", "pUserLoginId", login, "tFrmName", "FRMNONE", "tRecId", 1)).Message);
@@ -186,7 +181,7 @@ namespace Tests
         [Fact]
         public void UnknownOrStaleLoginAnswersTheLoginFault()
         {
-            string lno = Unique("PL");
+            string lno = ServiceFixture.Key("PL");
             byte[] header = ZipClass.BZipCompress(Header(lno, "x")), lines = ZipClass.BZipCompress(new List<PurCheckDetail> { Line("P1", 1) });
             foreach (string login in new[] { "no-such-login", fx.Login(60) })
             {
