@@ -10,8 +10,9 @@ namespace PayWeb.costPayService
     {
         public string costPayState(string merchant, string payOrderNo, string kind)
         {
-            string file = Path.Combine(Environment.GetEnvironmentVariable("CCS_DATA_DIR") ?? "", "costPayState.txt");
-            return Environment.GetEnvironmentVariable("CCS_DATA_DIR") != null && File.Exists(file) ? File.ReadAllText(file).Trim() : "0";
+            string dataDir = Environment.GetEnvironmentVariable("CCS_DATA_DIR");
+            string file = dataDir == null ? null : Path.Combine(dataDir, "costPayState.txt");
+            return file != null && File.Exists(file) ? File.ReadAllText(file).Trim() : "0";
         }
     }
 }

@@ -157,7 +157,7 @@ namespace SqlServerStandIn
 
         public override void Cancel() { inner.Cancel(); }
         public override void Prepare() { }
-        protected override DbParameter CreateDbParameter() { return new SqliteParameter(); }
+        protected override DbParameter CreateDbParameter() { return new SqlParameter(); }
 
         private SqliteCommand Ready()
         {

@@ -133,17 +133,17 @@ namespace AccessDataSource
                     table.Columns.Clear();
                     for (int i = 0; i < reader.FieldCount; i++)
                     {
-                        if (!table.Columns.Contains(reader.GetName(i)))
-                            table.Columns.Add(reader.GetName(i), reader.GetFieldType(i) ?? typeof(string));
+                        // a repeated column name gets a number, as a DataAdapter names it
+                        string name = reader.GetName(i);
+                        for (int n = 1; table.Columns.Contains(name); n++)
+                            name = reader.GetName(i) + n;
+                        table.Columns.Add(name, reader.GetFieldType(i) ?? typeof(string));
                     }
                     object[] values = new object[reader.FieldCount];
                     while (reader.Read())
                     {
                         reader.GetValues(values);
-                        DataRow row = table.NewRow();
-                        for (int i = 0; i < values.Length; i++)
-                            row[reader.GetName(i)] = values[i];
-                        table.Rows.Add(row);
+                        table.Rows.Add(values);
                     }
                 }
             });
