@@ -1261,6 +1261,7 @@ namespace priteTor
                                 tempPrice = 0;
                             }
 
+                            tempDisc = 1;
                             //总公司设置了价格和折扣时取总公司的设置
                             if (dtWork.GetDataSet(" select price,disc from tnomalset where product_id='" +
                           sqlString(tempPeiGoodList.Rows[tempj]["product_id"].ToString().Trim()) + "' and  onecompany_id='" + sqlString(tempCompany_id) + "' ", "tmpPrice",
@@ -1351,6 +1352,7 @@ namespace priteTor
                                 tempPrice = 0;
                             }
 
+                            tempDisc = 1;
                             //总公司设置了价格和折扣时取总公司的设置
                             if (dtWork.GetDataSet(" select price,disc from tnomalset where product_id='" +
                           sqlString(tempPeiGoodList.Rows[tempj]["product_id"].ToString().Trim()) + "' and  onecompany_id='" + sqlString(tempCompany_id) + "' ", "tmpPrice",

@@ -184,7 +184,7 @@ namespace priteTor
                          "company_id=clerk.company_id) as twocompany_na, case when clerk.soncompany_id='' then '' else (select top 1 company.company_na from "+
                          "company where compkind='分销店' and  company_id=clerk.soncompany_id) end as thrcompany_na,clerk.shopname,case when (clerk.onecompany_id='' or clerk.onecompany_id is null)   then (select top 1 suser_id from company where company_id=clerk.company_id and compkind='零售商') else clerk.onecompany_id"+
 " end  as onecompany_id,clerk.company_id,clerk.soncompany_id,clerk.recid from clerk  right join (select Mobile,RegTime from WeiXinRegInfo "+
-" where GroupKind='导购员') as WeiXinRegInfo  on WeiXinRegInfo.Mobile=clerk.mobile  order by WeiXinRegInfo.RegTime desc";
+" where GroupKind='导购员') as WeiXinRegInfo  on WeiXinRegInfo.Mobile=clerk.mobile " + Condition + " order by WeiXinRegInfo.RegTime desc";
 
             if (dtWork.GetDataSet(SqlCommand, "temp", ref responseData) == false)
                 throw new Exception(dtWork.Errmsg);

@@ -219,6 +219,7 @@ namespace Tests
         [Fact]
         public void DistributionsAreWrittenWithHeadOfficePrices()
         {
+            // the line with a head-office price comes first: the next line's discount is its own (1), not that one's
             fx.Exec("insert into brand(brand_name, lnoprefix) values ('BM-GBrand', 'BMG')");
             fx.Exec("insert into company(company_id, company_name, compkind) values ('BM-GC1', 'Pei agent', '代理商')");
             fx.Exec("insert into stock(stock_id, stock_name) values ('BM-GW1', 'Pei stock')");
@@ -227,7 +228,7 @@ namespace Tests
             fx.Exec("insert into tnomalset(onecompany_id, product_id, price, disc) values ('BM-GC1', 'BM-GP2', 25, 80)");
 
             string[] result = Document("CcsSapPeiGoodChange", "pListPeiGood",
-                PeiGood("30", "SAP-PEI-1", "BM-GC1", "BM-GBrand", "BM-GW1", "BM-GP1", "2"), PeiGood("30", "SAP-PEI-1", "BM-GC1", "BM-GBrand", "BM-GW1", "BM-GP2", "3"));
+                PeiGood("30", "SAP-PEI-1", "BM-GC1", "BM-GBrand", "BM-GW1", "BM-GP2", "3"), PeiGood("30", "SAP-PEI-1", "BM-GC1", "BM-GBrand", "BM-GW1", "BM-GP1", "2"));
             Assert.Equal(new[] { "0", "BMG00001" }, result);
             DataTable head = fx.Query("select lnokind, opstatus, sumpeigoodqty, peigooddate, company_id, brand_name from peigdno where peigoodlno = 'BMG00001' and saplno = 'SAP-PEI-1'");
             Assert.Equal(1, head.Rows.Count);

@@ -249,6 +249,19 @@ namespace Tests
         }
 
         [Fact]
+        public void WxClerkReportKeepsItsCondition()
+        {
+            string login = fx.Login(), u = ServiceFixture.Key("", 8);
+            fx.Exec("insert into WeiXinRegInfo(Mobile, RegTime, GroupKind) values ('138" + u + "', '2026-01-02', '导购员')");
+            fx.Exec("insert into WeiXinRegInfo(Mobile, RegTime, GroupKind) values ('139" + u + "', '2026-01-03', '导购员')");
+            fx.Exec("insert into clerk(clerk_id, clerk_name, mobile, company_id, soncompany_id) values ('W" + u + "', 'Wx', '138" + u + "', '', '')");
+            Func<byte[], DataTable> report = seek => Report(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmWxClerk", "tFilter", seek, "tFilename", ""), "tFilename").Tables["temp"];
+            DataRow one = report(ServiceFixture.Seek(new[] { "" }, "", "WeiXinRegInfo.Mobile", "=", "138" + u)).Rows.Cast<DataRow>().Single();
+            Assert.Equal("Wx", one["clerk_name"]);
+            Assert.Equal(fx.Query("select count(*) from WeiXinRegInfo where GroupKind = '导购员'").Rows[0][0].ToString(), report(ServiceFixture.Seek(new[] { "" }, "")).Rows.Count.ToString());
+        }
+
+        [Fact]
         public void DownLoladArryListsCompaniesBillGoodsAndActivityShops()
         {
             string login = fx.Login(), u = ServiceFixture.Key("", 8);
