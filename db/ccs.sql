@@ -45,6 +45,39 @@ create table suser_role (
     suser_role nvarchar(20) null,
     suser_employeeNo varchar(20) null
 );
+create table outstanding (
+    recid int identity(1,1) primary key,
+    company_id varchar(20) null,
+    company_na nvarchar(100) null,
+    saleorganization nvarchar(50) null,
+    orderslno varchar(30) null,
+    createdate datetime null,
+    podate datetime null,
+    pandect nvarchar(50) null,
+    saleareaname nvarchar(50) null,
+    brand_id varchar(20) null,
+    prodseries_name nvarchar(50) null,
+    product_id varchar(30) null,
+    orderqty int not null default 0,
+    otdqty int not null default 0,
+    deliverymonth varchar(10) null,
+    deliveryqty int not null default 0,
+    deliverypriority nvarchar(20) null
+);
+create table SaleTargetDetail (
+    recid int identity(1,1) primary key,
+    company_id varchar(20) null,
+    brand_id nvarchar(50) null,
+    glasspflood nvarchar(50) null,
+    year varchar(10) null,
+    ModifyValue01 decimal(18,2) null,
+    ModifyValue02 decimal(18,2) null,
+    ModifyValue03 decimal(18,2) null,
+    approveState nvarchar(20) null
+);
+create table SaleTargetDetailMLog (
+    Month varchar(2) null
+);
 
 -- ccsSapAbutMent
 create table product (
@@ -741,6 +774,69 @@ create table CheckAccountPromotion (
     memo nvarchar(200) null,
     isVisible bit null
 );
+create table HistSaleData (
+    recid int identity(1,1) primary key,
+    peigoodlno varchar(30) null,
+    peigooddate datetime null,
+    bill_year varchar(4) null,
+    bill_month varchar(2) null,
+    ditch nvarchar(50) null,
+    saleareaname nvarchar(50) null,
+    company_id varchar(20) null,
+    brand_name nvarchar(50) null,
+    product_id varchar(30) null,
+    accountkind nvarchar(20) null,
+    disckind nvarchar(20) null,
+    qty int not null default 0,
+    summer decimal(18,2) not null default 0
+);
+create table fiscalyear (
+    recid int identity(1,1) primary key
+);
+create table checkAccountRecords (
+    recid int identity(1,1) primary key,
+    customerID varchar(50) null
+);
+create table lset (
+    recid int identity(1,1) primary key
+);
+create table V_ProductDetail (
+    product_id varchar(30) null,
+    PoDate datetime null,
+    qty int not null default 0,
+    qtyshow nvarchar(20) null,
+    PoCertificate varchar(30) null
+);
+create table BillList (
+    recid int identity(1,1) primary key,
+    RefCertificate varchar(30) null,
+    Material varchar(30) null,
+    INV_QTY int not null default 0,
+    NET_VALUE decimal(18,2) not null default 0,
+    SUM1 decimal(18,2) not null default 0
+);
+create table AccountOpenStorage_detail (
+    recid int identity(1,1) primary key,
+    company_id varchar(50) null,
+    brand_id varchar(50) null,
+    product_id varchar(30) null,
+    completedate datetime null,
+    Jqty int not null default 0,
+    JqtyPD int not null default 0,
+    Pprice decimal(18,2) not null default 0
+);
+create table recvbBasicData (
+    recid int identity(1,1) primary key,
+    company_id varchar(50) null,
+    pk varchar(10) null,
+    ctfNo varchar(30) null,
+    paydate varchar(20) null,
+    sqDate varchar(20) null,
+    accDate varchar(20) null,
+    YEAR varchar(4) null,
+    month varchar(2) null,
+    price decimal(18,2) not null default 0
+);
 
 -- ccsOrderService
 create table poster (
@@ -809,7 +905,8 @@ create table peigddetail (
     CartonNo varchar(30),
     skuplace varchar(50),
     memo1 nvarchar(200),
-    salesItemNo varchar(20)
+    salesItemNo varchar(20),
+    peimoney decimal(18,2) not null default 0
 );
 create table purcheck (
     recid int identity(1,1) primary key,
@@ -1157,3 +1254,28 @@ create table WeiXinRegInfo (
 create table syspass (
     email varchar(100) null
 );
+
+-- velranexMarkService: its views, here after every table they read
+create view V_saleBudgetTarget as
+select saleyear, salemonth, ditch as companygroupname, saleareaname, sale_id, sale_name, brand_name,
+    budgetqty, budgetmoney, targetqty, targetmoney, 0 as saleqty, 0 as saleamt
+from salesbudgettarget
+union all
+select convert(varchar(4), peigdno.completedate, 120), substring(convert(varchar(7), peigdno.completedate, 120), 6, 2),
+    peigdno.companygroupname, peigdno.saleareaname, peigdno.sale_id,
+    (select top 1 suser_name from suser where suser_id = peigdno.sale_id), peigdno.brand_name, 0, 0, 0, 0,
+    case when peigdno.lnokind in ('退货验收', '发货撤消') then -peigddetail.oksendqty else peigddetail.oksendqty end,
+    case when peigdno.lnokind in ('退货验收', '发货撤消') then -1 else 1 end * peigddetail.oksendqty * peigddetail.price * peigddetail.disc
+from peigdno join peigddetail on peigdno.peigoodlno = peigddetail.peigoodlno
+where peigdno.lnokind in ('发货配货', '退货撤消', '退货验收', '发货撤消') and peigdno.opstatus = '已完成'
+    and peigdno.accountkind <> '寄卖' and peigdno.disckind in ('正价', '促销');
+create view V_SaleAnalyse as
+select saleyear, salemonth, companygroupname as companygrupname, saleareaname, sale_id, sale_name, brand_name,
+    budgetqty, budgetmoney, targetqty, targetmoney, saleqty, saleamt
+from V_saleBudgetTarget;
+create view V_CompanyStock as
+select product.product_id, product.productyear, product.brand_name, product.prodseries_name, product.prodkind_name,
+    product.modelm, product.colors, s.ableStock, ProductAmound.Producting
+from product
+left join (select product_id, sum(beginventory) as ableStock from corpstorage group by product_id) as s on s.product_id = product.product_id
+left join ProductAmound on ProductAmound.Material = product.product_id;

@@ -102,7 +102,7 @@ namespace priteTor
                                        " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[2].Trim() + "' and ifshop=1)) " +
                                        " as a group by a.suser_id ))";
                         }
-                        if (!dtWork.GetDataSet(tSql, tFrmName, ref ds))
+                        if (!dtWork.GetDataSet("select * from outstanding where " + tSql, tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
