@@ -1073,6 +1073,19 @@ create table V_companylist4 (
     sale_name nvarchar(50) null,
     area_name nvarchar(50) null
 );
+create table PriceConfig (
+    recid int identity(1,1) primary key,
+    KA varchar(10) null,
+    compkind nvarchar(20) null,
+    brand_id nvarchar(50) null,
+    glasspflood nvarchar(50) null,
+    year varchar(10) null,
+    price decimal(18,2) null
+);
+create table ProductPicture (
+    FileName nvarchar(200) null,
+    Document varbinary(max) null
+);
 
 -- ccsStorageService
 
