@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using ConvertDataTableAndList;
 using SaleManager = ConvertDataTableAndList.SaleManager;
 using OrderManager = ConvertDataTableAndList.OrderManager;
@@ -86,6 +87,71 @@ namespace Tests
             DataTable areas = DownLoad(login, "AreaSelect");
             Assert.Equal("全部", areas.Rows[0]["company_na"]);
             Assert.Contains(areas.Select(), r => (string)r["company_id"] == "C" + key);
+        }
+
+        [Fact]
+        public void DownLoadFilterAnswersTheSaleAndCheckAccountReports()
+        {
+            string login = fx.Login(), k = ServiceFixture.Key(), a = "A" + k, b = "B" + k, bn = "BN" + k, p = "P" + k;
+            fx.Exec("insert into company(company_id, company_na, compkind) values ('R" + k + "', '华东区', '区域')");
+            fx.Exec("insert into company(company_id, company_na, compkind, busikind, beat_name, company_h) select '" + a + "', '代理甲', '代理商', '批发', 'KA', company_no from company where company_id='R" + k + "'");
+            fx.Exec("insert into brand(brand_id, brand_name) values ('" + b + "', '" + bn + "')");
+            fx.Exec("insert into product(product_id, brand_name, prodseries_name, glasspflood, modelm) values ('" + p + "', '" + bn + "', '系列', '光学架', 'M1')");
+            // completed notes of March 2024 (account kind, kind, quantity, date, peimoney), each at discprice 5
+            string[] notes = { "寄卖,发货配货,10,2024-03-10,0", "寄卖,退货验收,2,2024-03-20,12", "寄卖销售,发货配货,4,2024-03-12,0", "账期,发货配货,3,2024-03-15,0" };
+            for (int i = 0; i < notes.Length; i++)
+            {
+                string[] n = notes[i].Split(',');
+                fx.Exec("insert into peigdno(peigoodlno, accountkind, lnokind, completedate, opstatus, disckind, company_id, brand_name, companygroupname, saleareaname) values ('N" + i + k + "', '" + n[0] + "', '" + n[1] + "', '" + n[3] + "', '已完成', '正价', '" + a + "', '" + bn + "', '批发', '华东')");
+                fx.Exec("insert into peigddetail(peigoodlno, product_id, oksendqty, price, oridisc, disc, discprice, peimoney) values ('N" + i + k + "', '" + p + "', " + n[2] + ", 10, 0.6, 0.5, 5, " + n[4] + ")");
+            }
+            fx.Exec("insert into HistSaleData(peigoodlno, peigooddate, bill_year, bill_month, ditch, saleareaname, company_id, brand_name, product_id, accountkind, disckind, qty, summer) values ('H" + k + "', '2024-03-18', '2024', '03', '批发', '华东', '" + a + "', '" + bn + "', '" + p + "', '现金', '正价', 5, 40)");
+            fx.Exec("insert into outstanding(company_id, orderslno, product_id, brand_id, deliverypriority, saleareaname, deliverymonth, orderqty, otdqty, deliveryqty) values ('" + a + "', 'SO" + k + "', '" + p + "', '" + b + "', 'DP" + k + "', '华东', '2024-04', 10, 6, 4), ('" + a + "', 'SO" + k + "', '" + p + "', '" + b + "', 'DP" + k + "', '华东', '', 5, 5, 0)");
+            fx.Exec("insert into checkAccountRecords(customerID) values ('" + a + "'), ('" + a + "'), ('X" + k + "')");
+            fx.Exec("insert into V_ProductDetail(product_id, PoDate, qty, qtyshow, PoCertificate) values ('" + p + "', '2024-05-01', 20, '20', 'PO1'), ('" + p + "', '2024-06-01', 30, '30', 'PO2')");
+            fx.Exec("insert into BillList(RefCertificate, Material, INV_QTY, NET_VALUE, SUM1) values ('INV" + k + "', '" + p + "', 3, 30, 33), ('INV" + k + "', '" + p + "', 2, 20, 22)");
+            fx.Exec("insert into PriceConfig(KA, compkind, brand_id, glasspflood, year, price) values ('KA', '批发', '" + bn + "', '光学架', '2024', 99), ('', '批发', '" + bn + "', '光学架', '2024', 77)");
+            fx.Exec("insert into AccountOpenStorage_detail(company_id, brand_id, product_id, completedate, Jqty, JqtyPD, Pprice) values ('" + a + "', '" + b + "', '" + p + "', '2014-06-01', 3, 1, 2.5), ('" + a + "', '" + b + "', 'case1', '2014-06-01', 9, 0, 1)");
+            // receivables (pk, ctfNo, paydate, accDate, sqDate, price): payments are pk 4..19 unless ctfNo is 160...
+            foreach (string r in new[] { "1,9001,2024-03-20,2024-02-20,,999", "4,1901,2024-03-05,2024-03-05,,-100", "15,1902,2024-03-25,2024-03-25,,-50", "4,1603,2024-01-15,2024-01-15,,-7",
+                "4,1904,2024-04-02,2024-04-02,,-30", "1,9002,2023-12-01,2023-11-01,2024-02-01,500", "1,9003,2024-01-31,2024-01-01,2024-04-15,300" })
+            {
+                string[] v = r.Split(',');
+                fx.Exec("insert into recvbBasicData(company_id, pk, ctfNo, paydate, accDate, sqDate, price) values ('" + a + "', '" + v[0] + "', '" + v[1] + "', '" + v[2] + "', '" + v[3] + "', " + (v[4] == "" ? "null" : "'" + v[4] + "'") + ", " + v[5] + ")");
+            }
+            fx.Exec("insert into fiscalyear default values");
+            fx.Exec("insert into lset default values");
+
+            DataRow o = DownLoad(login, "FrmOutstandingRept", "DP" + k, "华东", "").Rows.Cast<DataRow>().Single();
+            Assert.Equal("SO" + k + "|2024-04|4", o["orderslno"] + "|" + o["deliverymonth"] + "|" + o["deliveryqty"]);
+            string[] sales = { "2024", "03", "全部", "全部", a, bn, "全部", "全部", "全部", "" };
+            DataRow rank = DownLoad(login, "FrmBrandSaleRankRept", sales).Rows.Cast<DataRow>().Single();
+            Assert.Equal("代理甲 12 75", rank["company_na"] + " " + rank["saleqty"] + " " + Convert.ToDecimal(rank["saleamt"]));
+            DataRow adv = DownLoad(login, "FrmBrandSaleAdvanceRept", "2024-03-01", "2024-03-31", "全部", "全部", a, bn, "").Rows.Cast<DataRow>().Single();
+            Assert.Equal("华东区 华东 12 75", adv["provice"] + " " + adv["salearea"] + " " + adv["saleqty"] + " " + Convert.ToDecimal(adv["saleamt"]));
+            Assert.Equal(fx.Query("select recid from fiscalyear").Rows.Count, DownLoad(login, "FrmFiscalYear").Rows.Count);
+            Assert.Equal(fx.Query("select recid from lset").Rows.Count, DownLoad(login, "lset").Rows.Count);
+            Assert.Equal(2, DownLoad(login, "FrmCheckAccountQuery", a).Rows.Count);
+            Assert.Equal(50, DownLoad(login, "FrmCorpProdStorageSumProducting", p).Rows.Cast<DataRow>().Sum(r => Convert.ToInt32(r["qty"])));
+            DataTable bill = DownLoad(login, "FrmInvoiceQueryDetail", "INV" + k);
+            Assert.Equal("M1 M1 55", bill.Rows[0]["modelm"] + " " + bill.Rows[1]["modelm"] + " " + bill.Rows.Cast<DataRow>().Sum(r => Convert.ToDecimal(r["SUM1"])));
+            Assert.Equal(99m, Convert.ToDecimal(DownLoad(login, "FrmSaleTargetDetail", a, b, "光学架", "2024").Rows.Cast<DataRow>().Single()["price"]));
+
+            // consignment sent 10 less 2 returned (the return at its peimoney 12), and 4 kept from before 2015
+            DataRow acc = DownLoad(login, "FrmCheckAccount", "2025-01-01", "", a).Rows.Cast<DataRow>().Single();
+            Assert.Equal(b + " 12 48", acc["brand_id"] + " " + acc["sqty"] + " " + Convert.ToDecimal(acc["sprice"]));
+            string[] march = { "2024-03-01", "2024-03-31", a };
+            foreach (string f in new[] { "FrmCheckAccountJMSend 8 38", "FrmCheckAccountJMSell 4 20", "FrmCheckAccountJMCash 3 15" })
+            {
+                DataRow r = DownLoad(login, f.Split(' ')[0], march).Rows.Cast<DataRow>().Single();
+                Assert.Equal(f, f.Split(' ')[0] + " " + r["oksendqty"] + " " + Convert.ToDecimal(r["discprice"]));
+            }
+            Assert.Equal(new[] { "N0" + k + " 10 50", "N1" + k + " -2 -12" }, DownLoad(login, "FrmCheckAccountPeid", march).Rows.Cast<DataRow>().Select(r => r["peigoodlno"] + " " + r["oksendqty"] + " " + Convert.ToDecimal(r["discprice"])));
+            Assert.Equal(new[] { "N2" + k + " 4 24 20", "N3" + k + " 3 18 15" }, DownLoad(login, "FrmCheckAccountPeid2", march).Rows.Cast<DataRow>().Select(r => r["peigoodlno"] + " " + r["oksendqty"] + " " + Convert.ToDecimal(r["discprice"]) + " " + Convert.ToDecimal(r["rebprice"])).OrderBy(x => x));
+            Assert.Equal(150m, Convert.ToDecimal(DownLoad(login, "FrmCheckAccountGather", march).Rows[0]["gprice"]));
+            DataRow aged = DownLoad(login, "FrmCheckAccountAnalysis", march).Rows.Cast<DataRow>().Single();
+            Assert.Equal("849 300 -7 0", string.Join(" ", new[] { "overdue0", "overdue1", "overdue2", "overdue3" }.Select(c => Convert.ToDecimal(aged[c]))));
+            Assert.Equal(new[] { 100m, 50m }, DownLoad(login, "FrmCheckAccountGetherDetail", march).Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["getherprice"])));
         }
 
         [Fact]
