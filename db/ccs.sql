@@ -205,14 +205,16 @@ create table corptrade (
     mailingname nvarchar(50) null,
     trankind varchar(10) null,
     ifaffirm int null,
-    ifzf int null,
+    ifzf int null default 0,
     solno varchar(30) null,
     sale_id varchar(20) null,
     memo1 nvarchar(200) null,
     brand_name nvarchar(50) null,
     disckind nvarchar(20) null,
     discnumber decimal(18,2) null,
-    accountkind nvarchar(20) null
+    accountkind nvarchar(20) null,
+    branch_id varchar(30) null,
+    saplno varchar(50) null
 );
 create table companytrade (
     recid int identity(1,1) primary key,
@@ -389,7 +391,8 @@ create table corpstorage (
     stock_id varchar(20) null,
     product_id varchar(30) null,
     skuplace nvarchar(50) null,
-    beginventory decimal(18,2) null
+    beginventory decimal(18,2) null,
+    zrqty int null default 0
 );
 create table ProductAmound (
     recid int identity(1,1) primary key,
@@ -413,7 +416,7 @@ create table peigdno (
     solno varchar(30) null,
     lnokind nvarchar(20) null,
     opstatus nvarchar(20) null,
-    picknub varchar(30) null,
+    picknub varchar(30) null default '',
     completedate datetime null,
     backlno varchar(50),
     stock_id varchar(30),
@@ -432,8 +435,8 @@ create table peigdno (
     discnumber varchar(30),
     accountkind nvarchar(20),
     sale_id varchar(30),
-    sumpeigoodqty int,
-    sumoksendqty int,
+    sumpeigoodqty int default 0,
+    sumoksendqty int default 0,
     peigoodsuser_id varchar(30),
     memo1 nvarchar(500),
     gmethod bit,
@@ -497,7 +500,8 @@ create table peigdno (
     RetuRateStatus nvarchar(20),
     fauditstatus nvarchar(20) null,
     fauditmemo nvarchar(200) null,
-    fauditsuser_id varchar(20) null
+    fauditsuser_id varchar(20) null,
+    unlocked bit null
 );
 create table orders (
     recid int identity(1,1) primary key,
@@ -562,7 +566,8 @@ create table orders (
     FriendlyTips nvarchar(500),
     onoff nvarchar(10),
     iisglassbox bit,
-    switchdate datetime
+    switchdate datetime,
+    closeperson nvarchar(50)
 );
 create table orderdetail (
     recid int identity(1,1) primary key,
@@ -580,7 +585,7 @@ create table orderdetail (
     passageqty int,
     memo1 nvarchar(200),
     salesItemNo varchar(20),
-    peigdqty int
+    peigdqty int default 0
 );
 create table salesMaintion (
     recid int identity(1,1) primary key,
@@ -589,7 +594,6 @@ create table salesMaintion (
     Peigoodlno varchar(30) null,
     Company_id varchar(20) null,
     brand_name nvarchar(50) null,
-    Salesqty decimal(18,2) null,
     Mailingnumber varchar(50) null,
     Mailingname nvarchar(50) null,
     Mailingqty decimal(18,2) null,
@@ -614,7 +618,7 @@ create table salesMaintionDetail (
     Salesqty decimal(18,2) null,
     OrderType nvarchar(20) null,
     LastSendDate varchar(30) null,
-    isLastDate varchar(10) null,
+    isLastDate bit null,
     itemno varchar(30) null,
     orderslno varchar(30) null,
     product_id varchar(30) null,
@@ -846,6 +850,43 @@ create table BackGoodMailRecipient (
     userName nvarchar(50),
     mailAddress varchar(100)
 );
+create table picknote (
+    picknub varchar(30) null,
+    pickdate datetime null,
+    completedate datetime null,
+    remark nvarchar(200) null
+);
+create table peigdAttachment (
+    peigoodlno nvarchar(100) null,
+    FileName nvarchar(100) null,
+    Document varbinary(max) null
+);
+create table peigdAttachment2 (
+    peigoodlno nvarchar(100) null,
+    FileName nvarchar(100) null,
+    Document varbinary(max) null
+);
+create table peigdAttachment3 (
+    peigoodlno nvarchar(100) null,
+    FileName nvarchar(100) null,
+    Document varbinary(max) null
+);
+create table peigdAttachment4 (
+    peigoodlno nvarchar(100) null,
+    FileName nvarchar(100) null,
+    Document varbinary(max) null
+);
+-- a pick's or return's amounts from its lines: picked, sent, other discount (original discount price less the
+-- price given) and not yet sent
+create view V_PeigdPrice as
+select peigoodlno, sum(peigoodqty*discprice) as sumPrice, sum(oksendqty*discprice) as sendPrice,
+    sum(peigoodqty*(price*oridisc-discprice)) as otherdisc, sum((peigoodqty-oksendqty)*discprice) as difPrice
+from peigddetail group by peigoodlno;
+-- the trade bill that a pick or return (corptrade.solno) gave, with the bank certificate that paid it
+create view V_BillList as
+select corptrade.solno as RefCertificate, AccountOpenBill.BankCertificate, corptrade.trandate as BankDate,
+    corptrade.tranamt as Amount, corptrade.tranqty as sumoksendqty
+from corptrade left join AccountOpenBill on AccountOpenBill.peigoodlno = corptrade.solno;
 
 -- ChooseBox
 create table latentcompany (

@@ -427,7 +427,7 @@ namespace priteTor
                     case "FRMPURCHECKDETAIL":    //常规验收/退货单明细
                         if (!(this.dtWork.GetDataSet("select purcheckdetail.product_id,product.product_name as brand_name,"
                             + "product.prodkind_name,product.modelm,product.colors, purcheckdetail.checkqty,purcheckdetail.price,"
-                            + "purcheckdetail.disc*100,purcheckdetail.okingoodqty,purcheckdetail.checkqty-purcheckdetail.okingoodqty "
+                            + "purcheckdetail.disc*100 as disc,purcheckdetail.okingoodqty,purcheckdetail.checkqty-purcheckdetail.okingoodqty "
                             + " as noingoodqty,'N' as recnomodel,purcheckdetail.recid from purcheckdetail"
                             + " join product on purcheckdetail.product_id=product.product_id "
                             + " where purcheckdetail.purchecklno='" + tFilterArray[0].Trim().Replace("'", "''") + "'"
@@ -517,7 +517,7 @@ namespace priteTor
                     case "FRMCHECKOUTDETAIL"://常规盘点明细
                         if (!(this.dtWork.GetDataSet("select purcheckdetail.product_id,product.product_name as brand_name,"
                             + "product.prodkind_name,product.modelm,product.colors, purcheckdetail.checkqty,purcheckdetail.price,"
-                            + "purcheckdetail.disc*100,purcheckdetail.okingoodqty,purcheckdetail.checkqty-purcheckdetail.okingoodqty "
+                            + "purcheckdetail.disc*100 as disc,purcheckdetail.okingoodqty,purcheckdetail.checkqty-purcheckdetail.okingoodqty "
                             + " as noingoodqty,'N' as recnomodel,purcheckdetail.recid from purcheckdetail"
                             + " join product on purcheckdetail.product_id=product.product_id "
                             + " where purcheckdetail.purchecklno='" + tFilterArray[0].Trim().Replace("'", "''") + "'"

@@ -359,7 +359,7 @@ namespace priteTor
                             throw (CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim()));
                         }
 
-                        if (DataS.Tables[0].Rows.Count != 0)
+                        if (DataS.Tables["tmpPeigdDetail"].Rows.Count != 0)
                         {
                             SetUserSession("ServerUp", "False");
                             throw (CapturingError.throwErrMsg("该单已有退货验收明细数据，不能删除！" + '\n' + dtWork.Errmsg.Trim()));
