@@ -68,7 +68,8 @@ create table product (
     brand_id varchar(20) null,
     colordescrip nvarchar(100) null,
     materialgroup nvarchar(50) null,
-    webaddr nvarchar(200) null
+    webaddr nvarchar(200) null,
+    sizes nvarchar(50) null
 );
 create table company (
     company_no int identity(1,1) primary key,
@@ -105,7 +106,8 @@ create table company (
     exchangeway nvarchar(20) null,
     RedEnvelope bit not null default 0,
     RedPoint int not null default 0,
-    provice_name nvarchar(50) null
+    provice_name nvarchar(50) null,
+    Mailingname nvarchar(50) null
 );
 create table delivery (
     recid int identity(1,1) primary key,
