@@ -29,14 +29,14 @@ namespace Tests
             return h;
         }
 
-        private int AddOrder(string login, string form, string lno, string company)
+        private int AddOrder(string login, string form, string lno, string company, string product = "P")
         {
             Orders o = Header<Orders>();
             o.orderslno = lno; o.company_id = company; o.cumkind = "代理商"; o.brand_name = "BR"; o.disckind = "正常";
             o.accountkind = "购销"; o.delivdate = "2026-01-01"; o.fauditstatus = "已提交"; o.lnodisc = 1; o.tordermoney = 300;
             byte[] detail = ServiceFixture.Rows(new[] { "itemno", "product_id", "orderqty", "affirmqty", "price", "disc", "actdisc", "discprice", "ordermoney", "usestockqty", "passageqty", "memo1", "salesItemNo" },
-                new object[] { "1", "P1", 2, 2, 100, 90, 80, 80, 160, 0, 0, "m1", "1" },
-                new object[] { "2", "P2", 3, 1, 50, 100, 100, 50, 50, 0, 0, "m2", "2" });
+                new object[] { "1", product + "1", 2, 2, 100, 90, 80, 80, 160, 0, 0, "m1", "1" },
+                new object[] { "2", product + "2", 3, 1, 50, 100, 100, 50, 50, 0, 0, "m2", "2" });
             return int.Parse(ServiceFixture.Text(fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", form, "tZipByte1", ZipClass.BZipCompress(o), "tZipByte2", detail)));
         }
 
@@ -47,6 +47,42 @@ namespace Tests
             byte[] detail = ServiceFixture.Rows(new[] { "itemno", "product_id", "orderqty", "affirmqty", "price", "ordermoney", "memo1" },
                 new object[] { "1", "PS1", 4, 3, 10, 40, "x" });
             return int.Parse(ServiceFixture.Text(fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "frmPoster", "tZipByte1", ZipClass.BZipCompress(p), "tZipByte2", detail)));
+        }
+
+        /// <summary>A pick (or return) of an order: the header AddRecno's pick forms read, one line a product (1 each, at 80).</summary>
+        private void AddPick(string login, string form, string lno, string order, string company, string disckind, string lnokind, params string[] products)
+        {
+            PeiGood p = Header<PeiGood>();
+            p.peigoodlno = lno; p.solno = order; p.company_id = company; p.stock_id = "6003"; p.cumkind = "代理商"; p.disckind = disckind;
+            p.accountkind = "购销"; p.lnokind = lnokind; p.sumpeigoodqty = products.Length; p.sumoksendqty = products.Length; p.mailingqty = "1";
+            byte[] lines = ServiceFixture.Rows(new[] { "itemno", "product_id", "peigdqty", "peigoodqty", "labelqty", "unlabelqty", "price", "oridisc", "disc", "discprice", "oksendqty", "ifspecprice", "usestockqty", "memo1", "skuplace" },
+                products.Select(x => new object[] { "1", x, 1, 1, 0, 0, 100, 90, 80, 80, 1, "false", 0, "", "" }).ToArray());
+            fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", form, "tZipByte1", ZipClass.BZipCompress(p), "tZipByte2", lines);
+        }
+
+        private static string Column(DataTable t, string name)
+        {
+            return string.Join(",", t.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[name])).OrderBy(v => v));
+        }
+
+        [Fact]
+        public void AddRecnoPickFormsRaiseTheOrderLinesStockAndAReturnWritesItsTradeBill()
+        {
+            string login = fx.Login();
+            string p = ServiceFixture.Key("P"), order = ServiceFixture.Key("ORD"), back = ServiceFixture.Key("BK");
+            AddOrder(login, "FRMORDERS", order, "C1", p);
+            fx.Exec("insert into corpstorage(stock_id, product_id) values ('6003', '" + p + "1')");
+            fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "FRMCORPSTORAGE1", "tZipByte1", ZipClass.BZipCompress(Header<PeiGood>()),
+                "tZipByte2", ServiceFixture.Rows(new[] { "product_id", "peigdqty" }, new object[] { p + "1", 4 }));
+            Assert.Equal("4", Column(fx.Query("select zrqty from corpstorage where product_id='" + p + "1'"), "zrqty"));
+
+            AddPick(login, "FRMCVTOPDETAIL", ServiceFixture.Key("PG"), order, "C1", "正常", "", p + "1", p + "2");
+            Assert.Equal("1,1", Column(fx.Query("select peigdqty from orderdetail where orderslno='" + order + "'"), "peigdqty"));
+            AddPick(login, "FRMCVTGLASSBOX", ServiceFixture.Key("GB"), order, "C1", "镜盒", "", p + "1");
+            Assert.Equal("1,2", Column(fx.Query("select peigdqty from orderdetail where orderslno='" + order + "'"), "peigdqty"));
+
+            AddPick(login, "FRMBACKGOOD", back, "", "C1", "正常", "退货验收", p + "1", p + "2");
+            Assert.Equal("160", Column(fx.Query("select tranamt from corptrade where solno='" + back + "' and branch_id='' and ifzf=0"), "tranamt"));
         }
 
         [Fact]
@@ -151,6 +187,48 @@ namespace Tests
         }
 
         [Fact]
+        public void DeleteRecnoVoidsASavedPickAndRefusesAReturnWithLines()
+        {
+            string login = fx.Login();
+            string pick = ServiceFixture.Key("PG"), back = ServiceFixture.Key("BK");
+            AddPick(login, "FRMPAIGOOD", pick, "", "C1", "正常", "发货配货", "P1");
+            fx.Call(Svc, "DeleteRecno", "pUserLoginId", login, "tFrmName", "FRMPAIGOOD", "tFilterArray", new[] { pick });
+            Assert.Equal("作废", Column(fx.Query("select lnostatus from peigdno where peigoodlno='" + pick + "'"), "lnostatus"));
+            AddPick(login, "FRMBACKGOOD", back, "", "C1", "正常", "退货验收", "P1");
+            Assert.Contains("已有退货验收明细", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DeleteRecno", "pUserLoginId", login, "tFrmName", "FRMBACKGOOD", "tFilterArray", new[] { back })).Message);
+        }
+
+        [Fact]
+        public void DownLoadFilter20ListsPicksReturnsAndReportsWithTheirColumnsAndAmounts()
+        {
+            string login = fx.Login();
+            string p = ServiceFixture.Key("P"), co = ServiceFixture.Key("CO"), order = ServiceFixture.Key("ORD");
+            string pick = ServiceFixture.Key("PG"), box = ServiceFixture.Key("GB"), back = ServiceFixture.Key("BK");
+            fx.Exec("insert into company(company_id, company_na, compkind, Mailingname) values ('" + co + "', '门店', '代理商', '顺丰')");
+            fx.Exec("insert into product(product_id, sizes) values ('" + p + "1', '52')");
+            fx.Exec("insert into product(product_id, sizes) values ('" + p + "2', '54')");
+            AddOrder(login, "FRMORDERS", order, co, p);
+            fx.Exec("update orders set fauditstatus='审核通过', onoff='打开', closeperson='张三' where orderslno='" + order + "'");
+            Func<string, string, string, DataTable> list = (form, field, value) => ServiceFixture.DataSet(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login,
+                "tFrmName", form, "tFilter", ServiceFixture.Seek(field, "=", value))).Tables[0];
+
+            Assert.Equal("顺丰", Column(list("FRMCVTORTOPEI", "company_id", co), "Mailingname"));
+            Assert.Equal("张三", Column(list("FRMORDERONOFF", "company_id", co), "closeperson"));
+            AddPick(login, "FRMCVTOPDETAIL", pick, order, co, "正常", "", p + "1", p + "2");
+            AddPick(login, "FRMCVTGLASSBOX", box, order, co, "镜盒", "", p + "1");
+            AddPick(login, "FRMBACKGOOD", back, "", co, "正常", "退货验收", p + "2");
+            Assert.Equal("52,54", Column(list("FRMORDERDETAILREPT", "orderslno", order), "sizes"));
+            Assert.Equal("52,54", Column(list("FRMPEIGDDETAILREPT", "peigoodlno", pick), "sizes"));
+            Assert.Equal("54", Column(list("FRMRETURNDETAILREPT", "company_id", co), "sizes"));
+            Assert.Equal("160", Column(list("FRMPAIGOOD", "peigoodlno", pick), "sumPrice"));
+            Assert.Equal(box, Column(list("FRMPEIGDFINISH", "company_id", co), "peigoodlno"));
+            Assert.Equal(string.Join(",", new[] { pick, box }.OrderBy(v => v)), Column(list("FRMPICKGROUP", "company_id", co), "peigoodlno"));
+            fx.Exec("update peigdno set opstatus='已完成' where peigoodlno='" + box + "'");
+            Assert.Equal("80", Column(list("FRMPEIGDSENDCANCEL", "company_id", co), "sendPrice"));
+            Assert.Equal(box, Column(list("FRMPEIGDCOMPLETEEXPRESS", "company_id", co), "peigoodlno"));
+        }
+
+        [Fact]
         public void DownLoadFilter20LimitsToTheUsersCompaniesAndRefusesAnUnknownForm()
         {
             string login = fx.Login();
@@ -195,6 +273,9 @@ namespace Tests
             Assert.Equal("镜架", line.brand_name);
             Assert.Equal(6m, line.noingoodqty);
             Assert.Equal("N", line.recnoModel);
+            Assert.Equal(50m, line.disc);
+            zipped = ServiceFixture.Bytes(fx.Call(Svc, "LnoDownLoadFilter", "pUserLoginId", login, "tFrmName", "FRMCHECKOUTDETAIL", "tFilterArray", new[] { check }));
+            Assert.Equal(50m, ZipClass.BZipDeCompress<List<PurCheckDetail>>(zipped).Single().disc);
 
             string order = ServiceFixture.Key("ORD");
             fx.Exec("insert into orderdetail(orderslno, product_id, orderqty, price, disc, ordermoney, peigdqty) values ('" + order + "', '" + product + "', 5, 20, 0.9, 90, 2)");

@@ -339,6 +339,32 @@ namespace Tests
         }
 
         [Fact]
+        public void LnoDownLoadFilterListsDocumentsSavedWithoutIfzfReturnsWithTheirSapNumberAndTheRepairReport()
+        {
+            string login = fx.Login();
+            string sd = ServiceFixture.Key("SD"), fac = ServiceFixture.Key("BK"), zf = ServiceFixture.Key("BK"), sl = ServiceFixture.Key("SM"), co = ServiceFixture.Key("CO");
+            fx.Call(Svc, "LnoAddRecno", "pUserLoginId", login, "tTableName", "FRMCORPSDNO", "tZipByte1", Pack(Header(sd, "S1", "C1")), "tZipByte2", Pack(new List<TradeDetail>()));
+            Assert.Single(Download(login, "FRMCORPSDNO", "sd", new[] { "VERIFY" }).Select("tranlno='" + sd + "'"));
+
+            // returns of an agent (ifzf left to its default) and of a direct store, completed
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            foreach (string r in new[] { fac, zf })
+                fx.Exec("insert into peigdno(peigoodlno, lnokind, opstatus) values ('" + r + "', '退货验收', '已完成')");
+            fx.Exec("insert into corptrade(tranlno, trandate, trankind, fauditstatus, solno, saplno) values ('T" + fac + "', '" + today + "', '1T', '已提交', '" + fac + "', 'SAP1')");
+            fx.Exec("insert into corptrade(tranlno, trandate, trankind, fauditstatus, solno, ifzf) values ('T" + zf + "', '" + today + "', '1T', '已提交', '" + zf + "', 1)");
+            Assert.Equal("SAP1", Assert.Single(Download(login, "FRMFACBKNO", "fac", new[] { "VERIFY" }).Select("solno in ('" + fac + "','" + zf + "')"))["saplno"]);
+            Assert.Equal(zf, Assert.Single(Download(login, "FRMZFBKNO", "zf", new[] { "VERIFY" }).Select("solno in ('" + fac + "','" + zf + "')"))["solno"]);
+
+            // repair report: one row a detail line, with the line's quantity
+            fx.Exec("insert into company(company_id, company_na, compkind) values ('" + co + "', 'x', '代理商')");
+            fx.Exec("insert into salesMaintion(SaleslNo, SalesDate, Company_id) values ('" + sl + "', '2021-03-04', '" + co + "')");
+            foreach (string mould in new[] { "M1", "M2" })
+                fx.Call(Svc, "LnoAddRecno", "pUserLoginId", login, "tTableName", "FRMSALESMAINTAINDETAIL", "tZipByte2", null, "tZipByte1",
+                    Pack(new salesMaintiondetail { Saleslno = sl, MouldNo = mould, OrderType = "o", LastSendDate = "", IsLastDate = true, itemno = mould }));
+            Assert.Equal(2, Download(login, "FRMSALESMAINTAINREPORT", "rep", new[] { "" }).Select("Saleslno='" + sl + "' and Salesqty=1").Length);
+        }
+
+        [Fact]
         public void CheckInputDataRefusesAnImportedFileRow()
         {
             string login = fx.Login();
