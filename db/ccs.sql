@@ -497,7 +497,8 @@ create table peigdno (
     RetuRateStatus nvarchar(20),
     fauditstatus nvarchar(20) null,
     fauditmemo nvarchar(200) null,
-    fauditsuser_id varchar(20) null
+    fauditsuser_id varchar(20) null,
+    unlocked bit default 0
 );
 create table orders (
     recid int identity(1,1) primary key,
@@ -924,6 +925,13 @@ create table mendorder (
     opstatus nvarchar(20) null,
     onoff nvarchar(10) null
 );
+create table picknote (
+    recid int identity(1,1) primary key,
+    picknub varchar(30) null,
+    pickdate datetime null,
+    completedate datetime null,
+    remark nvarchar(200) null
+);
 
 -- ccsBaseService
 create table suppmaterialset (
@@ -968,6 +976,14 @@ create table commissionSet (
     salestype varchar(20) null,
     salesID varchar(20) null,
     saleSbalance decimal(18,2) null
+);
+create table CreditBasicAllocat (
+    recid int identity(1,1) primary key,
+    CooperativeBrand nvarchar(50) null,
+    StoreKind nvarchar(20) null,
+    StoreLevel nvarchar(20) null,
+    AverUnitPrice decimal(18,2) default 0,
+    StandardShowNum int default 0
 );
 create table V_companylist4 (
     company_id varchar(20) null,
