@@ -2,8 +2,12 @@
 // (Mono.Data.Sqlite) for running the services on a machine with no SQL Server. Each database name is a
 // file <name>.db in the folder that the CCS_DATA_DIR environment variable or the cDataDir setting names,
 // created on first open from the T-SQL schema <name>.sql in CCS_SCHEMA_DIR or the cSchemaDir setting. Each command's T-SQL is rewritten
-// into SQLite (insert/delete without into/from, name = (expr) in a select list, top N, convert, dateadd/datediff/datepart, N'..', dbo., #temp tables, string '+'); the
-// T-SQL functions (isnull, getdate, len, left, right, charindex, ...) are SQLite functions registered below.
+// into SQLite (insert/delete without into/from, name = (expr) in a select list, top N, convert, dateadd/datediff/datepart, N'..', dbo.,
+// #temp tables, string '+' beside a literal, convert(char) or left/right, dates written M/d/yyyy, 1=1and, (select x … for xml path('')) as
+// group_concat, select … into #t as a temp view in a batch with no ; between statements, convert(bit, x) as a Boolean column); the T-SQL
+// functions (isnull, getdate, len, left, right, charindex, stuff, ...) are SQLite functions registered below. A three-part name db..t reads db's own file
+// (attached) when there is a schema db.sql, else the current database ([ccs2015].[dbo].t). As SQL Server stores them, '' written into a
+// datetime column becomes 1900-01-01 and 'true'/'false' into a bit column 1/0.
 // A form it does not rewrite fails with SQLite's message. It has no stored procedures and says so.
 using System;
 using System.Collections.Generic;
@@ -34,6 +38,7 @@ namespace SqlServerStandIn
         private static readonly object createLock = new object();
         private string connectionString = "";
         private string database = "";
+        private readonly HashSet<string> attached = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         internal SqliteConnection Inner;
 
         static StandInConnection()
@@ -69,19 +74,21 @@ namespace SqlServerStandIn
             return dir;
         }
 
-        public override void Open()
+        private static string SchemaDir()
         {
-            if (database.Length == 0 || database.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
-                throw new ArgumentException("no valid database name in the connection string");
+            string dir = Environment.GetEnvironmentVariable("CCS_SCHEMA_DIR");
+            return string.IsNullOrEmpty(dir) ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["cSchemaDir"] ?? "../db") : dir;
+        }
+
+        /// <summary>The database's file, created from its schema on first use.</summary>
+        private static string DatabaseFile(string database)
+        {
             string file = Path.Combine(DataDir(), database + ".db");
             lock (createLock)
             {
                 if (!File.Exists(file))
                 {
-                    string schemaDir = Environment.GetEnvironmentVariable("CCS_SCHEMA_DIR");
-                    if (string.IsNullOrEmpty(schemaDir))
-                        schemaDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["cSchemaDir"] ?? "../db");
-                    string schema = Path.Combine(schemaDir, database + ".sql");
+                    string schema = Path.Combine(SchemaDir(), database + ".sql");
                     if (!File.Exists(schema))
                         throw new ArgumentException("database '" + database + "' does not exist (no schema " + schema + ")");
                     Directory.CreateDirectory(DataDir());
@@ -113,8 +120,30 @@ namespace SqlServerStandIn
                     }
                 }
             }
-            Inner = new SqliteConnection("Data Source=" + file + ";Version=3;Default Timeout=30");
+            return file;
+        }
+
+        public override void Open()
+        {
+            if (database.Length == 0 || database.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+                throw new ArgumentException("no valid database name in the connection string");
+            attached.Clear();
+            Inner = new SqliteConnection("Data Source=" + DatabaseFile(database) + ";Version=3;Default Timeout=30");
             Inner.Open();
+        }
+
+        /// <summary>
+        /// The database of a three-part name (captcha..smlook): attached under its name when it has a schema of its
+        /// own (true); one that has none (the code's [ccs2015].[dbo].) is read as this one (false).
+        /// </summary>
+        internal bool Attach(string name)
+        {
+            if (name.Equals(database, StringComparison.OrdinalIgnoreCase) || !File.Exists(Path.Combine(SchemaDir(), name + ".sql")))
+                return false;
+            if (attached.Add(name))
+                using (SqliteCommand cmd = new SqliteCommand("attach database '" + DatabaseFile(name).Replace("'", "''") + "' as [" + name + "]", Inner))
+                    cmd.ExecuteNonQuery();
+            return true;
         }
 
         public override void Close()
@@ -161,18 +190,43 @@ namespace SqlServerStandIn
 
         private SqliteCommand Ready()
         {
-            Match exec = Regex.Match(CommandText ?? "", @"^\s*exec(?:ute)?\s+([\w.\[\]]+)", RegexOptions.IgnoreCase);
+            Match exec = Regex.Match(CommandText ?? "", @"(?:^|;)\s*exec(?:ute)?\s+([\w.\[\]]+)", RegexOptions.IgnoreCase);
             if (CommandType == CommandType.StoredProcedure || exec.Success)
                 throw new InvalidOperationException("Could not find stored procedure '" + (exec.Success ? exec.Groups[1].Value : CommandText) + "': the SQLite stand-in for SQL Server has no stored procedures.");
             inner.Connection = connection.Inner;
             inner.Parameters.Clear();
             foreach (SqlParameter p in parameters)
                 inner.Parameters.Add(new SqliteParameter(p.ParameterName, p.DbType) { Value = p.Value });
-            inner.CommandText = TSql.Rewrite(CommandText);
+            inner.CommandText = TSql.Rewrite(Regex.Replace(CommandText, @"\[?(\w+)\]?\.(?:\[?dbo\]?)?\.(?=\[?\w)", m => connection.Attach(m.Groups[1].Value) ? m.Groups[1].Value + "." : "", RegexOptions.IgnoreCase));
             return inner;
         }
 
-        public override int ExecuteNonQuery() { return Ready().ExecuteNonQuery(); }
+        /// <summary>'' written into a datetime column is 1900-01-01 on SQL Server, 'true'/'false' into a bit column 1/0: so set in each table the command wrote.</summary>
+        private int AsSqlServerStores(int result)
+        {
+            if (!Regex.IsMatch(CommandText, @"''|'(true|false)'", RegexOptions.IgnoreCase))
+                return result;
+            foreach (Match t in Regex.Matches(inner.CommandText, @"\b(?:insert\s+into|update)\s+(\w+\.)?\[?(\w+)", RegexOptions.IgnoreCase))
+            {
+                List<string> sets = new List<string>();
+                using (SqliteCommand info = new SqliteCommand("pragma " + t.Groups[1].Value + "table_info([" + t.Groups[2].Value + "])", inner.Connection, inner.Transaction))
+                using (SqliteDataReader r = info.ExecuteReader())
+                    while (r.Read())
+                    {
+                        string c = "[" + r.GetString(1) + "]", type = r.GetString(2).ToLowerInvariant();
+                        if (type.Contains("date"))
+                            sets.Add(c + " = '1900-01-01 00:00:00' where " + c + " = ''");
+                        else if (type == "bit")
+                            sets.Add(c + " = lower(" + c + ") = 'true' where lower(" + c + ") in ('true', 'false')");
+                    }
+                foreach (string set in sets)
+                    using (SqliteCommand update = new SqliteCommand("update " + t.Groups[1].Value + "[" + t.Groups[2].Value + "] set " + set, inner.Connection, inner.Transaction))
+                        update.ExecuteNonQuery();
+            }
+            return result;
+        }
+
+        public override int ExecuteNonQuery() { return AsSqlServerStores(Ready().ExecuteNonQuery()); }
         public override object ExecuteScalar() { return Ready().ExecuteScalar(); }
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) { return Ready().ExecuteReader(behavior); }
     }
@@ -181,11 +235,11 @@ namespace SqlServerStandIn
     public static class TSql
     {
         private const RegexOptions I = RegexOptions.IgnoreCase;
+        private const string Balanced = @"(?>[^()]|\((?<d>)|\)(?<-d>))*?(?(d)(?!))";
 
         public static string RewriteSchema(string sql)
         {
             sql = Regex.Replace(sql, @"\b(int|bigint)\s+identity\s*\(\s*\d+\s*,\s*\d+\s*\)(\s+not\s+null)?(\s+primary\s+key)?", "integer primary key autoincrement", I);
-            sql = Regex.Replace(sql, @"\(\s*max\s*\)", "", I);
             return Rewrite(sql);
         }
 
@@ -197,6 +251,9 @@ namespace SqlServerStandIn
             sql = Regex.Replace(sql, @"(?:\bN)?'((?:[^']|'')*)'", m => { literals.Add("'" + DateLiteral(m.Groups[1].Value) + "'"); return "\u0001" + (literals.Count - 1) + "\u0002"; }, I);
 
             sql = Regex.Replace(sql, @"(\[dbo\]|\bdbo)\.", "", I);
+            sql = Regex.Replace(sql, @"\(\s*max\s*\)", "", I);
+            sql = Regex.Replace(sql, @"\b(\d+)(and|or)\b", "$1 $2", I);
+            sql = SelectInto(sql);
             sql = Regex.Replace(sql, @"\binsert\s+(?!into\b)(?=[\w\[])", "insert into ", I);
             sql = Regex.Replace(sql, @"^\s*delete\s+(?!from\b)(?=[\w\[])", "delete from ", I);
             sql = Regex.Replace(sql, @"\bcreate\s+table\s+(\[?)#", "create temp table $1", I);
@@ -205,10 +262,12 @@ namespace SqlServerStandIn
             sql = Regex.Replace(sql, @"\b(datediff|dateadd|datepart)\s*\(\s*(\w+)\s*,", "$1('$2',", I);
             sql = Regex.Replace(sql, @"\b(left|right|isnull)\s*\(", "t_$1(", I);
             sql = Regex.Replace(sql, @"\bas\s+(small)?datetime\s*\)", "as text)", I);
-            sql = Regex.Replace(sql, @"(\u0002|\bconvert\('n?(?:var)?char[^)]*\)[^()]*\))\s*\+", "$1 ||", I);
-            sql = Regex.Replace(sql, @"\+\s*(?=\u0001|convert\('n?(?:var)?char)", "|| ", I);
+            sql = Regex.Replace(sql, @"(\u0002|\bconvert\('n?(?:var)?char[^)]*\)[^()]*\)|\bt_(?:left|right)\(" + Balanced + @"\))\s*\+", "$1 ||", I);
+            sql = Regex.Replace(sql, @"\+\s*(?=\u0001|convert\('n?(?:var)?char|t_(?:left|right)\()", "|| ", I);
+            sql = Regex.Replace(sql, @"\(\s*select\s+(" + Balanced + @")\s+from\b(" + Balanced + @")\s*for\s+xml\s+path\s*\(\s*\u0001\d+\u0002\s*\)\s*\)", "(select group_concat($1, '') from$2)", I);
             sql = AliasEquals(sql);
             sql = MoveTop(sql);
+            sql = BitColumns(sql);
 
             return Regex.Replace(sql, "\u0001(\\d+)\u0002", m => literals[int.Parse(m.Groups[1].Value)]);
         }
@@ -217,9 +276,54 @@ namespace SqlServerStandIn
         private static string DateLiteral(string s)
         {
             DateTime d;
-            if (!Regex.IsMatch(s, @"^\d{1,2}/\d{1,2}/\d{4}( \d{1,2}:\d{2}(:\d{2})?( [AP]M)?)?$") || !DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
+            if (!Regex.IsMatch(s, @"^\d{1,2}/\d{1,2}/\d{4}( \d{1,2}:\d{2}(:\d{2})?( [AP]M)?)?\s*$") || !DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
                 return s;
             return d.ToString(s.Contains(":") ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// select … into #t from … becomes a temp view t (create table … as select would lose the columns' declared
+        /// types), ended by ; where the next statement of the batch (select or drop) begins; drop table #t drops it.
+        /// </summary>
+        private static string SelectInto(string sql)
+        {
+            Regex next = new Regex(@"[();]|(?<!\b(?:union|all|except|intersect)\s*)\bselect\b|\bdrop\b", I);
+            Match m;
+            while ((m = Regex.Match(sql, @"\bselect\s+((?:(?!\b(?:select|from)\b)[^;])*?)\binto\s+#(\w+)\s+", I)).Success)
+            {
+                int depth = 0, end = sql.Length;
+                for (Match t = next.Match(sql, m.Index + m.Length); t.Success; t = t.NextMatch())
+                {
+                    if (t.Value == "(") depth++;
+                    else if (t.Value == ")") depth--;
+                    else if (depth == 0) { end = t.Index; break; }
+                }
+                sql = sql.Substring(0, m.Index) + "create temp view " + m.Groups[2].Value + " as select " + m.Groups[1].Value + sql.Substring(m.Index + m.Length, end - m.Index - m.Length) + ";" + sql.Substring(end);
+                sql = Regex.Replace(sql, @"\bdrop\s+table\s+#" + m.Groups[2].Value + @"\b", ";drop view " + m.Groups[2].Value, I);
+            }
+            return sql;
+        }
+
+        /// <summary>
+        /// convert(bit, x) in the select list of a statement answers a Boolean column: Mono.Data.Sqlite reads the
+        /// type of each column that has no declared one from a "TYPES t1, t2, …;" line before the statement.
+        /// </summary>
+        private static string BitColumns(string sql)
+        {
+            return Regex.Replace(sql, @"(?<=^|;)\s*select\b", s =>
+            {
+                List<string> types = new List<string> { "" };
+                int depth = 0;
+                for (Match t = Regex.Match(sql.Substring(s.Index + s.Length), @"[(),;]|\bfrom\b|\bconvert\('bit'", I); t.Success && depth >= 0; t = t.NextMatch())
+                {
+                    if (t.Value == "(") depth++;
+                    else if (t.Value == ")") depth--;
+                    else if (t.Value == "," && depth == 0) types.Add("");
+                    else if (t.Value.EndsWith("'")) { if (depth++ == 0) types[types.Count - 1] = "bit"; }
+                    else if (depth == 0) break;
+                }
+                return types.Contains("bit") ? "TYPES " + string.Join(",", types) + ";" + s.Value : s.Value;
+            }, I);
         }
 
         /// <summary>name = (expr) in a select list (T-SQL's alias form) becomes (expr) as name.</summary>
@@ -354,6 +458,12 @@ namespace SqlServerStandIn
             public override object Invoke(object[] args) { string find = Text(args[0]), s = Text(args[1]); return find == null || s == null ? (object)DBNull.Value : s.IndexOf(find, StringComparison.OrdinalIgnoreCase) + 1; }
         }
 
+        [SqliteFunction(Name = "stuff", Arguments = 4, FuncType = FunctionType.Scalar)]
+        public class Stuff : SqliteFunction
+        {
+            public override object Invoke(object[] args) { string s = Text(args[0]); int start = Convert.ToInt32(args[1]) - 1; return s == null || start < 0 || start >= s.Length ? (object)DBNull.Value : s.Remove(start, Math.Min(Convert.ToInt32(args[2]), s.Length - start)).Insert(start, Text(args[3]) ?? ""); }
+        }
+
         [SqliteFunction(Name = "month", Arguments = 1, FuncType = FunctionType.Scalar)]
         public class Month : SqliteFunction
         {
@@ -445,7 +555,7 @@ namespace SqlServerStandIn
                         }
                     }
                     int len = m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 30;
-                    return s.Length > len ? s.Substring(0, len) : s;
+                    return s.Length > len ? s.Substring(0, len) : name.EndsWith("varchar") ? s : s.PadRight(len);
                 }
                 switch (name)
                 {
