@@ -537,7 +537,6 @@ create table peigdno (
     fauditmemo nvarchar(200) null,
     fauditsuser_id varchar(20) null,
     unlocked bit null
-    unlocked bit default 0
 );
 create table orders (
     recid int identity(1,1) primary key,
@@ -1064,13 +1063,6 @@ create table mendorder (
     fauditmemo nvarchar(200) null,
     opstatus nvarchar(20) null,
     onoff nvarchar(10) null
-);
-create table picknote (
-    recid int identity(1,1) primary key,
-    picknub varchar(30) null,
-    pickdate datetime null,
-    completedate datetime null,
-    remark nvarchar(200) null
 );
 
 -- ccsBaseService

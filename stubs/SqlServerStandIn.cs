@@ -3,7 +3,7 @@
 // file <name>.db in the folder that the CCS_DATA_DIR environment variable or the cDataDir setting names,
 // created on first open from the T-SQL schema <name>.sql in CCS_SCHEMA_DIR or the cSchemaDir setting. Each command's T-SQL is rewritten
 // into SQLite (insert/delete without into/from, name = (expr) in a select list, top N, convert, dateadd/datediff/datepart, N'..', dbo.,
-// #temp tables, string '+' beside a literal, convert(char) or left/right, dates written M/d/yyyy, 1=1and, (select x … for xml path('')) as
+// #temp tables, string '+' beside a literal, convert(char) or left/right, dates written M/d/yyyy or yyyy/M/d, datepart(…) <= '2014' as a number, 1=1and, (select x … for xml path('')) as
 // group_concat, select … into #t as a temp view in a batch with no ; between statements, convert(bit, x) as a Boolean column); the T-SQL
 // functions (isnull, getdate, len, left, right, charindex, stuff, ...) are SQLite functions registered below. A three-part name db..t reads db's own file
 // (attached) when there is a schema db.sql, else the current database ([ccs2015].[dbo].t). As SQL Server stores them, '' written into a
@@ -260,6 +260,8 @@ namespace SqlServerStandIn
             sql = Regex.Replace(sql, @"#(?=\w)", "");
             sql = Regex.Replace(sql, @"\bconvert\s*\(\s*(\w+(?:\s*\(\s*\d+(?:\s*,\s*\d+)?\s*\))?)\s*,", m => "convert('" + m.Groups[1].Value + "',", I);
             sql = Regex.Replace(sql, @"\b(datediff|dateadd|datepart)\s*\(\s*(\w+)\s*,", "$1('$2',", I);
+            // a number in quotes beside datepart(…) is compared as a number, as SQL Server converts it
+            sql = Regex.Replace(sql, @"(\bdatepart\('\w+',[^()]*\)\s*[<>=]+\s*)\u0001(\d+)\u0002", m => { string v = literals[int.Parse(m.Groups[2].Value)]; return Regex.IsMatch(v, @"^'\d+'$") ? m.Groups[1].Value + v.Trim('\'') : m.Value; }, I);
             sql = Regex.Replace(sql, @"\b(left|right|isnull)\s*\(", "t_$1(", I);
             sql = Regex.Replace(sql, @"\bas\s+(small)?datetime\s*\)", "as text)", I);
             sql = Regex.Replace(sql, @"(\u0002|\bconvert\('n?(?:var)?char[^)]*\)[^()]*\)|\bt_(?:left|right)\(" + Balanced + @"\))\s*\+", "$1 ||", I);
@@ -276,7 +278,7 @@ namespace SqlServerStandIn
         private static string DateLiteral(string s)
         {
             DateTime d;
-            if (!Regex.IsMatch(s, @"^\d{1,2}/\d{1,2}/\d{4}( \d{1,2}:\d{2}(:\d{2})?( [AP]M)?)?\s*$") || !DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
+            if (!Regex.IsMatch(s, @"^(\d{1,2}/\d{1,2}/\d{4}|\d{4}/\d{1,2}/\d{1,2})( \d{1,2}:\d{2}(:\d{2})?( [AP]M)?)?\s*$") || !DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
                 return s;
             return d.ToString(s.Contains(":") ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd", CultureInfo.InvariantCulture);
         }

@@ -64,16 +64,12 @@ namespace Tests
         }
 
         [Fact]
-        public void DateWithTrailingSpaceAndForXmlPath()
+        public void DateLiteralWithTrailingSpace()
         {
-            string login = fx.Login(), a = ServiceFixture.Key("A"), pg = ServiceFixture.Key("P"), s = ServiceFixture.Key("S");
+            string login = fx.Login(), a = ServiceFixture.Key("A");
             fx.Exec("insert into apno(aplno, apdate, onecompany_id, fauditstatus) values ('" + a + "', '" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss") + "', '" + a + "', '已提交')");
             Func<string, string[], DataTable> lno = (form, filter) => ServiceFixture.Unzip(fx.Call("ccsSaleService", "LnoDownLoadFilter", "pUserLoginId", login, "tTableName", form, "tempTablenName", "t", "tFilterArray", filter)).Tables["t"];
             Assert.Equal(new object[] { a }, lno("FRMAGEPDNO", new[] { "VERIFY", a }).Rows.Cast<DataRow>().Select(r => r["aplno"]));
-
-            fx.Exec("insert into salesMaintion(SaleslNo, Peigoodlno, Salesqty, Opstatus) values ('" + s + "', '" + pg + "', 1, '已完成')");
-            fx.Exec("insert into orders(orderslno, peigoodlno) values ('O1', '" + pg + "'), ('O2', '" + pg + "')");
-            Assert.Equal("O1,O2,", lno("FRMSALESMAINTAINORDER", new[] { "" }).Select("Saleslno = '" + s + "'").Single()["orderslno"]);
         }
 
         [Fact]

@@ -98,7 +98,7 @@ namespace Tests
             fx.Exec("insert into brand(brand_id, brand_name) values ('" + b + "', '" + bn + "')");
             fx.Exec("insert into product(product_id, brand_name, prodseries_name, glasspflood, modelm) values ('" + p + "', '" + bn + "', '系列', '光学架', 'M1')");
             // completed notes of March 2024 (account kind, kind, quantity, date, peimoney), each at discprice 5
-            string[] notes = { "寄卖,发货配货,10,2024-03-10,0", "寄卖,退货验收,2,2024-03-20,12", "寄卖销售,发货配货,4,2024-03-12,0", "账期,发货配货,3,2024-03-15,0" };
+            string[] notes = { "寄卖,发货配货,10,2024-03-10,0", "寄卖,退货验收,2,2024-03-20,12", "寄卖销售,发货配货,4,2024-03-12,0", "账期,发货配货,3,2024-03-15,0", "寄卖,发货配货,1,2015-06-01,0" };
             for (int i = 0; i < notes.Length; i++)
             {
                 string[] n = notes[i].Split(',');
@@ -111,7 +111,7 @@ namespace Tests
             fx.Exec("insert into V_ProductDetail(product_id, PoDate, qty, qtyshow, PoCertificate) values ('" + p + "', '2024-05-01', 20, '20', 'PO1'), ('" + p + "', '2024-06-01', 30, '30', 'PO2')");
             fx.Exec("insert into BillList(RefCertificate, Material, INV_QTY, NET_VALUE, SUM1) values ('INV" + k + "', '" + p + "', 3, 30, 33), ('INV" + k + "', '" + p + "', 2, 20, 22)");
             fx.Exec("insert into PriceConfig(KA, compkind, brand_id, glasspflood, year, price) values ('KA', '批发', '" + bn + "', '光学架', '2024', 99), ('', '批发', '" + bn + "', '光学架', '2024', 77)");
-            fx.Exec("insert into AccountOpenStorage_detail(company_id, brand_id, product_id, completedate, Jqty, JqtyPD, Pprice) values ('" + a + "', '" + b + "', '" + p + "', '2014-06-01', 3, 1, 2.5), ('" + a + "', '" + b + "', 'case1', '2014-06-01', 9, 0, 1)");
+            fx.Exec("insert into AccountOpenStorage_detail(company_id, brand_id, product_id, completedate, Jqty, JqtyPD, Pprice) values ('" + a + "', '" + b + "', '" + p + "', '2014-06-01', 3, 1, 2.5), ('" + a + "', '" + b + "', 'case1', '2014-06-01', 9, 0, 1), ('" + a + "', '" + b + "', '" + p + "', '2016-01-01', 5, 0, 1)");
             // receivables (pk, ctfNo, paydate, accDate, sqDate, price): payments are pk 4..19 unless ctfNo is 160...
             foreach (string r in new[] { "1,9001,2024-03-20,2024-02-20,,999", "4,1901,2024-03-05,2024-03-05,,-100", "15,1902,2024-03-25,2024-03-25,,-50", "4,1603,2024-01-15,2024-01-15,,-7",
                 "4,1904,2024-04-02,2024-04-02,,-30", "1,9002,2023-12-01,2023-11-01,2024-02-01,500", "1,9003,2024-01-31,2024-01-01,2024-04-15,300" })
@@ -137,9 +137,9 @@ namespace Tests
             Assert.Equal("M1 M1 55", bill.Rows[0]["modelm"] + " " + bill.Rows[1]["modelm"] + " " + bill.Rows.Cast<DataRow>().Sum(r => Convert.ToDecimal(r["SUM1"])));
             Assert.Equal(99m, Convert.ToDecimal(DownLoad(login, "FrmSaleTargetDetail", a, b, "光学架", "2024").Rows.Cast<DataRow>().Single()["price"]));
 
-            // consignment sent 10 less 2 returned (the return at its peimoney 12), and 4 kept from before 2015
+            // consignment sent 10 + 1 (in 2015) less 2 returned (the return at its peimoney 12), and 4 kept from before 2015
             DataRow acc = DownLoad(login, "FrmCheckAccount", "2025-01-01", "", a).Rows.Cast<DataRow>().Single();
-            Assert.Equal(b + " 12 48", acc["brand_id"] + " " + acc["sqty"] + " " + Convert.ToDecimal(acc["sprice"]));
+            Assert.Equal(b + " 13 53", acc["brand_id"] + " " + acc["sqty"] + " " + Convert.ToDecimal(acc["sprice"]));
             string[] march = { "2024-03-01", "2024-03-31", a };
             foreach (string f in new[] { "FrmCheckAccountJMSend 8 38", "FrmCheckAccountJMSell 4 20", "FrmCheckAccountJMCash 3 15" })
             {
