@@ -68,7 +68,42 @@ create table product (
     brand_id varchar(20) null,
     colordescrip nvarchar(100) null,
     materialgroup nvarchar(50) null,
-    webaddr nvarchar(200) null
+    webaddr nvarchar(200) null,
+    englishname nvarchar(100) null,
+    sizes nvarchar(50) null,
+    costprice decimal(18,2) not null default 0,
+    prodstyles nvarchar(50) null,
+    units nvarchar(20) null,
+    factorystyle nvarchar(50) null,
+    saleorganization nvarchar(50) null,
+    proddescrip nvarchar(200) null,
+    salechannel nvarchar(50) null,
+    subbrand nvarchar(50) null,
+    brandlevel nvarchar(20) null,
+    priceunit nvarchar(20) null,
+    currencycode varchar(10) null,
+    glasskcolor nvarchar(50) null,
+    glasspcolor nvarchar(50) null,
+    iislock bit not null default 0,
+    mirrorboxid varchar(30) null,
+    Mirrorboxid2 varchar(30) null,
+    Mirrorboxid3 varchar(30) null,
+    picfilepatch nvarchar(200) null,
+    producttype nvarchar(20) null,
+    designrt nvarchar(20) null,
+    profitrt nvarchar(20) null,
+    productgrade nvarchar(20) null,
+    PeiJian varchar(30) null,
+    PeiJian2 varchar(30) null,
+    PeiJian3 varchar(30) null,
+    PJTongHe bit null,
+    PJTongHe2 bit null,
+    PJTongHe3 bit null,
+    ProductType1 nvarchar(20) null,
+    GlassFrameShape nvarchar(50) null,
+    SizeBS nvarchar(20) null,
+    BabyTitle nvarchar(100) null,
+    editdate datetime null
 );
 create table company (
     company_no int identity(1,1) primary key,
@@ -105,7 +140,73 @@ create table company (
     exchangeway nvarchar(20) null,
     RedEnvelope bit not null default 0,
     RedPoint int not null default 0,
-    provice_name nvarchar(50) null
+    provice_name nvarchar(50) null,
+    provice_id varchar(20) null,
+    accountdate datetime null,
+    intercondition nvarchar(50) null,
+    cumspec nvarchar(50) null,
+    cumtype nvarchar(20) null,
+    representative nvarchar(50) null,
+    registercapital decimal(18,2) not null default 0,
+    registeraddr nvarchar(200) null,
+    depositbank nvarchar(100) null,
+    bankaccount varchar(50) null,
+    invoicekind nvarchar(20) null,
+    dutyparagraph varchar(50) null,
+    job nvarchar(50) null,
+    DeliveryFormat nvarchar(50) null,
+    DeliveryPrintFormat nvarchar(50) null,
+    ReturnFormat nvarchar(50) null,
+    deliverypriority nvarchar(20) null,
+    EmailSend nvarchar(200) null,
+    EmailSend1 nvarchar(200) null,
+    MobileSend nvarchar(200) null,
+    EnableEmailSend bit null,
+    EnableEmailSend1 bit null,
+    EnableMobileSend bit null,
+    evaluate nvarchar(50) null,
+    creditLevel nvarchar(20) null,
+    searchkeywords nvarchar(100) null,
+    memo1 nvarchar(200) null,
+    beat_id varchar(20) null,
+    Collect bit null,
+    Mailingname nvarchar(50) null,
+    IisSelfPackage bit null,
+    latentcompany_id varchar(20) null,
+    latentcompany_name nvarchar(100) null,
+    payer nvarchar(50) null,
+    storesnub int not null default 0,
+    kacum nvarchar(20) null,
+    salstatus bit null,
+    salesgrade nvarchar(20) null,
+    blacklist bit null,
+    jindu varchar(20) null,
+    weidu varchar(20) null,
+    askno int not null default 0,
+    serialnumber varchar(10) null,
+    businessLicense varchar(50) null,
+    businessLicenseName nvarchar(100) null,
+    MEmail varchar(100) null,
+    shoptype1 nvarchar(20) null,
+    isLablePeiN bit null,
+    companyclass nvarchar(20) null,
+    firstsenddate datetime null,
+    whetheroffice bit null,
+    district nvarchar(50) null,
+    shoparea decimal(18,2) not null default 0,
+    salesmoney decimal(18,2) not null default 0,
+    mktgrade nvarchar(20) null,
+    otherbrand nvarchar(200) null,
+    cooperation nvarchar(50) null,
+    lightbrand nvarchar(200) null,
+    vmchance nvarchar(50) null,
+    shoplocation nvarchar(50) null,
+    thefloor nvarchar(20) null,
+    brandbar nvarchar(50) null,
+    brandadvert nvarchar(50) null,
+    shoptype nvarchar(20) null,
+    coperadeBrand_name nvarchar(200) null,
+    storeLevel nvarchar(20) null
 );
 create table delivery (
     recid int identity(1,1) primary key,
@@ -179,7 +280,14 @@ create table tnomalset (
     onecompany_id varchar(20) null,
     product_id varchar(30) null,
     price decimal(18,2) null,
-    disc decimal(18,2) null
+    disc decimal(18,2) null,
+    cumkind varchar(10) null,
+    saleway nvarchar(20) null,
+    pricgrade varchar(20) null,
+    arrate decimal(18,2) null,
+    askno varchar(30) null,
+    ifwinning int null,
+    winning decimal(18,2) null
 );
 -- ccsSaleService
 create table corptrade (
@@ -266,7 +374,13 @@ create table suser (
     parentna nvarchar(50) null,
     suser_no int null,
     suser_h int null,
-    parentid varchar(20) null
+    parentid varchar(20) null,
+    suser_pass varchar(50) null,
+    sex nvarchar(4) null,
+    birthday datetime null,
+    tel varchar(50) null,
+    addr nvarchar(200) null,
+    upstatus bit null
 );
 create table compright (
     suser_id varchar(20) null,
@@ -681,7 +795,8 @@ create table Logs (
     content1 nvarchar(200) null,
     content2 nvarchar(200) null,
     content4 nvarchar(200) null,
-    content5 nvarchar(200) null
+    content5 nvarchar(200) null,
+    Tigger1 bit null
 );
 create table AccountFile (
     recid int identity(1,1) primary key,
@@ -939,15 +1054,27 @@ create table dpatch (
 );
 create table initialdisc (
     recid int identity(1,1) primary key,
-    brand_name nvarchar(50) null
+    brand_name nvarchar(50) null,
+    company_id varchar(20) null,
+    disc decimal(18,2) null,
+    cumkind varchar(10) null
 );
 create table contractbrandseries (
     recid int identity(1,1) primary key,
-    brand_name nvarchar(50) null
+    brand_name nvarchar(50) null,
+    contractid varchar(30) null,
+    prodseries_name nvarchar(50) null,
+    product_id varchar(30) null,
+    contractkind nvarchar(20) null,
+    pricedisc decimal(18,2) null
 );
 create table promobrandseries (
     recid int identity(1,1) primary key,
-    brand_name nvarchar(50) null
+    brand_name nvarchar(50) null,
+    promoid varchar(30) null,
+    prodseries_name nvarchar(50) null,
+    product_id varchar(30) null,
+    pricedisc decimal(18,2) null
 );
 create table creditManage (
     recid int identity(1,1) primary key,
@@ -969,13 +1096,144 @@ create table commissionSet (
     salesID varchar(20) null,
     saleSbalance decimal(18,2) null
 );
-create table V_companylist4 (
-    company_id varchar(20) null,
-    company_na nvarchar(100) null,
-    compkind nvarchar(20) null,
-    sale_name nvarchar(50) null,
-    area_name nvarchar(50) null
+create table AreaReturnLimit (
+    recid int identity(1,1) primary key,
+    areaCode varchar(20) null,
+    areaName nvarchar(50) null,
+    peiNum int not null default 0,
+    overProtectionNum int not null default 0
 );
+create table contractdisc (
+    recid int identity(1,1) primary key,
+    contractid varchar(30) null,
+    contractname nvarchar(100) null,
+    contractkind nvarchar(20) null,
+    effstartdate datetime null,
+    effenddate datetime null,
+    company_id varchar(20) null,
+    cumkind varchar(10) null,
+    brandname nvarchar(50) null,
+    contractstart varchar(30) null,
+    contractend varchar(30) null
+);
+create table ContractDiscount (
+    recid int identity(1,1) primary key,
+    customer_id varchar(20) null,
+    contract_id varchar(30) null,
+    brand nvarchar(50) null,
+    frame_type nvarchar(50) null,
+    account_type nvarchar(50) null,
+    payment_term nvarchar(50) null,
+    rebate_index nvarchar(50) null,
+    rebate_amount nvarchar(50) null,
+    return_rate nvarchar(50) null,
+    special_clause nvarchar(200) null,
+    discount nvarchar(50) null,
+    remark nvarchar(200) null
+);
+create table CreditBasicAllocat (
+    recid int identity(1,1) primary key,
+    CooperativeBrand nvarchar(50) null,
+    StoreKind nvarchar(20) null,
+    StoreLevel nvarchar(20) null,
+    StandardShowNum int null,
+    AverUnitPrice decimal(18,2) null
+);
+create table expresscompany (
+    recid int identity(1,1) primary key,
+    expressname nvarchar(50) null,
+    expresstel varchar(50) null,
+    expressman nvarchar(50) null
+);
+create table expressprice (
+    recid int identity(1,1) primary key,
+    expressname nvarchar(50) null
+);
+create table PriceConfig (
+    recid int identity(1,1) primary key,
+    KA varchar(10) null,
+    compkind nvarchar(20) null,
+    brand_id nvarchar(50) null,
+    glasspflood nvarchar(50) null,
+    year varchar(10) null,
+    price decimal(18,2) null
+);
+create table ProductPicture (
+    recid int identity(1,1) primary key,
+    FileName nvarchar(200) null,
+    Document varbinary(max) null
+);
+create table productType1History (
+    recid int identity(1,1) primary key,
+    productID varchar(30) null,
+    creator nvarchar(50) null,
+    creatorDate datetime null,
+    productTyp1 nvarchar(20) null
+);
+create table promodisc (
+    recid int identity(1,1) primary key,
+    promoid varchar(30) null,
+    promoname nvarchar(100) null,
+    promokind nvarchar(20) null,
+    effstartdate datetime null,
+    effenddate datetime null,
+    contractid varchar(30) null,
+    cumkind varchar(10) null
+);
+create table promoareacompany (
+    recid int identity(1,1) primary key,
+    promoid varchar(30) null,
+    city_id varchar(20) null,
+    city_name nvarchar(50) null,
+    company_id varchar(20) null,
+    city_no int null,
+    belonecompany_id varchar(20) null
+);
+create table rights (
+    recid int identity(1,1) primary key,
+    suser_id varchar(20) null,
+    FunCode varchar(20) null
+);
+create table FunctionList (
+    recid int identity(1,1) primary key,
+    FunCode varchar(20) null,
+    FunNameChs nvarchar(50) null
+);
+create table twocompany (
+    recid int identity(1,1) primary key,
+    twocompany_id varchar(20) null,
+    twocompany_name nvarchar(100) null,
+    corpaddr nvarchar(200) null
+);
+create table tgeneralset (
+    recid int identity(1,1) primary key,
+    onecompany_id varchar(20) null,
+    product_id varchar(30) null,
+    saleway nvarchar(20) null,
+    pricgrade varchar(20) null,
+    disc decimal(18,2) null,
+    price decimal(18,2) null,
+    arrate decimal(18,2) null,
+    askno varchar(30) null,
+    ifwinning int null,
+    winning decimal(18,2) null
+);
+create table Salary (
+    Year varchar(4) null,
+    Month varchar(2) null,
+    NO varchar(20) null,
+    Name nvarchar(50) null,
+    Amount decimal(18,2) null
+);
+create table Commision (
+    Year varchar(4) null,
+    Month varchar(2) null,
+    NO varchar(20) null,
+    Name nvarchar(50) null,
+    Amount decimal(18,2) null
+);
+create view V_companylist4 as
+select company_id, company_na, compkind, sale_name, area_name from company;
 
 -- ccsStorageService
 

@@ -1378,7 +1378,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("未传递有效参数！");
                         }
                         ConvertDataTableAndList.BaseInforManager.AccountOpenBill VatBillingOpen = ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenBill>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update AccountOpenBill set BankCertificate=" + VatBillingOpen.bankCertificate.ToString() + " where peigoodlno='" + VatBillingOpen.peigoodlno.Trim() + "'"))
+                        if (!dtWork.ExecuteSQL("update AccountOpenBill set BankCertificate='" + VatBillingOpen.bankCertificate.ToString() + "' where peigoodlno='" + VatBillingOpen.peigoodlno.Trim() + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据更新失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1392,7 +1392,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("未传递有效参数！");
                         }
                         ConvertDataTableAndList.BaseInforManager.AccountOpenGetherRecord GetherInsOpen = ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenGetherRecord>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update AccountOpenGetherRecord set company_id=" + GetherInsOpen.company_id.Trim() + " , getherDate='" + GetherInsOpen.getherDate.ToString("yyyy-MM-dd") + "' , getherprice='" + GetherInsOpen.getherprice + "' where recid= " + GetherInsOpen.recid))
+                        if (!dtWork.ExecuteSQL("update AccountOpenGetherRecord set company_id='" + GetherInsOpen.company_id.Trim() + "' , getherDate='" + GetherInsOpen.getherDate.ToString("yyyy-MM-dd") + "' , getherprice='" + GetherInsOpen.getherprice + "' where recid= " + GetherInsOpen.recid))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据更新失败！" + '\n' + dtWork.Errmsg.Trim());

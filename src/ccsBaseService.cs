@@ -1519,7 +1519,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                                     + product.peiJian3 + "',"
                                                     + (product.pJTongHe == false ? 0 : 1) + ","
                                                     + (product.pJTongHe2 == false ? 0 : 1) + ","
-                                                    + (product.pJTongHe == false ? 0 : 1) + ",'"
+                                                    + (product.pJTongHe3 == false ? 0 : 1) + ",'"
                                                     + product.productgrade.Trim() + "','"
                                                     + product.productType1 + "','"
                                                     + product.glassFrameShape + "','"

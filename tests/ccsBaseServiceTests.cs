@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using ConvertDataTableAndList;
 using ConvertDataTableAndList.BaseInforManager;
+using ConvertDataTableAndList.CommonSH;
 using Xunit;
 
 namespace Tests
@@ -25,13 +26,92 @@ namespace Tests
 
         private int Add(string login, string form, object model, byte[] second = null)
         {
-            return int.Parse(ServiceFixture.Text(fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", form, "tZipByte1", Pack(model), "tZipByte2", second, "tRetByte", null)));
+            return int.Parse(ServiceFixture.Text(fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", form, "tZipByte1", model == null ? null : model as byte[] ?? Pack(model), "tZipByte2", second, "tRetByte", null)));
         }
 
         private object Scalar(string sql)
         {
             DataTable t = fx.Query(sql);
             return t.Rows.Count == 0 ? null : t.Rows[0][0];
+        }
+
+        // The walks below key their rows with k: "~" in their SQL and expected answers stands for it.
+        private readonly string k = ServiceFixture.Key("", 6);
+        private string login;
+        private string L { get { return login ?? (login = fx.Login()); } }
+
+        /// <summary>The model with every text member it leaves null set to "", as a client sends it.</summary>
+        private static T M<T>(T o)
+        {
+            foreach (var p in typeof(T).GetProperties())
+                if (p.PropertyType == typeof(string) && p.GetValue(o) == null)
+                    p.SetValue(o, "");
+            return o;
+        }
+
+        /// <summary>Rows packed as the client sends them, each column typed by its first value.</summary>
+        private static byte[] Typed(string[] names, params object[][] rows)
+        {
+            DataTable t = new DataTable("rows");
+            for (int i = 0; i < names.Length; i++)
+                t.Columns.Add(names[i], rows[0][i].GetType());
+            foreach (object[] r in rows)
+                t.Rows.Add(r);
+            return ServiceFixture.Pack(t);
+        }
+
+        private void Ex(params string[] sqls)
+        {
+            foreach (string s in sqls)
+                fx.Exec(s.Replace("~", k));
+        }
+
+        private int Id(string sql)
+        {
+            return Convert.ToInt32(Scalar(sql.Replace("~", k)));
+        }
+
+        /// <summary>Asserts the rows (those matching filter, the columns cols) as values joined by | and rows by ;.</summary>
+        private void Is(string expected, DataTable t, string filter = null, string cols = null)
+        {
+            string[] c = cols == null ? t.Columns.Cast<DataColumn>().Select(x => x.ColumnName).ToArray() : cols.Split(',');
+            Assert.Equal(expected.Replace("~", k), string.Join(";", t.Select(filter == null ? null : filter.Replace("~", k)).Select(r => string.Join("|", c.Select(n =>
+                r[n] is bool ? ((bool)r[n] ? "1" : "0") : r[n] is DateTime ? ((DateTime)r[n]).ToString("yyyy-MM-dd") : Convert.ToString(r[n], System.Globalization.CultureInfo.InvariantCulture))))));
+        }
+
+        private void Is(string expected, string sql)
+        {
+            Is(expected, fx.Query(sql.Replace("~", k)));
+        }
+
+        private void Edit(string form, object model, byte[] second = null)
+        {
+            fx.Call(Svc, "EditRecno", "pUserLoginId", L, "tFrmName", form, "tZipByte1", model == null ? null : model as byte[] ?? Pack(model), "tZipByte2", second, "tRetByte", null);
+        }
+
+        private void Del(string form, params string[] filter)
+        {
+            fx.Call(Svc, "DeleteRecno", "pUserLoginId", L, "tFrmName", form, "tFilterArray", filter.Select(f => f.Replace("~", k)).ToArray());
+        }
+
+        private DataTable Dl(string form, params string[] filter)
+        {
+            return ServiceFixture.Unpack(fx.Call(Svc, "DownLoadFilter", "pUserLoginId", L, "tFrmName", form, "tFilterArray", filter.Select(f => f.Replace("~", k)).ToArray()));
+        }
+
+        /// <summary>Rows every walk shares: a brand with its series and product, and two company trees
+        /// (agent A~, province P~, city C~, retailer R~, shop R~SH; and the direct D~, Q~, W~, E~, E~01).</summary>
+        private void Seed()
+        {
+            Ex("insert into brand(brand_id, brand_name, showorder, ifshow) values ('B~', 'Brand~', '1', 1)",
+                "insert into brandseries(series_id, series_name, brand_id, brand_name) values ('S~', 'Series~', 'B~', 'Brand~')",
+                "insert into product(product_id, product_name, brand_id, brand_name, prodseries_name, prodkind_name, modelm, colors, sizes, price, productyear, glasspflood, materialgroup, mirrorboxid) values ('P~', 'Name~', 'B~', 'Brand~', 'Series~', 'Kind~', 'M1', 'C1', '52', 99, '2024', '光学架', '眼镜盒', '')",
+                "insert into SParaDictionary(paraId, parament, paratype) values ('K~', 'Kind~', '商品类别')");
+            foreach (string[] c in new[] { new[] { "A~", "代理商", "", "" }, new[] { "P~", "区域", "", "A~" }, new[] { "C~", "区域", "", "P~" }, new[] { "R~", "零售商", "", "C~" }, new[] { "R~SH", "分销店", "", "R~" },
+                new[] { "D~", "代理商", "直营", "" }, new[] { "Q~", "区域", "直营", "D~" }, new[] { "W~", "区域", "直营", "Q~" }, new[] { "E~", "零售商", "直营", "W~" }, new[] { "E~01", "分销店", "直营", "E~" } })
+                Ex("insert into company(company_id, company_na, compkind, busikind, area_id, suser_id, company_h, mothercompany_id, accountdate, uprecndate, beat_id, beat_name, sale_id, brand_name, shoptype, companyclass, coperadeBrand_name, storeLevel, salstatus) select '"
+                    + string.Join("', '", c[0], "Name" + c[0], c[1], c[2], c[0][0] == 'P' || c[0][0] == 'Q' ? "0000" : "", c[2] == "" ? "A~" : "D~")
+                    + "', isnull(max(company_no), 0), 'M~', '2024-01-02', '2024-01-03', 'BT~', 'Beat~', 'U~', 'Brand~', 'Mall', 'K1', 'Brand~', 'A', 1 from company where company_id='" + c[3] + "'");
         }
 
         [Fact]
@@ -50,6 +130,88 @@ namespace Tests
             Assert.Equal(stockId, Convert.ToInt32(stock.Rows[0]["recid"]));
             Assert.Equal("Road 1", stock.Rows[0]["addr"]);
             Assert.Equal(0, Convert.ToInt32(stock.Rows[0]["ifcalculate"]));
+        }
+
+        [Fact]
+        public void AddRecnoWritesEachFormsRows()
+        {
+            string u = k;
+            Ex("insert into brand(brand_id, brand_name) values ('B~', 'Brand~')", "insert into peigdno(peigoodlno) values ('G~')");
+            byte[] areas = Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no" }, new object[] { "P" + u, "Prov", "0000", 0, -1 }, new object[] { "C" + u, "City", "", -1, -2 });
+            int agent = Add(L, "FRMONECOMPANY", M(new OneCompany { company_id = "A" + u, company_na = "Agent" + u, accountdate = "2024-01-02", brand_name = "Brand" + u + "[90]", mailingname = "SF", registercapital = 5, Collect = true }), areas);
+            Is("2|2024-01-02|SF|1|5|90|1", "select (select count(*) from company where suser_id='A~' and compkind='区域'), accountdate, Mailingname, Collect, registercapital, (select disc from initialdisc where company_id='A~'), (select cumkind from initialdisc where company_id='A~') from company where company_no=" + agent);
+            int city = Id("select company_no from company where company_id='C~'");
+            int shop = Add(L, "FRMTWOCOMPANY", M(new TwoCompany { company_id = "R" + u, company_na = "Retail" + u, accountdate = "2024-01-02", company_h = city, suser_id = "A" + u, askno = 3, salstatus = true, shopType1 = "T1", mEmail = "m@x" }));
+            Is("零售商|" + city + "|3|1|T1|m@x|000001;分销店|" + shop + "|3|1||m@x|000001", "select compkind, company_h, askno, salstatus, shoptype1, MEmail, serialnumber from company where company_id in ('R~', 'R~SH') order by company_no");
+            int branch = Add(L, "FRMTWOCOMPSHOP", M(new TwoBranch { company_id = "R" + u + "01", company_na = "Branch", company_h = shop, whetheroffice = true, shoparea = 12.5m, shop_type = "Mall" }));
+            Is("分销店|1|12.5|Mall", "select compkind, whetheroffice, shoparea, shoptype from company where company_no=" + branch);
+            int direct = Add(L, "FRMBUSINESS", M(new BusiNess { company_id = "D" + u, company_na = "Direct" + u, accountdate = "2024-01-02", registercapital = 7 }), Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no" }, new object[] { "Q" + u, "Prov", "0000", 0, -1 }));
+            Is("直营|7|直营|Q~", "select a.busikind, a.registercapital, b.busikind as k, b.company_id from company as a join company as b on b.company_h=a.company_no where a.company_no=" + direct);
+            int dshop = Add(L, "FRMBUSISHOP", M(new BusiShop { company_id = "E" + u, company_na = "DShop" + u, accountdate = "2024-01-02", company_h = city, payer = "Payer", company_class = "K1", brand_name = "Brand" + u + "[80]", isMergePrint = true, blacklist = true }));
+            Is("Payer|K1|1|1|80|2|分销店", "select payer, companyclass, isMergePrint, blacklist, (select disc from initialdisc where company_id='E~'), (select cumkind from initialdisc where company_id='E~'), (select compkind from company where company_id='E~SH') from company where company_no=" + dshop);
+            int dbranch = Add(L, "FRMBUSIBRANCH", M(new BusiBranch { company_id = "E" + u + "01", company_na = "DBranch", company_h = dshop, coperadeBrand_name = "Brand" + u, store_level = "A", salstatus = true, enableEmailSend = true }));
+            Is("直营|Brand~|A|1|1", "select busikind, coperadeBrand_name, storeLevel, salstatus, EnableEmailSend from company where company_no=" + dbranch);
+
+            Add(L, "FRMPARA", ServiceFixture.Rows(new[] { "parament", "paratype" }, new object[] { "Para", "T" + u }, new object[] { "Parb", "T" + u }));
+            Is("AUTO0001|Para;AUTO0002|Parb", "select paraId, parament from sparadictionary where paratype='T~' order by paraId");
+            int limit = Add(L, "FRMAREARETURNLIMIT", new CommonData { Field1 = "Area", Field2 = "AC" + u, Int_field1 = 4, Int_field2 = 2 });
+            Is("AC~|4|2", "select areaCode, peiNum, overProtectionNum from AreaReturnLimit where recid=" + limit);
+            int kind = Add(L, "FRMPRODKIND", new ProdKind { prodkind_id = "K" + u, prodkind_name = "Kind" + u });
+            Is("K~|Kind~", "select paraId, parament from SParaDictionary where paratype='商品类别' and recid=" + kind);
+            int series = Add(L, "FRMPRODSERIES", new ProdSeries { series_id = "S" + u, series_name = "Series" + u, brand_id = "B" + u, brand_name = "Brand" + u });
+            Is("S~|Series~", "select series_id, series_name from brandseries where recid=" + series);
+            int product = Add(L, "FRMPRODUCT", M(new Product { product_id = "P" + u, brand_id = "B" + u, brand_name = "Brand" + u, englishname = "Eng", sizes = "52", costprice = 30, price = 99, pJTongHe3 = true, designproting = "D1", profitproting = "F1", productType1 = "T1" }));
+            Is("Eng|52|30|99|0|0|1|D1|F1|T1|0", "select englishname, sizes, costprice, price, PJTongHe, PJTongHe2, PJTongHe3, designrt, profitrt, ProductType1, iislock from product where recid=" + product);
+
+            Add(L, "FRMCOMPANYSTANDPRICEEDIT", ServiceFixture.Rows(new[] { "onecompany_id", "product_id", "price", "cumkind" }, new object[] { "A" + u, "P" + u, 88, "1" }, new object[] { "A" + u, "P2" + u, 77, "1" }));
+            Is("P~|88;P2~|77", "select product_id, price from tnomalset where onecompany_id='A~' and cumkind='1' order by recid");
+            int pact = Add(L, "FRMCOMPANYPACTDISC", M(new ContractDisc { contractid = "H" + u, contractname = "Pact", contractkind = "正价", effstartdate = "2024-01-01", effenddate = "2024-12-31", company_id = "A" + u, cumkind = "1", brandname = "Brand" + u, contractstart = "2024-01", contractend = "2024-12" }),
+                ServiceFixture.Rows(new[] { "brand_name", "prodseries_name", "product_id", "contractkind", "pricedisc" }, new object[] { "Brand" + u, "Series" + u, "", "正价", 85 }));
+            Is("Pact|2024-12-31|85", "select contractname, effenddate, (select pricedisc from contractbrandseries where contractid='H~') from contractdisc where recid=" + pact);
+            Assert.Contains("还未失效", Assert.Throws<SoapFault>(() => Add(L, "FRMCOMPANYPACTDISC", M(new ContractDisc { contractid = "I" + u, effstartdate = "2024-06-01", company_id = "A" + u, brandname = "Brand" + u }), ServiceFixture.Rows(new[] { "brand_name" }))).Message);
+            int promo = Add(L, "FRMCOMPANYPROMODISC", M(new PromoDisc { promoid = "M" + u, promoname = "Promo", effstartdate = "2024-01-01", effenddate = "2024-03-31" }),
+                ServiceFixture.Rows(new[] { "kindno", "brand_name", "prodseries_name", "product_id", "pricedisc", "city_id", "city_name", "company_id", "city_no", "belonecompany_id" },
+                    new object[] { 1, "Brand" + u, "Series" + u, "P" + u, 70, "", "", "", 0, "" }, new object[] { 2, "", "", "", 0, "C" + u, "City", "R" + u, city, "A" + u }));
+            Is("Promo|P~|70|R~|" + city, "select promoname, b.product_id, b.pricedisc, c.company_id, c.city_no from promodisc as a join promobrandseries as b on a.promoid=b.promoid join promoareacompany as c on a.promoid=c.promoid where a.recid=" + promo);
+
+            int area = Add(L, "FRMAREA", new DownArea { area_id = "AR" + u, area_name = "Area" });
+            Is("AR~", "select area_id from area where area_no=" + area);
+            Add(L, "FRMCREDITMANAGE", new CommonData { Field1 = "A" + u, Field2 = "否", Field3 = "1000", Field4 = "Agent" });
+            Add(L, "FRMCREDITMANAGEBATCH", new CommonData { Field3 = "A" + u, Field2 = "update creditManage set creditStanding=2000 where consumer='A" + u + "'" });
+            Is("Agent|否|2000", "select consumerName, isLock, creditStanding from creditManage where consumer='A~'");
+            int supplier = Add(L, "FRMSUPPLIER", M(new DownSupplier { supplier_id = "V" + u, supplier_na = "Supp" }));
+            Is("V~|Supp", "select supplier_id, supplier_na from supplier where recid=" + supplier);
+            int storage = Add(L, "FRMSTORAGEINSOPEN", M(new AccountOpenStorage { company_id = "A" + u, brand_id = "B" + u, brand_name = "Brand" + u, syear = "2024", stype = "期初", sqty = 5, sprice = 50 }));
+            Is("A~|5|50", "select company_id, sqty, sprice from AccountOpenStorage where recid=" + storage);
+            int bill = Add(L, "FRMVATBILLINAOPEN", new AccountOpenBill { peigoodlno = "G" + u, bankCertificate = "BC1" });
+            Is("G~|BC1", "select peigoodlno, BankCertificate from AccountOpenBill where recid=" + bill);
+            int gather = Add(L, "FRMGATHERINGINAOPEN", new AccountOpenGetherRecord { company_id = "A" + u, getherDate = new DateTime(2024, 3, 1), getherprice = "300" });
+            Is("A~|2024-03-01|300", "select company_id, getherDate, getherprice from AccountOpenGetherRecord where recid=" + gather);
+            int express = Add(L, "FRMEXPRESSCOMPANY", new DownExpresscompany { expressname = "X" + u, expresstel = "1", expressman = "Man" });
+            Is("X~|Man", "select expressname, expressman from expresscompany where recid=" + express);
+            int deli = Add(L, "FRMDELIPERSON", new DownDeliperson { company_id = "R" + u, deliperson = "Li", linktel = "2", deliaddr = "Road" });
+            Is("R~|Li", "select company_id, deliperson from delivery where recid=" + deli);
+
+            Add(L, "FRMCUSTCHANGEBEAT", ServiceFixture.Rows(new[] { "suser_id", "provice_id", "provice_name", "area_id", "area_name", "belarea_name", "company_h", "company_no" }, new object[] { "D" + u, "Q" + u, "Prov", "", "", "East", city, shop }));
+            Is("D~|Q~|" + city + ";D~|Q~|" + shop, "select suser_id, provice_id, company_h from company where company_id in ('R~', 'R~SH') order by company_no");
+            Add(L, "FRMCONTROCTDISCOUNT", M(new ContractDisc { company_id = "A" + u, contractid = "H" + u }), ServiceFixture.Rows(new[] { "brand", "frame_type", "account_type", "payment_term", "rebate_index", "rebate_amount", "return_rate", "special_clause", "discount", "remark" }, new object[] { "Brand" + u, "光学架", "月结", "30", "1", "100", "5", "", "85", "r" }));
+            Is("A~|月结|85", "select customer_id, account_type, discount from ContractDiscount where contract_id='H~'");
+            int credit = Add(L, "FRMCREDITBASICALLOCIT", new CommonData { Field1 = "Brand" + u, Field2 = "专卖", Field3 = "A", Field4 = "120.5", Field5 = "10" });
+            Is("Brand~|10|120.5", "select CooperativeBrand, StandardShowNum, AverUnitPrice from CreditBasicAllocat where recid=" + credit);
+            int commission = Add(L, "FRMCOMMISSIONSET", M(new CommissionSet { startdate = "2024-01-01", enddate = "2024-12-31", brand = "B" + u, salesNo = "U" + u, salesType = "T", saleSbalance = 2.5m }));
+            Is("U~|2.5", "select salesID, saleSbalance from commissionSet where recid=" + commission);
+
+            string[] up = { "company_id", "company_na", "company_name", "tel", "mobile", "link", "corpaddr", "beat_name", "beat_id", "sale_name", "sale_id", "cumtype", "intercondition", "deliverypriority", "salstatus", "MobileSend", "searchkeywords", "EmailSend", "EmailSend1", "provice_name", "provice_id", "area_name", "area_id", "belarea_name", "company_h" };
+            Add(L, "FRMCOMPANYDATAUP1", null, ServiceFixture.Rows(up, up.Select(c => c == "company_id" ? "F" + u : c == "salstatus" ? "正常销售" : c == "company_h" ? (object)city : c).ToArray()));
+            Is("零售商|1|" + city + ";分销店|1|" + Id("select company_no from company where company_id='F~'"), "select compkind, salstatus, company_h from company where company_id like 'F~%' order by company_no");
+            string[] up0 = { "company_id", "company_na", "Latentcompany_id", "latentcompany_name", "sale_name", "intercondition", "cumspec", "representative", "registercapital", "registeraddr", "depositbank", "invoicekind", "dutyparagraph", "tel", "fax", "link", "job", "mobile", "MobileSend", "EnableMobileSend", "EmailSend", "EnableEmailSend", "EnableEmailSend1", "EmailSend1", "deliverypriority", "searchkeywords", "storesnub", "cumtype", "kacum", "ifwinning", "salesgrade", "brand_name", "corpaddr", "memo1", "company_h", "provice_name", "area_name", "beat_name", "evaluate", "creditLevel", "CompanyType", "empLast", "DeliveryFormat", "DeliveryPrintFormat", "ReturnFormat", "companyclass", "sale_id" };
+            Add(L, "FRMCOMPANYDATAUP", null, ServiceFixture.Rows(up0, up0.Select(c => c == "company_id" ? "H" + u : c == "registercapital" || c == "storesnub" || c == "company_h" ? (object)city : c.StartsWith("Enable") || c == "ifwinning" ? "是" : c).ToArray()));
+            Is("零售商|直营|" + city + "|1|Latentcompany_id", "select compkind, busikind, storesnub, EnableMobileSend, latentcompany_id from company where company_id='H~'");
+            Add(L, "FRMCOMPANYDATACHILDUP", new CommonData { Field1 = Convert.ToString(shop) }, ServiceFixture.Rows(new[] { "company_id", "company_na", "tel", "link", "job", "mobile", "beat_name", "provice_name", "area_name" }, new object[] { "J" + u, "Child", "", "", "", "", "", "", "" }));
+            Is("分销店|0|" + shop, "select compkind, whetheroffice, company_h from company where company_id='J~SH'");
+            string[] all = { "company_id", "company_na", "whetheroffice", "district", "tel", "link", "job", "mobile", "shoparea", "salesmoney", "salesgrade", "mktgrade", "otherbrand", "cooperation", "lightbrand", "vmchance", "shoplocation", "thefloor", "brand_name", "brandbar", "brandadvert", "corpaddr", "beat_name", "provice_name", "area_name", "company_h" };
+            Add(L, "FRMCOMPANYDATACHILDALLUP", null, ServiceFixture.Rows(all, all.Select(c => c == "company_id" ? "J" + u + "SH" : c == "whetheroffice" ? "是" : c == "shoparea" || c == "salesmoney" || c == "company_h" ? (object)shop : c).ToArray(), all.Select(c => c == "company_id" ? "K" + u : c == "whetheroffice" ? "否" : c == "shoparea" || c == "salesmoney" || c == "company_h" ? (object)shop : c).ToArray()));
+            Is("J~SH|1|" + shop + ";K~|0|" + shop, "select company_id, whetheroffice, shoparea from company where company_id in ('J~SH', 'K~') order by company_no");
         }
 
         [Fact]
@@ -214,7 +376,7 @@ namespace Tests
         public void BaseDownLoadFilter20SeeksCompaniesAndCustomerCredit()
         {
             string login = fx.Login(), u = ServiceFixture.Key("", 8);
-            fx.Exec("insert into V_companylist4(company_id, company_na, compkind) values ('C" + u + "', 'Company " + u + "', '代理商')");
+            fx.Exec("insert into company(company_id, company_na, compkind) values ('C" + u + "', 'Company " + u + "', '代理商')");
             DataTable companies = ServiceFixture.Unzip(fx.Call(Svc, "BaseDownLoadFilter20", "pUserLoginId", login, "tFormName", "FrmCompanyInfoSeek", "tCondition", ServiceFixture.Seek("company_id", "=", "C" + u))).Tables["temp"];
             Assert.Equal("Company " + u, companies.Rows.Cast<DataRow>().Single()["company_na"]);
 
