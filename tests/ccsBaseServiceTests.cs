@@ -264,6 +264,100 @@ namespace Tests
         }
 
         [Fact]
+        public void EditRecnoUpdatesEachFormsRows()
+        {
+            string u = k;
+            Seed();
+            int agent = Id("select company_no from company where company_id='A~'"), city = Id("select company_no from company where company_id='C~'");
+            Edit("FRMBRANCHINPUT", null, ServiceFixture.Rows(new[] { "company_id", "branch_id", "branch_name", "tel", "link", "corpaddr" }, new object[] { "D" + u, "D" + u + "B", "Branch", "1", "Li", "Road" }));
+            Is("D~000|NameD~|1|Beat~;D~B|Branch|0|Beat~", "select company_id, company_na, whetheroffice, beat_name from company where company_id like 'D~_%' and compkind='分销店' order by company_id");
+            Edit("FRMONECOMPANY", M(new OneCompany { company_id = "A" + u, company_no = agent, company_na = "Agent", accountdate = "2024-02-01", mailingname = "EMS", brand_name = "Brand" + u + "[95]" }),
+                Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no", "recnstatus", "select_log" }, new object[] { "N" + u, "New", "0000", agent, -1, 1, true }));
+            Is("Agent|2024-02-01|EMS|95|" + agent, "select company_na, accountdate, Mailingname, (select disc from initialdisc where company_id='A~'), (select company_h from company where company_id='N~') from company where company_id='A~'");
+            Edit("FRMTWOCOMPANY", M(new TwoCompany { company_id = "R" + u, company_na = "Retail", company_h = city, askno = 4, salstatus = false, shopType1 = "T2" }));
+            Is("Retail|4|0|T2", "select company_na, askno, salstatus, shoptype1 from company where company_id='R~'");
+            Edit("FRMTWOCOMPSHOP", M(new TwoBranch { company_id = "R" + u + "SH", company_na = "Shop", shoparea = 20, shop_type = "Street" }));
+            Is("Shop|20|Street", "select company_na, shoparea, shoptype from company where company_id='R~SH'");
+            Edit("FRMBUSINESS", M(new BusiNess { company_id = "D" + u, company_na = "Direct", accountdate = "2024-02-01", registercapital = 9 }), Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no", "recnstatus", "select_log" }, new object[] { "", "", "0000", 0, 0, 0, false }));
+            Is("Direct|9", "select company_na, registercapital from company where company_id='D~'");
+            Edit("FRMBUSISHOP", M(new BusiShop { company_id = "E" + u, company_na = "DShop", payer = "Payer", sale_id = "U2", beat_id = "BT2", brand_name = "Brand" + u + "[70]" }));
+            Is("E~|Payer|U2|BT2|70;E~01||U2|BT2|", "select company_id, payer, sale_id, suser_id, (select disc from initialdisc as d where d.company_id=company.company_id) from company where company_id like 'E~%' order by company_id");
+            Edit("FRMBUSIBRANCH", M(new BusiBranch { company_id = "E" + u + "01", company_na = "DBranch", coperadeBrand_name = "X", store_level = "B", salstatus = true }));
+            Is("DBranch|X|B|1", "select company_na, coperadeBrand_name, storeLevel, salstatus from company where company_id='E~01'");
+
+            Ex("insert into AreaReturnLimit(areaCode, areaName) values ('AC~', 'Area')", "insert into mategrp(mategrp_id, mategrp_name) values ('G~', 'Grp~')", "update product set materialgroup='Grp~' where product_id='P~'");
+            Edit("FRMAREARETURNLIMIT", new CommonData { Field2 = "AC" + u, Int_field1 = 6, Int_field3 = 3 });
+            Is("6|3", "select peiNum, overProtectionNum from AreaReturnLimit where areaCode='AC~'");
+            Edit("FRMMATEGRP", new MateGrp { mategrp_id = "G" + u, mategrp_name = "Grp2" + u });
+            Is("Grp2~|Grp2~", "select mategrp_name, (select materialgroup from product where product_id='P~') from mategrp where mategrp_id='G~'");
+            Edit("FRMPRODKIND", new ProdKind { prodkind_id = "K" + u, prodkind_name = "Kind2" + u });
+            Is("Kind2~|Kind2~", "select parament, (select prodkind_name from product where product_id='P~') from SParaDictionary where paraId='K~'");
+            Ex("insert into contractdisc(contractid, company_id, brandname, effstartdate, effenddate) values ('H~', 'A~', 'Brand~', '2024-01-01', '2024-12-31')",
+                "insert into contractbrandseries(contractid, brand_name, prodseries_name, pricedisc) values ('H~', 'Brand~', 'Series~', 80)",
+                "insert into promodisc(promoid, promoname) values ('M~', 'Promo')", "insert into promobrandseries(promoid, brand_name, prodseries_name) values ('M~', 'Brand~', 'Series~')");
+            Edit("FRMPRODSERIES", new ProdSeries { recid = Id("select recid from brandseries where series_id='S~'"), series_id = "S" + u, series_name = "Series2", brand_id = "B" + u, brand_name = "Brand" + u });
+            Is("Series2|Series2|Series2|Series2", "select series_name, (select prodseries_name from product where product_id='P~'), (select prodseries_name from contractbrandseries where contractid='H~'), (select prodseries_name from promobrandseries where promoid='M~') from brandseries where series_id='S~'");
+            Edit("FRMPRODUCT", M(new Product { product_id = "P" + u, product_name = "Name2", englishname = "Eng2", costprice = 40, iislock = true, pJTongHe3 = true, BabyTitle = "Baby" }));
+            Is("Name2|Eng2|40|1|1|Baby", "select product_name, englishname, costprice, iislock, PJTongHe3, BabyTitle from product where product_id='P~'");
+            Edit("FRMCOMPANYPACTDISC", M(new ContractDisc { recid = Id("select recid from contractdisc where contractid='H~'").ToString(), contractid = "H" + u, contractname = "Pact2", company_id = "A" + u, brandname = "Brand" + u, effstartdate = "2025-01-01", effenddate = "2025-12-31" }),
+                ServiceFixture.Rows(new[] { "brand_name", "prodseries_name", "product_id", "contractkind", "pricedisc" }, new object[] { "Brand" + u, "Series2", "P" + u, "正价", 75 }));
+            Is("Pact2|2025-01-01|P~|75", "select contractname, effstartdate, product_id, pricedisc from contractdisc as a join contractbrandseries as b on a.contractid=b.contractid where a.contractid='H~'");
+            Edit("FRMCONTROCTDISCOUNT", M(new ContractDisc { contractid = "H" + u, company_id = "A" + u, brandname = "Brand" + u }), ServiceFixture.Rows(new[] { "brand", "frame_type", "account_type", "payment_term", "rebate_index", "rebate_amount", "return_rate", "special_clause", "discount", "remark" }, new object[] { "Brand" + u, "", "月结", "", "", "", "", "", "90", "" }));
+            Is("A~|月结|90", "select customer_id, account_type, discount from ContractDiscount where contract_id='H~'");
+            Edit("FRMCOMPANYPROMODISC", M(new PromoDisc { promoid = "M" + u, promoname = "Promo2", effstartdate = "2024-01-01", effenddate = "2024-02-01" }), ServiceFixture.Rows(new[] { "kindno", "brand_name", "prodseries_name", "product_id", "pricedisc", "city_id", "city_name", "company_id", "city_no", "belonecompany_id" },
+                new object[] { 1, "Brand" + u, "", "P" + u, 60, "", "", "", 0, "" }, new object[] { 2, "", "", "", 0, "C" + u, "City", "R" + u, city, "A" + u }));
+            Is("Promo2|P~|60|R~", "select promoname, b.product_id, b.pricedisc, c.company_id from promodisc as a join promobrandseries as b on a.promoid=b.promoid join promoareacompany as c on a.promoid=c.promoid where a.promoid='M~'");
+
+            Ex("insert into area(area_id, area_name, area_h) values ('AR~', 'Area', 0)", "insert into creditManage(consumer, isLock, creditStanding) values ('A~', '否', 1)", "insert into supplier(supplier_id, supplier_na) values ('V~', 'Supp')",
+                "insert into expresscompany(expressname) values ('X~')", "insert into expressprice(expressname) values ('X~')", "insert into delivery(company_id, deliperson) values ('R~', 'Li')",
+                "insert into AccountOpenStorage(stype, syear, company_id, brand_id, sqty, sprice) values ('期初', '2024', 'A~', 'B~', 1, 10)", "insert into AccountOpenBill(peigoodlno, BankCertificate) values ('G~', 'BC1')",
+                "insert into AccountOpenGetherRecord(company_id, getherprice) values ('A~', 1)", "insert into CreditBasicAllocat(CooperativeBrand, StoreKind, StoreLevel, StandardShowNum, AverUnitPrice) values ('Brand~', '专卖', 'A', 10, 100)",
+                "insert into commissionSet(salesID, saleSbalance) values ('U~', 1)");
+            Edit("FRMAREA", new DownArea { area_no = Id("select area_no from area where area_id='AR~'"), area_id = "AR" + u, area_name = "Area2" });
+            Is("Area2", "select area_name from area where area_id='AR~'");
+            Edit("FRMCREDITMANAGE", new CommonData { Field1 = "A" + u, Field2 = "是", Field3 = "500" });
+            Is("是|500", "select isLock, creditStanding from creditManage where consumer='A~'");
+            Edit("FRMSUPPLIER", M(new DownSupplier { recid = Id("select recid from supplier where supplier_id='V~'"), supplier_na = "Supp2", link = "Wang" }));
+            Is("Supp2|Wang", "select supplier_na, link from supplier where supplier_id='V~'");
+            Edit("FRMEXPRESSCOMPANY", new DownExpresscompany { recid = Id("select recid from expresscompany where expressname='X~'"), expressname = "Y" + u, expresstel = "2", expressman = "Man" });
+            Is("Y~|Man|1", "select expressname, expressman, (select count(*) from expressprice where expressname='Y~') from expresscompany where expressname='Y~'");
+            Edit("FRMDELIPERSON", new DownDeliperson { recid = Id("select recid from delivery where company_id='R~'"), company_id = "R" + u, deliperson = "Zhao", linktel = "3", deliaddr = "Street" });
+            Is("Zhao|Street", "select deliperson, deliaddr from delivery where company_id='R~'");
+            Edit("FRMSTORAGEINSOPEN", M(new AccountOpenStorage { stype = "期初", company_id = "A" + u, brand_id = "B" + u, sqty = 8, sprice = 80 }));
+            Is("8|80", "select sqty, sprice from AccountOpenStorage where company_id='A~'");
+            Edit("FRMVATBILLINAOPEN", new AccountOpenBill { peigoodlno = "G" + u, bankCertificate = "BC2" });
+            Is("BC2", "select BankCertificate from AccountOpenBill where peigoodlno='G~'");
+            Edit("FRMGATHERINGINAOPEN", new AccountOpenGetherRecord { recid = Id("select recid from AccountOpenGetherRecord where company_id='A~'"), company_id = "AB-T" + u, getherDate = new DateTime(2024, 4, 1), getherprice = "400" });
+            Is("2024-04-01|400", "select getherDate, getherprice from AccountOpenGetherRecord where company_id='AB-T~'");
+            Edit("FRMCREDITBASICALLOCIT", new CommonData { Field1 = "Brand" + u, Field2 = "专卖", Field3 = "B", Field4 = "150", Field5 = "12", Field6 = Id("select recid from CreditBasicAllocat where CooperativeBrand='Brand~'").ToString() });
+            Is("B|12|150", "select StoreLevel, StandardShowNum, AverUnitPrice from CreditBasicAllocat where CooperativeBrand='Brand~'");
+            Edit("FRMCOMMISSIONSET", M(new CommissionSet { recid = Id("select recid from commissionSet where salesID='U~'"), startdate = "2024-01-01", enddate = "2024-06-30", brand = "B" + u, salesNo = "U" + u, saleSbalance = 3 }));
+            Is("2024-06-30|B~|3", "select enddate, brand, saleSbalance from commissionSet where salesID='U~'");
+
+            Ex("insert into PriceConfig(KA, compkind, brand_id, glasspflood, year) values ('KA', '批发', 'Brand~', '光学架', '2024')");
+            Edit("FRMPRICECONFIG", new CommonData(), ServiceFixture.Rows(new[] { "KA", "compkind", "brand_id", "glasspflood", "year", "price" }, new object[] { "KA", "批发", "Brand" + u, "光学架", "2024", "120" }));
+            Is("120", "select price from PriceConfig where brand_id='Brand~'");
+            string[] pay = { "Year", "Month", "NO", "Name", "Amount" };
+            Edit("FRMSALARY_UPLOAD", new CommonData(), ServiceFixture.Rows(pay, new object[] { "2024", "5", "N" + u, "Li", "3000" }));
+            Edit("FRMSALARY_UPLOAD", new CommonData(), ServiceFixture.Rows(pay, new object[] { "2024", "5", "N" + u, "Li", "3100" }));
+            Is("3100|已导入", "select Amount, (select content1 from Logs where TypeNo='Salary' and content5='N~') from Salary where NO='N~'");
+            Edit("FRMCOMMISION_UPLOAD", new CommonData(), ServiceFixture.Rows(pay, new object[] { "2024", "5", "N" + u, "Li", "200" }));
+            Is("200|已导入记录：1条", "select Amount, (select content2 from Logs where TypeNo='Salary' and content5='N~') from Commision where NO='N~'");
+            Edit("FRMSALARY_SEND", new CommonData { Field1 = "One" }, ServiceFixture.Rows(new[] { "content3", "content4", "content5" }, new object[] { "2024", "5", "N" + u }));
+            Is("1", "select Tigger1 from Logs where TypeNo='Salary' and content5='N~'");
+
+            Edit("FRMPRODUCTPDUPDATE", null, ServiceFixture.Rows(new[] { "product_id", "productPrice", "glassesBox", "publishYM", "seriesName" }, new object[] { "P" + u, "130", "BOX1", "2025", "" }));
+            Is("130|BOX1|2025", "select price, mirrorboxid, productyear from product where product_id='P~'");
+            Edit("FRMPRODUCTTYPE1UPDATE", new CommonData { Field1 = "tester" }, ServiceFixture.Rows(new[] { "productID", "productType1" }, new object[] { "P" + u, "T9" }));
+            Is("T9|tester|T9", "select ProductType1, (select creator from productType1History where productID='P~'), (select productTyp1 from productType1History where productID='P~') from product where product_id='P~'");
+            Edit("FRMPRODUCTPD", null, ServiceFixture.Rows(new[] { "product_id", "producttype", "designrt", "profitrt" }, new object[] { "P" + u, "新品", "", "30%" }));
+            Is("新品|30%", "select producttype, profitrt from product where product_id='P~'");
+            string[] up0 = { "company_id", "company_na", "Latentcompany_id", "latentcompany_name", "sale_name", "intercondition", "cumspec", "representative", "registercapital", "registeraddr", "depositbank", "invoicekind", "dutyparagraph", "tel", "fax", "link", "job", "mobile", "MobileSend", "EnableMobileSend", "EmailSend", "EnableEmailSend", "EnableEmailSend1", "EmailSend1", "deliverypriority", "searchkeywords", "storesnub", "cumtype", "kacum", "ifwinning", "salesgrade", "brand_name", "corpaddr", "memo1", "company_h", "provice_name", "area_name", "beat_name", "evaluate", "creditLevel", "CompanyType", "empLast", "DeliveryFormat", "DeliveryPrintFormat", "ReturnFormat", "companyclass", "sale_id" };
+            Edit("FRMCOMPANYDATAUP", null, ServiceFixture.Rows(up0, up0.Select(c => c == "company_id" ? "E" + u : c == "registercapital" || c == "storesnub" || c == "company_h" ? (object)city : c == "EnableMobileSend" ? "是" : c).ToArray()));
+            Is("company_na|" + city + "|1|0|companyclass", "select company_na, storesnub, EnableMobileSend, EnableEmailSend, companyclass from company where company_id='E~'");
+        }
+
+        [Fact]
         public void EditRecnoRefusesATakenBrandNameAndAnswersFalseForUnknownForms()
         {
             string login = fx.Login(), u = ServiceFixture.Key("", 8);
