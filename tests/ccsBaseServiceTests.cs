@@ -36,7 +36,7 @@ namespace Tests
         }
 
         // The walks below key their rows with k: "~" in their SQL and expected answers stands for it.
-        private readonly string k = ServiceFixture.Key("", 6);
+        private readonly string k = ServiceFixture.Key("", 6).ToUpper();
         private string login;
         private string L { get { return login ?? (login = fx.Login()); } }
 
@@ -71,11 +71,11 @@ namespace Tests
             return Convert.ToInt32(Scalar(sql.Replace("~", k)));
         }
 
-        /// <summary>Asserts the rows (those matching filter, the columns cols) as values joined by | and rows by ;.</summary>
-        private void Is(string expected, DataTable t, string filter = null, string cols = null)
+        /// <summary>Asserts the rows (those matching filter, the columns cols, sorted by the first) as values joined by | and rows by ;.</summary>
+        private void Is(string expected, DataTable t, string filter = null, string cols = null, string label = "")
         {
             string[] c = cols == null ? t.Columns.Cast<DataColumn>().Select(x => x.ColumnName).ToArray() : cols.Split(',');
-            Assert.Equal(expected.Replace("~", k), string.Join(";", t.Select(filter == null ? null : filter.Replace("~", k)).Select(r => string.Join("|", c.Select(n =>
+            Assert.Equal(expected.Replace("~", k), label + string.Join(";", t.Select(filter == null ? null : filter.Replace("~", k), cols == null ? null : c[0]).Select(r => string.Join("|", c.Select(n =>
                 r[n] is bool ? ((bool)r[n] ? "1" : "0") : r[n] is DateTime ? ((DateTime)r[n]).ToString("yyyy-MM-dd") : Convert.ToString(r[n], System.Globalization.CultureInfo.InvariantCulture))))));
         }
 
@@ -111,7 +111,7 @@ namespace Tests
                 new[] { "D~", "代理商", "直营", "" }, new[] { "Q~", "区域", "直营", "D~" }, new[] { "W~", "区域", "直营", "Q~" }, new[] { "E~", "零售商", "直营", "W~" }, new[] { "E~01", "分销店", "直营", "E~" } })
                 Ex("insert into company(company_id, company_na, compkind, busikind, area_id, suser_id, company_h, mothercompany_id, accountdate, uprecndate, beat_id, beat_name, sale_id, brand_name, shoptype, companyclass, coperadeBrand_name, storeLevel, salstatus) select '"
                     + string.Join("', '", c[0], "Name" + c[0], c[1], c[2], c[0][0] == 'P' || c[0][0] == 'Q' ? "0000" : "", c[2] == "" ? "A~" : "D~")
-                    + "', isnull(max(company_no), 0), 'M~', '2024-01-02', '2024-01-03', 'BT~', 'Beat~', 'U~', 'Brand~', 'Mall', 'K1', 'Brand~', 'A', 1 from company where company_id='" + c[3] + "'");
+                    + "', isnull(max(company_no), 0), 'M~', '2024-01-02', '2024-01-03', 'BT~', 'Beat~', 'U~', 'Brand~', 'Mall~', 'CK~', 'Brand~', 'A', 1 from company where company_id='" + c[3] + "'");
         }
 
         [Fact]
@@ -386,6 +386,36 @@ namespace Tests
         }
 
         [Fact]
+        public void DeleteRecnoDeletesEachFormsRows()
+        {
+            Seed();
+            Ex("insert into tnomalset(onecompany_id, product_id, cumkind) values ('A~', 'P~', '1')", "insert into tnomalset(onecompany_id, product_id, cumkind) values ('A~', 'P2~', '1')",
+                "insert into contractdisc(contractid, brandname, effstartdate, effenddate) values ('H~', 'Brand~', '2024-01-01', '2024-12-31')", "insert into contractbrandseries(contractid, brand_name) values ('H~', 'Brand~')",
+                "insert into ContractDiscount(contract_id, brand) values ('H~', 'Brand~')", "insert into ContractDiscount(contract_id, brand) values ('I~', 'Brand~')",
+                "insert into promodisc(promoid) values ('M~')", "insert into promobrandseries(promoid) values ('M~')", "insert into promoareacompany(promoid) values ('M~')",
+                "insert into area(area_id) values ('AR~')", "insert into creditManage(consumer) values ('A~')", "insert into supplier(supplier_id) values ('V~')", "insert into expresscompany(expressname) values ('X~')",
+                "insert into delivery(company_id) values ('R~')", "insert into AccountOpenStorage(company_id) values ('A~')", "insert into AccountOpenGetherRecord(company_id) values ('A~')",
+                "insert into CreditBasicAllocat(CooperativeBrand, StoreKind, StoreLevel, StandardShowNum, AverUnitPrice) values ('Brand~', '专卖', 'A', 10, 100.5)", "insert into commissionSet(salesID) values ('U~')");
+            Assert.Contains("零售商资料", Assert.Throws<SoapFault>(() => Del("FRMONECOMPANY", "A~")).Message);
+            foreach (string[] d in new[] { new[] { "FRMTWOCOMPSHOP", "R~SH" }, new[] { "FRMTWOCOMPANY", "R~" }, new[] { "FRMONECOMPANY", "A~" }, new[] { "FRMBUSIBRANCH", "E~01" }, new[] { "FRMBUSISHOP", "E~" }, new[] { "FRMBUSINESS", "D~" },
+                new[] { "FRMPRODUCT", "P~" }, new[] { "FRMPRODKIND", "K~", "Kind~" }, new[] { "FRMPRODSERIES", "S~", "Series~", "Brand~" }, new[] { "FRMCOMPANYSTANDPRICEEDIT", "A~", "P~", "1" }, new[] { "FRMCOMPANYSTANDARDPRICE", "A~", "1" },
+                new[] { "FRMCOMPANYPACTDISC", "H~", "Brand~", "2024-01-01", "2024-12-31" }, new[] { "FRMCOMPANYPROMODISC", "M~" }, new[] { "FRMCREDITMANAGE", "A~" }, new[] { "FRMSUPPLIER", "V~" },
+                new[] { "FRMCREDITBASICALLOCIT", "Brand~", "专卖", "A", "10", "100.5" } })
+                Del(d[0], d.Skip(1).ToArray());
+            Is("0|0|0|0|1|0|0|0|0|0|0", "select (select count(*) from company where company_id like '_~%'), (select count(*) from product where product_id='P~'), (select count(*) from SParaDictionary where paraId='K~'), (select count(*) from brandseries where series_id='S~'), "
+                + "(select count(*) from ContractDiscount where contract_id like '_~'), (select count(*) from tnomalset where onecompany_id='A~'), (select count(*) from contractdisc where contractid='H~') + (select count(*) from contractbrandseries where contractid='H~'), "
+                + "(select count(*) from promodisc where promoid='M~') + (select count(*) from promobrandseries where promoid='M~') + (select count(*) from promoareacompany where promoid='M~'), "
+                + "(select count(*) from creditManage where consumer='A~'), (select count(*) from supplier where supplier_id='V~'), (select count(*) from CreditBasicAllocat where CooperativeBrand='Brand~')");
+            foreach (string t in new[] { "area where area_id='AR~'|FRMAREA|area_no", "expresscompany where expressname='X~'|FRMEXPRESSCOMPANY", "delivery where company_id='R~'|FRMDELIPERSON", "AccountOpenStorage where company_id='A~'|FRMSTORAGEINSOPEN",
+                "AccountOpenGetherRecord where company_id='A~'|FRMGATHERINGINAOPEN", "ContractDiscount where contract_id='I~'|FRMCONSTRACTDELETE", "commissionSet where salesID='U~'|FRMCOMMISSIONSET" })
+            {
+                string[] p = t.Split('|');
+                Del(p[1], Id("select " + (p.Length > 2 ? p[2] : "recid") + " from " + p[0]).ToString());
+                Is("0", "select count(*) from " + p[0]);
+            }
+        }
+
+        [Fact]
         public void DeleteRecnoRefusesRowsInUseAndUnknownForms()
         {
             string login = fx.Login(), u = ServiceFixture.Key("", 8);
@@ -409,6 +439,54 @@ namespace Tests
 
             SoapFault unknown = Assert.Throws<SoapFault>(() => fx.Call(Svc, "DeleteRecno", "pUserLoginId", login, "tFrmName", "FRMNOSUCHFORM", "tFilterArray", new[] { "x" }));
             Assert.Contains("FRMNOSUCHFORM不存在", unknown.Message);
+        }
+
+        [Fact]
+        public void DownLoadFilterListsEachFormsRows()
+        {
+            Seed();
+            Ex("insert into suser(suser_id, suser_name, showtree, remark, parentna, suser_pass, sex, upstatus) values ('U~', 'Sales~', '0', '总公司', '业务', 'pw', '男', 1)", "insert into rights(suser_id, FunCode) values ('U~', 'F~')",
+                "insert into FunctionList(FunCode, FunNameChs) values ('F~', 'Fun~')", "insert into area(area_id, area_name, area_h) values ('AR~', 'Area~', 0)", "insert into area(area_id, area_name, area_h) select 'AS~', 'Sub~', area_no from area where area_id='AR~'",
+                "insert into AreaReturnLimit(areaCode, peiNum) values ('AC~', 4)", "insert into mategrp(mategrp_id, mategrp_name) values ('G~', 'Grp~')", "insert into productType1History(productID, creator, productTyp1) values ('P~', 'tester', 'T1')",
+                "insert into ProductPicture(FileName) values ('P~')", "insert into product(product_id, product_name, brand_name, prodseries_name, materialgroup) values ('P2~', 'Name2~', 'Brand~', 'Series~', '面架成品')",
+                "insert into tnomalset(onecompany_id, product_id, price, cumkind, saleway) values ('A~', 'P~', 88, '1', '买断')", "insert into tgeneralset(onecompany_id, product_id, saleway, price) values ('A~', 'P~', '买断', 77)",
+                "insert into tspectset(twocompany_id, product_id, saleway, price) values ('R~', 'P2~', '代销', 66)", "insert into initialdisc(company_id, brand_name, disc, cumkind) values ('A~', 'Brand~', 90, '1')",
+                "insert into contractdisc(contractid, contractname, company_id, brandname) values ('H~', 'Pact~', 'A~', 'Brand~')", "insert into contractbrandseries(contractid, brand_name, prodseries_name, pricedisc) values ('H~', 'Brand~', 'Series~', 85)",
+                "insert into ContractDiscount(customer_id, contract_id, brand, account_type, discount) values ('A~', 'H~', 'Brand~', '月结', '85')", "insert into promodisc(promoid, promoname) values ('M~', 'Promo~')",
+                "insert into promobrandseries(promoid, product_id, pricedisc) values ('M~', 'P~', 70)", "insert into promoareacompany(promoid, city_id, company_id) values ('M~', 'C~', 'R~')",
+                "insert into supplier(supplier_id, supplier_na) values ('V~', 'Supp~')", "insert into stock(stock_id, stock_name) values ('S~', 'Stock~')", "insert into expresscompany(expressname, expressman) values ('X~', 'Man')",
+                "insert into delivery(company_id, deliperson) values ('R~', 'Li')", "insert into twocompany(twocompany_id, twocompany_name, corpaddr) values ('T~', 'Two~', 'Addr~')",
+                "insert into CreditBasicAllocat(CooperativeBrand, StoreLevel, StandardShowNum, AverUnitPrice) values ('Brand~', 'A', 10, 100)", "update company set provice_name='Prov~', area_name='City~' where company_id='E~'");
+            const string co = "company_id like '%~%'";
+            // form ^ filter (#X: company_no of X) ^ which rows ^ which columns ^ their values
+            foreach (string e in new[] { "FRMRIGHTS^U~,Fun~^^FunCode^F~", "FRMONECOMPANYSON^#P~^^company_id^R~", "FRMCREDITMANAGEADD_CUS^^" + co + "^company_id^A~;E~", "FRMCREDITCOMPANYKEY^R~^^company_id,salstatus^R~|1",
+                "FRMCREDITCOMPANY^R~^^company_id,coperadeBrand_name,storeLevel^R~SH|Brand~|A", "FRMCUMSALE^^suser_id='U~'^suser_name^Sales~", "FRMSUSER^^suser_id='U~'^suser_name^Sales~", "FRMAREA^^area_id='AR~'^area_name^Area~",
+                "FRMUSER^^suser_id='U~'^suser_pass,sex,upstatus^pw|男|1", "FRMPARA^商品类别^paraId='K~'^parament^Kind~", "FRMTWOCOMPANYAREA^AR~,Area~^^area_id^AR~;AS~", "FRMBRANCHSALEAREA^^" + co + "^company_id^D~",
+                "FRMBRANCHSALEAREASUB^^company_na='NameQ~'^company_na^NameQ~", "FRMONECOMPANY^^" + co + "^company_id,Mailingname,compkind^A~||代理商;C~||区域;P~||区域", "FRMTWOCOMPANY^总公司,^" + co + "^company_id,askno^A~|0;C~|0;P~|0;R~|0",
+                "FRMTWOCOMPSHOP^#R~^^company_id,shoptype^R~SH|Mall~", "FRMRECEIVEONECOMPANY^^" + co + "^company_id^A~", "FRMDELIPERSON^^company_id='R~'^deliperson^Li", "FRMBUSINESS^^" + co + "^company_id,registercapital^D~|0;Q~|0;W~|0",
+                "FRMBUSISHOP^总公司,^" + co + "^company_id,companyclass^D~|CK~;E~|CK~;Q~|CK~;W~|CK~", "FRMBUSIBRANCH^#E~^^company_id,storeLevel^E~01|A", "FRMBUSISHOPINFOR^总公司,^" + co + "^company_id^D~;E~;Q~;W~",
+                "FRMAREARETURNLIMIT^^areaCode='AC~'^peiNum^4", "FRMAREARETURNLIMITAREA^^beat_id='BT~'^beat_name^Beat~", "FRMMATEGRP^^mategrp_id='G~'^mategrp_name^Grp~", "FRMSHOPTYPE^^shoptype='Mall~'^shoptype^Mall~",
+                "FRMPRODSERIES^^series_id='S~'^series_name^Series~", "FRMPRODUCTTYPE1HISQUERYFORID^P~^^creator,productTyp1^tester|T1", "FRMPRODUCT^全部,Brand~,全部,未维护,未维护,否,2024,光学架^^product_id,sizes,PJTongHe^P~|52|0",
+                "FRMALLPRODUCT^^product_id='P2~'^product_id^P2~", "FRMPRODUCT_PICTURE^P~^^FileName^P~", "FRMBASEAGENT^,^" + co + "^company_id^A~", "FRMCOMPANYSTANDPRICEEDIT^A~^^product_id,price,cumkind^P~|88|1",
+                "FRMSELLPRODSELECT^A~,1^^product_id^P2~", "FRMCOMPANYPACTDISC^全部,^contractid='H~'^company_na,contractname^NameA~|Pact~", "FRMCOMPANYPACTDISCEDIT^H~,Brand~^^prodseries_name,pricedisc^Series~|85",
+                "FRMCOMPANYPACTDISCALL^^contractid='H~'^company_na,prodseries_name^NameA~|Series~", "FRMPACTBRANDSERIES^A~,Brand~^^brand_name,prodseries_name^Brand~|Series~", "FRMPACTPRODSELECT^^product_id='P~'^product_name,sizes^Name~|52",
+                "FRMCOMPANYPROMODISC^INIT^promoid='M~'^promoname^Promo~", "FRMPROMOBRANDSERIES^M~^^product_id,pricedisc^P~|70", "FRMPROMOAREACOMPANY^M~^^company_id,company_na^R~|NameR~",
+                "FRMBRANDSERIES^^brand_name='Brand~'^prodseries_name^Series~", "FRMPROMOPRODSELECT^^product_id='P2~'^product_name^Name2~", "FRMCOMPANYPROMODISCIMPORT1^^promoid='M~'^product_id^P~",
+                "FRMCOMPANYPROMODISCIMPORT2^^promoid='M~'^city_id,company_na^C~|NameR~", "FRMSUPPLIER^^supplier_id='V~'^supplier_na^Supp~", "FRMSTOCK^^stock_id='S~'^stock_name^Stock~", "FRMEXPRESSCOMPANY^^expressname='X~'^expressman^Man",
+                "FRMPRODCOSTPRICE^2024,全部,Brand~,全部,全部^^product_id,costprice^P~|0", "SELLPRODSPECT^A~,Name~,R~^^product_id,saleway,price^P~|买断|77", "FRMSELLPRODNORMALSET^A~^^product_id,saleway^P~|买断",
+                "FRMONECOMPANYSALEPRICESET^A~^^product_id,price^P~|77", "FRMSELLPRODSPECTSET^R~^^product_id,saleway,price^P2~|代销|66", "FRMBUSISHOPDELI^R~^^deliperson^Li",
+                "FRMBSELLNORMALSET^A~,Name2~^product_name='Name2~'^product_name,saleway^Name2~|代销", "BSELLPRODSPECT^A~,Name~,R~^^product_name,saleway^Name~|买断", "FRMBSELLPRODSPECTSET^R~^^product_name,price^Name2~|66",
+                "FRMMOTHERTWOCOMPANY^" + Id("select recid from twocompany where twocompany_id='T~'") + "^^twocompany_id^T~", "FRMTWOCOMPANYIDENTCODE^T~^^twocompany_name,corpaddr^Two~|Addr~", "FRMTWOCOMPANYID^R~^^mothercompany_id^M~",
+                "MOTHERIDAREA^M~,NameC~^^company_na^NameC~;NameW~", "FRMSONCOMPANYINFOR^M~^^company_id,company_na,provice,city^E~|NameD~|NameQ~|NameW~;R~|NameA~|NameP~|NameC~", "FRMCUSTCHANGEBEAT^总公司,^" + co + "^company_id,movemark^D~|0;E~|0;Q~|0;W~|0",
+                "FRMAGENTSALEAREA^^beat_id='D~'^beat_name^NameD~", "FRMCONTROCTDISCOUNT^H~,Brand~^^account_type,discount^月结|85", "FRMCONTROCTDISCOUNT1^A~,Brand~^^account_type^月结",
+                "FRMCREDITBASICALLOCIT^^CooperativeBrand='Brand~'^StoreLevel,StandardShowNum,AverUnitPrice^A|10|100", "FRMPRODUCTGLASSPFLOOD^P~^^glasspflood^光学架", "FRMNEWBRANDSERIES^Brand~^^series_name^Series~",
+                "FRMTWOCOMPANYCLASS^^companyclass='CK~'^companyclass^CK~", "DAWNLOADTABLE^^company_id='D~'^Subid,mid^Q~|W~", "FRMDOWNLOADCOMPANYDH^Beat~,Prov~,City~,E~^^company_no^" + Id("select company_no from company where company_id='E~'"),
+                "FRMPRODUCTOFCASE^^product_id='P~'^product_id^P~", "FRMPRODUCTOFPEIJIAN^^product_id='P2~'^product_id^P2~" })
+            {
+                string[] p = e.Split('^');
+                Is(p[0] + " " + p[4], Dl(p[0], p[1].Split(',').Select(a => a.StartsWith("#") ? Id("select company_no from company where company_id='" + a.Substring(1) + "'").ToString() : a).ToArray()), p[2] == "" ? null : p[2], p[3], p[0] + " ");
+            }
+            Assert.Contains("该店名已被其他实名制占用", Assert.Throws<SoapFault>(() => Dl("MOTHERNAMEADDR", "Two~", "")).Message);
         }
 
         [Fact]
