@@ -265,7 +265,7 @@ namespace priteTor
                         }
                         else
                         {
-                            arrCompkind = new string[] { "'" + tSeekCondition.Condlist[0].Value.Replace("'", "''") + "'" };
+                            arrCompkind = new string[] { "'" + tSeekCondition.Condlist[1].Value.Replace("'", "''") + "'" };
                         }
                         if (tSeekCondition.Condlist[2].Value == "" || tSeekCondition.Condlist[2].Value == "'全部'" || tSeekCondition.Condlist[2].Value == "全部")
                         {
@@ -286,7 +286,7 @@ namespace priteTor
                         }
                         else
                         {
-                            arrBrand_id = tSeekCondition.Condlist[1].Value.Split(',');
+                            arrBrand_id = tSeekCondition.Condlist[2].Value.Split(',');
                         }
                         if (tSeekCondition.Condlist[3].Value == "" || tSeekCondition.Condlist[3].Value == "'全部'" || tSeekCondition.Condlist[3].Value == "全部")
                         {
@@ -294,7 +294,7 @@ namespace priteTor
                         }
                         else
                         {
-                            arrGlass = new string[] { "'" + tSeekCondition.Condlist[2].Value.Replace("'", "''") + "'" };
+                            arrGlass = new string[] { "'" + tSeekCondition.Condlist[3].Value.Replace("'", "''") + "'" };
                         }
                         for (int i = 0; i < arrKA.Length; i++)
                         {

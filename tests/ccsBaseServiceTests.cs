@@ -514,6 +514,19 @@ namespace Tests
         }
 
         [Fact]
+        public void DownLoadFilter20ListsPromotionsContractsPricesAndPriceConfig()
+        {
+            Seed();
+            Ex("insert into tnomalset(onecompany_id, product_id, cumkind) values ('A~', 'P~', '1')", "insert into contractdisc(contractid, contractname, company_id, brandname, effstartdate, effenddate) values ('H~', 'Pact', 'A~', 'Brand~', '2024-01-01', '2099-12-31')",
+                "insert into promodisc(promoid, promoname) values ('M~', 'Promo')", "insert into promoareacompany(promoid, city_id, company_id) values ('M~', 'C~', 'R~')");
+            Func<string, byte[], DataTable> dl = (form, seek) => ServiceFixture.Unzip(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", L, "tFrmName", form, "tFilter", seek)).Tables[form];
+            Is("M~|Promo", dl("FRMCOMPANYPROMODISC", ServiceFixture.Seek("company_id", "in", "'R" + k + "'")), null, "promoid,promoname");
+            Is("H~|Pact|0|2099-12-31", dl("FRMCOMPANYPACTDISC", ServiceFixture.Seek("company_id", "in", "'A" + k + "'", "opstatus", "=", "生效")), null, "contractid,contractname,company_C,effenddate");
+            Is("A~|NameA~|1", dl("FRMCOMPANYSTANDARDPRICE", ServiceFixture.Seek("company_id", "in", "'A" + k + "'")), null, "company_id,company_na,cumkind");
+            Is("|批发|Brand~|光学架|2024;KA|批发|Brand~|光学架|2024", dl("FRMPRICECONFIG", ServiceFixture.Seek("year", "=", "2024", "compkind", "=", "批发", "brand_id", "in", "'Brand" + k + "'", "glasspflood", "=", "光学架")), null, "KA,compkind,brand_id,glasspflood,year");
+        }
+
+        [Fact]
         public void DownLoadFilter20FiltersSalaryLogsAndCommissionSettings()
         {
             string login = fx.Login(), u = ServiceFixture.Key("", 8);
