@@ -69,8 +69,8 @@ create table product (
     colordescrip nvarchar(100) null,
     materialgroup nvarchar(50) null,
     webaddr nvarchar(200) null,
-    englishname nvarchar(100) null,
     sizes nvarchar(50) null,
+    englishname nvarchar(100) null,
     costprice decimal(18,2) not null default 0,
     prodstyles nvarchar(50) null,
     units nvarchar(20) null,
@@ -141,6 +141,7 @@ create table company (
     RedEnvelope bit not null default 0,
     RedPoint int not null default 0,
     provice_name nvarchar(50) null,
+    Mailingname nvarchar(50) null,
     provice_id varchar(20) null,
     accountdate datetime null,
     intercondition nvarchar(50) null,
@@ -170,7 +171,6 @@ create table company (
     memo1 nvarchar(200) null,
     beat_id varchar(20) null,
     Collect bit null,
-    Mailingname nvarchar(50) null,
     IisSelfPackage bit null,
     latentcompany_id varchar(20) null,
     latentcompany_name nvarchar(100) null,
@@ -1096,6 +1096,30 @@ create table commissionSet (
     salesID varchar(20) null,
     saleSbalance decimal(18,2) null
 );
+create table CreditBasicAllocat (
+    recid int identity(1,1) primary key,
+    CooperativeBrand nvarchar(50) null,
+    StoreKind nvarchar(20) null,
+    StoreLevel nvarchar(20) null,
+    AverUnitPrice decimal(18,2) default 0,
+    StandardShowNum int default 0
+);
+-- every company the program wrote, for the company seek (BaseDownLoadFilter20 FrmCompanyInfoSeek)
+create view V_companylist4 as
+select company_id, company_na, compkind, sale_name, area_name from company;
+create table PriceConfig (
+    recid int identity(1,1) primary key,
+    KA varchar(10) null,
+    compkind nvarchar(20) null,
+    brand_id nvarchar(50) null,
+    glasspflood nvarchar(50) null,
+    year varchar(10) null,
+    price decimal(18,2) null
+);
+create table ProductPicture (
+    FileName nvarchar(200) null,
+    Document varbinary(max) null
+);
 create table AreaReturnLimit (
     recid int identity(1,1) primary key,
     areaCode varchar(20) null,
@@ -1131,14 +1155,6 @@ create table ContractDiscount (
     discount nvarchar(50) null,
     remark nvarchar(200) null
 );
-create table CreditBasicAllocat (
-    recid int identity(1,1) primary key,
-    CooperativeBrand nvarchar(50) null,
-    StoreKind nvarchar(20) null,
-    StoreLevel nvarchar(20) null,
-    StandardShowNum int null,
-    AverUnitPrice decimal(18,2) null
-);
 create table expresscompany (
     recid int identity(1,1) primary key,
     expressname nvarchar(50) null,
@@ -1148,20 +1164,6 @@ create table expresscompany (
 create table expressprice (
     recid int identity(1,1) primary key,
     expressname nvarchar(50) null
-);
-create table PriceConfig (
-    recid int identity(1,1) primary key,
-    KA varchar(10) null,
-    compkind nvarchar(20) null,
-    brand_id nvarchar(50) null,
-    glasspflood nvarchar(50) null,
-    year varchar(10) null,
-    price decimal(18,2) null
-);
-create table ProductPicture (
-    recid int identity(1,1) primary key,
-    FileName nvarchar(200) null,
-    Document varbinary(max) null
 );
 create table productType1History (
     recid int identity(1,1) primary key,
@@ -1232,8 +1234,6 @@ create table Commision (
     Name nvarchar(50) null,
     Amount decimal(18,2) null
 );
-create view V_companylist4 as
-select company_id, company_na, compkind, sale_name, area_name from company;
 
 -- ccsStorageService
 

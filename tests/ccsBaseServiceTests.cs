@@ -35,6 +35,12 @@ namespace Tests
             return t.Rows.Count == 0 ? null : t.Rows[0][0];
         }
 
+        // the sheets some forms take: company data, contract terms, promotion lines, regions
+        private static readonly string[] UpCols = { "company_id", "company_na", "Latentcompany_id", "latentcompany_name", "sale_name", "intercondition", "cumspec", "representative", "registercapital", "registeraddr", "depositbank", "invoicekind", "dutyparagraph", "tel", "fax", "link", "job", "mobile", "MobileSend", "EnableMobileSend", "EmailSend", "EnableEmailSend", "EnableEmailSend1", "EmailSend1", "deliverypriority", "searchkeywords", "storesnub", "cumtype", "kacum", "ifwinning", "salesgrade", "brand_name", "corpaddr", "memo1", "company_h", "provice_name", "area_name", "beat_name", "evaluate", "creditLevel", "CompanyType", "empLast", "DeliveryFormat", "DeliveryPrintFormat", "ReturnFormat", "companyclass", "sale_id" };
+        private static readonly string[] DiscountCols = { "brand", "frame_type", "account_type", "payment_term", "rebate_index", "rebate_amount", "return_rate", "special_clause", "discount", "remark" };
+        private static readonly string[] PromoCols = { "kindno", "brand_name", "prodseries_name", "product_id", "pricedisc", "city_id", "city_name", "company_id", "city_no", "belonecompany_id" };
+        private static readonly string[] AreaCols = { "company_id", "company_na", "area_id", "company_h", "company_no" };
+
         // The walks below key their rows with k: "~" in their SQL and expected answers stands for it.
         private readonly string k = ServiceFixture.Key("", 6).ToUpper();
         private string login;
@@ -137,7 +143,7 @@ namespace Tests
         {
             string u = k;
             Ex("insert into brand(brand_id, brand_name) values ('B~', 'Brand~')", "insert into peigdno(peigoodlno) values ('G~')");
-            byte[] areas = Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no" }, new object[] { "P" + u, "Prov", "0000", 0, -1 }, new object[] { "C" + u, "City", "", -1, -2 });
+            byte[] areas = Typed(AreaCols, new object[] { "P" + u, "Prov", "0000", 0, -1 }, new object[] { "C" + u, "City", "", -1, -2 });
             int agent = Add(L, "FRMONECOMPANY", M(new OneCompany { company_id = "A" + u, company_na = "Agent" + u, accountdate = "2024-01-02", brand_name = "Brand" + u + "[90]", mailingname = "SF", registercapital = 5, Collect = true }), areas);
             Is("2|2024-01-02|SF|1|5|90|1", "select (select count(*) from company where suser_id='A~' and compkind='区域'), accountdate, Mailingname, Collect, registercapital, (select disc from initialdisc where company_id='A~'), (select cumkind from initialdisc where company_id='A~') from company where company_no=" + agent);
             int city = Id("select company_no from company where company_id='C~'");
@@ -145,7 +151,7 @@ namespace Tests
             Is("零售商|" + city + "|3|1|T1|m@x|000001;分销店|" + shop + "|3|1||m@x|000001", "select compkind, company_h, askno, salstatus, shoptype1, MEmail, serialnumber from company where company_id in ('R~', 'R~SH') order by company_no");
             int branch = Add(L, "FRMTWOCOMPSHOP", M(new TwoBranch { company_id = "R" + u + "01", company_na = "Branch", company_h = shop, whetheroffice = true, shoparea = 12.5m, shop_type = "Mall" }));
             Is("分销店|1|12.5|Mall", "select compkind, whetheroffice, shoparea, shoptype from company where company_no=" + branch);
-            int direct = Add(L, "FRMBUSINESS", M(new BusiNess { company_id = "D" + u, company_na = "Direct" + u, accountdate = "2024-01-02", registercapital = 7 }), Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no" }, new object[] { "Q" + u, "Prov", "0000", 0, -1 }));
+            int direct = Add(L, "FRMBUSINESS", M(new BusiNess { company_id = "D" + u, company_na = "Direct" + u, accountdate = "2024-01-02", registercapital = 7 }), Typed(AreaCols, new object[] { "Q" + u, "Prov", "0000", 0, -1 }));
             Is("直营|7|直营|Q~", "select a.busikind, a.registercapital, b.busikind as k, b.company_id from company as a join company as b on b.company_h=a.company_no where a.company_no=" + direct);
             int dshop = Add(L, "FRMBUSISHOP", M(new BusiShop { company_id = "E" + u, company_na = "DShop" + u, accountdate = "2024-01-02", company_h = city, payer = "Payer", company_class = "K1", brand_name = "Brand" + u + "[80]", isMergePrint = true, blacklist = true }));
             Is("Payer|K1|1|1|80|2|分销店", "select payer, companyclass, isMergePrint, blacklist, (select disc from initialdisc where company_id='E~'), (select cumkind from initialdisc where company_id='E~'), (select compkind from company where company_id='E~SH') from company where company_no=" + dshop);
@@ -170,7 +176,7 @@ namespace Tests
             Is("Pact|2024-12-31|85", "select contractname, effenddate, (select pricedisc from contractbrandseries where contractid='H~') from contractdisc where recid=" + pact);
             Assert.Contains("还未失效", Assert.Throws<SoapFault>(() => Add(L, "FRMCOMPANYPACTDISC", M(new ContractDisc { contractid = "I" + u, effstartdate = "2024-06-01", company_id = "A" + u, brandname = "Brand" + u }), ServiceFixture.Rows(new[] { "brand_name" }))).Message);
             int promo = Add(L, "FRMCOMPANYPROMODISC", M(new PromoDisc { promoid = "M" + u, promoname = "Promo", effstartdate = "2024-01-01", effenddate = "2024-03-31" }),
-                ServiceFixture.Rows(new[] { "kindno", "brand_name", "prodseries_name", "product_id", "pricedisc", "city_id", "city_name", "company_id", "city_no", "belonecompany_id" },
+                ServiceFixture.Rows(PromoCols,
                     new object[] { 1, "Brand" + u, "Series" + u, "P" + u, 70, "", "", "", 0, "" }, new object[] { 2, "", "", "", 0, "C" + u, "City", "R" + u, city, "A" + u }));
             Is("Promo|P~|70|R~|" + city, "select promoname, b.product_id, b.pricedisc, c.company_id, c.city_no from promodisc as a join promobrandseries as b on a.promoid=b.promoid join promoareacompany as c on a.promoid=c.promoid where a.recid=" + promo);
 
@@ -194,7 +200,7 @@ namespace Tests
 
             Add(L, "FRMCUSTCHANGEBEAT", ServiceFixture.Rows(new[] { "suser_id", "provice_id", "provice_name", "area_id", "area_name", "belarea_name", "company_h", "company_no" }, new object[] { "D" + u, "Q" + u, "Prov", "", "", "East", city, shop }));
             Is("D~|Q~|" + city + ";D~|Q~|" + shop, "select suser_id, provice_id, company_h from company where company_id in ('R~', 'R~SH') order by company_no");
-            Add(L, "FRMCONTROCTDISCOUNT", M(new ContractDisc { company_id = "A" + u, contractid = "H" + u }), ServiceFixture.Rows(new[] { "brand", "frame_type", "account_type", "payment_term", "rebate_index", "rebate_amount", "return_rate", "special_clause", "discount", "remark" }, new object[] { "Brand" + u, "光学架", "月结", "30", "1", "100", "5", "", "85", "r" }));
+            Add(L, "FRMCONTROCTDISCOUNT", M(new ContractDisc { company_id = "A" + u, contractid = "H" + u }), ServiceFixture.Rows(DiscountCols, new object[] { "Brand" + u, "光学架", "月结", "30", "1", "100", "5", "", "85", "r" }));
             Is("A~|月结|85", "select customer_id, account_type, discount from ContractDiscount where contract_id='H~'");
             int credit = Add(L, "FRMCREDITBASICALLOCIT", new CommonData { Field1 = "Brand" + u, Field2 = "专卖", Field3 = "A", Field4 = "120.5", Field5 = "10" });
             Is("Brand~|10|120.5", "select CooperativeBrand, StandardShowNum, AverUnitPrice from CreditBasicAllocat where recid=" + credit);
@@ -204,8 +210,7 @@ namespace Tests
             string[] up = { "company_id", "company_na", "company_name", "tel", "mobile", "link", "corpaddr", "beat_name", "beat_id", "sale_name", "sale_id", "cumtype", "intercondition", "deliverypriority", "salstatus", "MobileSend", "searchkeywords", "EmailSend", "EmailSend1", "provice_name", "provice_id", "area_name", "area_id", "belarea_name", "company_h" };
             Add(L, "FRMCOMPANYDATAUP1", null, ServiceFixture.Rows(up, up.Select(c => c == "company_id" ? "F" + u : c == "salstatus" ? "正常销售" : c == "company_h" ? (object)city : c).ToArray()));
             Is("零售商|1|" + city + ";分销店|1|" + Id("select company_no from company where company_id='F~'"), "select compkind, salstatus, company_h from company where company_id like 'F~%' order by company_no");
-            string[] up0 = { "company_id", "company_na", "Latentcompany_id", "latentcompany_name", "sale_name", "intercondition", "cumspec", "representative", "registercapital", "registeraddr", "depositbank", "invoicekind", "dutyparagraph", "tel", "fax", "link", "job", "mobile", "MobileSend", "EnableMobileSend", "EmailSend", "EnableEmailSend", "EnableEmailSend1", "EmailSend1", "deliverypriority", "searchkeywords", "storesnub", "cumtype", "kacum", "ifwinning", "salesgrade", "brand_name", "corpaddr", "memo1", "company_h", "provice_name", "area_name", "beat_name", "evaluate", "creditLevel", "CompanyType", "empLast", "DeliveryFormat", "DeliveryPrintFormat", "ReturnFormat", "companyclass", "sale_id" };
-            Add(L, "FRMCOMPANYDATAUP", null, ServiceFixture.Rows(up0, up0.Select(c => c == "company_id" ? "H" + u : c == "registercapital" || c == "storesnub" || c == "company_h" ? (object)city : c.StartsWith("Enable") || c == "ifwinning" ? "是" : c).ToArray()));
+            Add(L, "FRMCOMPANYDATAUP", null, ServiceFixture.Rows(UpCols, UpCols.Select(c => c == "company_id" ? "H" + u : c == "registercapital" || c == "storesnub" || c == "company_h" ? (object)city : c.StartsWith("Enable") || c == "ifwinning" ? "是" : c).ToArray()));
             Is("零售商|直营|" + city + "|1|Latentcompany_id", "select compkind, busikind, storesnub, EnableMobileSend, latentcompany_id from company where company_id='H~'");
             Add(L, "FRMCOMPANYDATACHILDUP", new CommonData { Field1 = Convert.ToString(shop) }, ServiceFixture.Rows(new[] { "company_id", "company_na", "tel", "link", "job", "mobile", "beat_name", "provice_name", "area_name" }, new object[] { "J" + u, "Child", "", "", "", "", "", "", "" }));
             Is("分销店|0|" + shop, "select compkind, whetheroffice, company_h from company where company_id='J~SH'");
@@ -274,13 +279,13 @@ namespace Tests
             Edit("FRMONECOMPANY", M(new OneCompany { company_id = "A" + u, company_no = agent, company_na = "Agent", accountdate = "2024-02-01", mailingname = "EMS", brand_name = "Brand" + u + "[95]" }),
                 Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no", "recnstatus", "select_log" }, new object[] { "N" + u, "New", "0000", agent, -1, 1, true }));
             Is("Agent|2024-02-01|EMS|95|" + agent, "select company_na, accountdate, Mailingname, (select disc from initialdisc where company_id='A~'), (select company_h from company where company_id='N~') from company where company_id='A~'");
-            Edit("FRMTWOCOMPANY", M(new TwoCompany { company_id = "R" + u, company_na = "Retail", company_h = city, askno = 4, salstatus = false, shopType1 = "T2" }));
+            Edit("FRMTWOCOMPANY", M(new TwoCompany { company_id = "R" + u, company_na = "Retail", accountdate = "2024-02-01", company_h = city, askno = 4, salstatus = false, shopType1 = "T2" }));
             Is("Retail|4|0|T2", "select company_na, askno, salstatus, shoptype1 from company where company_id='R~'");
             Edit("FRMTWOCOMPSHOP", M(new TwoBranch { company_id = "R" + u + "SH", company_na = "Shop", shoparea = 20, shop_type = "Street" }));
             Is("Shop|20|Street", "select company_na, shoparea, shoptype from company where company_id='R~SH'");
             Edit("FRMBUSINESS", M(new BusiNess { company_id = "D" + u, company_na = "Direct", accountdate = "2024-02-01", registercapital = 9 }), Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no", "recnstatus", "select_log" }, new object[] { "", "", "0000", 0, 0, 0, false }));
             Is("Direct|9", "select company_na, registercapital from company where company_id='D~'");
-            Edit("FRMBUSISHOP", M(new BusiShop { company_id = "E" + u, company_na = "DShop", payer = "Payer", sale_id = "U2", beat_id = "BT2", brand_name = "Brand" + u + "[70]" }));
+            Edit("FRMBUSISHOP", M(new BusiShop { company_id = "E" + u, company_na = "DShop", accountdate = "2024-02-01", payer = "Payer", sale_id = "U2", beat_id = "BT2", brand_name = "Brand" + u + "[70]" }));
             Is("E~|Payer|U2|BT2|70;E~01||U2|BT2|", "select company_id, payer, sale_id, suser_id, (select disc from initialdisc as d where d.company_id=company.company_id) from company where company_id like 'E~%' order by company_id");
             Edit("FRMBUSIBRANCH", M(new BusiBranch { company_id = "E" + u + "01", company_na = "DBranch", coperadeBrand_name = "X", store_level = "B", salstatus = true }));
             Is("DBranch|X|B|1", "select company_na, coperadeBrand_name, storeLevel, salstatus from company where company_id='E~01'");
@@ -302,9 +307,9 @@ namespace Tests
             Edit("FRMCOMPANYPACTDISC", M(new ContractDisc { recid = Id("select recid from contractdisc where contractid='H~'").ToString(), contractid = "H" + u, contractname = "Pact2", company_id = "A" + u, brandname = "Brand" + u, effstartdate = "2025-01-01", effenddate = "2025-12-31" }),
                 ServiceFixture.Rows(new[] { "brand_name", "prodseries_name", "product_id", "contractkind", "pricedisc" }, new object[] { "Brand" + u, "Series2", "P" + u, "正价", 75 }));
             Is("Pact2|2025-01-01|P~|75", "select contractname, effstartdate, product_id, pricedisc from contractdisc as a join contractbrandseries as b on a.contractid=b.contractid where a.contractid='H~'");
-            Edit("FRMCONTROCTDISCOUNT", M(new ContractDisc { contractid = "H" + u, company_id = "A" + u, brandname = "Brand" + u }), ServiceFixture.Rows(new[] { "brand", "frame_type", "account_type", "payment_term", "rebate_index", "rebate_amount", "return_rate", "special_clause", "discount", "remark" }, new object[] { "Brand" + u, "", "月结", "", "", "", "", "", "90", "" }));
+            Edit("FRMCONTROCTDISCOUNT", M(new ContractDisc { contractid = "H" + u, company_id = "A" + u, brandname = "Brand" + u }), ServiceFixture.Rows(DiscountCols, new object[] { "Brand" + u, "", "月结", "", "", "", "", "", "90", "" }));
             Is("A~|月结|90", "select customer_id, account_type, discount from ContractDiscount where contract_id='H~'");
-            Edit("FRMCOMPANYPROMODISC", M(new PromoDisc { promoid = "M" + u, promoname = "Promo2", effstartdate = "2024-01-01", effenddate = "2024-02-01" }), ServiceFixture.Rows(new[] { "kindno", "brand_name", "prodseries_name", "product_id", "pricedisc", "city_id", "city_name", "company_id", "city_no", "belonecompany_id" },
+            Edit("FRMCOMPANYPROMODISC", M(new PromoDisc { promoid = "M" + u, promoname = "Promo2", effstartdate = "2024-01-01", effenddate = "2024-02-01" }), ServiceFixture.Rows(PromoCols,
                 new object[] { 1, "Brand" + u, "", "P" + u, 60, "", "", "", 0, "" }, new object[] { 2, "", "", "", 0, "C" + u, "City", "R" + u, city, "A" + u }));
             Is("Promo2|P~|60|R~", "select promoname, b.product_id, b.pricedisc, c.company_id from promodisc as a join promobrandseries as b on a.promoid=b.promoid join promoareacompany as c on a.promoid=c.promoid where a.promoid='M~'");
 
@@ -352,8 +357,7 @@ namespace Tests
             Is("T9|tester|T9", "select ProductType1, (select creator from productType1History where productID='P~'), (select productTyp1 from productType1History where productID='P~') from product where product_id='P~'");
             Edit("FRMPRODUCTPD", null, ServiceFixture.Rows(new[] { "product_id", "producttype", "designrt", "profitrt" }, new object[] { "P" + u, "新品", "", "30%" }));
             Is("新品|30%", "select producttype, profitrt from product where product_id='P~'");
-            string[] up0 = { "company_id", "company_na", "Latentcompany_id", "latentcompany_name", "sale_name", "intercondition", "cumspec", "representative", "registercapital", "registeraddr", "depositbank", "invoicekind", "dutyparagraph", "tel", "fax", "link", "job", "mobile", "MobileSend", "EnableMobileSend", "EmailSend", "EnableEmailSend", "EnableEmailSend1", "EmailSend1", "deliverypriority", "searchkeywords", "storesnub", "cumtype", "kacum", "ifwinning", "salesgrade", "brand_name", "corpaddr", "memo1", "company_h", "provice_name", "area_name", "beat_name", "evaluate", "creditLevel", "CompanyType", "empLast", "DeliveryFormat", "DeliveryPrintFormat", "ReturnFormat", "companyclass", "sale_id" };
-            Edit("FRMCOMPANYDATAUP", null, ServiceFixture.Rows(up0, up0.Select(c => c == "company_id" ? "E" + u : c == "registercapital" || c == "storesnub" || c == "company_h" ? (object)city : c == "EnableMobileSend" ? "是" : c).ToArray()));
+            Edit("FRMCOMPANYDATAUP", null, ServiceFixture.Rows(UpCols, UpCols.Select(c => c == "company_id" ? "E" + u : c == "registercapital" || c == "storesnub" || c == "company_h" ? (object)city : c == "EnableMobileSend" ? "是" : c).ToArray()));
             Is("company_na|" + city + "|1|0|companyclass", "select company_na, storesnub, EnableMobileSend, EnableEmailSend, companyclass from company where company_id='E~'");
         }
 
