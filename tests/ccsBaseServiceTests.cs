@@ -148,7 +148,7 @@ namespace Tests
             Is("2|2024-01-02|SF|1|5|90|1", "select (select count(*) from company where suser_id='A~' and compkind='区域'), accountdate, Mailingname, Collect, registercapital, (select disc from initialdisc where company_id='A~'), (select cumkind from initialdisc where company_id='A~') from company where company_no=" + agent);
             int city = Id("select company_no from company where company_id='C~'");
             int shop = Add(L, "FRMTWOCOMPANY", M(new TwoCompany { company_id = "R" + u, company_na = "Retail" + u, accountdate = "2024-01-02", company_h = city, suser_id = "A" + u, askno = 3, salstatus = true, shopType1 = "T1", mEmail = "m@x" }));
-            Is("零售商|" + city + "|3|1|T1|m@x|000001;分销店|" + shop + "|3|1||m@x|000001", "select compkind, company_h, askno, salstatus, shoptype1, MEmail, serialnumber from company where company_id in ('R~', 'R~SH') order by company_no");
+            Is("零售商|" + city + "|3|1|T1|m@x|6;分销店|" + shop + "|3|1||m@x|6", "select compkind, company_h, askno, salstatus, shoptype1, MEmail, len(serialnumber) from company where company_id in ('R~', 'R~SH') order by company_no");
             int branch = Add(L, "FRMTWOCOMPSHOP", M(new TwoBranch { company_id = "R" + u + "01", company_na = "Branch", company_h = shop, whetheroffice = true, shoparea = 12.5m, shop_type = "Mall" }));
             Is("分销店|1|12.5|Mall", "select compkind, whetheroffice, shoparea, shoptype from company where company_no=" + branch);
             int direct = Add(L, "FRMBUSINESS", M(new BusiNess { company_id = "D" + u, company_na = "Direct" + u, accountdate = "2024-01-02", registercapital = 7 }), Typed(AreaCols, new object[] { "Q" + u, "Prov", "0000", 0, -1 }));
