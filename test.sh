@@ -6,4 +6,4 @@ top=$(cd "$(dirname "$0")" && pwd)
 dotnet build "$top/src/priteTor.csproj" -nologo -v q
 dotnet build "$top/tests/Tests.csproj" -nologo -v q
 export MONO_IOMAP=all
-mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" "$top/tests/bin/Tests.dll" -parallel none "$@"
+mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" "$top/tests/bin/Tests.dll" -parallel none -noappdomain "$@"

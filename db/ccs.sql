@@ -102,7 +102,6 @@ create table product (
     colordescrip nvarchar(100) null,
     materialgroup nvarchar(50) null,
     webaddr nvarchar(200) null,
-    sizes nvarchar(50) null
     sizes nvarchar(50) null,
     englishname nvarchar(100) null,
     costprice decimal(18,2) not null default 0,
@@ -175,7 +174,6 @@ create table company (
     RedEnvelope bit not null default 0,
     RedPoint int not null default 0,
     provice_name nvarchar(50) null,
-    Mailingname nvarchar(50) null
     Mailingname nvarchar(50) null,
     provice_id varchar(20) null,
     accountdate datetime null,
@@ -1244,9 +1242,6 @@ create table CreditBasicAllocat (
     AverUnitPrice decimal(18,2) default 0,
     StandardShowNum int default 0
 );
-create table V_companylist4 (
-    company_id varchar(20) null,
-    company_na nvarchar(100) null,
 -- every company the program wrote, for the company seek (BaseDownLoadFilter20 FrmCompanyInfoSeek)
 create view V_companylist4 as
 select company_id, company_na, compkind, sale_name, area_name from company;
@@ -1376,19 +1371,6 @@ create table Commision (
     NO varchar(20) null,
     Name nvarchar(50) null,
     Amount decimal(18,2) null
-);
-create table PriceConfig (
-    recid int identity(1,1) primary key,
-    KA varchar(10) null,
-    compkind nvarchar(20) null,
-    brand_id nvarchar(50) null,
-    glasspflood nvarchar(50) null,
-    year varchar(10) null,
-    price decimal(18,2) null
-);
-create table ProductPicture (
-    FileName nvarchar(200) null,
-    Document varbinary(max) null
 );
 
 -- ccsStorageService

@@ -33,7 +33,7 @@ namespace Tests
 
         public ServiceFixture()
         {
-            Top = AppDomain.CurrentDomain.BaseDirectory;
+            Top = Path.GetDirectoryName(typeof(ServiceFixture).Assembly.Location);
             while (!File.Exists(Path.Combine(Top, "start.sh")))
                 Top = Path.GetDirectoryName(Top.TrimEnd('/'));
             string tmp = Path.Combine(Path.GetTempPath(), "ccs-tests-" + Guid.NewGuid().ToString("N"));
