@@ -220,6 +220,10 @@ namespace Tests
             Assert.Equal("52,54", Column(list("FRMORDERDETAILREPT", "orderslno", order), "sizes"));
             Assert.Equal("52,54", Column(list("FRMPEIGDDETAILREPT", "peigoodlno", pick), "sizes"));
             Assert.Equal("54", Column(list("FRMRETURNDETAILREPT", "company_id", co), "sizes"));
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            DataTable returns = ServiceFixture.DataSet(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMBACKGOOD",
+                "tFilter", ServiceFixture.Seek("peigooddate", ">=", today, "peigooddate", "<=", today + " 23:59:59", "company_id", "=", co))).Tables[0];
+            Assert.Equal(back + " " + today, Column(returns, "peigoodlno") + " " + Convert.ToDateTime(returns.Rows[0]["BankDate"]).ToString("yyyy-MM-dd"));
             Assert.Equal("160", Column(list("FRMPAIGOOD", "peigoodlno", pick), "sumPrice"));
             Assert.Equal(box, Column(list("FRMPEIGDFINISH", "company_id", co), "peigoodlno"));
             Assert.Equal(string.Join(",", new[] { pick, box }.OrderBy(v => v)), Column(list("FRMPICKGROUP", "company_id", co), "peigoodlno"));

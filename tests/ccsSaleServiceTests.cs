@@ -361,7 +361,7 @@ namespace Tests
             foreach (string mould in new[] { "M1", "M2" })
                 fx.Call(Svc, "LnoAddRecno", "pUserLoginId", login, "tTableName", "FRMSALESMAINTAINDETAIL", "tZipByte2", null, "tZipByte1",
                     Pack(new salesMaintiondetail { Saleslno = sl, MouldNo = mould, OrderType = "o", LastSendDate = "", IsLastDate = true, itemno = mould }));
-            Assert.Equal(2, Download(login, "FRMSALESMAINTAINREPORT", "rep", new[] { "" }).Select("Saleslno='" + sl + "' and Salesqty=1").Length);
+            Assert.Equal(2, Download(login, "FRMSALESMAINTAINREPORT", "rep", new[] { "" }).Select("Saleslno='" + sl + "' and Salesqty=1 and isLastDate='是'").Length);
         }
 
         [Fact]
