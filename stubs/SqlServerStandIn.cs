@@ -3,7 +3,7 @@
 // file <name>.db in the folder that the CCS_DATA_DIR environment variable or the cDataDir setting names,
 // created on first open from the T-SQL schema <name>.sql in CCS_SCHEMA_DIR or the cSchemaDir setting. Each command's T-SQL is rewritten
 // into SQLite (insert/delete without into/from, name = (expr) in a select list, top N, convert, dateadd/datediff/datepart, N'..', dbo.,
-// #temp tables, string '+' beside a literal, convert(char) or left/right, dates written M/d/yyyy or yyyy/M/d, datepart(…) <= '2014' as a number, 1=1and, (select x … for xml path('')) as
+// #temp tables, string '+' beside a literal, convert(char) or left/right, dates written M/d/yyyy or yyyy/M/d (a date at midnight as yyyy-MM-dd), datepart(…) <= '2014' as a number, 1=1and, (select x … for xml path('')) as
 // group_concat, select … into #t as a temp view in a batch with no ; between statements, convert(bit, x) as a Boolean column); the T-SQL
 // functions (isnull, getdate, len, left, right, charindex, stuff, ...) are SQLite functions registered below. A three-part name db..t reads db's own file
 // (attached) when there is a schema db.sql, else the current database ([ccs2015].[dbo].t). As SQL Server stores them, '' written into a
@@ -215,7 +215,7 @@ namespace SqlServerStandIn
                     {
                         string c = "[" + r.GetString(1) + "]", type = r.GetString(2).ToLowerInvariant();
                         if (type.Contains("date"))
-                            sets.Add(c + " = '1900-01-01 00:00:00' where " + c + " = ''");
+                            sets.Add(c + " = '1900-01-01' where " + c + " = ''");
                         else if (type == "bit")
                             sets.Add(c + " = lower(" + c + ") = 'true' where lower(" + c + ") in ('true', 'false')");
                     }
@@ -274,13 +274,14 @@ namespace SqlServerStandIn
             return Regex.Replace(sql, "\u0001(\\d+)\u0002", m => literals[int.Parse(m.Groups[1].Value)]);
         }
 
-        /// <summary>A date in the form DateTime.ToString() gives here (M/d/yyyy[ H:mm:ss]) is read by SQL Server into its datetime: stored as ISO text.</summary>
+        /// <summary>A date in the form DateTime.ToString() gives here (M/d/yyyy[ H:mm:ss]) is read by SQL Server into its datetime: stored as ISO text,
+        /// a date at midnight (also ISO 'yyyy-MM-dd 00:00:00') as 'yyyy-MM-dd', so that values and bounds compare as SQL Server's datetime does.</summary>
         private static string DateLiteral(string s)
         {
             DateTime d;
-            if (!Regex.IsMatch(s, @"^(\d{1,2}/\d{1,2}/\d{4}|\d{4}/\d{1,2}/\d{1,2})( \d{1,2}:\d{2}(:\d{2})?( [AP]M)?)?\s*$") || !DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
+            if (!Regex.IsMatch(s, @"^((\d{1,2}/\d{1,2}/\d{4}|\d{4}/\d{1,2}/\d{1,2})( \d{1,2}:\d{2}(:\d{2})?( [AP]M)?)?|\d{4}-\d{1,2}-\d{1,2} 0{1,2}:00(:00)?)\s*$") || !DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
                 return s;
-            return d.ToString(s.Contains(":") ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd", CultureInfo.InvariantCulture);
+            return d.ToString(d.TimeOfDay == TimeSpan.Zero ? "yyyy-MM-dd" : "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -73,6 +73,17 @@ namespace Tests
         }
 
         [Fact]
+        public void DateAtMidnightComparesAsADate()
+        {
+            string login = fx.Login(), m = "137" + ServiceFixture.Key("", 8);
+            fx.Exec("insert into clerk(clerk_name, mobile, company_id, onecompany_id) values ('Mid', '" + m + "', '', '')");
+            fx.Exec("insert into convertpoint(mobile, convertdate, subwinning) values ('" + m + "', '4/1/2024 12:00:00 AM', 1), ('" + m + "', '2024-04-01', 2), ('" + m + "', '2024-04-01 00:00:00', 4), ('" + m + "', '2024-04-02', 8)");
+            DataTable t = ServiceFixture.Unpack(fx.Call("ccsSmsService", "DownLoadFilter", "pUserLoginId", login, "tTableName", "FRMCLERKCVTWINDETAIL", "tempTablenName", "t",
+                "tFilterArray", new[] { "2024-03-01", "2024-04-01", "全部", "全部", "全部", "全部", m, "全部", "" }));
+            Assert.Equal(7, t.Rows.Cast<DataRow>().Sum(r => Convert.ToInt32(r["subwinning"])));
+        }
+
+        [Fact]
         public void SelectIntoTempTablesInABatchAndStuffForXmlPath()
         {
             string login = fx.Login(), p = ServiceFixture.Key("K"), c = ServiceFixture.Key("C");
