@@ -166,7 +166,7 @@ create table company (
     CompanyType nvarchar(50) null,
     recid int,
     isMergePrint bit,
-    uprecndate datetime null,
+    uprecndate datetime null default (getdate()),
     pricgrade nvarchar(20) null,
     convertwinning decimal(18,2) not null default 0,
     ifwinning bit not null default 0,

@@ -1229,7 +1229,7 @@ namespace priteTor
                             if (!dtWork.GetDataSet("select convert(bit,1) as choicestatus,product.productyear,tgeneralset.product_id,product.prodkind_name," +
                                 " product.modelm,product.colors,tgeneralset.saleway,tgeneralset.pricgrade,tgeneralset.disc,tgeneralset.price,tgeneralset.arrate," +
                                 " tgeneralset.askno,tgeneralset.ifwinning,tgeneralset.winning from tgeneralset join product on tgeneralset.product_id=product.product_id " +
-                                " where " + tStrSql + " and tgeneralset.onecompany_id=\'" + tFilterArray[0].Trim() + "\' and tgeneralset.product_id not in " +
+                                " where (" + tStrSql + ") and tgeneralset.onecompany_id=\'" + tFilterArray[0].Trim() + "\' and tgeneralset.product_id not in " +
                                 " (select product_id from tspectset where twocompany_id=\'" + tFilterArray[2].Trim() + "\') ", tFrmName, ref tDs))
                             {
                                 SetUserSession("ServerUp", "False");

@@ -418,6 +418,22 @@ namespace priteTor
             string tGroup = "";
             DataSet tds = new DataSet();
             sqlstr = tseekCondition.getWhereStr();
+            if (sqlstr.IndexOf("短信") >= 0)
+            {
+                sqlstr = sqlstr.Substring(0, sqlstr.IndexOf("clerk.clerkkind")) + " smlook.looktel not in (select mobile from dbo.WeiXinRegInfo)";
+            }
+            else if (sqlstr.IndexOf("微信") >= 0)
+            {
+                sqlstr = sqlstr.Substring(0, sqlstr.IndexOf("clerk.clerkkind")) + " smlook.looktel  in (select mobile from dbo.WeiXinRegInfo)";
+            }
+            else if (sqlstr.IndexOf("短(微)信") >= 0)
+            {
+                sqlstr = sqlstr.Substring(0, sqlstr.IndexOf("clerk.clerkkind")) + " smlook.selectway<>'回收'";
+            }
+            else if (sqlstr.IndexOf("回收") >= 0)
+            {
+                sqlstr = sqlstr.Substring(0, sqlstr.IndexOf("clerk.clerkkind")) + " smlook.selectway='回收'";
+            }
             if (!string.IsNullOrEmpty(tseekCondition.constant[0].Trim()))
             {
                 if (string.IsNullOrEmpty(sqlstr))
@@ -438,22 +454,6 @@ namespace priteTor
                         " (select area_no from " +
                         " compright where suser_id='" + tseekCondition.constant[0].Trim().Replace("'", "''") + "'))))";
                 }
-            }
-            if (sqlstr.IndexOf("短信") >= 0)
-            {
-                sqlstr = sqlstr.Substring(0, sqlstr.IndexOf("clerk.clerkkind")) + " smlook.looktel not in (select mobile from dbo.WeiXinRegInfo)";
-            }
-            else if (sqlstr.IndexOf("微信") >= 0)
-            {
-                sqlstr = sqlstr.Substring(0, sqlstr.IndexOf("clerk.clerkkind")) + " smlook.looktel  in (select mobile from dbo.WeiXinRegInfo)";
-            }
-            else if (sqlstr.IndexOf("短(微)信") >= 0)
-            {
-                sqlstr = sqlstr.Substring(0, sqlstr.IndexOf("clerk.clerkkind")) + " smlook.selectway<>'回收'";
-            }
-            else if (sqlstr.IndexOf("回收") >= 0)
-            {
-                sqlstr = sqlstr.Substring(0, sqlstr.IndexOf("clerk.clerkkind")) + " smlook.selectway='回收'";
             }
             sqlstr = string.IsNullOrEmpty(sqlstr) ? "" : " and " + sqlstr;
             tGroup = tseekCondition.Groupfield;

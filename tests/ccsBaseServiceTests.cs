@@ -362,6 +362,14 @@ namespace Tests
         }
 
         [Fact]
+        public void BranchInputTakesARetailerAddedByItsForm()
+        {
+            Add(L, "FRMTWOCOMPANY", M(new TwoCompany { company_id = "R" + k, company_na = "Retail" + k, accountdate = "2024-01-02", suser_id = "A" + k }));
+            Edit("FRMBRANCHINPUT", null, ServiceFixture.Rows(new[] { "company_id", "branch_id", "branch_name", "tel", "link", "corpaddr" }, new object[] { "R" + k, "R" + k + "B", "Branch", "1", "Li", "Road" }));
+            Is("Branch|分销店", "select company_na, compkind from company where company_id='R~B'");
+        }
+
+        [Fact]
         public void EditRecnoRefusesATakenBrandNameAndAnswersFalseForUnknownForms()
         {
             string login = fx.Login(), u = ServiceFixture.Key("", 8);
@@ -491,6 +499,14 @@ namespace Tests
                 Is(p[0] + " " + p[4], Dl(p[0], p[1].Split(',').Select(a => a.StartsWith("#") ? Id("select company_no from company where company_id='" + a.Substring(1) + "'").ToString() : a).ToArray()), p[2] == "" ? null : p[2], p[3], p[0] + " ");
             }
             Assert.Contains("该店名已被其他实名制占用", Assert.Throws<SoapFault>(() => Dl("MOTHERNAMEADDR", "Two~", "")).Message);
+        }
+
+        [Fact]
+        public void SellProdSpectKeepsTheAgentAndTheShopsExclusionsForEveryName()
+        {
+            Ex("insert into product(product_id, product_name) values ('P1~', 'N1~'), ('P2~', 'N2~')", "insert into tspectset(twocompany_id, product_id) values ('R~', 'P1~')",
+                "insert into tgeneralset(onecompany_id, product_id, saleway, price) values ('A~', 'P1~', '买断', 10), ('B~', 'P1~', '买断', 20), ('A~', 'P2~', '买断', 30)");
+            Is("P2~|30", Dl("SELLPRODSPECT", "A~", "N1~,N2~", "R~"), null, "product_id,price");
         }
 
         [Fact]

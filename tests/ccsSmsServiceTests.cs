@@ -262,6 +262,40 @@ namespace Tests
         }
 
         [Fact]
+        public void ClerkUserTypeNamesTheClerksShop()
+        {
+            string login = fx.Login(), u = ServiceFixture.Key("", 8), m = "132" + u;
+            fx.Exec("insert into company(company_id, company_name, compkind) values ('SN" + u + "', 'Son One Ltd', '分销店')");
+            fx.Exec("insert into clerk(clerk_name, mobile, company_id, onecompany_id, soncompany_id) values ('Son', '" + m + "', 'RT" + u + "', '', 'SN" + u + "')");
+            fx.Exec("insert into smlook(looktel, lookdate, selectway, winning) values ('" + m + "', '2024-03-05 10:00:00', '微信', 2)", "captcha");
+            DataRow row = Report(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmClerkUserType", "tFilter", ServiceFixture.Seek(new[] { "" }, "", "clerk.mobile", "=", m), "tFilename", ""), "tFilename").Tables["temp"].Rows.Cast<DataRow>().Single();
+            Assert.Equal("Son One Ltd", row["sthreecompany_na"]);
+        }
+
+        [Fact]
+        public void ScanReportsKeepTheUsersRightsWhenAKindOfClerkIsPicked()
+        {
+            // agent AG1 over region RG over area AR, the user's area, which holds retailer RT1; AG2's retailer RT3 lies outside it
+            string login = fx.Login(), u = ServiceFixture.Key("", 8), m1 = "131" + u, m3 = "129" + u;
+            Func<string, string, int, string, int> company = (id, kind, h, agent) =>
+            {
+                fx.Exec("insert into company(company_id, company_na, compkind, company_h, suser_id) values ('" + id + u + "', '" + id + "', '" + kind + "', " + h + ", '" + agent + "')");
+                return Convert.ToInt32(fx.Query("select company_no from company where company_id='" + id + u + "'").Rows[0][0]);
+            };
+            int area = company("AR", "区域", company("RG", "区域", company("AG1", "代理商", 0, ""), "AG1" + u), "AG1" + u);
+            company("RT1", "零售商", area, "AG1" + u);
+            company("RT3", "零售商", company("AR3", "区域", company("AG2", "代理商", 0, ""), "AG2" + u), "AG2" + u);
+            fx.Exec("insert into compright(suser_id, area_no) values ('U" + u + "', " + area + ")");
+            fx.Exec("insert into clerk(clerk_name, mobile, company_id) values ('One', '" + m1 + "', 'RT1" + u + "'), ('Three', '" + m3 + "', 'RT3" + u + "')");
+            fx.Exec("insert into smlook(looktel, lookdate, onecompany_id, twocompany_id, selectway, winning) values ('" + m1 + "', '2024-03-05 10:00:00', 'AG1" + u + "', 'RT1" + u + "', '回收', 1), ('"
+                + m1 + "', '2024-03-05 11:00:00', 'AG1" + u + "', 'RT1" + u + "', '微信', 1), ('" + m3 + "', '2024-03-05 10:00:00', 'AG2" + u + "', 'RT3" + u + "', '回收', 1)", "captcha");
+            Func<string, string, DataTable> report = (form, group) => Report(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", form,
+                "tFilter", ServiceFixture.Seek(new[] { "U" + u }, group, "clerk.clerkkind", "=", "回收"), "tFilename", ""), "tFilename").Tables["temp"];
+            Assert.Equal(new object[] { m1 }, report("frmMobileDetail", "").Rows.Cast<DataRow>().Select(r => r["looktel"]));
+            Assert.Equal(new[] { "AG1" + u + " 1" }, report("frmCorpWinningGoodSum", "onecompany_id").Rows.Cast<DataRow>().Select(r => r["onecompany_id"] + " " + r["saleqty"]));
+        }
+
+        [Fact]
         public void DownLoladArryListsCompaniesBillGoodsAndActivityShops()
         {
             string login = fx.Login(), u = ServiceFixture.Key("", 8);
