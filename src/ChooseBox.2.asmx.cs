@@ -525,7 +525,7 @@ namespace priteTor
                 if (string.IsNullOrEmpty(sqlwhere))
                     sqlwhere = "1=1";
                 if (!dtWork.GetDataSet(@"select brand_id,brand_name from product
-                                         where " + sqlwhere + @" group by brand_name",
+                                         where " + sqlwhere + @" group by brand_id,brand_name",
                                          pTempTableName, ref pDts))
                 {
                     SetUserSession("ServerUp", "False");
