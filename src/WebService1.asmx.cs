@@ -223,7 +223,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("插入数据失败！" + (char)10 + dtWork.Errmsg.Trim());
                         }
 
-                        dtWork.ExecuteSQL("Select Recid from StepInfo where StepRade  = " + orw.StepRade + " and  DownNum=" + orw.DownNum + " and UpNum=" + orw.UpNum, ref tmpRecno);
+                        dtWork.ExecuteSQL("Select Recid from StepInfo where Stepkind = '" + SqlText(orw.StepKind) + "' and StepRade  = " + orw.StepRade + " and  DownNum=" + orw.DownNum + " and UpNum=" + orw.UpNum, ref tmpRecno);
                         loginchk.set_userSession("ServerUp", "True");
                         return tmpRecno;
 

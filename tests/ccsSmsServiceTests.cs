@@ -66,6 +66,10 @@ namespace Tests
             int step = int.Parse(ServiceFixture.Text(fx.Call(Svc, "BaseAddRecno", "pUserLoginId", login, "tTableName", "FRMSTEPINFO", "tZipByte",
                 ZipClass.BZipCompress(new StepInfo { StepKind = "k" + m, StepRade = 1.5m, DownNum = 17, UpNum = 9000 + recid }))));
             Assert.Equal("k" + m, Scalar("select Stepkind from StepInfo where RecId = " + step));
+            // a step of another kind with the same rate and bounds answers its own id
+            int other = int.Parse(ServiceFixture.Text(fx.Call(Svc, "BaseAddRecno", "pUserLoginId", login, "tTableName", "FRMSTEPINFO", "tZipByte",
+                ZipClass.BZipCompress(new StepInfo { StepKind = "o" + m, StepRade = 1.5m, DownNum = 17, UpNum = 9000 + recid }))));
+            Assert.Equal("o" + m, Scalar("select Stepkind from StepInfo where RecId = " + other));
 
             fx.Call(Svc, "BaseAddRecno", "pUserLoginId", login, "tTableName", "FRMCLERKLOTTERY", "tZipByte",
                 ServiceFixture.Rows(new[] { "looktel", "clerk_name" }, new object[] { m, "Ann" }, new object[] { m + "x", "Bob" }));
