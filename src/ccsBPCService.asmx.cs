@@ -76,17 +76,17 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.socompany_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and corptrade.socompany_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.stock_id='" + tFilterArray[3].Trim() + "'";
+                                    s1 = s1 + " and corptrade.stock_id='" + EscapeSqlText(tFilterArray[3].Trim()) + "'";
                                 }
                                 if (tFilterArray[4].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.fauditstatus='" + tFilterArray[4].Trim() + "'";
+                                    s1 = s1 + " and corptrade.fauditstatus='" + EscapeSqlText(tFilterArray[4].Trim()) + "'";
                                 }
                                 if (tFilterArray[5].Trim() != "全部")
                                 {
@@ -167,17 +167,17 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.socompany_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and corptrade.socompany_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.stock_id='" + tFilterArray[3].Trim() + "'";
+                                    s1 = s1 + " and corptrade.stock_id='" + EscapeSqlText(tFilterArray[3].Trim()) + "'";
                                 }
                                 if (tFilterArray[4].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.fauditstatus='" + tFilterArray[4].Trim() + "'";
+                                    s1 = s1 + " and corptrade.fauditstatus='" + EscapeSqlText(tFilterArray[4].Trim()) + "'";
                                 }
                                 if (tFilterArray[5].Trim() != "全部")
                                 {
@@ -257,12 +257,12 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.mdcompany_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and corptrade.mdcompany_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.fauditstatus='" + tFilterArray[3].Trim() + "'";
+                                    s1 = s1 + " and corptrade.fauditstatus='" + EscapeSqlText(tFilterArray[3].Trim()) + "'";
                                 }
                                 if (tFilterArray[4].Trim() != "全部")
                                 {
@@ -345,12 +345,12 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.mdcompany_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and corptrade.mdcompany_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.fauditstatus='" + tFilterArray[3].Trim() + "'";
+                                    s1 = s1 + " and corptrade.fauditstatus='" + EscapeSqlText(tFilterArray[3].Trim()) + "'";
                                 }
                                 if (tFilterArray[4].Trim() != "全部")
                                 {
@@ -421,24 +421,24 @@ namespace priteTor
                             }
                             else if (tFilterArray[0].ToUpper().Trim() == "VERIFY")
                             {
-                                s1 = " corptrade.trandate>='" + System.DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd") + "' and  corptrade.trandate<='" + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + "'"
+                                s1 = " corptrade.trandate>='" + System.DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd") + "' and  corptrade.trandate<'" + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + "'"
                                  + " and corptrade.fauditstatus='已提交'  and corptrade.trankind='1T' and corptrade.ifzf=1";
                             }
                             else
                             {
                                 da = System.DateTime.Parse(tFilterArray[0].Trim());
                                 db = System.DateTime.Parse(tFilterArray[1].Trim());
-                                s1 = " corptrade.trandate>='" + da.ToString("yyyy-MM-dd") + "' and corptrade.trandate<='" + db.AddDays(1).ToString("yyyy-MM-dd") + "'" + " and corptrade.trankind='1T' and corptrade.ifzf=1";
+                                s1 = " corptrade.trandate>='" + da.ToString("yyyy-MM-dd") + "' and corptrade.trandate<'" + db.AddDays(1).ToString("yyyy-MM-dd") + "'" + " and corptrade.trankind='1T' and corptrade.ifzf=1";
 
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.mdcompany_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and corptrade.mdcompany_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.fauditstatus='" + tFilterArray[3].Trim() + "'";
+                                    s1 = s1 + " and corptrade.fauditstatus='" + EscapeSqlText(tFilterArray[3].Trim()) + "'";
                                 }
                                 if (tFilterArray[4].Trim() != "全部")
                                 {
@@ -525,7 +525,7 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.fauditstatus='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and corptrade.fauditstatus='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
@@ -601,12 +601,12 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.mdcompany_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and corptrade.mdcompany_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.fauditstatus='" + tFilterArray[3].Trim() + "'";
+                                    s1 = s1 + " and corptrade.fauditstatus='" + EscapeSqlText(tFilterArray[3].Trim()) + "'";
                                 }
                                 if (tFilterArray[4].Trim() != "全部")
                                 {
@@ -676,12 +676,12 @@ namespace priteTor
                             if (tFilterArray[0].ToUpper().Trim() == "INIT")//如果是当月
                             {
                                 s1 = " corptrade.trandate>='" + System.DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd") + "' and  corptrade.trandate<'" + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + "'"
-                                 + " and corptrade.fauditstatus='审核通过'  and corptrade.trankind='ZF' and corptrade.ifaffirm=1 and ifzf=0 and corptrade.mdcompany_id='" + tFilterArray[1].Trim() + "' ";
+                                 + " and corptrade.fauditstatus='审核通过'  and corptrade.trankind='ZF' and corptrade.ifaffirm=1 and ifzf=0 and corptrade.mdcompany_id='" + EscapeSqlText(tFilterArray[1].Trim()) + "' ";
                             }
                             else if (tFilterArray[0].ToUpper().Trim() == "VERIFY")
                             {
                                 s1 = " corptrade.trandate>='" + System.DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd") + "' and  corptrade.trandate<'" + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + "'"
-                                 + " and corptrade.fauditstatus='审核通过'  and corptrade.trankind='ZF' and corptrade.ifaffirm=0 and ifzf=0 and corptrade.mdcompany_id='" + tFilterArray[1].Trim() + "' ";
+                                 + " and corptrade.fauditstatus='审核通过'  and corptrade.trankind='ZF' and corptrade.ifaffirm=0 and ifzf=0 and corptrade.mdcompany_id='" + EscapeSqlText(tFilterArray[1].Trim()) + "' ";
                             }
                             else
                             {
@@ -692,12 +692,12 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.mdcompany_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and corptrade.mdcompany_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.fauditstatus='" + tFilterArray[3].Trim() + "'";
+                                    s1 = s1 + " and corptrade.fauditstatus='" + EscapeSqlText(tFilterArray[3].Trim()) + "'";
                                 }
                                 if (tFilterArray[4].Trim() == "已确认")//确认状态
                                 {
@@ -743,7 +743,7 @@ namespace priteTor
                             if (tFilterArray[0].ToUpper().Trim() == "INIT")//如果是当月
                             {
                                 s1 = " corptrade.trandate>='" + System.DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd") + "' and  corptrade.trandate<'" + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + "'"
-                                 + " and corptrade.fauditstatus='审核通过'  and corptrade.trankind='ZF' and corptrade.mdcompany_id='" + tFilterArray[1].Trim() + "'";
+                                 + " and corptrade.fauditstatus='审核通过'  and corptrade.trankind='ZF' and corptrade.mdcompany_id='" + EscapeSqlText(tFilterArray[1].Trim()) + "'";
                             }
                             else
                             {
@@ -754,7 +754,7 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.mdcompany_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and corptrade.mdcompany_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
@@ -821,7 +821,7 @@ namespace priteTor
                             if (tFilterArray[0].ToUpper().Trim() == "INIT")//如果是当月
                             {
                                 s1 = " corptrade.trandate>='" + System.DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd") + "' and  corptrade.trandate<'" + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + "'"
-                                 + " and corptrade.fauditstatus='审核通过'  and corptrade.trankind='1T' and corptrade.mdcompany_id='" + tFilterArray[1].Trim() + "'";
+                                 + " and corptrade.fauditstatus='审核通过'  and corptrade.trankind='1T' and corptrade.mdcompany_id='" + EscapeSqlText(tFilterArray[1].Trim()) + "'";
                             }
                             else
                             {
@@ -832,7 +832,7 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and corptrade.mdcompany_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and corptrade.mdcompany_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
@@ -871,12 +871,12 @@ namespace priteTor
                             if (tFilterArray[0].ToUpper().Trim() == "INIT")//如果是当月
                             {
                                 s1 = " companytrade.trandate>='" + System.DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd") + "' and  companytrade.trandate<'" + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + "'" +
-                                  "  and companytrade.trankind='1F' and companytrade.socompany_id='" + tFilterArray[1].Trim() + "'";
+                                  "  and companytrade.trankind='1F' and companytrade.socompany_id='" + EscapeSqlText(tFilterArray[1].Trim()) + "'";
                             }
                             else if (tFilterArray[0].ToUpper().Trim() == "VERIFY")
                             {
                                 s1 = " companytrade.trandate >='" + System.DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd") + "' and  companytrade.trandate<'" + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + "'" +
-                                  " and companytrade.fauditstatus='已提交'  and companytrade.trankind='1F' and companytrade.socompany_id='" + tFilterArray[1].Trim() + "'";
+                                  " and companytrade.fauditstatus='已提交'  and companytrade.trankind='1F' and companytrade.socompany_id='" + EscapeSqlText(tFilterArray[1].Trim()) + "'";
                             }
                             else
                             {
@@ -887,12 +887,12 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and companytrade.socompany_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and companytrade.socompany_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[5].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and companytrade.mdcompany_id='" + tFilterArray[5].Trim() + "'";
+                                    s1 = s1 + " and companytrade.mdcompany_id='" + EscapeSqlText(tFilterArray[5].Trim()) + "'";
                                 }
                                 else
                                 {
@@ -911,7 +911,7 @@ namespace priteTor
                                 if (tFilterArray[6].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and companytrade.fauditstatus='" + tFilterArray[6].Trim() + "'";
+                                    s1 = s1 + " and companytrade.fauditstatus='" + EscapeSqlText(tFilterArray[6].Trim()) + "'";
                                 }
                                 if (tFilterArray[7].Trim() != "全部")
                                 {
@@ -977,12 +977,12 @@ namespace priteTor
                             if (tFilterArray[0].ToUpper().Trim() == "INIT")//如果是当月
                             {
                                 s1 = " companytrade.trandate>='" + System.DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd") + "' and  companytrade.trandate<='" + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + "'" +
-                                  "  and companytrade.trankind='2T' and companytrade.socompany_id='" + tFilterArray[1].Trim() + "'";
+                                  "  and companytrade.trankind='2T' and companytrade.socompany_id='" + EscapeSqlText(tFilterArray[1].Trim()) + "'";
                             }
                             else if (tFilterArray[0].ToUpper().Trim() == "VERIFY")
                             {
                                 s1 = " companytrade.trandate>='" + System.DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd") + "' and  companytrade.trandate<='" + System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd") + "'" +
-                                  " and companytrade.fauditstatus='已提交'  and companytrade.trankind='2T' and companytrade.socompany_id='" + tFilterArray[1].Trim() + "'";
+                                  " and companytrade.fauditstatus='已提交'  and companytrade.trankind='2T' and companytrade.socompany_id='" + EscapeSqlText(tFilterArray[1].Trim()) + "'";
                             }
                             else
                             {
@@ -993,12 +993,12 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and companytrade.socompany_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and companytrade.socompany_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[5].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and companytrade.mdcompany_id='" + tFilterArray[5].Trim() + "'";
+                                    s1 = s1 + " and companytrade.mdcompany_id='" + EscapeSqlText(tFilterArray[5].Trim()) + "'";
                                 }
                                 else
                                 {
@@ -1017,7 +1017,7 @@ namespace priteTor
                                 if (tFilterArray[6].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and companytrade.fauditstatus='" + tFilterArray[6].Trim() + "'";
+                                    s1 = s1 + " and companytrade.fauditstatus='" + EscapeSqlText(tFilterArray[6].Trim()) + "'";
                                 }
                                 if (tFilterArray[7].Trim() != "全部")
                                 {
@@ -1109,7 +1109,7 @@ namespace priteTor
 
                     case "FRMSALESMAINTAINCONFIG":
                         {
-                            tsql = "select *  from userdefine where tabName ='FrmSalesMaintainReport' and  fieldType='" + tFilterArray[0].Trim() + "' ";
+                            tsql = "select *  from userdefine where tabName ='FrmSalesMaintainReport' and  fieldType='" + EscapeSqlText(tFilterArray[0].Trim()) + "' ";
                             if (!dtWork.GetDataSet(tsql, tempTablenName, ref ds))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1139,11 +1139,11 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and pdno.stock_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and pdno.stock_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
-                                    s1 = s1 + " and pdno.fauditstatus='" + tFilterArray[3].Trim() + "'";
+                                    s1 = s1 + " and pdno.fauditstatus='" + EscapeSqlText(tFilterArray[3].Trim()) + "'";
                                 }
                             }
 
@@ -1167,7 +1167,7 @@ namespace priteTor
                         {
                             tsql = "select pd.product_id,product.brand_name,product.prodseries_name,product.modelm,product.colors, "
                                    + "pd.pdqty,pd.chekqty,pd.subqty,pd.itemno,'N' as recnomodel,pd.recid "
-                                   + "from pd join pdno on pd.pdlno=pdno.pdlno join  product on pd.product_id=product.product_id where pdno.pdlno='" + tFilterArray[0].Trim() + "'";
+                                   + "from pd join pdno on pd.pdlno=pdno.pdlno join  product on pd.product_id=product.product_id where pdno.pdlno='" + EscapeSqlText(tFilterArray[0].Trim()) + "'";
                             if (!dtWork.GetDataSet(tsql, tempTablenName, ref ds))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1185,13 +1185,13 @@ namespace priteTor
                             {
                                 s1 = " apno.apdate>='" + System.DateTime.Now.AddDays(-30).ToShortDateString() + " 00:00:00 "
                                    + "' and  apno.apdate<='" + System.DateTime.Now.ToShortDateString() + " 23:59:59 "
-                                 + "' and apno.fauditstatus='审核通过'  and apno.onecompany_id='" + tFilterArray[1].Trim() + "'";
+                                 + "' and apno.fauditstatus='审核通过'  and apno.onecompany_id='" + EscapeSqlText(tFilterArray[1].Trim()) + "'";
                             }
                             else if (tFilterArray[0].ToUpper().Trim() == "VERIFY")
                             {
                                 s1 = " apno.apdate>='" + System.DateTime.Now.AddDays(-30).ToShortDateString() + " 00:00:00 "
                                    + "' and  apno.apdate<='" + System.DateTime.Now.ToShortDateString() + " 23:59:59 "
-                                 + "' and apno.fauditstatus='已提交'  and apno.onecompany_id='" + tFilterArray[1].Trim() + "'";
+                                 + "' and apno.fauditstatus='已提交'  and apno.onecompany_id='" + EscapeSqlText(tFilterArray[1].Trim()) + "'";
                             }
                             else
                             {
@@ -1201,12 +1201,12 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and apno.onecompany_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and apno.onecompany_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and apno.fauditstatus='" + tFilterArray[3].Trim() + "'";
+                                    s1 = s1 + " and apno.fauditstatus='" + EscapeSqlText(tFilterArray[3].Trim()) + "'";
                                 }
                             }
                             tsql = "select aplno,convert(varchar(10),apdate,120) as apdate,tpdqty,tchekqty, tsubqty,case when apno.pdsuser_id='SYSTEM' then '系统管理员' else (select top 1 suser_name from suser where  suser_id=apno.pdsuser_id) end as pdsuser_name,fauditstatus,convert(varchar(10),fauditdate,120) as fauditdate, "
@@ -1227,7 +1227,7 @@ namespace priteTor
                         {
                             tsql = "select ap.product_id,product.brand_name,product.prodseries_name as prodseries_name,product.modelm, product.colors,"
                                    + "ap.pdqty,ap.chekqty,ap.subqty,'N' as recnomodel,ap.recid "
-                                   + "from ap join apno on ap.aplno=apno.aplno join  product on ap.product_id=product.product_id where apno.aplno='" + tFilterArray[0].Trim() + "'";
+                                   + "from ap join apno on ap.aplno=apno.aplno join  product on ap.product_id=product.product_id where apno.aplno='" + EscapeSqlText(tFilterArray[0].Trim()) + "'";
                             if (!dtWork.GetDataSet(tsql, tempTablenName, ref ds))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1255,12 +1255,12 @@ namespace priteTor
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and allots.outstock_id='" + tFilterArray[2].Trim() + "'";
+                                    s1 = s1 + " and allots.outstock_id='" + EscapeSqlText(tFilterArray[2].Trim()) + "'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
 
-                                    s1 = s1 + " and allots.instock_id='" + tFilterArray[3].Trim() + "'";
+                                    s1 = s1 + " and allots.instock_id='" + EscapeSqlText(tFilterArray[3].Trim()) + "'";
                                 }
                                 if (tFilterArray[4].Trim() != "全部")
                                 {
@@ -1297,7 +1297,7 @@ namespace priteTor
                         {
                             tsql = "select allotdetail.product_id,product.brand_name,product.prodseries_name,product.modelm,product.colors,"
                                    + "allotdetail.allotqty,allotdetail.okqty,allotdetail.allotqty-allotdetail.okqty as noqty,allotdetail.itemno,'N' as recnomodel, "
-                                   + "allotdetail.recid from allotdetail join product on allotdetail.product_id=product.product_id where  allotdetail.allotlno='" + tFilterArray[0].Trim() + "'";
+                                   + "allotdetail.recid from allotdetail join product on allotdetail.product_id=product.product_id where  allotdetail.allotlno='" + EscapeSqlText(tFilterArray[0].Trim()) + "'";
                             if (!dtWork.GetDataSet(tsql, tempTablenName, ref ds))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1315,9 +1315,9 @@ namespace priteTor
                             s1 = " 1=1 ";
                             if (!string.IsNullOrEmpty(tFilterArray[0].Trim()))
                             {
-                                s1 = s1 + " and (a.company_id in (select tmpA.company_id from ( select company_id from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0)  union all  Select company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   " suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as tmpA group by tmpA.company_id)  or a.company_id in (select tmpB.suser_id from(select suser_id from company where compkind='零售商' and company_h in  (select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0)  union all  select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   "suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as tmpB group by tmpB.suser_id ))";
+                                s1 = s1 + " and (a.company_id in (select tmpA.company_id from ( select company_id from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0)  union all  Select company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   " suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as tmpA group by tmpA.company_id)  or a.company_id in (select tmpB.suser_id from(select suser_id from company where compkind='零售商' and company_h in  (select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0)  union all  select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   "suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as tmpB group by tmpB.suser_id ))";
                             }
                             s1 = s1 + " And (company.compkind='代理商' or company.compkind='零售商')";
                             tsql = "select a.Saleslno, " +
@@ -1366,7 +1366,7 @@ namespace priteTor
                         {
                             tsql = "select affirmqty,qty=(select isnull(sum(Salesqty),0) from salesMaintionDetail as a where a.Result='先换再退' and a.orderslno=orderdetail.orderslno and a.mouldNo=orderdetail.product_id and a.recid<>'"
                                 + tFilterArray[0].Trim() + "') from orderdetail  where orderslno='" + tFilterArray[1].Trim()
-                                + "' and  product_id ='" + tFilterArray[2].Trim() + "' ";
+                                + "' and  product_id ='" + EscapeSqlText(tFilterArray[2].Trim()) + "' ";
                             if (!dtWork.GetDataSet(tsql, tempTablenName, ref ds))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1384,9 +1384,9 @@ namespace priteTor
                             s1 = " 1=1 ";
                             if (!string.IsNullOrEmpty(tFilterArray[0].Trim()))
                             {
-                                s1 = s1 + " and (salesMaintion.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0) union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   " suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as a group by a.company_id) or salesMaintion.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0)  union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   "suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as a group by a.suser_id ))";
+                                s1 = s1 + " and (salesMaintion.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0) union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   " suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as a group by a.company_id) or salesMaintion.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0)  union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   "suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as a group by a.suser_id ))";
                             }
                             s1 = s1 + " And (company.compkind='代理商' or company.compkind='零售商')";
 
@@ -1408,9 +1408,9 @@ namespace priteTor
                             s1 = " 1=1 ";
                             if (!string.IsNullOrEmpty(tFilterArray[0].Trim()))
                             {
-                                s1 = s1 + " and (salesMaintion.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0) union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   " suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as a group by a.company_id) or salesMaintion.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0)  union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   "suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as a group by a.suser_id ))";
+                                s1 = s1 + " and (salesMaintion.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0) union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   " suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as a group by a.company_id) or salesMaintion.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0)  union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   "suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as a group by a.suser_id ))";
                             }
                             s1 = s1 + " And (company.compkind='代理商' or company.compkind='零售商')";
 
@@ -1431,9 +1431,9 @@ namespace priteTor
                             s1 = " 1=1 ";
                             if (!string.IsNullOrEmpty(tFilterArray[0].Trim()))
                             {
-                                s1 = s1 + " and (salesMaintion.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0) union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   " suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as a group by a.company_id) or salesMaintion.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0)  union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   "suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as a group by a.suser_id ))";
+                                s1 = s1 + " and (salesMaintion.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0) union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   " suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as a group by a.company_id) or salesMaintion.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0)  union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   "suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as a group by a.suser_id ))";
                             }
                             s1 = s1 + " And (company.compkind='代理商' or company.compkind='零售商')";
 
@@ -1454,9 +1454,9 @@ namespace priteTor
                             s1 = " 1=1 ";
                             if (!string.IsNullOrEmpty(tFilterArray[0].Trim()))
                             {
-                                s1 = s1 + " and (company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0) union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   " suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as a group by a.company_id) or company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0)  union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   "suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as a group by a.suser_id ))";
+                                s1 = s1 + " and (company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0) union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   " suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as a group by a.company_id) or company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0)  union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   "suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as a group by a.suser_id ))";
                             }
                             tsql = "select Saleslno,SalesDate,salesMaintion.Company_id,Company_name=(select company_na from company where company.company_id=salesMaintion.Company_id),"
                                 + " ReceiveDate,Mailingqty,Mailingname,Mailingnumber,ConfirmDate,Completedate,IsOrder,sendAddress,sendPerson,PersonLink,sendMailingnumber,sendMailingname,sendMailingqty,SendDate,memo,Opstatus,recid ,"
@@ -1477,9 +1477,9 @@ namespace priteTor
                             s1 = " 1=1 and Opstatus='确认中' ";
                             if (!string.IsNullOrEmpty(tFilterArray[0].Trim()))
                             {
-                                s1 = s1 + " and (company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0) union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   " suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as a group by a.company_id) or company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0)  union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   "suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as a group by a.suser_id ))";
+                                s1 = s1 + " and (company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0) union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   " suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as a group by a.company_id) or company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0)  union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   "suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as a group by a.suser_id ))";
                             }
                             tsql = "select Saleslno,SalesDate,Company_id,Company_name=(select company_na from company where company.company_id=salesMaintion.Company_id),"
                             + " ReceiveDate,Mailingqty,Mailingname,Mailingnumber,ConfirmDate,Completedate,IsOrder,sendAddress,sendPerson,PersonLink,sendMailingnumber,sendMailingname,sendMailingqty,SendDate,memo,Opstatus from salesMaintion  where  " + s1;
@@ -1497,7 +1497,7 @@ namespace priteTor
                     case "FRMSALESMAINTAINDETAIL":
                         {
                             tsql = "select  Saleslno,mouldNo,product_id,Salesqty,OrderType,LastSendDate,isLastDate,isableM,MainTainDept,question,Result, "
-                                   + "feePrice,opstatus,left(convert(varchar,completedate,120),10) as completedate,memo,itemno,recid,'' as cmd from salesMaintionDetail  where  Saleslno='" + tFilterArray[0].Trim() + "'";
+                                   + "feePrice,opstatus,left(convert(varchar,completedate,120),10) as completedate,memo,itemno,recid,'' as cmd from salesMaintionDetail  where  Saleslno='" + EscapeSqlText(tFilterArray[0].Trim()) + "'";
                             if (!dtWork.GetDataSet(tsql, tempTablenName, ref ds))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1512,7 +1512,7 @@ namespace priteTor
 
                     case "FRMSALESMAINTIONDETAILSTART":
                         {
-                            tsql = "select Saleslno,MouldNo,peigoodqty,oksendqty,OrderType,LastSendDate,isLastDate,memo,itemno,recid from salesMaintionDetailStart where  Saleslno='" + tFilterArray[0].Trim() + "'" + s1;
+                            tsql = "select Saleslno,MouldNo,peigoodqty,oksendqty,OrderType,LastSendDate,isLastDate,memo,itemno,recid from salesMaintionDetailStart where  Saleslno='" + EscapeSqlText(tFilterArray[0].Trim()) + "'" + s1;
                             if (!dtWork.GetDataSet(tsql, tempTablenName, ref ds))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1526,7 +1526,7 @@ namespace priteTor
                     #region SalesGoodsLastTrade
                     case "FRMSALESGOODSLASTTRADE":
                         {
-                            tsql = " EXEC P_GetSaleGoodsLastTradeInfor '" + tFilterArray[0].Trim() + "','" + tFilterArray[1].Trim() + "'";
+                            tsql = " EXEC P_GetSaleGoodsLastTradeInfor '" + EscapeSqlText(tFilterArray[0].Trim()) + "','" + EscapeSqlText(tFilterArray[1].Trim()) + "'";
 
                             if (!dtWork.GetDataSet(tsql, tempTablenName, ref ds))
                             {
@@ -1544,9 +1544,9 @@ namespace priteTor
                             s1 = " 1=1 ";
                             if (!string.IsNullOrEmpty(tFilterArray[0].Trim()))
                             {
-                                s1 = s1 + " and (company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0) union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   " suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as a group by a.company_id) or company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0)  union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
-                                   "suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) as a group by a.suser_id ))";
+                                s1 = s1 + " and (company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0) union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   " suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as a group by a.company_id) or company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=0)  union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  " +
+                                   "suser_id='" + EscapeSqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) as a group by a.suser_id ))";
                             }
                             tsql = "SELECT * FROM (select distinct Saleslno,SalesDate,Peigoodlno,company_id,"
                                 + "company_name=(select company_na from company where company.company_id=salesMaintion.company_id),"

@@ -354,6 +354,10 @@ namespace Tests
             fx.Exec("insert into corptrade(tranlno, trandate, trankind, fauditstatus, solno, ifzf) values ('T" + zf + "', '" + today + "', '1T', '已提交', '" + zf + "', 1)");
             Assert.Equal("SAP1", Assert.Single(Download(login, "FRMFACBKNO", "fac", new[] { "VERIFY" }).Select("solno in ('" + fac + "','" + zf + "')"))["saplno"]);
             Assert.Equal(zf, Assert.Single(Download(login, "FRMZFBKNO", "zf", new[] { "VERIFY" }).Select("solno in ('" + fac + "','" + zf + "')"))["solno"]);
+            // a range ends with its last day
+            string yesterday = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
+            Assert.Empty(Download(login, "FRMZFBKNO", "zf", new[] { yesterday, yesterday, "全部", "全部", "全部" }).Select("solno='" + zf + "'"));
+            Assert.Single(Download(login, "FRMZFBKNO", "zf", new[] { yesterday, today, "全部", "全部", "全部" }).Select("solno='" + zf + "'"));
 
             // repair report: one row a detail line, with the line's quantity
             fx.Exec("insert into company(company_id, company_na, compkind) values ('" + co + "', 'x', '代理商')");
