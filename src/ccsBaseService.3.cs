@@ -62,6 +62,7 @@ namespace priteTor
                 if (!sd.Value.Equals("全部") && !string.IsNullOrEmpty(sd.Value))
                 {
                     //拼写查询语句Where 子句
+                    sd.checkSqlText();
                     Where = Where + (string.IsNullOrEmpty(Where) ? "" : " and ") + sd.Fieldname + " " + sd.Mark + " " + (sd.Mark.ToLower().Equals("in") ? "(" : "'") + (sd.Mark.ToLower().Equals("in") ? sd.Value : sd.Value.Replace("'", "''")) + (sd.Mark.ToLower().Equals("in") ? ")" : "'");
                 }
             }

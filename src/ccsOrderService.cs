@@ -476,6 +476,7 @@ namespace priteTor
                 //如果没有包含全部
                 if (!(tmpConParament.Value.Equals("全部")) && !(string.IsNullOrEmpty(tmpConParament.Value)))
                 {
+                    tmpConParament.checkSqlText();
                     tmpWhereStr = tmpWhereStr
                         + (string.IsNullOrEmpty(tmpWhereStr) ? "" : " and ")
                         + tmpConParament.Fieldname + " "

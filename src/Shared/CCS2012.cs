@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Text.RegularExpressions;
 
 namespace CCS2012
 {
@@ -20,6 +21,17 @@ namespace CCS2012
         public string Fieldname { get; set; }
         public string Mark { get; set; }
         public string Value { get; set; }
+
+        /// <summary>Refuses a field that is no column name, an operator that is no comparison, and an in-list that is not literals only.</summary>
+        public void checkSqlText()
+        {
+            if (!Regex.IsMatch(Fieldname ?? "", @"^[\w.\[\]]+$")
+                || !Regex.IsMatch(Mark ?? "", @"^(=|<>|!=|>|<|>=|<=|(not\s+)?like|in)$", RegexOptions.IgnoreCase)
+                || (Mark.ToLower().Equals("in") && !Regex.IsMatch(Value, @"^\s*('([^']|'')*'|-?\d+(\.\d+)?)(\s*,\s*('([^']|'')*'|-?\d+(\.\d+)?))*\s*$")))
+            {
+                throw new Exception("查询条件无效！");
+            }
+        }
     }
 
     /// <summary>The conditions a client sends with a query.</summary>
@@ -38,6 +50,7 @@ namespace CCS2012
             {
                 if (!sd.Value.Equals("全部") && !string.IsNullOrEmpty(sd.Value))
                 {
+                    sd.checkSqlText();
                     bool isIn = sd.Mark.ToLower().Equals("in");
                     Where = Where + (string.IsNullOrEmpty(Where) ? "" : " and ") + sd.Fieldname + " " + sd.Mark + " " + (isIn ? "(" + sd.Value + ")" : "'" + sd.Value.Replace("'", "''") + "'");
                 }
