@@ -88,18 +88,18 @@ namespace priteTor
                         tSql = "outstanding.deliverymonth<>''"; //为0不显示
                         if (tFilterArray[0].Trim() != "全部")
                         {
-                            tSql = tSql + " and outstanding.deliverypriority='" + tFilterArray[0].Trim() + "' ";
+                            tSql = tSql + " and outstanding.deliverypriority='" + SqlText(tFilterArray[0].Trim()) + "' ";
                         }
                         if (tFilterArray[1].Trim() != "全部")
                         {
-                            tSql = tSql + " and outstanding.saleareaname='" + tFilterArray[1].Trim() + "' ";
+                            tSql = tSql + " and outstanding.saleareaname='" + SqlText(tFilterArray[1].Trim()) + "' ";
                         }
                         if (!string.IsNullOrEmpty(tFilterArray[2].Trim()))
                         {
-                            tSql = tSql + " and (outstanding.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[2].Trim() + "' and ifshop=0) " +
-                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[2].Trim() + "' and ifshop=1)) " +
-                                       " as a group by a.company_id) or outstanding.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[2].Trim() + "' and ifshop=0)  " +
-                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[2].Trim() + "' and ifshop=1)) " +
+                            tSql = tSql + " and (outstanding.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[2].Trim()) + "' and ifshop=0) " +
+                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[2].Trim()) + "' and ifshop=1)) " +
+                                       " as a group by a.company_id) or outstanding.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[2].Trim()) + "' and ifshop=0)  " +
+                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[2].Trim()) + "' and ifshop=1)) " +
                                        " as a group by a.suser_id ))";
                         }
                         if (!dtWork.GetDataSet("select * from outstanding where " + tSql, tFrmName, ref ds))
@@ -119,30 +119,30 @@ namespace priteTor
                         tSql = tSql + " and orders.fauditdate>='" + yDate1.ToString("yyyy-MM-dd") + "' and orders.fauditdate<'" + yDate2.AddDays(1).ToString("yyyy-MM-dd") + "'";
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and orders.companygroupname='" + tFilterArray[4].Trim() + "' ";
+                            tSql = tSql + " and orders.companygroupname='" + SqlText(tFilterArray[4].Trim()) + "' ";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and orders.saleareaname='" + tFilterArray[5].Trim() + "' ";
+                            tSql = tSql + " and orders.saleareaname='" + SqlText(tFilterArray[5].Trim()) + "' ";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and orders.company_id='" + tFilterArray[6].Trim() + "' ";
+                            tSql = tSql + " and orders.company_id='" + SqlText(tFilterArray[6].Trim()) + "' ";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and orders.brand_name='" + tFilterArray[7].Trim() + "' ";
+                            tSql = tSql + " and orders.brand_name='" + SqlText(tFilterArray[7].Trim()) + "' ";
                         }
                         if (tFilterArray[8].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodseries_name='" + tFilterArray[8].Trim() + "' ";
+                            tSql = tSql + " and product.prodseries_name='" + SqlText(tFilterArray[8].Trim()) + "' ";
                         }
                         if (!string.IsNullOrEmpty(tFilterArray[9].Trim()))
                         {
-                            tSql = tSql + " and (orders.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[9].Trim() + "' and ifshop=0) " +
-                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[9].Trim() + "' and ifshop=1)) " +
-                                       " as a group by a.company_id) or orders.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[9].Trim() + "' and ifshop=0)  " +
-                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[9].Trim() + "' and ifshop=1)) " +
+                            tSql = tSql + " and (orders.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[9].Trim()) + "' and ifshop=0) " +
+                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[9].Trim()) + "' and ifshop=1)) " +
+                                       " as a group by a.company_id) or orders.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[9].Trim()) + "' and ifshop=0)  " +
+                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[9].Trim()) + "' and ifshop=1)) " +
                                        " as a group by a.suser_id ))";
                         }
                         if (!dtWork.GetDataSet("select a.orderyear,a.ordermonth,a.fauditdate,a.company_id,a.company_na,a.orderslno,a.prodseries_name,a.brand_name," +
@@ -171,59 +171,59 @@ namespace priteTor
                         if (tFilterArray[0].Trim() != "全部")
                         {
                             tSql = tSql + " and DATEPART(yy,peigdno.completedate)=" + int.Parse(tFilterArray[0].Trim()) + " ";
-                            tSql2 = tSql2 + " and HistSaleData.bill_year='" + tFilterArray[0].Trim() + "' ";
+                            tSql2 = tSql2 + " and HistSaleData.bill_year='" + SqlText(tFilterArray[0].Trim()) + "' ";
                         }
                         if (tFilterArray[1].Trim() != "全部")
                         {
                             tSql = tSql + " and DATEPART(mm,peigdno.completedate)=" + int.Parse(tFilterArray[1].Trim()) + " ";
-                            tSql2 = tSql2 + " and HistSaleData.bill_month='" + tFilterArray[1].Trim() + "' ";
+                            tSql2 = tSql2 + " and HistSaleData.bill_month='" + SqlText(tFilterArray[1].Trim()) + "' ";
                         }
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.companygroupname='" + tFilterArray[2].Trim() + "' ";
-                            tSql2 = tSql2 + " and HistSaleData.ditch='" + tFilterArray[2].Trim() + "' ";
+                            tSql = tSql + " and peigdno.companygroupname='" + SqlText(tFilterArray[2].Trim()) + "' ";
+                            tSql2 = tSql2 + " and HistSaleData.ditch='" + SqlText(tFilterArray[2].Trim()) + "' ";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.saleareaname='" + tFilterArray[3].Trim() + "' ";
-                            tSql2 = tSql2 + " and HistSaleData.saleareaname='" + tFilterArray[3].Trim() + "' ";
+                            tSql = tSql + " and peigdno.saleareaname='" + SqlText(tFilterArray[3].Trim()) + "' ";
+                            tSql2 = tSql2 + " and HistSaleData.saleareaname='" + SqlText(tFilterArray[3].Trim()) + "' ";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.company_id='" + tFilterArray[4].Trim() + "' ";
-                            tSql2 = tSql2 + " and HistSaleData.company_id='" + tFilterArray[4].Trim() + "' ";
+                            tSql = tSql + " and peigdno.company_id='" + SqlText(tFilterArray[4].Trim()) + "' ";
+                            tSql2 = tSql2 + " and HistSaleData.company_id='" + SqlText(tFilterArray[4].Trim()) + "' ";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.brand_name='" + tFilterArray[5].Trim() + "' ";
-                            tSql2 = tSql2 + " and HistSaleData.brand_name='" + tFilterArray[5].Trim() + "' ";
+                            tSql = tSql + " and peigdno.brand_name='" + SqlText(tFilterArray[5].Trim()) + "' ";
+                            tSql2 = tSql2 + " and HistSaleData.brand_name='" + SqlText(tFilterArray[5].Trim()) + "' ";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodseries_name='" + tFilterArray[6].Trim() + "' ";
-                            tSql2 = tSql2 + " and product.prodseries_name='" + tFilterArray[6].Trim() + "' ";
+                            tSql = tSql + " and product.prodseries_name='" + SqlText(tFilterArray[6].Trim()) + "' ";
+                            tSql2 = tSql2 + " and product.prodseries_name='" + SqlText(tFilterArray[6].Trim()) + "' ";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.glasspflood='" + tFilterArray[7].Trim() + "' ";
-                            tSql2 = tSql2 + " and product.glasspflood='" + tFilterArray[7].Trim() + "' ";
+                            tSql = tSql + " and product.glasspflood='" + SqlText(tFilterArray[7].Trim()) + "' ";
+                            tSql2 = tSql2 + " and product.glasspflood='" + SqlText(tFilterArray[7].Trim()) + "' ";
                         }
                         if (tFilterArray[8].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigddetail.product_id='" + tFilterArray[8].Trim() + "' ";
-                            tSql2 = tSql2 + " and HistSaleData.product_id='" + tFilterArray[8].Trim() + "' ";
+                            tSql = tSql + " and peigddetail.product_id='" + SqlText(tFilterArray[8].Trim()) + "' ";
+                            tSql2 = tSql2 + " and HistSaleData.product_id='" + SqlText(tFilterArray[8].Trim()) + "' ";
                         }
                         if (!string.IsNullOrEmpty(tFilterArray[9].Trim()))
                         {
-                            tSql = tSql + " and (peigdno.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[9].Trim() + "' and ifshop=0) " +
-                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[9].Trim() + "' and ifshop=1)) " +
-                                       " as a group by a.company_id) or peigdno.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[9].Trim() + "' and ifshop=0)  " +
-                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[9].Trim() + "' and ifshop=1)) " +
+                            tSql = tSql + " and (peigdno.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[9].Trim()) + "' and ifshop=0) " +
+                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[9].Trim()) + "' and ifshop=1)) " +
+                                       " as a group by a.company_id) or peigdno.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[9].Trim()) + "' and ifshop=0)  " +
+                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[9].Trim()) + "' and ifshop=1)) " +
                                        " as a group by a.suser_id ))";
-                            tSql2 = tSql2 + " and (HistSaleData.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[9].Trim() + "' and ifshop=0) " +
-                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[9].Trim() + "' and ifshop=1)) " +
-                                       " as a group by a.company_id) or HistSaleData.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[9].Trim() + "' and ifshop=0)  " +
-                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[9].Trim() + "' and ifshop=1)) " +
+                            tSql2 = tSql2 + " and (HistSaleData.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[9].Trim()) + "' and ifshop=0) " +
+                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[9].Trim()) + "' and ifshop=1)) " +
+                                       " as a group by a.company_id) or HistSaleData.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[9].Trim()) + "' and ifshop=0)  " +
+                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[9].Trim()) + "' and ifshop=1)) " +
                                        " as a group by a.suser_id ))";
                         }
                         if (!dtWork.GetDataSet("select a.company_id,a.company_na,sum(a.saleqty) as saleqty,sum(saleamt) as saleamt from " +
@@ -258,42 +258,42 @@ namespace priteTor
                     case "FRMBRANDSALEADVANCEREPT":
                         tSql = " peigdno.accountkind<>'寄卖' and peigdno.opstatus='已完成' and (peigdno.disckind='正价' or peigdno.disckind='促销') ";
                         tSql2 = " HistSaleData.accountkind<>'寄卖' and (HistSaleData.disckind='正价' or HistSaleData.disckind='促销') ";
-                        tSql = tSql + " and peigdno.completedate >= '" + tFilterArray[0].Trim() + "' ";
-                        tSql2 = tSql2 + " and HistSaleData.peigooddate >= '" + tFilterArray[0].Trim() + "' ";
-                        tSql = tSql + " and peigdno.completedate <='" + tFilterArray[1].Trim() + "' ";
-                        tSql2 = tSql2 + " and HistSaleData.peigooddate <='" + tFilterArray[1].Trim() + "'";
+                        tSql = tSql + " and peigdno.completedate >= '" + SqlText(tFilterArray[0].Trim()) + "' ";
+                        tSql2 = tSql2 + " and HistSaleData.peigooddate >= '" + SqlText(tFilterArray[0].Trim()) + "' ";
+                        tSql = tSql + " and peigdno.completedate <='" + SqlText(tFilterArray[1].Trim()) + "' ";
+                        tSql2 = tSql2 + " and HistSaleData.peigooddate <='" + SqlText(tFilterArray[1].Trim()) + "'";
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.companygroupname='" + tFilterArray[2].Trim() + "' ";
-                            tSql2 = tSql2 + " and HistSaleData.ditch='" + tFilterArray[2].Trim() + "' ";
+                            tSql = tSql + " and peigdno.companygroupname='" + SqlText(tFilterArray[2].Trim()) + "' ";
+                            tSql2 = tSql2 + " and HistSaleData.ditch='" + SqlText(tFilterArray[2].Trim()) + "' ";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.saleareaname='" + tFilterArray[3].Trim() + "' ";
-                            tSql2 = tSql2 + " and HistSaleData.saleareaname='" + tFilterArray[3].Trim() + "' ";
+                            tSql = tSql + " and peigdno.saleareaname='" + SqlText(tFilterArray[3].Trim()) + "' ";
+                            tSql2 = tSql2 + " and HistSaleData.saleareaname='" + SqlText(tFilterArray[3].Trim()) + "' ";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.company_id='" + tFilterArray[4].Trim() + "' ";
-                            tSql2 = tSql2 + " and HistSaleData.company_id='" + tFilterArray[4].Trim() + "' ";
+                            tSql = tSql + " and peigdno.company_id='" + SqlText(tFilterArray[4].Trim()) + "' ";
+                            tSql2 = tSql2 + " and HistSaleData.company_id='" + SqlText(tFilterArray[4].Trim()) + "' ";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.brand_name='" + tFilterArray[5].Trim() + "' ";
-                            tSql2 = tSql2 + " and HistSaleData.brand_name='" + tFilterArray[5].Trim() + "' ";
+                            tSql = tSql + " and peigdno.brand_name='" + SqlText(tFilterArray[5].Trim()) + "' ";
+                            tSql2 = tSql2 + " and HistSaleData.brand_name='" + SqlText(tFilterArray[5].Trim()) + "' ";
                         }
 
                         if (!string.IsNullOrEmpty(tFilterArray[6].Trim()))
                         {
-                            tSql = tSql + " and (peigdno.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[6].Trim() + "' and ifshop=0) " +
-                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[6].Trim() + "' and ifshop=1)) " +
-                                       " as a group by a.company_id) or peigdno.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[6].Trim() + "' and ifshop=0)  " +
-                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[6].Trim() + "' and ifshop=1)) " +
+                            tSql = tSql + " and (peigdno.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[6].Trim()) + "' and ifshop=0) " +
+                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[6].Trim()) + "' and ifshop=1)) " +
+                                       " as a group by a.company_id) or peigdno.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[6].Trim()) + "' and ifshop=0)  " +
+                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[6].Trim()) + "' and ifshop=1)) " +
                                        " as a group by a.suser_id ))";
-                            tSql2 = tSql2 + " and (HistSaleData.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[6].Trim() + "' and ifshop=0) " +
-                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[6].Trim() + "' and ifshop=1)) " +
-                                       " as a group by a.company_id) or HistSaleData.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[6].Trim() + "' and ifshop=0)  " +
-                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[6].Trim() + "' and ifshop=1)) " +
+                            tSql2 = tSql2 + " and (HistSaleData.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[6].Trim()) + "' and ifshop=0) " +
+                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[6].Trim()) + "' and ifshop=1)) " +
+                                       " as a group by a.company_id) or HistSaleData.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[6].Trim()) + "' and ifshop=0)  " +
+                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[6].Trim()) + "' and ifshop=1)) " +
                                        " as a group by a.suser_id ))";
                         }
                         if (!dtWork.GetDataSet("select a.brand_name,a.disckind,a.salearea,a.provice,a.company_id,a.company_na,sum(a.saleqty) as saleqty, sum(a.saleamt) as saleamt" +
@@ -357,7 +357,7 @@ namespace priteTor
                     // 1目标年份
                     case "FRMSALEBUDGETTARGET":
                         if (!dtWork.GetDataSet("select saleyear,salemonth,ditch,brand_id,(select top 1 brand_name from brand where brand_id=salesbudgettarget.brand_id)" +
-                            " as brand_name,sale_id,sale_name,budgetqty,budgetmoney,targetqty,targetmoney,recid from salesbudgettarget where saleyear='" + tFilterArray[0].Trim() + "'", tFrmName, ref ds))
+                            " as brand_name,sale_id,sale_name,budgetqty,budgetmoney,targetqty,targetmoney,recid from salesbudgettarget where saleyear='" + SqlText(tFilterArray[0].Trim()) + "'", tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -376,7 +376,7 @@ namespace priteTor
                         }
                         else
                         {
-                            if (!dtWork.GetDataSet("select * from checkAccountRecords where customerID='" + tFilterArray[0].Trim() + "'", tFrmName, ref ds))
+                            if (!dtWork.GetDataSet("select * from checkAccountRecords where customerID='" + SqlText(tFilterArray[0].Trim()) + "'", tFrmName, ref ds))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -396,7 +396,7 @@ namespace priteTor
                         else
                         {
                             if (!dtWork.GetDataSet("select CheckAccountPromotion.*,company.company_na from CheckAccountPromotion,company where " +
-                                                                 " CheckAccountPromotion.company_id=company.company_id and CheckAccountPromotion.company_id='" + tFilterArray[0].Trim() + "'", tFrmName, ref ds))
+                                                                 " CheckAccountPromotion.company_id=company.company_id and CheckAccountPromotion.company_id='" + SqlText(tFilterArray[0].Trim()) + "'", tFrmName, ref ds))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -422,16 +422,16 @@ namespace priteTor
                         if (!string.IsNullOrEmpty(tFilterArray[0].Trim()))
                         {
                             tSql = tSql + " and  (suser.suser_id in (select a.sale_id from" +
-                                       " (select sale_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0) " +
+                                       " (select sale_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[0].Trim()) + "' and ifshop=0) " +
                                        " union all " +
                                        " select sale_id from company where compkind='零售商' and company_id in " +
-                                       " (select company_id from compright where  suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1)) " +
+                                       " (select company_id from compright where  suser_id='" + SqlText(tFilterArray[0].Trim()) + "' and ifshop=1)) " +
                                        " as a group by a.sale_id) " +
                                        " or  suser.suser_id in (select a.sale_id from" +
-                                       " (select sale_id from company where compkind='代理商' and company_id in (select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=0)) " +
+                                       " (select sale_id from company where compkind='代理商' and company_id in (select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[0].Trim()) + "' and ifshop=0)) " +
                                        " union all " +
                                        " select sale_id from company where compkind='代理商' and company_id in (select suser_id from company where compkind='零售商' and company_id in " +
-                                       " (select company_id from compright where suser_id='" + tFilterArray[0].Trim() + "' and ifshop=1))) as a group by a.sale_id ))";
+                                       " (select company_id from compright where suser_id='" + SqlText(tFilterArray[0].Trim()) + "' and ifshop=1))) as a group by a.sale_id ))";
 
                         }
                         if (!dtWork.GetDataSet("select suser.suser_id as sale_id,suser.suser_name as sale_name from suser where " + tSql + " group by suser.suser_id,suser.suser_name", tFrmName, ref ds))
@@ -468,7 +468,7 @@ namespace priteTor
                                 tSql = tSql + " or paratype='" + sqlKey[i].Trim() + "'";
                             }
                         }
-                        if (!dtWork.GetDataSet("select paraId,parament,paratype,recId from sparadictionary where paratype='" + tFilterArray[0].Trim() + "'", tFrmName, ref ds))
+                        if (!dtWork.GetDataSet("select paraId,parament,paratype,recId from sparadictionary where paratype='" + SqlText(tFilterArray[0].Trim()) + "'", tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -482,12 +482,12 @@ namespace priteTor
                         };
                         break;
                     case "FRMBUDGETTARGET":
-                        tSql = " salesbudgettarget.saleyear='" + tFilterArray[0].Trim() + "' and " +
-                               " salesbudgettarget.salemonth>='" + tFilterArray[1].Trim() + "' and " +
-                               " salesbudgettarget.salemonth<='" + tFilterArray[2].Trim() + "'";
+                        tSql = " salesbudgettarget.saleyear='" + SqlText(tFilterArray[0].Trim()) + "' and " +
+                               " salesbudgettarget.salemonth>='" + SqlText(tFilterArray[1].Trim()) + "' and " +
+                               " salesbudgettarget.salemonth<='" + SqlText(tFilterArray[2].Trim()) + "'";
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and salesbudgettarget.brand_name='" + tFilterArray[3].Trim() + "'";
+                            tSql = tSql + " and salesbudgettarget.brand_name='" + SqlText(tFilterArray[3].Trim()) + "'";
                         }
                         if (!dtWork.GetDataSet("select salesbudgettarget.ditch,salesbudgettarget.sale_id,salesbudgettarget.sale_name,salesbudgettarget.brand_id, " +
                                                                    " (select top 1 brand_name from brand where brand_id=salesbudgettarget.brand_id) as brand_name,sum(salesbudgettarget.budgetqty) as budgetqty, " +
@@ -506,29 +506,29 @@ namespace priteTor
                         tSql = tSql + " and DATEPART(mm,peigdno.completedate)<=" + int.Parse(tFilterArray[2].Trim()) + " ";
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.saleareaname='" + tFilterArray[3].Trim() + "'";
+                            tSql = tSql + " and peigdno.saleareaname='" + SqlText(tFilterArray[3].Trim()) + "'";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.brand_name='" + tFilterArray[4].Trim() + "'";
+                            tSql = tSql + " and peigdno.brand_name='" + SqlText(tFilterArray[4].Trim()) + "'";
                         }
                         if (!string.IsNullOrEmpty(tFilterArray[5].Trim()))
                         {
-                            tSql = tSql + " and (peigdno.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[5].Trim() + "' and ifshop=0) " +
-                                                   " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[5].Trim() + "' and ifshop=1)) " +
-                                                   " as a group by a.company_id) or peigdno.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[5].Trim() + "' and ifshop=0)  " +
-                                                   " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[5].Trim() + "' and ifshop=1)) " +
+                            tSql = tSql + " and (peigdno.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=0) " +
+                                                   " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=1)) " +
+                                                   " as a group by a.company_id) or peigdno.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=0)  " +
+                                                   " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=1)) " +
                                                    " as a group by a.suser_id ))";
                         }
                         if (!dtWork.GetDataSet("select a.saleareaname,a.sale_id,a.sale_name,a.brand_name,sum(a.saleqty) as saleqty,convert(decimal(10,2),sum(a.saleamt)) as saleamt " +
                                                                    " from(" +
                                                                    " select peigdno.saleareaname,peigdno.sale_id,(select top 1 suser_name from suser where suser_id=peigdno.sale_id and suser.remark='总公司' " +
                                                                    " and suser.parentna='业务') as sale_name,peigdno.brand_name,peigddetail.oksendqty as saleqty,peigddetail.oksendqty*peigddetail.price*peigddetail.disc as saleamt " +
-                                                                   " from peigdno join peigddetail on peigdno.peigoodlno=peigddetail.peigoodlno where (peigdno.lnokind='发货配货' or peigdno.lnokind='发货撤消') and " + tSql +
+                                                                   " from peigdno join peigddetail on peigdno.peigoodlno=peigddetail.peigoodlno where (peigdno.lnokind='发货配货' or peigdno.lnokind='退货撤消') and " + tSql +
                                                                    " union all " +
                                                                    " select peigdno.saleareaname,peigdno.sale_id,(select top 1 suser_name from suser where suser_id=peigdno.sale_id and suser.remark='总公司' " +
                                                                    " and suser.parentna='业务') as sale_name,peigdno.brand_name,-peigddetail.oksendqty as saleqty,-peigddetail.oksendqty*peigddetail.price*peigddetail.disc as saleamt " +
-                                                                   " from peigdno join peigddetail on peigdno.peigoodlno=peigddetail.peigoodlno where (peigdno.lnokind='退货验收' or peigdno.lnokind='退货撤消')  and " + tSql +
+                                                                   " from peigdno join peigddetail on peigdno.peigoodlno=peigddetail.peigoodlno where (peigdno.lnokind='退货验收' or peigdno.lnokind='发货撤消')  and " + tSql +
                                                                    " ) as a group by a.saleareaname,a.sale_id,a.sale_name,a.brand_name"
                                                                    , tFrmName, ref ds))
                         {
@@ -543,28 +543,28 @@ namespace priteTor
                         tSql = tSql + " and DATEPART(mm,peigdno.completedate)<=" + int.Parse(tFilterArray[2].Trim()) + " ";
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.saleareaname='" + tFilterArray[3].Trim() + "'";
+                            tSql = tSql + " and peigdno.saleareaname='" + SqlText(tFilterArray[3].Trim()) + "'";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.brand_name='" + tFilterArray[4].Trim() + "'";
+                            tSql = tSql + " and peigdno.brand_name='" + SqlText(tFilterArray[4].Trim()) + "'";
                         }
                         if (!string.IsNullOrEmpty(tFilterArray[5].Trim()))
                         {
-                            tSql = tSql + " and (peigdno.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[5].Trim() + "' and ifshop=0) " +
-                                                   " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[5].Trim() + "' and ifshop=1)) " +
-                                                   " as a group by a.company_id) or peigdno.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[5].Trim() + "' and ifshop=0)  " +
-                                                   " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[5].Trim() + "' and ifshop=1)) " +
+                            tSql = tSql + " and (peigdno.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=0) " +
+                                                   " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=1)) " +
+                                                   " as a group by a.company_id) or peigdno.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=0)  " +
+                                                   " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=1)) " +
                                                    " as a group by a.suser_id ))";
                         }
                         if (!dtWork.GetDataSet("select a.saleareaname,a.sale_id,a.sale_name,a.brand_name,sum(a.saleqty) as saleqty,convert(decimal(10,2),sum(a.saleamt)) as saleamt " +
                                                                    " from( select peigdno.saleareaname,peigdno.sale_id,(select top 1 suser_name from suser where suser_id=peigdno.sale_id and suser.remark='总公司' " +
                                                                    " and suser.parentna='业务') as sale_name,peigdno.brand_name,peigddetail.oksendqty as saleqty,peigddetail.oksendqty*peigddetail.price*peigddetail.disc as saleamt " +
-                                                                   " from peigdno join peigddetail on peigdno.peigoodlno=peigddetail.peigoodlno where (peigdno.lnokind='发货配货' or peigdno.lnokind='发货撤消') and " + tSql +
+                                                                   " from peigdno join peigddetail on peigdno.peigoodlno=peigddetail.peigoodlno where (peigdno.lnokind='发货配货' or peigdno.lnokind='退货撤消') and " + tSql +
                                                                    " union all " +
                                                                    " select peigdno.saleareaname,peigdno.sale_id,(select top 1 suser_name from suser where suser_id=peigdno.sale_id and suser.remark='总公司' " +
                                                                    " and suser.parentna='业务') as sale_name,peigdno.brand_name,-peigddetail.oksendqty as saleqty,-peigddetail.oksendqty*peigddetail.price*peigddetail.disc as saleamt " +
-                                                                   " from peigdno join peigddetail on peigdno.peigoodlno=peigddetail.peigoodlno where (peigdno.lnokind='退货验收' or peigdno.lnokind='退货撤消')  and " + tSql +
+                                                                   " from peigdno join peigddetail on peigdno.peigoodlno=peigddetail.peigoodlno where (peigdno.lnokind='退货验收' or peigdno.lnokind='发货撤消')  and " + tSql +
                                                                    " ) as a group by a.saleareaname,a.sale_id,a.sale_name,a.brand_name"
                                                                    , tFrmName, ref ds))
                         {
@@ -580,28 +580,28 @@ namespace priteTor
                         tSql = tSql + " and DATEPART(mm,peigdno.completedate)<=" + int.Parse(tFilterArray[2].Trim()) + " ";
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.saleareaname='" + tFilterArray[3].Trim() + "'";
+                            tSql = tSql + " and peigdno.saleareaname='" + SqlText(tFilterArray[3].Trim()) + "'";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.brand_name='" + tFilterArray[4].Trim() + "'";
+                            tSql = tSql + " and peigdno.brand_name='" + SqlText(tFilterArray[4].Trim()) + "'";
                         }
                         if (!string.IsNullOrEmpty(tFilterArray[5].Trim()))
                         {
-                            tSql = tSql + " and (peigdno.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[5].Trim() + "' and ifshop=0) " +
-                                                   " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[5].Trim() + "' and ifshop=1)) " +
-                                                   " as a group by a.company_id) or peigdno.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[5].Trim() + "' and ifshop=0)  " +
-                                                   " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[5].Trim() + "' and ifshop=1)) " +
+                            tSql = tSql + " and (peigdno.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=0) " +
+                                                   " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=1)) " +
+                                                   " as a group by a.company_id) or peigdno.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=0)  " +
+                                                   " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=1)) " +
                                                    " as a group by a.suser_id ))";
                         }
                         if (!dtWork.GetDataSet("select a.ditch,a.saleareaname,a.sale_id,a.sale_name,a.brand_name,sum(a.saleqty) as saleqty,convert(decimal(10,2),sum(a.saleamt)) as saleamt " +
                                                                    " from( select peigdno.companygroupname as ditch,peigdno.saleareaname,peigdno.sale_id,(select top 1 suser_name from suser where suser_id=peigdno.sale_id and suser.remark='总公司' " +
                                                                    " and suser.parentna='业务') as sale_name,peigdno.brand_name,peigddetail.oksendqty as saleqty,peigddetail.oksendqty*peigddetail.price*peigddetail.disc as saleamt " +
-                                                                   " from peigdno join peigddetail on peigdno.peigoodlno=peigddetail.peigoodlno where (peigdno.lnokind='发货配货' or peigdno.lnokind='发货撤消') and " + tSql +
+                                                                   " from peigdno join peigddetail on peigdno.peigoodlno=peigddetail.peigoodlno where (peigdno.lnokind='发货配货' or peigdno.lnokind='退货撤消') and " + tSql +
                                                                    " union all " +
                                                                    " select peigdno.companygroupname as ditch,peigdno.saleareaname,peigdno.sale_id,(select top 1 suser_name from suser where suser_id=peigdno.sale_id and suser.remark='总公司' " +
                                                                    " and suser.parentna='业务') as sale_name,peigdno.brand_name,-peigddetail.oksendqty as saleqty,-peigddetail.oksendqty*peigddetail.price*peigddetail.disc as saleamt " +
-                                                                   " from peigdno join peigddetail on peigdno.peigoodlno=peigddetail.peigoodlno where (peigdno.lnokind='退货验收' or peigdno.lnokind='退货撤消')  and " + tSql +
+                                                                   " from peigdno join peigddetail on peigdno.peigoodlno=peigddetail.peigoodlno where (peigdno.lnokind='退货验收' or peigdno.lnokind='发货撤消')  and " + tSql +
                                                                    " ) as a group by a.ditch,a.saleareaname,a.sale_id,a.sale_name,a.brand_name"
                                                                    , tFrmName, ref ds))
                         {
@@ -616,18 +616,18 @@ namespace priteTor
                         tSql = tSql + " and DATEPART(mm,peigdno.completedate)<=" + int.Parse(tFilterArray[2].Trim()) + " ";
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.saleareaname='" + tFilterArray[3].Trim() + "'";
+                            tSql = tSql + " and peigdno.saleareaname='" + SqlText(tFilterArray[3].Trim()) + "'";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and peigdno.brand_name='" + tFilterArray[4].Trim() + "'";
+                            tSql = tSql + " and peigdno.brand_name='" + SqlText(tFilterArray[4].Trim()) + "'";
                         }
                         if (!string.IsNullOrEmpty(tFilterArray[5].Trim()))
                         {
-                            tSql = tSql + " and (peigdno.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[5].Trim() + "' and ifshop=0) " +
-                                                   " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[5].Trim() + "' and ifshop=1)) " +
-                                                   " as a group by a.company_id) or peigdno.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[5].Trim() + "' and ifshop=0)  " +
-                                                   " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[5].Trim() + "' and ifshop=1)) " +
+                            tSql = tSql + " and (peigdno.company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=0) " +
+                                                   " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=1)) " +
+                                                   " as a group by a.company_id) or peigdno.company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=0)  " +
+                                                   " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[5].Trim()) + "' and ifshop=1)) " +
                                                    " as a group by a.suser_id ))";
 
                         }
@@ -647,14 +647,14 @@ namespace priteTor
                         }
                         break;
                     case "FRMCORPPRODSTORAGESUMPRODUCTING":
-                        if (!dtWork.GetDataSet("select PoDate,qty,qtyshow,PoCertificate from V_ProductDetail where product_id = '" + tFilterArray[0].Trim() + "'", tFrmName, ref ds))
+                        if (!dtWork.GetDataSet("select PoDate,qty,qtyshow,PoCertificate from V_ProductDetail where product_id = '" + SqlText(tFilterArray[0].Trim()) + "'", tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
                         }
                         break;
                     case "FRMINVOICEQUERYDETAIL":
-                        if (!dtWork.GetDataSet("select Material,modelm,colors,prodseries_name,INV_QTY,NET_VALUE,SUM1 from BillList,product where BillList.Material=product.product_id and RefCertificate='" + tFilterArray[0].Trim() + "'", tFrmName, ref ds))
+                        if (!dtWork.GetDataSet("select Material,modelm,colors,prodseries_name,INV_QTY,NET_VALUE,SUM1 from BillList,product where BillList.Material=product.product_id and RefCertificate='" + SqlText(tFilterArray[0].Trim()) + "'", tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -664,35 +664,35 @@ namespace priteTor
                         tSql = "tagrecover.recoverdate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and tagrecover.recoverdate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and tagrecover.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and tagrecover.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and tagrecover.twocompany_id=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and tagrecover.twocompany_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[5].Trim() + "'' ";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "'' ";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[6].Trim() + "'' ";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "'' ";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[7].Trim() + "'' ";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "'' ";
                         }
                         if (tFilterArray[8].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[8].Trim() + "'' ";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[8].Trim())) + "'' ";
                         }
                         if (tFilterArray[9].Trim() != "全部")
                         {
-                            tSql = tSql + " and tagrecover.recoversuser_id=''" + tFilterArray[9].Trim() + "''";
+                            tSql = tSql + " and tagrecover.recoversuser_id=''" + SqlText(SqlText(tFilterArray[9].Trim())) + "''";
                         }
                         if (!dtWork.GetDataSet("exec P_MarkTagReCovrDetail '" + tSql + "'", tFrmName, ref ds))
                         {
@@ -704,31 +704,31 @@ namespace priteTor
                         tSql = "tagrecover.recoverdate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and tagrecover.recoverdate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and tagrecover.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and tagrecover.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and tagrecover.twocompany_id=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and tagrecover.twocompany_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[5].Trim() + "'' ";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "'' ";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[6].Trim() + "'' ";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "'' ";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[7].Trim() + "'' ";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "'' ";
                         }
                         if (tFilterArray[8].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[8].Trim() + "'' ";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[8].Trim())) + "'' ";
                         }
                         if (!dtWork.GetDataSet("exec P_MarkTagReCovrSum '" + tSql + "'", tFrmName, ref ds))
                         {
@@ -740,16 +740,16 @@ namespace priteTor
                         tSql = "tagrecover.recoverdate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and tagrecover.recoverdate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and tagrecover.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and tagrecover.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and tagrecover.twocompany_id=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and tagrecover.twocompany_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         //4产品编号
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_id=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.product_id=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (!dtWork.GetDataSet("exec P_MarkTagReCovrDetail '" + tSql + "'", tFrmName, ref ds))
                         {
@@ -761,27 +761,27 @@ namespace priteTor
                         tSql = "salecollect.saledate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and salecollect.saledate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and salecollect.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and salecollect.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[4].Trim() + "'' ";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "'' ";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[5].Trim() + "'' ";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "'' ";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[6].Trim() + "'' ";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "'' ";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[7].Trim() + "'' ";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "'' ";
                         }
 
                         if (tFilterArray[8].Trim() == "1")
@@ -805,31 +805,31 @@ namespace priteTor
                         tSql = "salecollect.saledate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and salecollect.saledate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and salecollect.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and salecollect.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and salecollect.twocompany_id= ''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and salecollect.twocompany_id= ''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[5].Trim() + "'' ";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "'' ";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[6].Trim() + "'' ";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "'' ";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[7].Trim() + "'' ";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "'' ";
                         }
                         if (tFilterArray[8].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[8].Trim() + "'' ";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[8].Trim())) + "'' ";
                         }
 
                         if (tFilterArray[3].Trim() == "全部")
@@ -866,32 +866,32 @@ namespace priteTor
                         tSql = "salecollect.saledate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and salecollect.saledate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and salecollect.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and salecollect.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
                             tSql = tSql + " and salecollect.twocompany_id in (select company_id from company where compkind=''零售商'' and  mothercompany_id in " +
-                                     " (select mothercompany_id from company where compkind=''零售商'' and company_id=''" + tFilterArray[3].Trim() + "''))";
+                                     " (select mothercompany_id from company where compkind=''零售商'' and company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''))";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[5].Trim() + "'' ";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "'' ";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[6].Trim() + "'' ";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "'' ";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[7].Trim() + "'' ";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "'' ";
                         }
                         if (tFilterArray[8].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[8].Trim() + "'' ";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[8].Trim())) + "'' ";
                         }
 
                         if (tFilterArray[3].Trim() == "全部")
@@ -931,11 +931,11 @@ namespace priteTor
                         tSql = "ssdetail.saledate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and ssdetail.saledate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and ssdetail.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and ssdetail.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_id=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and product.product_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (!dtWork.GetDataSet("exec P_MarkAgeSaleProdDetail '" + tSql.Trim() + "'", tFrmName, ref ds))
                         {
@@ -947,27 +947,27 @@ namespace priteTor
                         tSql = "ssdetail.saledate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and ssdetail.saledate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and ssdetail.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and ssdetail.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[7].Trim() + "''";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
                         }
                         tSql2 = "";
 
@@ -982,16 +982,16 @@ namespace priteTor
                         tSql = "ssdetail.saledate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and ssdetail.saledate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and ssdetail.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and ssdetail.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
                             tSql = tSql + " and ssdetail.twocompany_id in (select company_id from company where compkind=''零售商'' and  mothercompany_id in " +
-                                     " (select mothercompany_id from company where compkind=''零售商'' and company_id=''" + tFilterArray[3].Trim() + "''))";
+                                     " (select mothercompany_id from company where compkind=''零售商'' and company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''))";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_id=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.product_id=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (!dtWork.GetDataSet("exec P_MarkRetaSaleProdDetail '" + tSql.Trim() + "'", tFrmName, ref ds))
                         {
@@ -1003,15 +1003,15 @@ namespace priteTor
                         tSql = "ssdetail.saledate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and ssdetail.saledate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and ssdetail.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and ssdetail.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and ssdetail.twocompany_id=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and ssdetail.twocompany_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_id=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.product_id=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (!dtWork.GetDataSet("exec P_MarkRetaSaleProdDetail '" + tSql.Trim() + "'", tFrmName, ref ds))
                         {
@@ -1023,32 +1023,32 @@ namespace priteTor
                         tSql = "ssdetail.saledate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and ssdetail.saledate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and ssdetail.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and ssdetail.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and ssdetail.twocompany_id =''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and ssdetail.twocompany_id =''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
 
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[7].Trim() + "''";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
                         }
                         if (tFilterArray[8].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[8].Trim() + "''";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[8].Trim())) + "''";
                         }
                         if (!dtWork.GetDataSet("exec P_MarkRetaSaleRetaDetail '" + tSql.Trim() + "'", tFrmName, ref ds))
                         {
@@ -1062,32 +1062,32 @@ namespace priteTor
                         tSql = "ssdetail.saledate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and ssdetail.saledate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and ssdetail.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and ssdetail.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
                             tSql = tSql + " and ssdetail.twocompany_id in (select company_id from company where compkind=''零售商'' and " +
-                                    " mothercompany_id=''" + tFilterArray[3].Trim() + "'')";
+                                    " mothercompany_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "'')";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[7].Trim() + "''";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
                         }
                         if (tFilterArray[8].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[8].Trim() + "''";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[8].Trim())) + "''";
                         }
                         if (!dtWork.GetDataSet("exec P_MarkRetaSaleRetaDetail '" + tSql.Trim() + "'", tFrmName, ref ds))
                         {
@@ -1104,39 +1104,39 @@ namespace priteTor
                         tSql3 = "salecollect.saledate>=''" + tFilterArray[0].Trim() + " 00:00:00 ''"; //0开始日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and (productsummer.parcompany_id=''" + tFilterArray[2].Trim() + "''  or productsummer.soncompany_id=''" + tFilterArray[2].Trim() + "'')";
-                            tSql2 = tSql2 + " and (productsummertmp.parcompany_id=''" + tFilterArray[2].Trim() + "''  or productsummertmp.soncompany_id=''" + tFilterArray[2].Trim() + "'')";
-                            tSql3 = tSql3 + " and salecollect.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and (productsummer.parcompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''  or productsummer.soncompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'')";
+                            tSql2 = tSql2 + " and (productsummertmp.parcompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''  or productsummertmp.soncompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'')";
+                            tSql3 = tSql3 + " and salecollect.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[3].Trim() + "''";
-                            tSql2 = tSql2 + " and product.productyear=''" + tFilterArray[3].Trim() + "''";
-                            tSql3 = tSql3 + " and product.productyear=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
+                            tSql2 = tSql2 + " and product.productyear=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
+                            tSql3 = tSql3 + " and product.productyear=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[4].Trim() + "''";
-                            tSql2 = tSql2 + " and product.product_name=''" + tFilterArray[4].Trim() + "''";
-                            tSql3 = tSql3 + " and product.product_name=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
+                            tSql2 = tSql2 + " and product.product_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
+                            tSql3 = tSql3 + " and product.product_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[5].Trim() + "''";
-                            tSql2 = tSql2 + " and product.prodkind_name=''" + tFilterArray[5].Trim() + "''";
-                            tSql3 = tSql3 + " and product.prodkind_name=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
+                            tSql2 = tSql2 + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
+                            tSql3 = tSql3 + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[6].Trim() + "''";
-                            tSql2 = tSql2 + " and product.modelm=''" + tFilterArray[6].Trim() + "''";
-                            tSql3 = tSql3 + " and product.modelm=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
+                            tSql2 = tSql2 + " and product.modelm=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
+                            tSql3 = tSql3 + " and product.modelm=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[7].Trim() + "''";
-                            tSql2 = tSql2 + " and product.colors=''" + tFilterArray[7].Trim() + "''";
-                            tSql3 = tSql3 + " and product.colors=''" + tFilterArray[7].Trim() + "''";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
+                            tSql2 = tSql2 + " and product.colors=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
+                            tSql3 = tSql3 + " and product.colors=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
                         }
                         if (tFilterArray[8].Trim() == "1")
                         {
@@ -1156,30 +1156,30 @@ namespace priteTor
                         }
                         break;
                     case "FRMAGESALEMONTH"://036
-                        tSql = "substring(convert(varchar(10),salecollect.saledate,120),1,4)=''" + tFilterArray[0].Trim() + "'' ";
+                        tSql = "substring(convert(varchar(10),salecollect.saledate,120),1,4)=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' ";
                         if (tFilterArray[1].Trim() != "全部")
                         {
-                            tSql = tSql + " and salecollect.onecompany_id=''" + tFilterArray[1].Trim() + "''";
+                            tSql = tSql + " and salecollect.onecompany_id=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                         }
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
                         if (tFilterArray[7].Trim() == "1")
                         {
@@ -1212,27 +1212,27 @@ namespace priteTor
                         tSql = "salecollect.saledate>=''" + tFilterArray[0].Trim() + "-01 00:00:00 '' and salecollect.saledate<''" + tSql7 + "''";
                         if (tFilterArray[1].Trim() != "全部")
                         {
-                            tSql = tSql + " and salecollect.onecompany_id=''" + tFilterArray[1].Trim() + "''";
+                            tSql = tSql + " and salecollect.onecompany_id=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                         }
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
                         if (tFilterArray[7].Trim() == "1")
                         {
@@ -1252,34 +1252,34 @@ namespace priteTor
                         }
                         break;
                     case "FRMAGERETASALEMONTH"://038
-                        tSql = "substring(convert(varchar(10),salecollect.saledate,120),1,4)=''" + tFilterArray[0].Trim() + "'' ";
+                        tSql = "substring(convert(varchar(10),salecollect.saledate,120),1,4)=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' ";
                         if (tFilterArray[1].Trim() != "全部")
                         {
-                            tSql = tSql + " and salecollect.onecompany_id=''" + tFilterArray[1].Trim() + "''";
+                            tSql = tSql + " and salecollect.onecompany_id=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                         }
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and salecollect.twocompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and salecollect.twocompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[7].Trim() + "''";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
                         }
                         if (tFilterArray[2].Trim() == "全部")
                         {
@@ -1312,35 +1312,35 @@ namespace priteTor
                         }
                         break;
                     case "FRMRETASALEMONTH"://039
-                        tSql = "substring(convert(varchar(10),salecollect.saledate,120),1,4)=''" + tFilterArray[0].Trim() + "'' ";
+                        tSql = "substring(convert(varchar(10),salecollect.saledate,120),1,4)=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' ";
                         if (tFilterArray[1].Trim() != "全部")
                         {
-                            tSql = tSql + " and salecollect.onecompany_id=''" + tFilterArray[1].Trim() + "''";
+                            tSql = tSql + " and salecollect.onecompany_id=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                         }
                         if (tFilterArray[2].Trim() != "全部")
                         {
                             tSql = tSql + " and salecollect.twocompany_id in (select company_id from company where compkind=''零售商'' and " +
-                                     " mothercompany_id in (select mothercompany_id from company where compkind=''零售商'' and company_id=''" + tFilterArray[2].Trim() + "''))";
+                                     " mothercompany_id in (select mothercompany_id from company where compkind=''零售商'' and company_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''))";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[7].Trim() + "''";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
                         }
                         if (tFilterArray[2].Trim() == "全部")
                         {
@@ -1391,31 +1391,31 @@ namespace priteTor
                                " and  salecollect.saledate<''" + tSql7 + "''";
                         if (tFilterArray[1].Trim() != "全部")
                         {
-                            tSql = tSql + " and salecollect.onecompany_id=''" + tFilterArray[1].Trim() + "''";
+                            tSql = tSql + " and salecollect.onecompany_id=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                         }
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and salecollect.twocompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and salecollect.twocompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[7].Trim() + "''";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
                         }
                         if (tFilterArray[2].Trim() == "全部")
                         {
@@ -1462,32 +1462,32 @@ namespace priteTor
                                " and  salecollect.saledate<''" + tSql7 + "''";
                         if (tFilterArray[1].Trim() != "全部")
                         {
-                            tSql = tSql + " and salecollect.onecompany_id=''" + tFilterArray[1].Trim() + "''";
+                            tSql = tSql + " and salecollect.onecompany_id=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                         }
                         if (tFilterArray[2].Trim() != "全部")
                         {
                             tSql = tSql + " and salecollect.twocompany_id in (select company_id from company where compkind=''零售商'' and " +
-                                     " mothercompany_id in (select mothercompany_id from company where compkind=''零售商'' and company_id=''" + tFilterArray[2].Trim() + "''))";
+                                     " mothercompany_id in (select mothercompany_id from company where compkind=''零售商'' and company_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''))";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[7].Trim() + "''";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
                         }
                         if (tFilterArray[2].Trim() == "全部")
                         {
@@ -1525,27 +1525,27 @@ namespace priteTor
                         tSql = "tagrecover.recoverdate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and tagrecover.recoverdate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and tagrecover.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and tagrecover.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[4].Trim() + "'' ";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "'' ";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[5].Trim() + "'' ";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "'' ";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[6].Trim() + "'' ";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "'' ";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[7].Trim() + "'' ";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "'' ";
                         }
                         if (!dtWork.GetDataSet("exec P_MarkTagAgeReBateSum '" + tSql + "'", tFrmName, ref ds))
                         {
@@ -1557,31 +1557,31 @@ namespace priteTor
                         tSql = "tagrecover_d.recoverdate>=''" + tFilterArray[0].Trim() + " 00:00:00 '' and tagrecover_d.recoverdate<=''" + tFilterArray[1].Trim() + " 23:59:59 ''"; //0开始日期1截止日期
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and tagrecover_d.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and tagrecover_d.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and tagrecover_d.twocompany_id=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and tagrecover_d.twocompany_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.product_name=''" + tFilterArray[5].Trim() + "'' ";
+                            tSql = tSql + " and product.product_name=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "'' ";
                         }
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodkind_name=''" + tFilterArray[6].Trim() + "'' ";
+                            tSql = tSql + " and product.prodkind_name=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "'' ";
                         }
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[7].Trim() + "'' ";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "'' ";
                         }
                         if (tFilterArray[8].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors=''" + tFilterArray[8].Trim() + "'' ";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[8].Trim())) + "'' ";
                         }
                         if (tFilterArray[3].Trim() == "全部")
                         {
@@ -1613,9 +1613,9 @@ namespace priteTor
                         //customer，brand, glasspflood, Year
                         if (!dtWork.GetDataSet("select price from  PriceConfig  where " +
                             " compkind=(select top 1 compkind=(case compkind when '零售商' then '零售' when '代理商' then '批发' else '' end) from company where  company_id ='"
-                            + tFilterArray[0].Trim() + "') and brand_id =(select brand_name from brand where brand_id= '" + tFilterArray[1].Trim() + "') and " +
-                            " glasspflood = '" + tFilterArray[2].Trim() + "' and year = '" + tFilterArray[3].Trim() + "' and " +
-                            " (select (case when beat_name='KA'then 'KA' else '' end) from company where company_id='" + tFilterArray[0].Trim() + "')=PriceConfig.KA",
+                            + tFilterArray[0].Trim() + "') and brand_id =(select brand_name from brand where brand_id= '" + SqlText(tFilterArray[1].Trim()) + "') and " +
+                            " glasspflood = '" + SqlText(tFilterArray[2].Trim()) + "' and year = '" + SqlText(tFilterArray[3].Trim()) + "' and " +
+                            " (select (case when beat_name='KA'then 'KA' else '' end) from company where company_id='" + SqlText(tFilterArray[0].Trim()) + "')=PriceConfig.KA",
                                                                               tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1625,7 +1625,7 @@ namespace priteTor
 
                     case "FRMSALETARGETDETAIL_ROLE":
 
-                        if (!dtWork.GetDataSet("select suser_role from  suser_role  where suser_id= '" + tFilterArray[0].Trim() + "'",
+                        if (!dtWork.GetDataSet("select suser_role from  suser_role  where suser_id= '" + SqlText(tFilterArray[0].Trim()) + "'",
                                                                               tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1639,7 +1639,7 @@ namespace priteTor
                         if ((ttt.Year <= 2015))
                         {
                             if (!dtWork.GetDataSet("select * from (select brand_id,sum(Jqty) as sqty,SUM(Pprice) as sprice from  " +
-                             " (select Jqty+JqtyPD as Jqty ,(Jqty+JqtyPD) *Pprice as Pprice,brand_id from AccountOpenStorage_detail where company_id ='" + tFilterArray[2].Trim() + "' and " +
+                             " (select Jqty+JqtyPD as Jqty ,(Jqty+JqtyPD) *Pprice as Pprice,brand_id from AccountOpenStorage_detail where company_id ='" + SqlText(tFilterArray[2].Trim()) + "' and " +
                              " datepart(year,completedate)<='2014' and product_id  not like 'case%') as aa group by brand_id) as kk " +
                              " where sqty<>0",
                                                                               tFrmName, ref ds))
@@ -1650,10 +1650,10 @@ namespace priteTor
                         }
                         else
                         {
-                            if (!dtWork.GetDataSet("select brand_id,sum(sqty) as sqty,sum(sprice) as sprice from (select brand_id=(select brand_id from brand where brand_name=peigdno.brand_name),sum(oksendqty) as sqty,sum(convert(decimal(18,2),(case when peimoney>0 then peimoney else oksendqty*discprice end))) as sprice from peigdno,peigddetail  where peigdno.peigoodlno=peigddetail.peigoodlno and  lnokind='发货配货' and opstatus='已完成' and accountkind ='寄卖'  and company_id ='" + tFilterArray[2].Trim() + "' and completedate>='2015/01/01' and completedate<dateadd(day,1,'"
-                                 + (Convert.ToDateTime(tFilterArray[0].Trim()).AddYears(-1)).Year.ToString() + "/12/31') group by company_id,DATEPART(month,completedate),brand_name union all select brand_id=(select brand_id from brand where brand_name=peigdno.brand_name),-sum(oksendqty) as sqty,-sum(convert(decimal(18,2),(case when peimoney>0 then peimoney else oksendqty*discprice end))) as sprice from peigdno,peigddetail  where peigdno.peigoodlno=peigddetail.peigoodlno and   lnokind='退货验收' and opstatus='已完成' and accountkind ='寄卖' and company_id ='" + tFilterArray[2].Trim() + "' and completedate>='2015/01/01' and completedate<dateadd(day,1,'" +
+                            if (!dtWork.GetDataSet("select brand_id,sum(sqty) as sqty,sum(sprice) as sprice from (select brand_id=(select brand_id from brand where brand_name=peigdno.brand_name),sum(oksendqty) as sqty,sum(convert(decimal(18,2),(case when peimoney>0 then peimoney else oksendqty*discprice end))) as sprice from peigdno,peigddetail  where peigdno.peigoodlno=peigddetail.peigoodlno and  lnokind='发货配货' and opstatus='已完成' and accountkind ='寄卖'  and company_id ='" + SqlText(tFilterArray[2].Trim()) + "' and completedate>='2015/01/01' and completedate<dateadd(day,1,'"
+                                 + (Convert.ToDateTime(tFilterArray[0].Trim()).AddYears(-1)).Year.ToString() + "/12/31') group by company_id,DATEPART(month,completedate),brand_name union all select brand_id=(select brand_id from brand where brand_name=peigdno.brand_name),-sum(oksendqty) as sqty,-sum(convert(decimal(18,2),(case when peimoney>0 then peimoney else oksendqty*discprice end))) as sprice from peigdno,peigddetail  where peigdno.peigoodlno=peigddetail.peigoodlno and   lnokind='退货验收' and opstatus='已完成' and accountkind ='寄卖' and company_id ='" + SqlText(tFilterArray[2].Trim()) + "' and completedate>='2015/01/01' and completedate<dateadd(day,1,'" +
                                    (Convert.ToDateTime(tFilterArray[0].Trim()).AddYears(-1)).Year.ToString() + "/12/31') group by company_id,DATEPART(month,completedate),brand_name union all select * from (select brand_id,sum(Jqty) as sqty,SUM(Pprice) as sprice from  " +
-                                   " (select Jqty+JqtyPD as Jqty ,(Jqty+JqtyPD) *Pprice as Pprice,brand_id from AccountOpenStorage_detail where company_id ='" + tFilterArray[2].Trim() + "' and " +
+                                   " (select Jqty+JqtyPD as Jqty ,(Jqty+JqtyPD) *Pprice as Pprice,brand_id from AccountOpenStorage_detail where company_id ='" + SqlText(tFilterArray[2].Trim()) + "' and " +
                                    " datepart(year,completedate)<='2014' and product_id  not like 'case%') as aa group by brand_id) as kk " +
                                    " where sqty<>0 ) as aa group by brand_id",
                                                                              tFrmName, ref ds))
@@ -1668,14 +1668,14 @@ namespace priteTor
                             " (SELECT brand_id=(select brand_id from brand where brand_name =peigdno.brand_name),brand_name,sum(oksendqty) as oksendqty" +
                             ",sum(convert(decimal(18,2),(case when peimoney>0 then peimoney else oksendqty*discprice end))) as discprice from peigddetail,peigdno " +
                             " where peigddetail.peigoodlno=peigdno.peigoodlno and  accountkind ='寄卖'AND lnokind='发货配货' and opstatus ='已完成' " +
-                            " and disckind<>'镜盒' and  company_id='" + tFilterArray[2].Trim() + "' and completedate >=  '" + tFilterArray[0].Trim()
-                            + "' and completedate <= '" + tFilterArray[1].Trim() + "'" +
+                            " and disckind<>'镜盒' and  company_id='" + SqlText(tFilterArray[2].Trim()) + "' and completedate >=  '" + tFilterArray[0].Trim()
+                            + "' and completedate <= '" + SqlText(tFilterArray[1].Trim()) + "'" +
                             "  group by brand_name union all " +
                             "SELECT brand_id=(select brand_id from brand where brand_name =peigdno.brand_name),brand_name,-sum(oksendqty) as oksendqty" +
                             ",-sum(convert(decimal(18,2),(case when peimoney>0 then peimoney else oksendqty*discprice end))) as discprice from peigddetail,peigdno " +
                             " where peigddetail.peigoodlno=peigdno.peigoodlno and  accountkind ='寄卖'AND lnokind='退货验收' and opstatus ='已完成' " +
-                            " and disckind<>'镜盒' and  company_id='" + tFilterArray[2].Trim() + "' and completedate >=  '" + tFilterArray[0].Trim()
-                            + "' and completedate <=  '" + tFilterArray[1].Trim() + "'" +
+                            " and disckind<>'镜盒' and  company_id='" + SqlText(tFilterArray[2].Trim()) + "' and completedate >=  '" + tFilterArray[0].Trim()
+                            + "' and completedate <=  '" + SqlText(tFilterArray[1].Trim()) + "'" +
                              "  group by brand_name)" +
                              " as aa group by brand_id,brand_name order by brand_id",
                                                                              tFrmName, ref ds))
@@ -1690,14 +1690,14 @@ namespace priteTor
                             " (SELECT brand_id=(select brand_id from brand where brand_name =peigdno.brand_name),brand_name,sum(oksendqty) as oksendqty" +
                             ",sum(convert(decimal(18,2),(case when peimoney>0 then peimoney else oksendqty*discprice end))) as discprice from peigddetail,peigdno " +
                             " where peigddetail.peigoodlno=peigdno.peigoodlno and  accountkind ='寄卖销售'AND lnokind='发货配货' and opstatus ='已完成' " +
-                            " and disckind<>'镜盒' and  company_id='" + tFilterArray[2].Trim() + "' and completedate >=   '" + tFilterArray[0].Trim()
-                            + "' and completedate <= '" + tFilterArray[1].Trim() + "'" +
+                            " and disckind<>'镜盒' and  company_id='" + SqlText(tFilterArray[2].Trim()) + "' and completedate >=   '" + tFilterArray[0].Trim()
+                            + "' and completedate <= '" + SqlText(tFilterArray[1].Trim()) + "'" +
                             "  group by brand_name union all " +
                             " SELECT brand_id=(select brand_id from brand where brand_name =peigdno.brand_name),brand_name,-sum(oksendqty) as oksendqty" +
                             ",-sum(convert(decimal(18,2),(case when peimoney>0 then peimoney else oksendqty*discprice end))) as discprice from peigddetail,peigdno " +
                             " where peigddetail.peigoodlno=peigdno.peigoodlno and  accountkind ='寄卖销售'AND lnokind='退货验收' and opstatus ='已完成' " +
-                            " and disckind<>'镜盒' and  company_id='" + tFilterArray[2].Trim() + "' and completedate >=   '" + tFilterArray[0].Trim()
-                            + "' and completedate <=  '" + tFilterArray[1].Trim() + "'" +
+                            " and disckind<>'镜盒' and  company_id='" + SqlText(tFilterArray[2].Trim()) + "' and completedate >=   '" + tFilterArray[0].Trim()
+                            + "' and completedate <=  '" + SqlText(tFilterArray[1].Trim()) + "'" +
                              "  group by brand_name) as aa group by brand_id,brand_name order by brand_id",
                                                                              tFrmName, ref ds))
                         {
@@ -1708,7 +1708,7 @@ namespace priteTor
                     case "FRMCHECKACCOUNTJMSTORAGESUM":
                         if (!dtWork.GetDataSet("exec p_CustomerJMS '" + tFilterArray[0].Trim()
                             + "','" + tFilterArray[1].Trim()
-                            + "','" + tFilterArray[2].Trim() + "'",
+                            + "','" + SqlText(tFilterArray[2].Trim()) + "'",
                                                                              tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1718,7 +1718,7 @@ namespace priteTor
                     case "FRMCHECKACCOUNTJMSTORAGESUMDETAIL":
                         if (!dtWork.GetDataSet("exec p_CustomerJMS_detail '" + tFilterArray[0].Trim()
                             + "','" + tFilterArray[1].Trim()
-                            + "','" + tFilterArray[2].Trim() + "'",
+                            + "','" + SqlText(tFilterArray[2].Trim()) + "'",
                                                                              tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1728,7 +1728,7 @@ namespace priteTor
                     case "FRMCHECKACCOUNTJMSTORAGESUMDETAIL2":
                         if (!dtWork.GetDataSet("exec p_CustomerJMS_detail2 '" + tFilterArray[0].Trim()
                             + "','" + tFilterArray[1].Trim()
-                            + "','" + tFilterArray[2].Trim() + "'",
+                            + "','" + SqlText(tFilterArray[2].Trim()) + "'",
                                                                              tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1736,7 +1736,7 @@ namespace priteTor
                         }
                         break;
                     case "FRMCHECKACCOUNTSUM":
-                        if (!dtWork.GetDataSet("select startprice as sprice  from recvbStartprice where company_id='" + tFilterArray[2].Trim() + "'",
+                        if (!dtWork.GetDataSet("select startprice as sprice  from recvbStartprice where company_id='" + SqlText(tFilterArray[2].Trim()) + "'",
                                                                              tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1749,14 +1749,14 @@ namespace priteTor
                             " (SELECT brand_id=(select brand_id from brand where brand_name =peigdno.brand_name),brand_name,sum(oksendqty) as oksendqty" +
                             ",sum(convert(decimal(18,2),(case when peimoney>0 then peimoney else oksendqty*discprice end))) as discprice from peigddetail,peigdno " +
                             " where peigddetail.peigoodlno=peigdno.peigoodlno and  (accountkind ='账期' or accountkind ='现金') AND lnokind='发货配货' and opstatus ='已完成' " +
-                            " and disckind<>'镜盒' and  company_id='" + tFilterArray[2].Trim() + "' and completedate >=  '" + tFilterArray[0].Trim()
-                            + "' and completedate <=  '" + tFilterArray[1].Trim() + "'" +
+                            " and disckind<>'镜盒' and  company_id='" + SqlText(tFilterArray[2].Trim()) + "' and completedate >=  '" + tFilterArray[0].Trim()
+                            + "' and completedate <=  '" + SqlText(tFilterArray[1].Trim()) + "'" +
                             " group by brand_name " +
                             " union all SELECT brand_id=(select brand_id from brand where brand_name =peigdno.brand_name),brand_name,-sum(oksendqty) as oksendqty" +
                             ",-sum(convert(decimal(18,2),(case when peimoney>0 then peimoney else oksendqty*discprice end))) as discprice from peigddetail,peigdno " +
                             " where peigddetail.peigoodlno=peigdno.peigoodlno and  (accountkind ='账期' or accountkind ='现金') AND lnokind='退货验收' and opstatus ='已完成' " +
-                            " and disckind<>'镜盒' and company_id='" + tFilterArray[2].Trim() + "' and completedate >=   '" + tFilterArray[0].Trim()
-                            + "' and completedate <=  '" + tFilterArray[1].Trim() + "'" +
+                            " and disckind<>'镜盒' and company_id='" + SqlText(tFilterArray[2].Trim()) + "' and completedate >=   '" + tFilterArray[0].Trim()
+                            + "' and completedate <=  '" + SqlText(tFilterArray[1].Trim()) + "'" +
                              "  group by brand_name) as aa" +
                              " group by brand_id,brand_name",
                                                                              tFrmName, ref ds))
@@ -1768,7 +1768,7 @@ namespace priteTor
                     case "FRMCHECKACCOUNTGATHER":
                         if (!dtWork.GetDataSet("select -sum(price) as gprice from recvbBasicData where  pk in ('4','5','6','7','8','9','14','15','16','17','19') and company_id ='" + tFilterArray[2].Trim()
                                                                    + "' and  ctfNo not like '160%'  and  ctfNo not like '0160%' and convert(smalldatetime,paydate) between '" + tFilterArray[0].Trim()
-                                                                   + "' and '" + tFilterArray[1].Trim() + "'",
+                                                                   + "' and '" + SqlText(tFilterArray[1].Trim()) + "'",
                                                                              tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1790,7 +1790,7 @@ namespace priteTor
                             "price3=(case when DATEDIFF(DAY,paydate,'" + DateTime.Parse(tFilterArray[1]).ToString("yyyy-MM-dd") +
                             "') between 91 and 90000 then price else 0 end) " +
                             " from recvbBasicData where paydate  is not null and paydate<>'' and  (sqDate is null or sqDate='' or convert(smalldatetime,sqDate)>'" +
-                            DateTime.Parse(tFilterArray[1]).ToString("yyyy-MM-dd") + "') and company_id ='" + tFilterArray[2].Trim() + "' and convert(smalldatetime,accDate) <='" +
+                            DateTime.Parse(tFilterArray[1]).ToString("yyyy-MM-dd") + "') and company_id ='" + SqlText(tFilterArray[2].Trim()) + "' and convert(smalldatetime,accDate) <='" +
                             DateTime.Parse(tFilterArray[1]).ToString("yyyy-MM-dd") + "') as aa group by company_id ) as kk " +
                             " where overdue0+overdue1+overdue2+overdue3>=0 ";
 
@@ -1811,9 +1811,9 @@ namespace priteTor
                             " else convert(decimal(18,2),(case when peimoney>0 then peimoney else oksendqty*discprice end)) end)  as discprice" +
                             " from peigddetail,peigdno " +
                             " where peigddetail.peigoodlno=peigdno.peigoodlno and  accountkind ='寄卖' and " +
-                            " opstatus ='已完成' and  company_id='" + tFilterArray[2].Trim() + "'" +
+                            " opstatus ='已完成' and  company_id='" + SqlText(tFilterArray[2].Trim()) + "'" +
                             " and disckind<>'镜盒' and (oksendqty<>0 or discprice<>0) and completedate >=  '" + tFilterArray[0].Trim()
-                            + "' and completedate <= '" + tFilterArray[1].Trim() + "') as aa" +
+                            + "' and completedate <= '" + SqlText(tFilterArray[1].Trim()) + "') as aa" +
                              " group by brand_id,brand_name,completedate,peigoodlno" +
                              " order by  brand_name,completedate ",
                                                                              tFrmName, ref ds))
@@ -1833,9 +1833,9 @@ namespace priteTor
                             " ,discprice=(case when lnokind='退货验收' then   -convert(decimal(18,2),(case when peimoney>0 then peimoney else oksendqty*discprice end)) else convert(decimal(18,2),price*oridisc*oksendqty) end) " +
                             " from peigddetail,peigdno " +
                             " where peigddetail.peigoodlno=peigdno.peigoodlno and  accountkind in ('寄卖销售','账期','现金') and opstatus ='已完成' " +
-                            " and  company_id='" + tFilterArray[2].Trim() + "'" +
+                            " and  company_id='" + SqlText(tFilterArray[2].Trim()) + "'" +
                             "and disckind<>'镜盒' and (oksendqty<>0 or discprice<>0) and completedate >=  '" +
-                                   tFilterArray[0].Trim() + "' and completedate <= '" + tFilterArray[1].Trim() + "' " +
+                                   tFilterArray[0].Trim() + "' and completedate <= '" + SqlText(tFilterArray[1].Trim()) + "' " +
                              " ) as aa " +
                              " group by accountkind,solno,brand_id,brand_name,completedate,peigoodlno,glasspflood" +
                              " order by accountkind,brand_name,glasspflood,completedate",
@@ -1848,8 +1848,8 @@ namespace priteTor
 
                     case "FRMCHECKACCOUNTGETHERDETAIL":
                         if (!dtWork.GetDataSet("select company_id,paydate as getherdate,-Price as getherprice from recvbBasicData where pk in " +
-                                    " ('4','5','6','7','8','9','14','15','16','17','19') and company_id='" + tFilterArray[2].Trim() + "'  and  ctfNo not like '160%'  and " +
-                                    " ctfNo not like '0160%' and convert(smalldatetime,paydate) <= '" + tFilterArray[1].Trim() + "' order by paydate",
+                                    " ('4','5','6','7','8','9','14','15','16','17','19') and company_id='" + SqlText(tFilterArray[2].Trim()) + "'  and  ctfNo not like '160%'  and " +
+                                    " ctfNo not like '0160%' and convert(smalldatetime,paydate) <= '" + SqlText(tFilterArray[1].Trim()) + "' order by paydate",
                                                                              tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1857,7 +1857,7 @@ namespace priteTor
                         }
                         break;
                     case "FRMCHECKACCOUNTDOWNPDF":
-                        if (!dtWork.GetDataSet("SELECT * FROM AccountFile where filename like '" + tFilterArray[0].Trim() + "'",
+                        if (!dtWork.GetDataSet("SELECT * FROM AccountFile where filename = '" + SqlText(tFilterArray[0].Trim()) + "'",
                                                                              tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1877,24 +1877,24 @@ namespace priteTor
 
                         if ((tFilterArray[0].Trim() != "全部") && (tFilterArray[0].Trim() != ""))
                         {
-                            tSql = tSql + " and AccountDate between '" + tFilterArray[0].Trim() + "' and '" + tFilterArray[1].Trim() + "'";
-                            tSql2 = tSql2 + " and AccountDate between '" + tFilterArray[0].Trim() + "' and '" + tFilterArray[1].Trim() + "'";
+                            tSql = tSql + " and AccountDate between '" + SqlText(tFilterArray[0].Trim()) + "' and '" + SqlText(tFilterArray[1].Trim()) + "'";
+                            tSql2 = tSql2 + " and AccountDate between '" + SqlText(tFilterArray[0].Trim()) + "' and '" + SqlText(tFilterArray[1].Trim()) + "'";
                         }
                         if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[2].Trim() != ""))
                         {
-                            tSql = tSql + " and company_id = '" + tFilterArray[2].Trim() + "'"; tSql2 = tSql2 + " and company_id = '" + tFilterArray[2].Trim() + "'";
+                            tSql = tSql + " and company_id = '" + SqlText(tFilterArray[2].Trim()) + "'"; tSql2 = tSql2 + " and company_id = '" + SqlText(tFilterArray[2].Trim()) + "'";
                         }
                         if ((tFilterArray[3].Trim() != "全部") && (tFilterArray[3].Trim() != ""))
                         {
-                            tSql = tSql + " and [status] = '" + tFilterArray[3].Trim() + "'";
+                            tSql = tSql + " and [status] = '" + SqlText(tFilterArray[3].Trim()) + "'";
                         }
 
                         if ((tFilterArray[4].Trim() != "全部") && (tFilterArray[4].Trim() != ""))
                         {
-                            tSql2 = tSql2 + " and (company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + tFilterArray[4].Trim() + "' and ifshop=0) " +
-                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[4].Trim() + "' and ifshop=1)) " +
-                                       " as a group by a.company_id) or company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + tFilterArray[4].Trim() + "' and ifshop=0)  " +
-                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + tFilterArray[4].Trim() + "' and ifshop=1)) " +
+                            tSql2 = tSql2 + " and (company_id in (select a.company_id from(select company_id from company where compkind='零售商'  and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[4].Trim()) + "' and ifshop=0) " +
+                                       " union all select  company_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[4].Trim()) + "' and ifshop=1)) " +
+                                       " as a group by a.company_id) or company_id in (select a.suser_id from(select suser_id  from company where compkind='零售商' and company_h in(select company_no from compright where suser_id='" + SqlText(tFilterArray[4].Trim()) + "' and ifshop=0)  " +
+                                       " union all select suser_id from company where compkind='零售商' and company_id in (select company_id from compright where  suser_id='" + SqlText(tFilterArray[4].Trim()) + "' and ifshop=1)) " +
                                        " as a group by a.suser_id ))";
 
                             tSql7 = "select recid,company_id,company_name=(select company_na from company where company.company_id=AccountFile.company_id),convert(nvarchar(10),datepart(year,AccountDate))+' 年 '+convert(nvarchar(10),datepart(MONTH,AccountDate))+ ' 月' as AccountDate,filename,objFile," +
@@ -1920,7 +1920,7 @@ namespace priteTor
                     case "FRMCHECKACCOUNTLOGS":
                         if (!dtWork.GetDataSet("select RecordName,RecordDateTime,content3=(case when content3='mail' then '邮件' else content3 end),ConnectionNo," +
                             " [State] from logs where TypeNo ='CheckAccount' and ConnectionNo like '%" + tFilterArray[0].Trim().Replace(".pdf", "") + "%' and " +
-                 "recordname like '%" + tFilterArray[1].Trim() + "' order by RecordDateTime desc ",
+                 "recordname like '%" + SqlText(tFilterArray[1].Trim()) + "' order by RecordDateTime desc ",
                                                                              tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1936,7 +1936,7 @@ namespace priteTor
                         }
                         break;
                     case "FRMCHECKACCOUNTPDF":
-                        if (!dtWork.GetDataSet("select * from AccountFile where filename='" + tFilterArray[0].Trim() + "' and filename like '%.pdf' ",
+                        if (!dtWork.GetDataSet("select * from AccountFile where filename='" + SqlText(tFilterArray[0].Trim()) + "' and filename like '%.pdf' ",
                                                                              tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1944,7 +1944,7 @@ namespace priteTor
                         }
                         break;
                     case "FRMRECEIVABLESREPTFILTER":
-                        if (!dtWork.GetDataSet("select * from userdefine where tabName='FrmReceivablesRept' and FieldType='" + tFilterArray[0].Trim() + "'",
+                        if (!dtWork.GetDataSet("select * from userdefine where tabName='FrmReceivablesRept' and FieldType='" + SqlText(tFilterArray[0].Trim()) + "'",
                                                                              tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -2036,7 +2036,7 @@ namespace priteTor
 
                         tSql = "exec P_receivalbes '" + tFilterArray[0].Trim()
                                + "','" + tSql3 + "','" + tSql4 + "','" + tSql5
-                               + "','" + tFilterArray[4].Trim() + "','" + tFilterArray[5].Trim() + "'";
+                               + "','" + SqlText(tFilterArray[4].Trim()) + "','" + SqlText(tFilterArray[5].Trim()) + "'";
 
                         if (!dtWork.GetDataSet(tSql, tFrmName, ref ds))
                         {
@@ -2054,7 +2054,7 @@ namespace priteTor
                         }
                         break;
                     case "FRMCOMMISSIONLIST": //CommissionLog
-                        tSql = "select * from CommissionLog where RefCertificate = '" + tFilterArray[0].Trim() + "' order by RecordTime desc";
+                        tSql = "select * from CommissionLog where RefCertificate = '" + SqlText(tFilterArray[0].Trim()) + "' order by RecordTime desc";
 
                         if (!dtWork.GetDataSet(tSql, tFrmName, ref ds))
                         {

@@ -212,6 +212,25 @@ namespace Tests
         }
 
         [Fact]
+        public void BrandBudgetReportsTakeCancelledDeliveriesOffAndCancelledReturnsBackOn()
+        {
+            string login = fx.Login(), k = ServiceFixture.Key(), bn = "BN" + k;
+            fx.Exec("insert into suser(suser_id, suser_name, remark, parentna) values ('U" + k + "', '张三', '总公司', '业务')");
+            // delivered 10, delivery cancelled 2, returned 3, return cancelled 1, each at 10 x 0.5
+            foreach (string n in new[] { "1,发货配货,10", "2,发货撤消,2", "3,退货验收,3", "4,退货撤消,1" })
+            {
+                string[] v = n.Split(',');
+                fx.Exec("insert into peigdno(peigoodlno, lnokind, completedate, opstatus, accountkind, disckind, brand_name, companygroupname, saleareaname, sale_id) values ('N" + v[0] + k + "', '" + v[1] + "', '2024-03-10', '已完成', '账期', '正价', '" + bn + "', '批发', '华东', 'U" + k + "')");
+                fx.Exec("insert into peigddetail(peigoodlno, product_id, oksendqty, price, disc) values ('N" + v[0] + k + "', 'P" + k + "', " + v[2] + ", 10, 0.5)");
+            }
+            foreach (string form in new[] { "FrmSaleBrandBudgetRept", "FrmSaleBrandTargetRept", "FrmBudgetDiffeRept", "FrmTargetDiffeRept" })
+            {
+                DataRow r = DownLoad(login, form, "2024", "03", "03", "全部", bn, "").Rows.Cast<DataRow>().Single();
+                Assert.Equal(form + " 张三 6 30", form + " " + r["sale_name"] + " " + r["saleqty"] + " " + Convert.ToDecimal(r["saleamt"]));
+            }
+        }
+
+        [Fact]
         public void CheckAccountMailLogsAndMarksTheFileAndCommissionIsLogged()
         {
             string login = fx.Login(), key = ServiceFixture.Key();
@@ -225,6 +244,9 @@ namespace Tests
             Assert.Equal("PDF", logs.Rows[0]["content3"]);
             Assert.Equal("mail", logs.Rows[1]["content3"]);
             Assert.NotEqual(DBNull.Value, logs.Rows[1]["RecordDateTime"]);
+            // the file is fetched by its name: an underscore in it is no wildcard
+            fx.Exec("insert into AccountFile(otype, company_id, FileName) values ('1', 'D" + key + "', 'F_" + key + ".pdf'), ('1', 'E" + key + "', 'FX" + key + ".pdf')");
+            Assert.Equal("D" + key, DownLoad(login, "FrmCheckAccountDownPdf", "F_" + key + ".pdf").Rows.Cast<DataRow>().Single()["company_id"]);
             DataTable shown = DownLoad(login, "FrmCheckAccountLogs", "F" + key + ".pdf", "财务");
             Assert.Equal(2, shown.Rows.Count);
             Assert.Contains(shown.Select(), r => (string)r["content3"] == "邮件");
