@@ -355,8 +355,8 @@ namespace priteTor
                         {
                             //初始化显示三十天以前到今天的验收单
 
-                            gfSql = " convert(varchar(10),purcheck.purcheckdate,120)>='" + DateTime.Now.AddDays(-30).ToShortDateString() + "'" +
-                               " and  convert(varchar(10),purcheck.purcheckdate,120)<='" + DateTime.Now.ToShortDateString() + "' " +
+                            gfSql = " convert(varchar(10),purcheck.purcheckdate,120)>='" + DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "'" +
+                               " and  convert(varchar(10),purcheck.purcheckdate,120)<='" + DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "' " +
                               " and purcheck.tokinstockqty=0 and  purcheck.lnokind='" + (tFrmName.ToUpper().Trim() == "FRMPURCHECK" ? "验收单" : "退货单") + "'";
                         }
                         else
@@ -447,8 +447,8 @@ namespace priteTor
                         {
                             //初始化显示三十天以前到今天的退货单
 
-                            gfSql = " convert(varchar(10),purcheck.purcheckdate,120)>='" + DateTime.Now.AddDays(-30).ToShortDateString() + "'" +
-                               " and  convert(varchar(10),purcheck.purcheckdate,120)<='" + DateTime.Now.ToShortDateString() + "' " +
+                            gfSql = " convert(varchar(10),purcheck.purcheckdate,120)>='" + DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "'" +
+                               " and  convert(varchar(10),purcheck.purcheckdate,120)<='" + DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "' " +
                               " and purcheck.tokinstockqty=0 and  purcheck.lnokind='" + (tFrmName.ToUpper().Trim() == "FRMPURCHECK" ? "验收单" : "退货单") + "'";
                         }
                         else
