@@ -597,11 +597,11 @@ namespace priteTor
                     {
                         if (string.IsNullOrEmpty(strName))
                         {
-                            strName = " " + getCompRightWhere("company_id", "peigdno.company_id", tJson.constant[0].Trim());
+                            strName = " " + getCompRightWhere("company_id", "company_id", tJson.constant[0].Trim());
                         }
                         else
                         {
-                            strName = strName + " and " + getCompRightWhere("company_id", "peigdno.company_id", tJson.constant[0].Trim());
+                            strName = strName + " and (" + getCompRightWhere("company_id", "company_id", tJson.constant[0].Trim()) + ")";
                         }
                     }
                     strName = strName == "" ? "" : "where " + strName;
@@ -680,7 +680,7 @@ namespace priteTor
 
                     if (!string.IsNullOrEmpty(tJson.constant[0].Trim()))
                     {
-                        tSql += " and " + getCompRightWhere("peigdno.company_id", "peigdno.company_id", tJson.constant[0].Trim());
+                        tSql += " and (" + getCompRightWhere("peigdno.company_id", "peigdno.company_id", tJson.constant[0].Trim()) + ")";
                     }
 
                     //构建条件

@@ -247,6 +247,15 @@ namespace Tests
                 "tFilter", ServiceFixture.Seek(new[] { user }, "", "company_id", "in", "'" + mine + "','" + other + "'"))).Tables[0];
             Assert.Equal(p1, rows.Rows.Cast<DataRow>().Single()["orderslno"]);
 
+            // pick notes: the rights apply to the grouped list, beside the conditions
+            string pk = ServiceFixture.Key("PK");
+            fx.Exec("insert into picknote(picknub, pickdate) values ('" + pk + "1', '2031-04-10'), ('" + pk + "2', '2031-04-10')");
+            fx.Exec("insert into peigdno(peigoodlno, picknub, company_id) values ('" + pk + "1', '" + pk + "1', '" + mine + "'), ('" + pk + "2', '" + pk + "2', '" + other + "')");
+            fx.Exec("insert into peigddetail(peigoodlno, peigoodqty, oksendqty, discprice) values ('" + pk + "1', 1, 0, 1), ('" + pk + "2', 1, 0, 1)");
+            DataTable picks = ServiceFixture.DataSet(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "FRMPICKNOTE", "tFilter", ServiceFixture.Seek(new[] { user }, "",
+                "pickdate", ">=", "2031-04-01", "pickdate", "<=", "2031-04-30 23:59:59", "picknub", "in", "'" + pk + "1','" + pk + "2'"))).Tables[0];
+            Assert.Equal(pk + "1", picks.Rows.Cast<DataRow>().Single()["picknub"]);
+
             Assert.Contains("不存在", Assert.Throws<SoapFault>(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmNoSuch", "tFilter", ServiceFixture.Seek())).Message);
         }
 
