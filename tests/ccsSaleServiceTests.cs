@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using ConvertDataTableAndList;
 using ConvertDataTableAndList.SaleManager;
 using Xunit;
@@ -138,6 +139,14 @@ namespace Tests
             Assert.Equal(8m, Convert.ToDecimal(Scalar("select tranqty from productsummer where lno='" + lno + "' and product_id='P1'")));
             Assert.Equal(0L, Count("select count(*) from productsummertmp where lno='" + lno + "' and product_id='P2'"));
             Assert.Equal(4m, Convert.ToDecimal(Scalar("select tranqty from productsummertmp where lno='" + lno + "' and product_id='P3'")));
+
+            // stocktake: E edits a line, a line sent without an edit mode stays as it is
+            string pdl = ServiceFixture.Key("PD");
+            PdNo pdh = new PdNo { pdlno = pdl, pddate = "2021-03-04", stock_id = "S1", tpdqty = 7, tchekqty = 6, tsubqty = 1, pdsuser_id = "u1", memo1 = "" };
+            fx.Call(Svc, "LnoAddRecno", "pUserLoginId", login, "tTableName", "FRMCORPPDNO", "tZipByte1", Pack(pdh), "tZipByte2", Pack(new List<Pd> { new Pd { product_id = "P1", pdqty = 5, chekqty = 4, subqty = 1, itemno = "i1" }, new Pd { product_id = "P2", pdqty = 2, chekqty = 2, subqty = 0, itemno = "i2" } }));
+            fx.Call(Svc, "LnoEditRecno", "pUserLoginId", login, "tTableName", "FRMCORPPDNO", "tZipByte1", Pack(pdh), "tZipByte2",
+                Pack(new List<Pd> { new Pd { product_id = "P1", pdqty = 5, chekqty = 5, subqty = 0, recnoModel = "E" }, new Pd { product_id = "P2", pdqty = 2, chekqty = 2, subqty = 0, recnoModel = "" } }));
+            Assert.Equal("P1 5;P2 2", string.Join(";", fx.Query("select product_id, chekqty from pd where pdlno='" + pdl + "' order by product_id").Rows.Cast<DataRow>().Select(r => r["product_id"] + " " + Convert.ToInt32(r["chekqty"]))));
 
             // transfer: header and details; E sets allotqty and okqty, D removes, A adds
             string al = ServiceFixture.Key("AL");
