@@ -57,19 +57,19 @@ namespace priteTor
                             {
                                 tSql = "select company_id,company_na,link,tel,corpaddr,brand_name,exchangeway,compkind,suser_id,company_no,company_h from  company "
                                 + " where company_no in (select company_h from company  where company_no in  (select company_h from company where company_no in (select area_no from compright where suser_id='"
-                                + tFilterArray[1].Trim() + "')))"
+                                + SqlText(tFilterArray[1].Trim()) + "')))"
                                 + " union all "
                                 + " select company_id,company_na,link,tel,corpaddr,brand_name,exchangeway,compkind,suser_id,company_no,company_h from  company "
                                 + " where company_no in (select company_h from company where company_no in (select area_no  from compright where suser_id='"
-                                + tFilterArray[1].Trim() + "'))"
+                                + SqlText(tFilterArray[1].Trim()) + "'))"
                                 + " union all "
                                 + " select company_id,company_na,link,tel,corpaddr,brand_name,exchangeway,compkind,suser_id,company_no,company_h from  company "
                                 + " where company_no in (select area_no from compright where suser_id='"
-                                + tFilterArray[1].Trim() + "')"
+                                + SqlText(tFilterArray[1].Trim()) + "')"
                                 + " union all "
                                 + " select company_id,company_na,link,tel,corpaddr,brand_name,exchangeway,compkind,suser_id,company_no,company_h from company "
                                 + " where compkind='零售商' and mothercompany_id<>'' and company_h in (select area_no from compright where suser_id='"
-                                + tFilterArray[1].Trim() + "') "
+                                + SqlText(tFilterArray[1].Trim()) + "') "
                                 + " order by company_no";
 
                             }
@@ -80,25 +80,25 @@ namespace priteTor
                             if (!string.IsNullOrEmpty(tFilterArray[1].Trim()))
                             {
                                 tSql = "select company_id,company_na,link,tel,corpaddr,brand_name,exchangeway,compkind,suser_id,company_no,company_h from  company "
-                                      + "where (company_id='" + tFilterArray[2].Trim() + "' and company_h=0) "
+                                      + "where (company_id='" + SqlText(tFilterArray[2].Trim()) + "' and company_h=0) "
                                       + "union all "
                                       + "select company_id,company_na,link,tel,corpaddr,brand_name,exchangeway,compkind,suser_id,company_no,company_h from company "
-                                      + "where  company_no in (select company_h from company where company_no in (select area_no from compright where  suser_id='" + tFilterArray[1].Trim() + "')) "
-                                      + "and (suser_id='" + tFilterArray[2].Trim() + "' and area_id='0000') "
+                                      + "where  company_no in (select company_h from company where company_no in (select area_no from compright where  suser_id='" + SqlText(tFilterArray[1].Trim()) + "')) "
+                                      + "and (suser_id='" + SqlText(tFilterArray[2].Trim()) + "' and area_id='0000') "
                                       + "union all "
                                       + "select company_id,company_na,link,tel,corpaddr,brand_name,exchangeway,compkind,suser_id,company_no,company_h from company "
-                                      + "where  company_no in (select area_no from compright where suser_id='" + tFilterArray[1].Trim() + "') and  (suser_id='" + tFilterArray[2].Trim() + "' and "
+                                      + "where  company_no in (select area_no from compright where suser_id='" + SqlText(tFilterArray[1].Trim()) + "') and  (suser_id='" + SqlText(tFilterArray[2].Trim()) + "' and "
                                       + "area_id<>'0000' and compkind='区域') "
                                       + "union all "
                                       + "select company_id,company_na,link,tel,corpaddr,brand_name,exchangeway,compkind,suser_id,company_no,company_h from company "
-                                      + "where  company_h in (select area_no from compright where suser_id='" + tFilterArray[1].Trim() + "') "
-                                      + "and  (suser_id='" + tFilterArray[2].Trim() + "' and compkind='零售商') ";
+                                      + "where  company_h in (select area_no from compright where suser_id='" + SqlText(tFilterArray[1].Trim()) + "') "
+                                      + "and  (suser_id='" + SqlText(tFilterArray[2].Trim()) + "' and compkind='零售商') ";
                             }
                             else
                             {
                                 tSql = "select company_id,company_na,link,tel,corpaddr,brand_name,exchangeway,compkind,suser_id,company_no,company_h from  company "
-                                + "where (company_id='" + tFilterArray[2].Trim() + "' and company_h=0) or (suser_id='" + tFilterArray[2].Trim() + "'  and  compkind='区域') "
-                                + " or (suser_id='" + tFilterArray[2].Trim() + "' and compkind='零售商' and mothercompany_id<>'') order by company_no";
+                                + "where (company_id='" + SqlText(tFilterArray[2].Trim()) + "' and company_h=0) or (suser_id='" + SqlText(tFilterArray[2].Trim()) + "'  and  compkind='区域') "
+                                + " or (suser_id='" + SqlText(tFilterArray[2].Trim()) + "' and compkind='零售商' and mothercompany_id<>'') order by company_no";
                             }
                         }
 
@@ -112,7 +112,7 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMCONVER":
-                        if (!dtWork.GetDataSet(string.Format("exec  ClerkWinning '{0}',{1}", tFilterArray[0].Trim(), int.Parse(tFilterArray[1].Trim())),
+                        if (!dtWork.GetDataSet(string.Format("exec  ClerkWinning '{0}',{1}", SqlText(tFilterArray[0].Trim()), int.Parse(tFilterArray[1].Trim())),
                             tempTablenName, ref tDataSet))
                         {
                             loginchk.set_userSession("ServerUp", "False");
@@ -141,25 +141,25 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMCLERKOKREGLOOK":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                         tProperty = "0";
 
                         if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[3].Trim() != "全部"))
                         {
                             tProperty = "1";
-                            tSql = tSql + " and clerk.company_id=''" + tFilterArray[3].Trim() + "'' ";
+                            tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "'' ";
                         }
                         else
                         {
                             if ((tFilterArray[2].Trim() == "全部") && (tFilterArray[3].Trim() != "全部"))
                             {
                                 tProperty = "1";
-                                tSql = tSql + " and clerk.company_id=''" + tFilterArray[3].Trim() + "''";
+                                tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                             }
                             else if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[3].Trim() == "全部"))
                             {
                                 tProperty = "2";
-                                tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id=''" + tFilterArray[2].Trim() + "'' and company.compkind=''零售商'')";
+                                tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'' and company.compkind=''零售商'')";
                             }
                         }
 
@@ -168,7 +168,7 @@ namespace priteTor
                             if (!string.IsNullOrEmpty(tFilterArray[4].Trim()))
                             {
                                 tSql = tSql + " and clerk.company_id in (select company_id from company where compkind=''零售商'' and company_h in (select area_no from "
-                                    + " compright where suser_id=''" + tFilterArray[4].Trim() + "''))";
+                                    + " compright where suser_id=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''))";
                             }
                         }
                         if (!dtWork.GetDataSet("exec P_SmsOkRegDetail '" + tProperty + "','" + tSql + "' ", tempTablenName, ref tDataSet))
@@ -180,25 +180,25 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMCLERKOKREGSUM":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                         tProperty = "0";
 
                         if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[3].Trim() != "全部"))
                         {
                             tProperty = "1";
-                            tSql = tSql + " and clerk.company_id=''" + tFilterArray[3].Trim() + "'' ";
+                            tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "'' ";
                         }
                         else
                         {
                             if ((tFilterArray[2].Trim() == "全部") && (tFilterArray[3].Trim() != "全部"))
                             {
                                 tProperty = "1";
-                                tSql = tSql + " and clerk.company_id=''" + tFilterArray[3].Trim() + "''";
+                                tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                             }
                             else if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[3].Trim() == "全部"))
                             {
                                 tProperty = "2";
-                                tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id=''" + tFilterArray[2].Trim() + "'' and company.compkind=''零售商'')";
+                                tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'' and company.compkind=''零售商'')";
                             }
                         }
 
@@ -207,7 +207,7 @@ namespace priteTor
                             if (!string.IsNullOrEmpty(tFilterArray[4].Trim()))
                             {
                                 tSql = tSql + " and clerk.company_id in (select company_id from company where compkind=''零售商'' and company_h in (select area_no from "
-                                    + " compright where suser_id=''" + tFilterArray[4].Trim() + "''))";
+                                    + " compright where suser_id=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''))";
                             }
                         }
 
@@ -220,25 +220,25 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMCLERKNOREGLOOK":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                         tProperty = "0";
 
                         if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[3].Trim() != "全部"))
                         {
                             tProperty = "1";
-                            tSql = tSql + " and clerk.company_id=''" + tFilterArray[3].Trim() + "'' ";
+                            tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "'' ";
                         }
                         else
                         {
                             if ((tFilterArray[2].Trim() == "全部") && (tFilterArray[3].Trim() != "全部"))
                             {
                                 tProperty = "1";
-                                tSql = tSql + " and clerk.company_id=''" + tFilterArray[3].Trim() + "''";
+                                tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                             }
                             else if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[3].Trim() == "全部"))
                             {
                                 tProperty = "2";
-                                tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id=''" + tFilterArray[2].Trim() + "'' and company.compkind=''零售商'')";
+                                tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'' and company.compkind=''零售商'')";
                             }
                         }
 
@@ -247,7 +247,7 @@ namespace priteTor
                             if (!string.IsNullOrEmpty(tFilterArray[4].Trim()))
                             {
                                 tSql = tSql + " and clerk.company_id in (select company_id from company where compkind=''零售商'' and company_h in (select area_no from "
-                                 + " compright where suser_id=''" + tFilterArray[4].Trim() + "''))";
+                                 + " compright where suser_id=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''))";
                             }
                         }
 
@@ -260,25 +260,25 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMCLERKNOREGSUM":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                         tProperty = "0";
 
                         if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[3].Trim() != "全部"))
                         {
                             tProperty = "1";
-                            tSql = tSql + " and clerk.company_id=''" + tFilterArray[3].Trim() + "'' ";
+                            tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "'' ";
                         }
                         else
                         {
                             if ((tFilterArray[2].Trim() == "全部") && (tFilterArray[3].Trim() != "全部"))
                             {
                                 tProperty = "1";
-                                tSql = tSql + " and clerk.company_id=''" + tFilterArray[3].Trim() + "''";
+                                tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                             }
                             else if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[3].Trim() == "全部"))
                             {
                                 tProperty = "2";
-                                tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id=''" + tFilterArray[2].Trim() + "'' and company.compkind=''零售商'')";
+                                tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'' and company.compkind=''零售商'')";
                             }
                         }
                         if (tFilterArray.Length == 5)
@@ -286,7 +286,7 @@ namespace priteTor
                             if (!string.IsNullOrEmpty(tFilterArray[4].Trim()))
                             {
                                 tSql = tSql + " and clerk.company_id in (select company_id from company where compkind=''零售商'' and company_h in (select area_no from "
-                                    + " compright where suser_id=''" + tFilterArray[4].Trim() + "''))";
+                                    + " compright where suser_id=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''))";
                             }
                         }
                         if (!dtWork.GetDataSet("exec P_SmsNoRegSum '" + tProperty + "','" + tSql + "' ", tempTablenName, ref tDataSet))
@@ -298,17 +298,17 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMMOBILEDETAIL":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
 
                         if (tFilterArray[2] != "全部")
                         {
-                            tSql = tSql + " and ((smlook.twocompany_id<>'''' and smlook.twocompany_id in (select company_id from company where suser_id=''" + tFilterArray[2].Trim() + "'' and "
-                            + " company.compkind=''零售商'')) or (smlook.onecompany_id<>'''' and smlook.onecompany_id=''" + tFilterArray[2].Trim() + "''))";
+                            tSql = tSql + " and ((smlook.twocompany_id<>'''' and smlook.twocompany_id in (select company_id from company where suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'' and "
+                            + " company.compkind=''零售商'')) or (smlook.onecompany_id<>'''' and smlook.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''))";
                         }
 
                         if (tFilterArray[5] != "全部")
                         {
-                            tSql = tSql + " and smlook.twocompany_id=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and smlook.twocompany_id=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         else
                         {
@@ -329,25 +329,25 @@ namespace priteTor
 
                         if (tFilterArray[6] != "全部")
                         {
-                            tSql = tSql + " and smlook.barcode=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and smlook.barcode=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
 
                         if (tFilterArray[7] != "全部")
                         {
-                            tSql = tSql + " and smlook.acode=''" + tFilterArray[7].Trim() + "''";
+                            tSql = tSql + " and smlook.acode=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
                         }
 
                         if (tFilterArray[8] != "全部")
                         {
-                            tSql = tSql + " and smlook.looktel=''" + tFilterArray[8].Trim() + "''";
+                            tSql = tSql + " and smlook.looktel=''" + SqlText(SqlText(tFilterArray[8].Trim())) + "''";
                         }
 
                         if (!string.IsNullOrEmpty(tFilterArray[9].Trim()))
                         {
                             tSql = tSql + " and ((smlook.twocompany_id<>'''' and smlook.twocompany_id in (select company_id from company where compkind=''零售商'' "
-                            + " and company_h in (select area_no from compright where suser_id=''" + tFilterArray[9].Trim() + "''))) or (smlook.onecompany_id<>'''' "
+                            + " and company_h in (select area_no from compright where suser_id=''" + SqlText(SqlText(tFilterArray[9].Trim())) + "''))) or (smlook.onecompany_id<>'''' "
                             + " and smlook.onecompany_id in (select suser_id from company where compkind=''零售商'' and company_h in (select area_no from "
-                            + " compright where suser_id=''" + tFilterArray[9].Trim() + "'') group by suser_id)))";
+                            + " compright where suser_id=''" + SqlText(SqlText(tFilterArray[9].Trim())) + "'') group by suser_id)))";
                         }
 
                         if (tFilterArray[10] != "全部")
@@ -393,18 +393,18 @@ namespace priteTor
 
                         if (!string.IsNullOrEmpty(tFilterArray[0].Trim()) && tFilterArray[0].Trim() != "全部")
                         {
-                            tSql = " smlook.acode=''" + tFilterArray[0].Trim() + "''";
+                            tSql = " smlook.acode=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "''";
                         }
 
                         if (!string.IsNullOrEmpty(tFilterArray[1].Trim()) && tFilterArray[1].Trim() != "全部")
                         {
                             if (string.IsNullOrEmpty(tSql))
                             {
-                                tSql = " smlook.looktel=''" + tFilterArray[1].Trim() + "''";
+                                tSql = " smlook.looktel=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                             }
                             else
                             {
-                                tSql = tSql + " and smlook.looktel=''" + tFilterArray[1].Trim() + "''";
+                                tSql = tSql + " and smlook.looktel=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                             }
                         }
                         if (!dtWork.GetDataSet("exec  P_SmsAcMobDetail '" + tSql.Trim() + "'", tempTablenName, ref tDataSet))
@@ -417,42 +417,42 @@ namespace priteTor
 
                     case "FRMPRIZEDETAIL":
                         tSql =
-                             "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''" +
+                             "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''" +
                              " and  smlook.ifprize=1 ";
 
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and product.productyear=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
 
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.brand_name=''" + tFilterArray[3].Trim() + "''";
+                            tSql = tSql + " and product.brand_name=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
 
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodseries_name=''" + tFilterArray[4].Trim() + "''";
+                            tSql = tSql + " and product.prodseries_name=''" + SqlText(SqlText(tFilterArray[4].Trim())) + "''";
                         }
 
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and product.modelm=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
 
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and product.colors=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
 
                         if (!string.IsNullOrEmpty(tFilterArray[7].Trim()) && tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and smlook.acode=''" + tFilterArray[7].Trim() + "''";
+                            tSql = tSql + " and smlook.acode=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
                         }
 
                         if (!string.IsNullOrEmpty(tFilterArray[8].Trim()) && tFilterArray[8].Trim() != "全部")
                         {
-                            tSql = tSql + " and smlook.looktel=''" + tFilterArray[8].Trim() + "''";
+                            tSql = tSql + " and smlook.looktel=''" + SqlText(SqlText(tFilterArray[8].Trim())) + "''";
                         }
 
                         if (!dtWork.GetDataSet("exec P_SmsFrizeDetail '" + tSql + "'", tempTablenName, ref tDataSet))
@@ -464,7 +464,7 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMOKREGERRDETAIL":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                         tProperty = "0";
 
 
@@ -472,19 +472,19 @@ namespace priteTor
                         if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[3].Trim() != "全部"))
                         {
                             tProperty = "1";
-                            tSql = tSql + " and clerk.company_id=''" + tFilterArray[3].Trim() + "'' ";
+                            tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "'' ";
                         }
                         else
                         {
                             if ((tFilterArray[2].Trim() == "全部") && (tFilterArray[3].Trim() != "全部"))
                             {
                                 tProperty = "1";
-                                tSql = tSql + " and clerk.company_id=''" + tFilterArray[3].Trim() + "''";
+                                tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                             }
                             else if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[3].Trim() == "全部"))
                             {
                                 tProperty = "2";
-                                tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id=''" + tFilterArray[2].Trim() + "'' and company.compkind=''零售商'')";
+                                tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'' and company.compkind=''零售商'')";
                             }
                         }
 
@@ -497,26 +497,26 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMNOREGERRDETAIL":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
                         tProperty = "0";
 
 
                         if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[3].Trim() != "全部"))
                         {
                             tProperty = "1";
-                            tSql = tSql + " and clerk.company_id=''" + tFilterArray[3].Trim() + "'' ";
+                            tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "'' ";
                         }
                         else
                         {
                             if ((tFilterArray[2].Trim() == "全部") && (tFilterArray[3].Trim() != "全部"))
                             {
                                 tProperty = "1";
-                                tSql = tSql + " and clerk.company_id=''" + tFilterArray[3].Trim() + "''";
+                                tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                             }
                             else if ((tFilterArray[2].Trim() != "全部") && (tFilterArray[3].Trim() == "全部"))
                             {
                                 tProperty = "2";
-                                tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id=''" + tFilterArray[2].Trim() + "'' and company.compkind=''零售商'')";
+                                tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'' and company.compkind=''零售商'')";
                             }
                         }
 
@@ -535,7 +535,7 @@ namespace priteTor
                         {
                             tFilterArray[0] = "全部";
                         }
-                        if (!dtWork.GetDataSet("exec P_SmsNoRegWinning '" + tFilterArray[0].Trim() + "'", tempTablenName, ref tDataSet))
+                        if (!dtWork.GetDataSet("exec P_SmsNoRegWinning '" + SqlText(tFilterArray[0].Trim()) + "'", tempTablenName, ref tDataSet))
                         {
                             loginchk.set_userSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -548,7 +548,7 @@ namespace priteTor
                         {
                             tFilterArray[0] = "全部";
                         }
-                        if (!dtWork.GetDataSet("exec P_SmsConvertMobileWinning '" + tFilterArray[0].Trim() + "'", tempTablenName, ref tDataSet))
+                        if (!dtWork.GetDataSet("exec P_SmsConvertMobileWinning '" + SqlText(tFilterArray[0].Trim()) + "'", tempTablenName, ref tDataSet))
                         {
                             loginchk.set_userSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -578,21 +578,21 @@ namespace priteTor
                         tFilter = "1=1";
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where suser_id='" + tFilterArray[2].Trim() + "' and "
-                            + " company.compkind='零售商')) or (clerk.onecompany_id<>'' and clerk.onecompany_id='" + tFilterArray[2].Trim() + "'))";
+                            tFilter = tFilter + " and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where suser_id='" + SqlText(tFilterArray[2].Trim()) + "' and "
+                            + " company.compkind='零售商')) or (clerk.onecompany_id<>'' and clerk.onecompany_id='" + SqlText(tFilterArray[2].Trim()) + "'))";
                         }
 
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql = tSql + " and convertpoint.oasuser_id='" + tFilterArray[3].Trim() + "'";
+                            tSql = tSql + " and convertpoint.oasuser_id='" + SqlText(tFilterArray[3].Trim()) + "'";
                         }
 
                         if (!string.IsNullOrEmpty(tFilterArray[4].Trim()))
                         {
                             tFilter = tFilter + " and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where compkind='零售商' "
-                            + " and company_h in (select area_no from compright where suser_id='" + tFilterArray[4].Trim() + "'))) or (clerk.onecompany_id<>'' "
+                            + " and company_h in (select area_no from compright where suser_id='" + SqlText(tFilterArray[4].Trim()) + "'))) or (clerk.onecompany_id<>'' "
                             + " and clerk.onecompany_id in (select suser_id from company where compkind='零售商' and company_h in (select area_no from "
-                            + " compright where suser_id='" + tFilterArray[4].Trim() + "') group by suser_id)))";
+                            + " compright where suser_id='" + SqlText(tFilterArray[4].Trim()) + "') group by suser_id)))";
                         }
 
                         if (!dtWork.GetDataSet("select a.onecompany_id,a.onecompany_na,sum(a.winning) as winning,sum(a.okconvert) as okconvert, sum(a.noconvert) as noconvert,b.convertwinning,"
@@ -618,13 +618,13 @@ namespace priteTor
 
                         if (tFilterArray[2] != "全部")
                         {
-                            tSql = tSql + " and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where suser_id='" + tFilterArray[2].Trim() + "' and "
-                            + " company.compkind='零售商')) or (clerk.onecompany_id<>'' and clerk.onecompany_id='" + tFilterArray[2].Trim() + "'))";
+                            tSql = tSql + " and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where suser_id='" + SqlText(tFilterArray[2].Trim()) + "' and "
+                            + " company.compkind='零售商')) or (clerk.onecompany_id<>'' and clerk.onecompany_id='" + SqlText(tFilterArray[2].Trim()) + "'))";
                         }
 
                         if (tFilterArray[5] != "全部")
                         {
-                            tSql = tSql + " and clerk.company_id='" + tFilterArray[5].Trim() + "'";
+                            tSql = tSql + " and clerk.company_id='" + SqlText(tFilterArray[5].Trim()) + "'";
                         }
                         else
                         {
@@ -645,20 +645,20 @@ namespace priteTor
 
                         if (tFilterArray[6] != "全部")
                         {
-                            tSql = tSql + " and clerk.mobile='" + tFilterArray[6].Trim() + "'";
+                            tSql = tSql + " and clerk.mobile='" + SqlText(tFilterArray[6].Trim()) + "'";
                         }
 
                         if (tFilterArray[7] != "全部")
                         {
-                            tSql = tSql + " and convertpoint.oasuser_id='" + tFilterArray[7].Trim() + "'";
+                            tSql = tSql + " and convertpoint.oasuser_id='" + SqlText(tFilterArray[7].Trim()) + "'";
                         }
 
                         if (!string.IsNullOrEmpty(tFilterArray[8].Trim()))
                         {
                             tSql = tSql + " and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where compkind='零售商' "
-                            + " and company_h in (select area_no from compright where suser_id='" + tFilterArray[8].Trim() + "'))) or (clerk.onecompany_id<>'' "
+                            + " and company_h in (select area_no from compright where suser_id='" + SqlText(tFilterArray[8].Trim()) + "'))) or (clerk.onecompany_id<>'' "
                             + " and clerk.onecompany_id in (select suser_id from company where compkind='零售商' and company_h in (select area_no from "
-                            + " compright where suser_id='" + tFilterArray[8].Trim() + "') group by suser_id)))";
+                            + " compright where suser_id='" + SqlText(tFilterArray[8].Trim()) + "') group by suser_id)))";
                         }
 
                         if (!dtWork.GetDataSet("select clerk.mobile,clerk.clerk_name,convertpoint.convertdate,convertpoint.overallwinning,convertpoint.ceasewinning, "
@@ -681,13 +681,13 @@ namespace priteTor
                         tFilter = "1=1";
                         if (tFilterArray[0] != "全部")
                         {
-                            tFilter = tFilter + " and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where suser_id='" + tFilterArray[0].Trim() + "' and "
-                            + " company.compkind='零售商')) or (clerk.onecompany_id<>'' and clerk.onecompany_id='" + tFilterArray[0].Trim() + "'))";
+                            tFilter = tFilter + " and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where suser_id='" + SqlText(tFilterArray[0].Trim()) + "' and "
+                            + " company.compkind='零售商')) or (clerk.onecompany_id<>'' and clerk.onecompany_id='" + SqlText(tFilterArray[0].Trim()) + "'))";
                         }
 
                         if (tFilterArray[3] != "全部")
                         {
-                            tFilter = tFilter + " and clerk.company_id='" + tFilterArray[3].Trim() + "'";
+                            tFilter = tFilter + " and clerk.company_id='" + SqlText(tFilterArray[3].Trim()) + "'";
                         }
                         else
                         {
@@ -708,15 +708,15 @@ namespace priteTor
 
                         if (tFilterArray[4] != "全部")
                         {
-                            tFilter = tFilter + " and clerk.mobile='" + tFilterArray[4].Trim() + "'";
+                            tFilter = tFilter + " and clerk.mobile='" + SqlText(tFilterArray[4].Trim()) + "'";
                         }
 
                         if (!string.IsNullOrEmpty(tFilterArray[5].Trim()))
                         {
                             tFilter = tFilter + " and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where compkind='零售商' "
-                            + " and company_h in (select area_no from compright where suser_id='" + tFilterArray[5].Trim() + "'))) or (clerk.onecompany_id<>'' "
+                            + " and company_h in (select area_no from compright where suser_id='" + SqlText(tFilterArray[5].Trim()) + "'))) or (clerk.onecompany_id<>'' "
                             + " and clerk.onecompany_id in (select suser_id from company where compkind='零售商' and company_h in (select area_no from "
-                            + " compright where suser_id='" + tFilterArray[5].Trim() + "') group by suser_id)))";
+                            + " compright where suser_id='" + SqlText(tFilterArray[5].Trim()) + "') group by suser_id)))";
                         }
                         if (!dtWork.GetDataSet("select clerk.mobile,clerk.clerk_name,(select area_name from captcha..mobilarea where mobnum= substring(clerk.mobile,1,7)) "
                             + " as area_name,clerk.winning,clerk.convertwinning as okconvert,clerk.winning-clerk.convertwinning as noconvert, "
@@ -733,7 +733,7 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMCLERKLOOKERRDETAIL":
-                        if (!dtWork.GetDataSet("exec P_SmsClerkLookErrDetail '" + tFilterArray[0].Trim() + "'", tempTablenName, ref tDataSet))
+                        if (!dtWork.GetDataSet("exec P_SmsClerkLookErrDetail '" + SqlText(tFilterArray[0].Trim()) + "'", tempTablenName, ref tDataSet))
                         {
                             loginchk.set_userSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -747,13 +747,13 @@ namespace priteTor
                             + DateTime.Parse(tFilterArray[1].Trim()).ToString("yyyy-MM-dd") + "'";
                         if (tFilterArray[2] != "全部")
                         {
-                            tSql = tSql + " and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where suser_id='" + tFilterArray[2].Trim() + "' and "
-                            + " company.compkind='零售商')) or (clerk.onecompany_id<>'' and clerk.onecompany_id='" + tFilterArray[2].Trim() + "'))";
+                            tSql = tSql + " and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where suser_id='" + SqlText(tFilterArray[2].Trim()) + "' and "
+                            + " company.compkind='零售商')) or (clerk.onecompany_id<>'' and clerk.onecompany_id='" + SqlText(tFilterArray[2].Trim()) + "'))";
                         }
 
                         if (tFilterArray[5] != "全部")
                         {
-                            tSql = tSql + " and clerk.company_id='" + tFilterArray[5].Trim() + "'";
+                            tSql = tSql + " and clerk.company_id='" + SqlText(tFilterArray[5].Trim()) + "'";
                         }
                         else
                         {
@@ -774,40 +774,40 @@ namespace priteTor
 
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.productyear='" + tFilterArray[6].Trim() + "'";
+                            tSql = tSql + " and product.productyear='" + SqlText(tFilterArray[6].Trim()) + "'";
                         }
 
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.brand_name='" + tFilterArray[7].Trim() + "'";
+                            tSql = tSql + " and product.brand_name='" + SqlText(tFilterArray[7].Trim()) + "'";
                         }
 
                         if (tFilterArray[8].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.prodseries_name='" + tFilterArray[8].Trim() + "'";
+                            tSql = tSql + " and product.prodseries_name='" + SqlText(tFilterArray[8].Trim()) + "'";
                         }
 
                         if (tFilterArray[9].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.modelm='" + tFilterArray[9].Trim() + "'";
+                            tSql = tSql + " and product.modelm='" + SqlText(tFilterArray[9].Trim()) + "'";
                         }
 
                         if (tFilterArray[10].Trim() != "全部")
                         {
-                            tSql = tSql + " and product.colors='" + tFilterArray[10].Trim() + "'";
+                            tSql = tSql + " and product.colors='" + SqlText(tFilterArray[10].Trim()) + "'";
                         }
 
                         if (tFilterArray[11].Trim() != "全部")
                         {
-                            tSql = tSql + " and smlook.looktel='" + tFilterArray[11].Trim() + "'";
+                            tSql = tSql + " and smlook.looktel='" + SqlText(tFilterArray[11].Trim()) + "'";
                         }
 
                         if (!string.IsNullOrEmpty(tFilterArray[12].Trim()))
                         {
                             tSql = tSql + " and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where compkind='零售商' "
-                            + " and company_h in (select area_no from compright where suser_id='" + tFilterArray[12].Trim() + "'))) or (clerk.onecompany_id<>'' "
+                            + " and company_h in (select area_no from compright where suser_id='" + SqlText(tFilterArray[12].Trim()) + "'))) or (clerk.onecompany_id<>'' "
                             + " and clerk.onecompany_id in (select suser_id from company where compkind='零售商' and company_h in (select area_no from "
-                            + " compright where suser_id='" + tFilterArray[12].Trim() + "') group by suser_id)))";
+                            + " compright where suser_id='" + SqlText(tFilterArray[12].Trim()) + "') group by suser_id)))";
                         }
 
                         if (!dtWork.GetDataSet("select a.productyear,a.product_name,a.prodkind_name,a.modelm,a.colors,a.onecompany_id,a.onecompany_na, "
@@ -819,7 +819,7 @@ namespace priteTor
                             + " where compkind='代理商' and company_id=clerk.onecompany_id) end as onecompany_na,count(*) as looknub,sum(smlook.winning) as winning "
                             + " from captcha..smlook smlook join product on smlook.product_id=product.product_id join clerk on smlook.looktel=clerk.mobile "
                             + " where " + tSql + " group by "
-                            + " clerk.onecompany_id,clerk.company_id,product.productyear,product.product_name,product.prodkind_name, "
+                            + " clerk.onecompany_id,clerk.company_id,product.productyear,product.brand_name,product.prodseries_name, "
                             + " product.modelm,product.colors ) as a group by "
                             + " a.productyear,a.product_name,a.prodkind_name,a.modelm,a.colors,a.onecompany_id, "
                             + " a.onecompany_na order by a.modelm,a.colors", tempTablenName, ref tDataSet))
@@ -831,9 +831,9 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMAGECLERKCOMPANY":
-                        if (!dtWork.GetDataSet("select company_id,company_na,company_h,company_no,compkind,suser_id,area_id from company where  company_id='" + tFilterArray[0].Trim() + "' and "
+                        if (!dtWork.GetDataSet("select company_id,company_na,company_h,company_no,compkind,suser_id,area_id from company where  company_id='" + SqlText(tFilterArray[0].Trim()) + "' and "
                             + " compkind='代理商'  union all "
-                            + " select company_id,company_na,company_h,company_no,compkind,suser_id,area_id from company where  suser_id='" + tFilterArray[0].Trim() + "' and compkind<>'代理商'"
+                            + " select company_id,company_na,company_h,company_no,compkind,suser_id,area_id from company where  suser_id='" + SqlText(tFilterArray[0].Trim()) + "' and compkind<>'代理商'"
                             + " order by company_no", tempTablenName, ref tDataSet))
                         {
                             loginchk.set_userSession("ServerUp", "False");
@@ -853,8 +853,8 @@ namespace priteTor
                             + " case when clerk.soncompany_id='' then '' else (select top 1 company.company_na from company where compkind='分销店' and  company_id=clerk.soncompany_id) end as thrcompany_na,clerk.shopname,clerk.exchangeway,case when (clerk.onecompany_id='' or clerk.onecompany_id is null)   "
                             + " then (select top 1 suser_id from company where company_id=clerk.company_id and compkind='零售商') else clerk.onecompany_id end as onecompany_id, "
                             + " clerk.company_id,clerk.soncompany_id,clerk.recid from clerk where clerk.company_id in (select company_id from company where  "
-                            + " compkind='零售商' and suser_id='" + tFilterArray[0].Trim() + "') "
-                            + " or clerk.onecompany_id ='" + tFilterArray[0].Trim() + "'  order by clerk.clerk_id", tempTablenName, ref tDataSet))
+                            + " compkind='零售商' and suser_id='" + SqlText(tFilterArray[0].Trim()) + "') "
+                            + " or clerk.onecompany_id ='" + SqlText(tFilterArray[0].Trim()) + "'  order by clerk.clerk_id", tempTablenName, ref tDataSet))
                         {
                             loginchk.set_userSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -868,11 +868,11 @@ namespace priteTor
                         DateTime tStart = DateTime.Parse(tFilterArray[0].Trim());
                         DateTime tEnd = DateTime.Parse(tFilterArray[1].Trim());
                         tSql = "smlook.lookdate>=''" + tStart.ToString("yyyy-MM-dd") + "'' and smlook.lookdate<''" + tEnd.AddDays(1).ToString("yyyy-MM-dd")
-                            + "'' and  smlook.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            + "'' and  smlook.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
 
                         if (tFilterArray[5] != "全部")
                         {
-                            tSql = tSql + " and smlook.twocompany_id=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and smlook.twocompany_id=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         else
                         {
@@ -893,17 +893,17 @@ namespace priteTor
 
                         if (tFilterArray[6] != "全部")
                         {
-                            tSql = tSql + " and smlook.barcode=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and smlook.barcode=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
 
                         if (tFilterArray[7] != "全部")
                         {
-                            tSql = tSql + " and smlook.acode=''" + tFilterArray[7].Trim() + "''";
+                            tSql = tSql + " and smlook.acode=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''";
                         }
 
                         if (tFilterArray[8] != "全部")
                         {
-                            tSql = tSql + " and smlook.looktel=''" + tFilterArray[8].Trim() + "''";
+                            tSql = tSql + " and smlook.looktel=''" + SqlText(SqlText(tFilterArray[8].Trim())) + "''";
                         }
 
                         if (tFilterArray[9] != "全部")
@@ -927,12 +927,12 @@ namespace priteTor
                         loginchk.set_userSession("ServerUp", "True");
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
                     case "FRMAGECLERKOKREGLOOK":
-                        tSql = @"smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() +
-                            "'' and  smlook.onecompany_id=''" + tFilterArray[2].Trim() + "'')";
+                        tSql = @"smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() +
+                            "'' and  smlook.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'')";
 
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql += " and smlook.twocompany_id=''" + tFilterArray[3].Trim() + "''";
+                            tSql += " and smlook.twocompany_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
 
                         if (tFilterArray.Length == 6 && tFilterArray[3].Trim() == "全部")
@@ -961,12 +961,12 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMAGECLERKOKREGSUM":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() +
-                            "'' and  clerk.company_id in (select company_id from company where compkind=''零售商'' and suser_id=''" + tFilterArray[2].Trim() + "'')";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() +
+                            "'' and  clerk.company_id in (select company_id from company where compkind=''零售商'' and suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'')";
 
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql += " and clerk.company_id=''" + tFilterArray[3].Trim() + "''";
+                            tSql += " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
 
                         if (tFilterArray.Length == 6 && tFilterArray[3].Trim() == "全部")
@@ -995,12 +995,12 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMAGECLERKNOREGLOOK":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''" +
-                        " and  clerk.company_id in (select company_id from company where compkind=''零售商'' and suser_id=''" + tFilterArray[2].Trim() + "'')";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''" +
+                        " and  clerk.company_id in (select company_id from company where compkind=''零售商'' and suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'')";
 
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql += " and clerk.company_id=''" + tFilterArray[3].Trim() + "''";
+                            tSql += " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
 
                         if (tFilterArray.Length == 6 && tFilterArray[3].Trim() == "全部")
@@ -1029,12 +1029,12 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMAGECLERKNOREGSUM":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''" +
-                            " and  clerk.company_id in (select company_id from company where compkind=''零售商'' and suser_id=''" + tFilterArray[2].Trim() + "'')";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''" +
+                            " and  clerk.company_id in (select company_id from company where compkind=''零售商'' and suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'')";
 
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tSql += " and clerk.company_id=''" + tFilterArray[3].Trim() + "''";
+                            tSql += " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[3].Trim())) + "''";
                         }
 
                         if (tFilterArray.Length == 6 && tFilterArray[3].Trim() == "全部")
@@ -1063,17 +1063,17 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMCLERKSMSSUM":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
 
                         if (tFilterArray[2] != "全部")
                         {
-                            tSql = tSql + " and ((smlook.twocompany_id<>'''' and smlook.twocompany_id in (select company_id from company where suser_id=''" + tFilterArray[2].Trim() + "'' and "
-                            + " company.compkind=''零售商'')) or (smlook.onecompany_id<>'''' and smlook.onecompany_id=''" + tFilterArray[2].Trim() + "''))";
+                            tSql = tSql + " and ((smlook.twocompany_id<>'''' and smlook.twocompany_id in (select company_id from company where suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'' and "
+                            + " company.compkind=''零售商'')) or (smlook.onecompany_id<>'''' and smlook.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''))";
                         }
 
                         if (tFilterArray[5] != "全部")
                         {
-                            tSql = tSql + " and smlook.twocompany_id=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and smlook.twocompany_id=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         else
                         {
@@ -1094,15 +1094,15 @@ namespace priteTor
 
                         if (tFilterArray[6] != "全部")
                         {
-                            tSql = tSql + " and clerk.mobile=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and clerk.mobile=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
 
                         if (!string.IsNullOrEmpty(tFilterArray[7].Trim()))
                         {
                             tSql = tSql + " and ((smlook.twocompany_id<>'''' and smlook.twocompany_id in (select company_id from company where compkind=''零售商'' "
-                            + " and company_h in (select area_no from compright where suser_id=''" + tFilterArray[7].Trim() + "''))) or (smlook.onecompany_id<>'''' "
+                            + " and company_h in (select area_no from compright where suser_id=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''))) or (smlook.onecompany_id<>'''' "
                             + " and smlook.onecompany_id in (select suser_id from company where compkind=''零售商'' and company_h in (select area_no from "
-                            + " compright where suser_id=''" + tFilterArray[7].Trim() + "'') group by suser_id)))";
+                            + " compright where suser_id=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "'') group by suser_id)))";
                         }
 
                         if (!dtWork.GetDataSet("exec P_SmsClerkMobileSum '" + tSql + "' ", tempTablenName, ref tDataSet))
@@ -1114,17 +1114,17 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMCLERKSMSDETAIL":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
 
                         if (tFilterArray[2] != "全部")
                         {
-                            tSql = tSql + " and ((smlook.twocompany_id<>'''' and smlook.twocompany_id in (select company_id from company where suser_id=''" + tFilterArray[2].Trim() + "'' and "
-                            + "company.compkind=''零售商'')) or (smlook.onecompany_id<>'''' and smlook.onecompany_id=''" + tFilterArray[2].Trim() + "''))";
+                            tSql = tSql + " and ((smlook.twocompany_id<>'''' and smlook.twocompany_id in (select company_id from company where suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'' and "
+                            + "company.compkind=''零售商'')) or (smlook.onecompany_id<>'''' and smlook.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''))";
                         }
 
                         if (tFilterArray[5] != "全部")
                         {
-                            tSql = tSql + " and smlook.twocompany_id=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and smlook.twocompany_id=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         else
                         {
@@ -1145,15 +1145,15 @@ namespace priteTor
 
                         if (tFilterArray[6] != "全部")
                         {
-                            tSql = tSql + " and clerk.mobile=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and clerk.mobile=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
 
                         if (!string.IsNullOrEmpty(tFilterArray[7].Trim()))
                         {
                             tSql = tSql + " and ((smlook.twocompany_id<>'''' and smlook.twocompany_id in (select company_id from company where compkind=''零售商'' "
-                            + " and company_h in (select area_no from compright where suser_id=''" + tFilterArray[7].Trim() + "''))) or (smlook.onecompany_id<>'''' "
+                            + " and company_h in (select area_no from compright where suser_id=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''))) or (smlook.onecompany_id<>'''' "
                             + " and smlook.onecompany_id in (select suser_id from company where compkind=''零售商'' and company_h in (select area_no from "
-                            + " compright where suser_id=''" + tFilterArray[7].Trim() + "'') group by suser_id)))";
+                            + " compright where suser_id=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "'') group by suser_id)))";
                         }
 
                         if (!dtWork.GetDataSet("exec P_SmsClerkMobileDetail '" + tSql + "' ", tempTablenName, ref tDataSet))
@@ -1165,16 +1165,16 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMAGECLERKSMSSUM":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
 
                         if (tFilterArray[2] != "全部")
                         {
-                            tSql = tSql + " and smlook.onecompany_id=''" + tFilterArray[2].Trim() + "''";
+                            tSql = tSql + " and smlook.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''";
                         }
 
                         if (tFilterArray[5] != "全部")
                         {
-                            tSql = tSql + " and smlook.twocompany_id=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and smlook.twocompany_id=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         else
                         {
@@ -1195,7 +1195,7 @@ namespace priteTor
 
                         if (tFilterArray[6] != "全部")
                         {
-                            tSql = tSql + " and clerk.mobile=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and clerk.mobile=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
 
                         if (!dtWork.GetDataSet("exec P_SmsAgeClerkMobileSum '" + tSql + "' ", tempTablenName, ref tDataSet))
@@ -1207,17 +1207,17 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMAGECLERKSMSDETAIL":
-                        tSql = "smlook.lookdate>=''" + tFilterArray[0].Trim() + "'' and smlook.lookdate<=''" + tFilterArray[1].Trim() + "''";
+                        tSql = "smlook.lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and smlook.lookdate<=''" + SqlText(SqlText(tFilterArray[1].Trim())) + "''";
 
                         if (tFilterArray[2] != "全部")
                         {
-                            tSql = tSql + " and ((clerk.company_id<>'''' and clerk.company_id in (select company_id from company where suser_id=''" + tFilterArray[2].Trim() + "'' and "
-                            + "company.compkind=''零售商'')) or (clerk.onecompany_id<>'''' and clerk.onecompany_id=''" + tFilterArray[2].Trim() + "''))";
+                            tSql = tSql + " and ((clerk.company_id<>'''' and clerk.company_id in (select company_id from company where suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'' and "
+                            + "company.compkind=''零售商'')) or (clerk.onecompany_id<>'''' and clerk.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''))";
                         }
 
                         if (tFilterArray[5] != "全部")
                         {
-                            tSql = tSql + " and clerk.company_id=''" + tFilterArray[5].Trim() + "''";
+                            tSql = tSql + " and clerk.company_id=''" + SqlText(SqlText(tFilterArray[5].Trim())) + "''";
                         }
                         else
                         {
@@ -1238,7 +1238,7 @@ namespace priteTor
 
                         if (tFilterArray[6] != "全部")
                         {
-                            tSql = tSql + " and clerk.mobile=''" + tFilterArray[6].Trim() + "''";
+                            tSql = tSql + " and clerk.mobile=''" + SqlText(SqlText(tFilterArray[6].Trim())) + "''";
                         }
 
                         if (!dtWork.GetDataSet("exec P_SmsClerkMobileDetail '" + tSql + "' ", tempTablenName, ref tDataSet))
@@ -1254,12 +1254,12 @@ namespace priteTor
                           DateTime.Parse(tFilterArray[1].Trim()).ToString("yyyy-MM-dd") + "' and  clerk.iflock=1";
                         if (tFilterArray[2] != "全部")
                         {
-                            tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id='" + tFilterArray[2].Trim() + "' and company.compkind='零售商')";
+                            tSql = tSql + " and clerk.company_id in (select company_id from company where suser_id='" + SqlText(tFilterArray[2].Trim()) + "' and company.compkind='零售商')";
                         }
 
                         if (tFilterArray[5] != "全部")
                         {
-                            tSql = tSql + " and clerk.company_id='" + tFilterArray[5].Trim() + "'";
+                            tSql = tSql + " and clerk.company_id='" + SqlText(tFilterArray[5].Trim()) + "'";
                         }
                         else
                         {
@@ -1280,7 +1280,7 @@ namespace priteTor
 
                         if (tFilterArray[6] != "全部")
                         {
-                            tSql = tSql + " and clerk.mobile='" + tFilterArray[6].Trim() + "'";
+                            tSql = tSql + " and clerk.mobile='" + SqlText(tFilterArray[6].Trim()) + "'";
                         }
 
                         if (!dtWork.GetDataSet("select case when clerk.clerk_id is null then '' else clerk.clerk_id end as clerk_id,clerk.clerk_name,clerk.mobile, "
@@ -1300,7 +1300,7 @@ namespace priteTor
                            DateTime.Parse(tFilterArray[1].Trim()).ToString("yyyy-MM-dd") + "' and  (clerk.company_id='' or clerk.company_id is null) ";
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and clerk.mobile='" + tFilterArray[2].Trim() + "'";
+                            tFilter = tFilter + " and clerk.mobile='" + SqlText(tFilterArray[2].Trim()) + "'";
                         }
                         if (!dtWork.GetDataSet("select clerk.mobile,clerk.clerk_name,clerk.addr,clerk.shopname from clerk where " + tFilter,
                             tempTablenName, ref tDataSet))
@@ -1317,32 +1317,32 @@ namespace priteTor
                             " smlook.relook =0 and company.compkind='代理商' ";
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and smlook.onecompany_id='" + tFilterArray[2].Trim() + "'";
+                            tFilter = tFilter + " and smlook.onecompany_id='" + SqlText(tFilterArray[2].Trim()) + "'";
                         }
 
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.productyear='" + tFilterArray[3].Trim() + "'";
+                            tFilter = tFilter + " and product.productyear='" + SqlText(tFilterArray[3].Trim()) + "'";
                         }
 
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.brand_name='" + tFilterArray[4].Trim() + "'";
+                            tFilter = tFilter + " and product.brand_name='" + SqlText(tFilterArray[4].Trim()) + "'";
                         }
 
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.prodseries_name='" + tFilterArray[5].Trim() + "'";
+                            tFilter = tFilter + " and product.prodseries_name='" + SqlText(tFilterArray[5].Trim()) + "'";
                         }
 
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.modelm='" + tFilterArray[6].Trim() + "'";
+                            tFilter = tFilter + " and product.modelm='" + SqlText(tFilterArray[6].Trim()) + "'";
                         }
 
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.colors='" + tFilterArray[7].Trim() + "'";
+                            tFilter = tFilter + " and product.colors='" + SqlText(tFilterArray[7].Trim()) + "'";
                         }
                         if (!dtWork.GetDataSet("select substring(convert(varchar(10),smlook.lookdate,120),9,2) as lookdate,rtrim(product.product_name)"
                             + "+'('+ rtrim(product.productyear)+')' as product_name, smlook.onecompany_id,company.company_na as onecompany_na,company.busikind,count(*) as winning "
@@ -1364,32 +1364,32 @@ namespace priteTor
                             DateTime.Parse(tFilterArray[1].Trim()).ToString("yyyy-MM-dd") + "'  and smlook.ifErr=0 and  smlook.relook =0 and company.compkind='代理商' ";
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and smlook.onecompany_id='" + tFilterArray[2].Trim() + "'";
+                            tFilter = tFilter + " and smlook.onecompany_id='" + SqlText(tFilterArray[2].Trim()) + "'";
                         }
 
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.productyear='" + tFilterArray[3].Trim() + "'";
+                            tFilter = tFilter + " and product.productyear='" + SqlText(tFilterArray[3].Trim()) + "'";
                         }
 
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.brand_name='" + tFilterArray[4].Trim() + "'";
+                            tFilter = tFilter + " and product.brand_name='" + SqlText(tFilterArray[4].Trim()) + "'";
                         }
 
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.prodseries_name='" + tFilterArray[5].Trim() + "'";
+                            tFilter = tFilter + " and product.prodseries_name='" + SqlText(tFilterArray[5].Trim()) + "'";
                         }
 
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.modelm='" + tFilterArray[6].Trim() + "'";
+                            tFilter = tFilter + " and product.modelm='" + SqlText(tFilterArray[6].Trim()) + "'";
                         }
 
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.colors='" + tFilterArray[7].Trim() + "'";
+                            tFilter = tFilter + " and product.colors='" + SqlText(tFilterArray[7].Trim()) + "'";
                         }
                         if (!dtWork.GetDataSet("select convert(varchar(10),smlook.lookdate,120) as lookdate,rtrim(product.product_name)+'('"
                             + "+ rtrim(product.productyear)+')' as product_name, smlook.onecompany_id,company.company_na as onecompany_na,"
@@ -1413,32 +1413,32 @@ namespace priteTor
                             DateTime.Parse(tFilterArray[1].Trim()).ToString("yyyy-MM-dd") + "'  and smlook.ifErr=0 and  smlook.relook =0 and company.compkind='代理商' ";
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and smlook.onecompany_id='" + tFilterArray[2].Trim() + "'";
+                            tFilter = tFilter + " and smlook.onecompany_id='" + SqlText(tFilterArray[2].Trim()) + "'";
                         }
 
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.productyear='" + tFilterArray[3].Trim() + "'";
+                            tFilter = tFilter + " and product.productyear='" + SqlText(tFilterArray[3].Trim()) + "'";
                         }
 
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.brand_name='" + tFilterArray[4].Trim() + "'";
+                            tFilter = tFilter + " and product.brand_name='" + SqlText(tFilterArray[4].Trim()) + "'";
                         }
 
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.prodseries_name='" + tFilterArray[5].Trim() + "'";
+                            tFilter = tFilter + " and product.prodseries_name='" + SqlText(tFilterArray[5].Trim()) + "'";
                         }
 
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.modelm='" + tFilterArray[6].Trim() + "'";
+                            tFilter = tFilter + " and product.modelm='" + SqlText(tFilterArray[6].Trim()) + "'";
                         }
 
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.colors='" + tFilterArray[7].Trim() + "'";
+                            tFilter = tFilter + " and product.colors='" + SqlText(tFilterArray[7].Trim()) + "'";
                         }
                         if (!dtWork.GetDataSet("select substring(convert(varchar(10),smlook.lookdate,120),6,2) as lookdate,rtrim(product.product_name)"
                              + "+'('+ rtrim(product.productyear)+')' as product_name, smlook.onecompany_id,company.company_na as onecompany_na,"
@@ -1461,32 +1461,32 @@ namespace priteTor
                             DateTime.Parse(tFilterArray[1].Trim()).ToString("yyyy-MM-dd") + "'  and smlook.ifErr=0 and  smlook.relook =0 and company.compkind='代理商' ";
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and smlook.onecompany_id='" + tFilterArray[2].Trim() + "'";
+                            tFilter = tFilter + " and smlook.onecompany_id='" + SqlText(tFilterArray[2].Trim()) + "'";
                         }
 
                         if (tFilterArray[3].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.productyear='" + tFilterArray[3].Trim() + "'";
+                            tFilter = tFilter + " and product.productyear='" + SqlText(tFilterArray[3].Trim()) + "'";
                         }
 
                         if (tFilterArray[4].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.brand_name='" + tFilterArray[4].Trim() + "'";
+                            tFilter = tFilter + " and product.brand_name='" + SqlText(tFilterArray[4].Trim()) + "'";
                         }
 
                         if (tFilterArray[5].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.prodseries_name='" + tFilterArray[5].Trim() + "'";
+                            tFilter = tFilter + " and product.prodseries_name='" + SqlText(tFilterArray[5].Trim()) + "'";
                         }
 
                         if (tFilterArray[6].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.modelm='" + tFilterArray[6].Trim() + "'";
+                            tFilter = tFilter + " and product.modelm='" + SqlText(tFilterArray[6].Trim()) + "'";
                         }
 
                         if (tFilterArray[7].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and product.colors='" + tFilterArray[7].Trim() + "'";
+                            tFilter = tFilter + " and product.colors='" + SqlText(tFilterArray[7].Trim()) + "'";
                         }
 
                         if (!dtWork.GetDataSet("select rtrim(product.product_name)+'('+ rtrim(product.productyear)+')' as product_name,product.modelm,product.colors,"
@@ -1504,8 +1504,8 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMWINNINGLOGIST":
-                        if (!dtWork.GetDataSet("exec P_BarcodeLogist '" + tFilterArray[0].Trim() + "','" + tFilterArray[1].Trim() + "','"
-                            + tFilterArray[2].Trim() + "'", tempTablenName, ref tDataSet))
+                        if (!dtWork.GetDataSet("exec P_BarcodeLogist '" + SqlText(tFilterArray[0].Trim()) + "','" + SqlText(tFilterArray[1].Trim()) + "','"
+                            + SqlText(tFilterArray[2].Trim()) + "'", tempTablenName, ref tDataSet))
                         {
                             loginchk.set_userSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1514,7 +1514,7 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "CLERKMOBILEEXISTS":
-                        if (!dtWork.GetDataSet("select mobile from clerk where mobile='" + tFilterArray[0].Trim() + "'", tempTablenName, ref tDataSet))
+                        if (!dtWork.GetDataSet("select mobile from clerk where mobile='" + SqlText(tFilterArray[0].Trim()) + "'", tempTablenName, ref tDataSet))
                         {
                             loginchk.set_userSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1523,12 +1523,12 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDataSet.Tables[tempTablenName]));
 
                     case "FRMCLERKLOTTERY":
-                        tSql = @" lookdate>=''" + tFilterArray[0].Trim() + "'' and lookdate<=''" +
+                        tSql = @" lookdate>=''" + SqlText(SqlText(tFilterArray[0].Trim())) + "'' and lookdate<=''" +
                             tFilterArray[1].Trim() + "''";
                         if (tFilterArray[2] != "全部")
                         {
-                            tSql = tSql + " and ((clerk.company_id<>'''' and clerk.company_id in (select company_id from company where suser_id=''" + tFilterArray[2].Trim() + "'' and "
-                            + " company.compkind=''零售商'')) or (clerk.onecompany_id<>'''' and clerk.onecompany_id=''" + tFilterArray[2].Trim() + "''))";
+                            tSql = tSql + " and ((clerk.company_id<>'''' and clerk.company_id in (select company_id from company where suser_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "'' and "
+                            + " company.compkind=''零售商'')) or (clerk.onecompany_id<>'''' and clerk.onecompany_id=''" + SqlText(SqlText(tFilterArray[2].Trim())) + "''))";
                         }
 
                         if (tFilterArray[4] != "全部")
@@ -1553,9 +1553,9 @@ namespace priteTor
                         if (!string.IsNullOrEmpty(tFilterArray[7].Trim()))
                         {
                             tSql = tSql + " and ((clerk.company_id<>'''' and clerk.company_id in (select company_id from company where compkind=''零售商'' "
-                            + " and company_h in (select area_no from compright where suser_id=''" + tFilterArray[7].Trim() + "''))) or (clerk.onecompany_id<>''''"
+                            + " and company_h in (select area_no from compright where suser_id=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "''))) or (clerk.onecompany_id<>''''"
                             + " and clerk.onecompany_id in (select suser_id from company where compkind=''零售商'' and company_h in (select area_no from "
-                            + " compright where suser_id=''" + tFilterArray[7].Trim() + "'') group by suser_id)))";
+                            + " compright where suser_id=''" + SqlText(SqlText(tFilterArray[7].Trim())) + "'') group by suser_id)))";
                         }
 
                         if (!dtWork.GetDataSet("exec P_SmsClerkLottery '" + tSql + "'," + int.Parse(tFilterArray[6]) + "",
@@ -1572,12 +1572,12 @@ namespace priteTor
                             DateTime.Parse(tFilterArray[1].Trim()).ToString("yyyy-MM-dd") + "'";
                         if (tFilterArray[2] != "全部")
                         {
-                            tSql = tSql + " and mobile like '%" + tFilterArray[2].Trim() + "%'";
+                            tSql = tSql + " and mobile like '%" + SqlText(tFilterArray[2].Trim()) + "%'";
                         }
 
                         if (tFilterArray[3] != "全部")
                         {
-                            tSql = tSql + " and clerk_name like '%" + tFilterArray[3].Trim() + "%'";
+                            tSql = tSql + " and clerk_name like '%" + SqlText(tFilterArray[3].Trim()) + "%'";
                         }
 
                         if (!dtWork.GetDataSet("select * from clerkLottery where " + tSql,
@@ -1592,7 +1592,7 @@ namespace priteTor
                     case "FRMTIMEPOINTSUSER":
                         if (tFilterArray[0].Trim() != "")
                         {
-                            tFilter = " and company_id='" + tFilterArray[0].Trim() + "'";
+                            tFilter = " and company_id='" + SqlText(tFilterArray[0].Trim()) + "'";
                         }
                         if (!dtWork.GetDataSet("select convert(bit,1) as bchoice,company_id,company_name,company_na,link,tel,corpaddr,isnull(busikind,'代理商') as busikind "
                             + " from company  where compkind='代理商'  " + tFilter,
@@ -1628,19 +1628,19 @@ namespace priteTor
                     case "FRMTIMEPOINTPRODUCT":
                         if (tFilterArray[0].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and productyear='" + tFilterArray[0].Trim() + "'";
+                            tFilter = tFilter + " and productyear='" + SqlText(tFilterArray[0].Trim()) + "'";
                         }
                         if (tFilterArray[1].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and prodseries_name='" + tFilterArray[1].Trim() + "'";
+                            tFilter = tFilter + " and prodseries_name='" + SqlText(tFilterArray[1].Trim()) + "'";
                         }
                         if (tFilterArray[2].Trim() != "全部")
                         {
-                            tFilter = tFilter + " and modelm='" + tFilterArray[2].Trim() + "'";
+                            tFilter = tFilter + " and modelm='" + SqlText(tFilterArray[2].Trim()) + "'";
                         }
                         if (tFilterArray[4].Trim() != "")
                         {
-                            tFilter = tFilter + " and product_id='" + tFilterArray[4].Trim() + "'";
+                            tFilter = tFilter + " and product_id='" + SqlText(tFilterArray[4].Trim()) + "'";
                         }
                         if (tFilterArray[5].Trim() != "全部")
                         {
@@ -1655,7 +1655,7 @@ namespace priteTor
                         }
 
                         if (!dtWork.GetDataSet("Select convert(bit,1) as bchoice,productyear,brand_name as product_name,prodseries_name as prodkind_name,modelm, "
-                         + "colors,price,product_id,winning from product where product_id like '%" + tFilterArray[3] + "%' " + tFilter,
+                         + "colors,price,product_id,winning from product where product_id like '%" + SqlText(tFilterArray[3]) + "%' " + tFilter,
                             tempTablenName, ref tDataSet))
                         {
                             loginchk.set_userSession("ServerUp", "False");
