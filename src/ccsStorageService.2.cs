@@ -41,9 +41,9 @@ namespace priteTor
                                 dtWork.ExecuteSQL(
                                     "update corptrade set trandate='" + DateTime.Now.ToString("yyyy-MM-dd") + "',tranqty=" +
                                     _tradeHeader.tranqty + ",tranamt=" + _tradeHeader.tranamt + ",oasuser_id='" +
-                                    _tradeHeader.oasuser_id.Trim() + "',fauditstatus='已提交',fauditdate='" +
+                                    EscapeSql(_tradeHeader.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='" +
                                     DateTime.Now.ToString("yyyy-MM-dd") + "',fauditsuser_id='',fauditmemo='',memo1='" +
-                                    _tradeHeader.memo1.Trim() + "' where tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                    EscapeSql(_tradeHeader.memo1.Trim()) + "' where tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                             {
                                 #region 明细处理
 
@@ -62,17 +62,17 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc,itemno,fileno,po) values('ZR','" +
-                                                        _tradeHeader.tranlno.Trim() + "','','" +
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "','','" +
                                                         DateTime.Now.ToString("yyyy-MM-dd") + "','" +
-                                                        _tradeHeader.socompany_id.Trim() + "','" +
-                                                        _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                        _tradeHeader.stock_id.Trim() + "','" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
+                                                        EscapeSql(_tradeHeader.socompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.stock_id.Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
                                                         tTable.Rows[i]["tradeqty"] + "," +
                                                         tTable.Rows[i]["price"] + "," + tTable.Rows[i]["disc"] +
-                                                        ",'" + tTable.Rows[i]["itemno"].ToString().Trim() +
-                                                        "','" + tTable.Rows[i]["fileno"].ToString().Trim() + "','" +
-                                                        tTable.Rows[i]["po"].ToString().Trim() + "')"))
+                                                        ",'" + EscapeSql(tTable.Rows[i]["itemno"].ToString().Trim()) +
+                                                        "','" + EscapeSql(tTable.Rows[i]["fileno"].ToString().Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["po"].ToString().Trim()) + "')"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw
@@ -85,8 +85,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -101,9 +101,9 @@ namespace priteTor
                                                         !dtWork.ExecuteSQL(
                                                             "update productsummer set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " ,trandate='" + DateTime.Now.ToString("yyyy-MM-dd") +
-                                                            "'  where lno='" + _tradeHeader.tranlno.Trim() +
+                                                            "'  where lno='" + EscapeSql(_tradeHeader.tranlno.Trim()) +
                                                             "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -118,9 +118,9 @@ namespace priteTor
                                                         !dtWork.ExecuteSQL(
                                                             "update productsummertmp set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " ,trandate='" + DateTime.Now.ToString("yyyy-MM-dd") +
-                                                            "'  where lno='" + _tradeHeader.tranlno.Trim() +
+                                                            "'  where lno='" + EscapeSql(_tradeHeader.tranlno.Trim()) +
                                                             "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -134,8 +134,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -149,8 +149,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummertmp where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -164,8 +164,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummer where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -199,7 +199,7 @@ namespace priteTor
                             ConvertDataTableAndList.SaleManager.tradeHeader _tradeHeader = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                             string _fauditstatus = "";
 
-                            if (dtWork.ExecuteSQL("select fauditstatus from corptrade where tranlno = '" + _tradeHeader.tranlno.Trim() + "'", ref _fauditstatus) == false)
+                            if (dtWork.ExecuteSQL("select fauditstatus from corptrade where tranlno = '" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'", ref _fauditstatus) == false)
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -213,11 +213,11 @@ namespace priteTor
                                     throw CapturingError.throwErrMsg("该单已被其他用户审核通过！");
                                 }
                                 if (
-                                    !dtWork.ExecuteSQL("exec P_CorpRefFaudit 'ZR', '" + _tradeHeader.tranlno.Trim() + "','" +
-                                                       _tradeHeader.fauditstatus.Trim() + "','" +
-                                                       _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                       _tradeHeader.oasuser_id.Trim() + "','" +
-                                                       _tradeHeader.memo1.Trim() + "'"))
+                                    !dtWork.ExecuteSQL("exec P_CorpRefFaudit 'ZR', '" + EscapeSql(_tradeHeader.tranlno.Trim()) + "','" +
+                                                       EscapeSql(_tradeHeader.fauditstatus.Trim()) + "','" +
+                                                       EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                       EscapeSql(_tradeHeader.oasuser_id.Trim()) + "','" +
+                                                       EscapeSql(_tradeHeader.memo1.Trim()) + "'"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("总公司入库审核失败！" + '\n' +
@@ -232,10 +232,10 @@ namespace priteTor
                                     throw CapturingError.throwErrMsg("该单还未作审核通过！");
                                 }
                                 if (
-                                    !dtWork.ExecuteSQL("exec P_CorpRefCancel 'ZR', '" + _tradeHeader.tranlno.Trim() + "','" +
-                                                       _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                       _tradeHeader.oasuser_id.Trim() + "','" +
-                                                       _tradeHeader.memo1.Trim() + "'"))
+                                    !dtWork.ExecuteSQL("exec P_CorpRefCancel 'ZR', '" + EscapeSql(_tradeHeader.tranlno.Trim()) + "','" +
+                                                       EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                       EscapeSql(_tradeHeader.oasuser_id.Trim()) + "','" +
+                                                       EscapeSql(_tradeHeader.memo1.Trim()) + "'"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("总公司入库审核取消失败！" + '\n' +
@@ -256,9 +256,9 @@ namespace priteTor
                                 dtWork.ExecuteSQL(
                                     "update corptrade set trandate='" + DateTime.Now.ToString("yyyy-MM-dd") + "',tranqty=" +
                                     _tradeHeader.tranqty + ",tranamt=" + _tradeHeader.tranamt + ",oasuser_id='" +
-                                    _tradeHeader.oasuser_id.Trim() + "',fauditstatus='已提交',fauditdate='" +
+                                    EscapeSql(_tradeHeader.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='" +
                                     DateTime.Now.ToString("yyyy-MM-dd") + "',fauditsuser_id='',fauditmemo='',memo1='" +
-                                    _tradeHeader.memo1.Trim() + "' where tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                    EscapeSql(_tradeHeader.memo1.Trim()) + "' where tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                             {
                                 #region 处理明细帐
 
@@ -277,17 +277,17 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc,itemno,fileno,po) values('0T','" +
-                                                        _tradeHeader.tranlno.Trim() + "','','" +
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "','','" +
                                                         DateTime.Now.ToString("yyyy-MM-dd") + "','" +
-                                                        _tradeHeader.socompany_id.Trim() + "','" +
-                                                        _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                        _tradeHeader.stock_id.Trim() + "','" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
+                                                        EscapeSql(_tradeHeader.socompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.stock_id.Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
                                                         tTable.Rows[i]["tradeqty"] + "," + tTable.Rows[i]["price"] +
                                                         "," + tTable.Rows[i]["disc"] +
-                                                        ",'" + tTable.Rows[i]["itemno"].ToString().Trim() +
-                                                        "','" + tTable.Rows[i]["fileno"].ToString().Trim() + "','" +
-                                                        tTable.Rows[i]["po"].ToString().Trim() + "')"))
+                                                        ",'" + EscapeSql(tTable.Rows[i]["itemno"].ToString().Trim()) +
+                                                        "','" + EscapeSql(tTable.Rows[i]["fileno"].ToString().Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["po"].ToString().Trim()) + "')"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw
@@ -300,8 +300,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -316,9 +316,9 @@ namespace priteTor
                                                         !dtWork.ExecuteSQL(
                                                             "update productsummer set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " ,trandate='" + DateTime.Now.ToString("yyyy-MM-dd") +
-                                                            "'  where lno='" + _tradeHeader.tranlno.Trim() +
+                                                            "'  where lno='" + EscapeSql(_tradeHeader.tranlno.Trim()) +
                                                             "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -333,9 +333,9 @@ namespace priteTor
                                                         !dtWork.ExecuteSQL(
                                                             "update productsummertmp set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " ,trandate='" + DateTime.Now.ToString("yyyy-MM-dd") +
-                                                            "'  where lno='" + _tradeHeader.tranlno.Trim() +
+                                                            "'  where lno='" + EscapeSql(_tradeHeader.tranlno.Trim()) +
                                                             "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -349,8 +349,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -364,8 +364,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummertmp where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -379,8 +379,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummer where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -413,7 +413,7 @@ namespace priteTor
                         ConvertDataTableAndList.SaleManager.tradeHeader _tradeHeader1 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         string _fauditstatus1 = "";
 
-                        if (dtWork.ExecuteSQL("select fauditstatus from corptrade where tranlno = '" + _tradeHeader1.tranlno.Trim() + "'", ref _fauditstatus1) == false)
+                        if (dtWork.ExecuteSQL("select fauditstatus from corptrade where tranlno = '" + EscapeSql(_tradeHeader1.tranlno.Trim()) + "'", ref _fauditstatus1) == false)
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -427,11 +427,11 @@ namespace priteTor
                                 throw CapturingError.throwErrMsg("该单已被其他用户审核通过！");
                             }
                             if (
-                                !dtWork.ExecuteSQL("exec P_CorpRefFaudit '0T', '" + _tradeHeader1.tranlno.Trim() + "','" +
-                                                    _tradeHeader1.fauditstatus.Trim() + "','" +
-                                                    _tradeHeader1.mdcompany_id.Trim() + "','" +
-                                                    _tradeHeader1.oasuser_id.Trim() + "','" +
-                                                    _tradeHeader1.memo1.Trim() + "'"))
+                                !dtWork.ExecuteSQL("exec P_CorpRefFaudit '0T', '" + EscapeSql(_tradeHeader1.tranlno.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader1.fauditstatus.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader1.mdcompany_id.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader1.oasuser_id.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader1.memo1.Trim()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("总公司入库审核失败！" + '\n' +
@@ -446,10 +446,10 @@ namespace priteTor
                                 throw CapturingError.throwErrMsg("该单还未作审核通过！");
                             }
                             if (
-                                !dtWork.ExecuteSQL("exec P_CorpRefCancel '0T', '" + _tradeHeader1.tranlno.Trim() + "','" +
-                                                    _tradeHeader1.mdcompany_id.Trim() + "','" +
-                                                    _tradeHeader1.oasuser_id.Trim() + "','" +
-                                                    _tradeHeader1.memo1.Trim() + "'"))
+                                !dtWork.ExecuteSQL("exec P_CorpRefCancel '0T', '" + EscapeSql(_tradeHeader1.tranlno.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader1.mdcompany_id.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader1.oasuser_id.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader1.memo1.Trim()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("总公司入库审核取消失败！" + '\n' +
@@ -469,10 +469,10 @@ namespace priteTor
                             if (_tradeHeader.gmethod == "系统制单")
                             {
                                 if (
-                                   !dtWork.ExecuteSQL("update corptrade set deliperson='" + _tradeHeader.deliperson.Trim() +
-                                                   "', linktel='" + _tradeHeader.linktel.Trim() + "',deliaddr='" + _tradeHeader.deliaddr.Trim() + "',mailingdate='" + _tradeHeader.mailingdate.Trim() + "',mailingnumber='" + _tradeHeader.mailingnumber.Trim()
-                                                     + "',mailingname='" + _tradeHeader.mailingname.Trim() + "',memo1='" + _tradeHeader.memo1.Trim() + "'  where " +
-                                             "tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                   !dtWork.ExecuteSQL("update corptrade set deliperson='" + EscapeSql(_tradeHeader.deliperson.Trim()) +
+                                                   "', linktel='" + EscapeSql(_tradeHeader.linktel.Trim()) + "',deliaddr='" + EscapeSql(_tradeHeader.deliaddr.Trim()) + "',mailingdate='" + EscapeSql(_tradeHeader.mailingdate.Trim()) + "',mailingnumber='" + EscapeSql(_tradeHeader.mailingnumber.Trim())
+                                                     + "',mailingname='" + EscapeSql(_tradeHeader.mailingname.Trim()) + "',memo1='" + EscapeSql(_tradeHeader.memo1.Trim()) + "'  where " +
+                                             "tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("修改状态保存表头失败！" + '\n' +
@@ -482,11 +482,11 @@ namespace priteTor
                             else
                             {
                                 if (
-                                   !dtWork.ExecuteSQL("update corptrade set trandate='" + _tradeHeader.trandate.Trim() + "',tranqty=" + _tradeHeader.tranqty + ",tranamt=" + _tradeHeader.tranamt + ",oasuser_id='" + _tradeHeader.oasuser_id.Trim() +
-                                                      "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',deliperson='" + _tradeHeader.deliperson.Trim() +
-                                                   "', linktel='" + _tradeHeader.linktel.Trim() + "',deliaddr='" + _tradeHeader.deliaddr.Trim() + "',mailingdate='" + _tradeHeader.mailingdate.Trim() + "',mailingnumber='" + _tradeHeader.mailingnumber.Trim()
-                                                     + "',mailingname='" + _tradeHeader.mailingname.Trim() + "',memo1='" + _tradeHeader.memo1.Trim() + "'  where " +
-                                             "tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                   !dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSql(_tradeHeader.trandate.Trim()) + "',tranqty=" + _tradeHeader.tranqty + ",tranamt=" + _tradeHeader.tranamt + ",oasuser_id='" + EscapeSql(_tradeHeader.oasuser_id.Trim()) +
+                                                      "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',deliperson='" + EscapeSql(_tradeHeader.deliperson.Trim()) +
+                                                   "', linktel='" + EscapeSql(_tradeHeader.linktel.Trim()) + "',deliaddr='" + EscapeSql(_tradeHeader.deliaddr.Trim()) + "',mailingdate='" + EscapeSql(_tradeHeader.mailingdate.Trim()) + "',mailingnumber='" + EscapeSql(_tradeHeader.mailingnumber.Trim())
+                                                     + "',mailingname='" + EscapeSql(_tradeHeader.mailingname.Trim()) + "',memo1='" + EscapeSql(_tradeHeader.memo1.Trim()) + "'  where " +
+                                             "tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("修改状态保存表头失败！" + '\n' +
@@ -510,12 +510,12 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('ZF','" +
-                                                        _tradeHeader.tranlno.Trim() + "','','" +
-                                                        _tradeHeader.trandate.Trim() + "','" +
-                                                        _tradeHeader.socompany_id.Trim() + "','" +
-                                                        _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                        _tradeHeader.stock_id.Trim() + "','" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "','','" +
+                                                        EscapeSql(_tradeHeader.trandate.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.socompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.stock_id.Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
                                                         tTable.Rows[i]["tradeqty"] + "," +
                                                         tTable.Rows[i]["price"] + "," + (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) +
                                                         ")"))
@@ -531,8 +531,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -548,8 +548,8 @@ namespace priteTor
                                                             "update productsummertmp set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                             (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -565,8 +565,8 @@ namespace priteTor
                                                             "update productsummer set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                             (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -580,8 +580,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -595,8 +595,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummertmp where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -610,8 +610,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummer where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -640,10 +640,10 @@ namespace priteTor
                             if (_tradeHeader.gmethod == "系统制单")
                             {
                                 if (
-                                   !dtWork.ExecuteSQL("update corptrade set deliperson='" + _tradeHeader.deliperson.Trim() +
-                                                   "', linktel='" + _tradeHeader.linktel.Trim() + "',deliaddr='" + _tradeHeader.deliaddr.Trim() + "',mailingdate='" + _tradeHeader.mailingdate.Trim() + "',mailingnumber='" + _tradeHeader.mailingnumber.Trim()
-                                                     + "',mailingname='" + _tradeHeader.mailingname.Trim() + "',memo1='" + _tradeHeader.memo1.Trim() + "'  where " +
-                                             "tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                   !dtWork.ExecuteSQL("update corptrade set deliperson='" + EscapeSql(_tradeHeader.deliperson.Trim()) +
+                                                   "', linktel='" + EscapeSql(_tradeHeader.linktel.Trim()) + "',deliaddr='" + EscapeSql(_tradeHeader.deliaddr.Trim()) + "',mailingdate='" + EscapeSql(_tradeHeader.mailingdate.Trim()) + "',mailingnumber='" + EscapeSql(_tradeHeader.mailingnumber.Trim())
+                                                     + "',mailingname='" + EscapeSql(_tradeHeader.mailingname.Trim()) + "',memo1='" + EscapeSql(_tradeHeader.memo1.Trim()) + "'  where " +
+                                             "tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("修改状态保存表头失败！" + '\n' +
@@ -653,9 +653,9 @@ namespace priteTor
                             else
                             {
                                 if (
-                                   !dtWork.ExecuteSQL("update corptrade set trandate='" + _tradeHeader.trandate.Trim() + "',tranqty=" + _tradeHeader.tranqty + ",tranamt=" + _tradeHeader.tranamt + ",oasuser_id='" + _tradeHeader.oasuser_id.Trim() +
+                                   !dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSql(_tradeHeader.trandate.Trim()) + "',tranqty=" + _tradeHeader.tranqty + ",tranamt=" + _tradeHeader.tranamt + ",oasuser_id='" + EscapeSql(_tradeHeader.oasuser_id.Trim()) +
                                                      "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" +
-                                                    _tradeHeader.memo1.Trim() + "' where  tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                                    EscapeSql(_tradeHeader.memo1.Trim()) + "' where  tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + '\n' +
@@ -679,12 +679,12 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('ZF','" +
-                                                        _tradeHeader.tranlno.Trim() + "','','" +
-                                                        _tradeHeader.trandate.Trim() + "','" +
-                                                        _tradeHeader.socompany_id.Trim() + "','" +
-                                                        _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                        _tradeHeader.stock_id.Trim() + "','" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "','','" +
+                                                        EscapeSql(_tradeHeader.trandate.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.socompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.stock_id.Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
                                                         tTable.Rows[i]["tradeqty"] + "," +
                                                         tTable.Rows[i]["price"] + "," + (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) +
                                                         ")"))
@@ -700,8 +700,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -717,8 +717,8 @@ namespace priteTor
                                                             "update productsummertmp set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                             (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -734,8 +734,8 @@ namespace priteTor
                                                             "update productsummer set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                             (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -749,8 +749,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -764,8 +764,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummertmp where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -779,8 +779,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummer where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -806,10 +806,10 @@ namespace priteTor
 
                             ConvertDataTableAndList.SaleManager.tradeHeader _tradeHeader = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                             if (
-                                dtWork.ExecuteSQL("update corptrade set trandate='" + _tradeHeader.trandate.Trim() + "',tranqty=" + _tradeHeader.tranqty + ",tranamt=" +
-                                                  _tradeHeader.tranamt + ",oasuser_id='" + _tradeHeader.oasuser_id.Trim() +
+                                dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSql(_tradeHeader.trandate.Trim()) + "',tranqty=" + _tradeHeader.tranqty + ",tranamt=" +
+                                                  _tradeHeader.tranamt + ",oasuser_id='" + EscapeSql(_tradeHeader.oasuser_id.Trim()) +
                                                   "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" +
-                                                  _tradeHeader.memo1.Trim() + "'  where tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                                  EscapeSql(_tradeHeader.memo1.Trim()) + "'  where tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                             {
                                 
                                 #region 发货单明细处理
@@ -829,12 +829,12 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('1T','" +
-                                                        _tradeHeader.tranlno.Trim() + "','','" +
-                                                        _tradeHeader.trandate.Trim() + "','" +
-                                                        _tradeHeader.socompany_id.Trim() + "','" +
-                                                        _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                        _tradeHeader.stock_id.Trim() + "','" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "','','" +
+                                                        EscapeSql(_tradeHeader.trandate.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.socompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.stock_id.Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
                                                         tTable.Rows[i]["tradeqty"] + "," +
                                                         tTable.Rows[i]["price"] + "," + (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) +
                                                         ")"))
@@ -847,8 +847,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -864,8 +864,8 @@ namespace priteTor
                                                             "update productsummertmp set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                             (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -881,8 +881,8 @@ namespace priteTor
                                                             "update productsummer set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                             (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -896,8 +896,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -911,8 +911,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummertmp where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -926,8 +926,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummer where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -960,10 +960,10 @@ namespace priteTor
 
                             ConvertDataTableAndList.SaleManager.tradeHeader _tradeHeader = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                             if (
-                                dtWork.ExecuteSQL("update corptrade set trandate='" + _tradeHeader.trandate.Trim() + "',tranqty=" + _tradeHeader.tranqty + ",tranamt=" +
-                                                  _tradeHeader.tranamt + ",oasuser_id='" + _tradeHeader.oasuser_id.Trim() +
+                                dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSql(_tradeHeader.trandate.Trim()) + "',tranqty=" + _tradeHeader.tranqty + ",tranamt=" +
+                                                  _tradeHeader.tranamt + ",oasuser_id='" + EscapeSql(_tradeHeader.oasuser_id.Trim()) +
                                                   "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" +
-                                                  _tradeHeader.memo1.Trim() + "'  where tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                                  EscapeSql(_tradeHeader.memo1.Trim()) + "'  where tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                             {
                                 #region 发货单明细处理
 
@@ -982,12 +982,12 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('1T','" +
-                                                        _tradeHeader.tranlno.Trim() + "','','" +
-                                                        _tradeHeader.trandate.Trim() + "','" +
-                                                        _tradeHeader.socompany_id.Trim() + "','" +
-                                                        _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                        _tradeHeader.stock_id.Trim() + "','" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "','','" +
+                                                        EscapeSql(_tradeHeader.trandate.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.socompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.stock_id.Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
                                                         tTable.Rows[i]["tradeqty"] + "," +
                                                         tTable.Rows[i]["price"] + "," + (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) +
                                                         ")"))
@@ -1000,8 +1000,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -1017,8 +1017,8 @@ namespace priteTor
                                                             "update productsummertmp set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                             (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1034,8 +1034,8 @@ namespace priteTor
                                                             "update productsummer set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                             (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1049,8 +1049,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -1064,8 +1064,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummertmp where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1079,8 +1079,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummer where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1113,10 +1113,10 @@ namespace priteTor
 
                             ConvertDataTableAndList.SaleManager.tradeHeader _tradeHeader = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                             if (
-                                dtWork.ExecuteSQL("update corptrade set trandate='" + _tradeHeader.trandate.Trim() + "',tranqty=" + _tradeHeader.tranqty + ",tranamt=" +
-                                                  _tradeHeader.tranamt + ",oasuser_id='" + _tradeHeader.oasuser_id.Trim() +
+                                dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSql(_tradeHeader.trandate.Trim()) + "',tranqty=" + _tradeHeader.tranqty + ",tranamt=" +
+                                                  _tradeHeader.tranamt + ",oasuser_id='" + EscapeSql(_tradeHeader.oasuser_id.Trim()) +
                                                   "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" +
-                                                  _tradeHeader.memo1.Trim() + "'  where tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                                  EscapeSql(_tradeHeader.memo1.Trim()) + "'  where tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                             {
                                 #region 发货单明细处理
 
@@ -1135,12 +1135,12 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('ZF','" +
-                                                        _tradeHeader.tranlno.Trim() + "','','" +
-                                                        _tradeHeader.trandate.Trim() + "','" +
-                                                        _tradeHeader.socompany_id.Trim() + "','" +
-                                                        _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                        _tradeHeader.stock_id.Trim() + "','" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "','','" +
+                                                        EscapeSql(_tradeHeader.trandate.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.socompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.stock_id.Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
                                                         tTable.Rows[i]["tradeqty"] + "," +
                                                         tTable.Rows[i]["price"] + "," + (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) +
                                                         ")"))
@@ -1153,8 +1153,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -1170,8 +1170,8 @@ namespace priteTor
                                                             "update productsummertmp set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                             (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1187,8 +1187,8 @@ namespace priteTor
                                                             "update productsummer set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                             (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1202,8 +1202,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -1217,8 +1217,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummertmp where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1232,8 +1232,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummer where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1266,9 +1266,9 @@ namespace priteTor
 
                             ConvertDataTableAndList.SaleManager.tradeHeader _tradeHeader = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                             if (
-                                dtWork.ExecuteSQL("update corptrade set trandate='" + _tradeHeader.trandate.Trim() + "',tranqty=" + _tradeHeader.tranqty + ",oasuser_id='" + _tradeHeader.oasuser_id.Trim() +
+                                dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSql(_tradeHeader.trandate.Trim()) + "',tranqty=" + _tradeHeader.tranqty + ",oasuser_id='" + EscapeSql(_tradeHeader.oasuser_id.Trim()) +
                                                   "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" +
-                                                  _tradeHeader.memo1.Trim() + "' where tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                                  EscapeSql(_tradeHeader.memo1.Trim()) + "' where tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                             {
                                 #region 明细处理
 
@@ -1282,8 +1282,8 @@ namespace priteTor
                                 MaxItemno = 0;
                                 MaxItemno1 = "";
                                 dtWork.ExecuteSQL("select MAX(itemno) as aa from (select itemno  from productsummertmp where lno='" +
-                                                  _tradeHeader.tranlno.Trim() + "' union  select itemno  from productsummer where lno='" +
-                                                  _tradeHeader.tranlno.Trim() + "')  as a", ref MaxItemno1);
+                                                  EscapeSql(_tradeHeader.tranlno.Trim()) + "' union  select itemno  from productsummer where lno='" +
+                                                  EscapeSql(_tradeHeader.tranlno.Trim()) + "')  as a", ref MaxItemno1);
                                 if (!string.IsNullOrEmpty(MaxItemno1))
                                     MaxItemno = Convert.ToInt32(MaxItemno1.Substring(0, MaxItemno1.Length - 1));
 
@@ -1298,10 +1298,10 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc,itemno) values('0T','" +
-                                                        _tradeHeader.tranlno.Trim() + "','','" +
-                                                        _tradeHeader.trandate.Trim() + "','00','00','" +
-                                                        _tradeHeader.stock_id.Trim() + "','" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "','','" +
+                                                        EscapeSql(_tradeHeader.trandate.Trim()) + "','00','00','" +
+                                                        EscapeSql(_tradeHeader.stock_id.Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
                                                         tTable.Rows[i]["tradeqty"] + ",0,1,'" +
                                                         MaxItemno.ToString("D5") + "0')"))
                                                 {
@@ -1313,8 +1313,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -1329,8 +1329,8 @@ namespace priteTor
                                                         !dtWork.ExecuteSQL(
                                                             "update productsummertmp set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1345,8 +1345,8 @@ namespace priteTor
                                                         !dtWork.ExecuteSQL(
                                                             "update productsummer set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1360,8 +1360,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -1375,8 +1375,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummertmp where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1390,8 +1390,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummer where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1423,10 +1423,10 @@ namespace priteTor
 
                             ConvertDataTableAndList.SaleManager.tradeHeader _tradeHeader = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                             if (
-                                dtWork.ExecuteSQL("update corptrade set trandate='" + _tradeHeader.trandate.Trim() + "',tranqty=" + _tradeHeader.tranqty + ",tranamt=" +
-                                                  _tradeHeader.tranamt + ",oasuser_id='" + _tradeHeader.oasuser_id.Trim() +
+                                dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSql(_tradeHeader.trandate.Trim()) + "',tranqty=" + _tradeHeader.tranqty + ",tranamt=" +
+                                                  _tradeHeader.tranamt + ",oasuser_id='" + EscapeSql(_tradeHeader.oasuser_id.Trim()) +
                                                   "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" +
-                                                  _tradeHeader.memo1.Trim() + "' where tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                                  EscapeSql(_tradeHeader.memo1.Trim()) + "' where tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                             {
                                 #region 发货单明细处理
 
@@ -1445,12 +1445,12 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('ZF','" +
-                                                        _tradeHeader.tranlno.Trim() + "','','" +
-                                                        _tradeHeader.trandate.Trim() + "','" +
-                                                        _tradeHeader.socompany_id.Trim() + "','" +
-                                                        _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                        _tradeHeader.stock_id.Trim() + "','" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "','','" +
+                                                        EscapeSql(_tradeHeader.trandate.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.socompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                        EscapeSql(_tradeHeader.stock_id.Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
                                                         tTable.Rows[i]["tradeqty"] + "," +
                                                         tTable.Rows[i]["price"] + "," + (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) +
                                                         ")"))
@@ -1463,8 +1463,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -1480,8 +1480,8 @@ namespace priteTor
                                                             "update productsummertmp set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                             (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1497,8 +1497,8 @@ namespace priteTor
                                                             "update productsummer set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                             " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                             (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1512,8 +1512,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.GetDataSet(
                                                         "select product_id from productsummertmp where  lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                         , ref ds))
                                                 {
                                                     SetUserSession("ServerUp", "False");
@@ -1527,8 +1527,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummertmp where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1542,8 +1542,8 @@ namespace priteTor
                                                     if (
                                                         !dtWork.ExecuteSQL(
                                                             "delete from productsummer where lno='" +
-                                                            _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                            tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                            EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                            EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                     {
                                                         SetUserSession("ServerUp", "False");
                                                         throw
@@ -1578,11 +1578,11 @@ namespace priteTor
 
                             if (
                                 !dtWork.ExecuteSQL(
-                                    "update companytrade set trandate='" + _tradeHeader.trandate.Trim() + "',tranqty=" +
+                                    "update companytrade set trandate='" + EscapeSql(_tradeHeader.trandate.Trim()) + "',tranqty=" +
                                     _tradeHeader.tranqty + ",tranamt=" + _tradeHeader.tranamt + ",oasuser_id='" +
-                                    _tradeHeader.oasuser_id.Trim() +
+                                    EscapeSql(_tradeHeader.oasuser_id.Trim()) +
                                     "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" +
-                                    _tradeHeader.memo1.Trim() + "' where tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                    EscapeSql(_tradeHeader.memo1.Trim()) + "' where tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1604,12 +1604,12 @@ namespace priteTor
                                             if (
                                                 !dtWork.ExecuteSQL(
                                                     "insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('1F','" +
-                                                    _tradeHeader.tranlno.Trim() + "','','" +
-                                                    _tradeHeader.trandate.Trim() + "','" +
-                                                    _tradeHeader.socompany_id.Trim() + "','" +
-                                                    _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                    _tradeHeader.stock_id.Trim() + "','" +
-                                                    tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
+                                                    EscapeSql(_tradeHeader.tranlno.Trim()) + "','','" +
+                                                    EscapeSql(_tradeHeader.trandate.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader.socompany_id.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader.stock_id.Trim()) + "','" +
+                                                    EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
                                                     tTable.Rows[i]["tradeqty"] + "," +
                                                     tTable.Rows[i]["price"] + "," + (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) +
                                                     ")"))
@@ -1623,8 +1623,8 @@ namespace priteTor
                                             if (
                                                 !dtWork.GetDataSet(
                                                     "select product_id from tspectset where twocompany_id='" +
-                                                    _tradeHeader.mdcompany_id.Trim() + "' and  product_id='" +
-                                                    tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable",
+                                                    EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "' and  product_id='" +
+                                                    EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable",
                                                     ref ds))
                                             {
                                                 SetUserSession("ServerUp", "False");
@@ -1638,8 +1638,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "insert into tspectset(twocompany_id,product_id,saleway,arrate,disc,price,pricgrade,askno,ifwinning,winning)  values('" +
-                                                        _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() +
+                                                        EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) +
                                                         "','代销',100," +
                                                         tTable.Rows[i]["disc"] + "," + tTable.Rows[i]["price"] +
                                                         ",'一级',0,0,0)"))
@@ -1658,8 +1658,8 @@ namespace priteTor
                                                         "update tspectset set disc=" + tTable.Rows[i]["disc"] +
                                                         ",price=" + tTable.Rows[i]["price"] +
                                                         " where  twocompany_id= '" +
-                                                        _tradeHeader.mdcompany_id.Trim() + "' and product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                        EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "' and product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw
@@ -1674,8 +1674,8 @@ namespace priteTor
                                             if (
                                                 !dtWork.GetDataSet(
                                                     "select product_id from productsummertmp where lno='" +
-                                                    _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                    tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                    EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                    EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                     , ref ds))
                                             {
                                                 SetUserSession("ServerUp", "False");
@@ -1691,8 +1691,8 @@ namespace priteTor
                                                         "update productsummertmp set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                         " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                         (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw
@@ -1708,8 +1708,8 @@ namespace priteTor
                                                         "update productsummer set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                         " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                         (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw
@@ -1721,8 +1721,8 @@ namespace priteTor
                                             if (
                                                 !dtWork.GetDataSet(
                                                     "select product_id from tspectset where twocompany_id='" +
-                                                    _tradeHeader.mdcompany_id.Trim() + "' and  product_id='" +
-                                                    tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable",
+                                                    EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "' and  product_id='" +
+                                                    EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable",
                                                     ref ds))
                                             {
                                                 SetUserSession("ServerUp", "False");
@@ -1736,8 +1736,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "insert into tspectset(twocompany_id,product_id,saleway,arrate,disc,price,pricgrade,askno,ifwinning,winning)  values('" +
-                                                        _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() +
+                                                        EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) +
                                                         "','代销',100," +
                                                         tTable.Rows[i]["disc"] + "," + tTable.Rows[i]["price"] +
                                                         ",'一级',0,0,0)"))
@@ -1756,8 +1756,8 @@ namespace priteTor
                                                         "update tspectset set disc=" + tTable.Rows[i]["disc"] +
                                                         ",price=" + tTable.Rows[i]["price"] +
                                                         " where  twocompany_id= '" +
-                                                        _tradeHeader.mdcompany_id.Trim() + "' and product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                        EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "' and product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw
@@ -1772,8 +1772,8 @@ namespace priteTor
                                             if (
                                                 !dtWork.GetDataSet(
                                                     "select product_id from productsummertmp where lno='" +
-                                                    _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                    tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                    EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                    EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                     , ref ds))
                                             {
                                                 SetUserSession("ServerUp", "False");
@@ -1787,8 +1787,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "delete from productsummertmp where lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw
@@ -1802,8 +1802,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "delete from productsummer where lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw
@@ -1828,11 +1828,11 @@ namespace priteTor
                             ConvertDataTableAndList.SaleManager.tradeHeader _tradeHeader = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                             if (
                                 !dtWork.ExecuteSQL(
-                                    "update companytrade set trandate='" + _tradeHeader.trandate.Trim() + "',tranqty=" +
+                                    "update companytrade set trandate='" + EscapeSql(_tradeHeader.trandate.Trim()) + "',tranqty=" +
                                     _tradeHeader.tranqty + ",tranamt=" + _tradeHeader.tranamt + ",oasuser_id='" +
-                                    _tradeHeader.oasuser_id.Trim() +
+                                    EscapeSql(_tradeHeader.oasuser_id.Trim()) +
                                     "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" +
-                                    _tradeHeader.memo1.Trim() + "' where tranlno='" + _tradeHeader.tranlno.Trim() + "'"))
+                                    EscapeSql(_tradeHeader.memo1.Trim()) + "' where tranlno='" + EscapeSql(_tradeHeader.tranlno.Trim()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1854,12 +1854,12 @@ namespace priteTor
                                             if (
                                                 !dtWork.ExecuteSQL(
                                                     "insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('2T','" +
-                                                    _tradeHeader.tranlno.Trim() + "','','" +
-                                                    _tradeHeader.trandate.Trim() + "','" +
-                                                    _tradeHeader.socompany_id.Trim() + "','" +
-                                                    _tradeHeader.mdcompany_id.Trim() + "','" +
-                                                    _tradeHeader.stock_id.Trim() + "','" +
-                                                    tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
+                                                    EscapeSql(_tradeHeader.tranlno.Trim()) + "','','" +
+                                                    EscapeSql(_tradeHeader.trandate.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader.socompany_id.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader.mdcompany_id.Trim()) + "','" +
+                                                    EscapeSql(_tradeHeader.stock_id.Trim()) + "','" +
+                                                    EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
                                                     tTable.Rows[i]["tradeqty"] + "," +
                                                     tTable.Rows[i]["price"] + "," + (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) +
                                                     ")"))
@@ -1876,8 +1876,8 @@ namespace priteTor
                                             if (
                                                 !dtWork.GetDataSet(
                                                     "select product_id from productsummertmp where  lno='" +
-                                                    _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                    tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                    EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                    EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                     , ref ds))
                                             {
                                                 SetUserSession("ServerUp", "False");
@@ -1893,8 +1893,8 @@ namespace priteTor
                                                         "update productsummertmp set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                         " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                         (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw
@@ -1910,8 +1910,8 @@ namespace priteTor
                                                         "update productsummer set tranqty=" + tTable.Rows[i]["tradeqty"] +
                                                         " , price=" + tTable.Rows[i]["price"] + " ,disc=" +
                                                         (decimal.Parse(tTable.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and  product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and  product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw
@@ -1926,8 +1926,8 @@ namespace priteTor
                                             if (
                                                 !dtWork.GetDataSet(
                                                     "select product_id from productsummertmp where  lno='" +
-                                                    _tradeHeader.tranlno.Trim() + "' and   product_id='" +
-                                                    tTable.Rows[i]["product_id"].ToString().Trim() + "'", "tmpTable"
+                                                    EscapeSql(_tradeHeader.tranlno.Trim()) + "' and   product_id='" +
+                                                    EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable"
                                                     , ref ds))
                                             {
                                                 SetUserSession("ServerUp", "False");
@@ -1941,8 +1941,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "delete from productsummertmp where lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw
@@ -1956,8 +1956,8 @@ namespace priteTor
                                                 if (
                                                     !dtWork.ExecuteSQL(
                                                         "delete from productsummer where lno='" +
-                                                        _tradeHeader.tranlno.Trim() + "' and product_id='" +
-                                                        tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                        EscapeSql(_tradeHeader.tranlno.Trim()) + "' and product_id='" +
+                                                        EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw
@@ -1983,11 +1983,11 @@ namespace priteTor
 
                             if (
                                 !dtWork.ExecuteSQL(
-                                    "update pdno set pddate='" + _pdHander.pddate.Trim() + "',tpdqty=" +
+                                    "update pdno set pddate='" + EscapeSql(_pdHander.pddate.Trim()) + "',tpdqty=" +
                                     _pdHander.tpdqty + ",tchekqty=" + _pdHander.tchekqty + ",tsubqty=" + _pdHander.tsubqty + ",pdsuser_id='" +
-                                    _pdHander.pdsuser_id.Trim() +
+                                    EscapeSql(_pdHander.pdsuser_id.Trim()) +
                                     "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',memo1='" +
-                                    _pdHander.memo1.Trim() + "' where pdlno='" + _pdHander.pdlno.Trim() + "'"))
+                                    EscapeSql(_pdHander.memo1.Trim()) + "' where pdlno='" + EscapeSql(_pdHander.pdlno.Trim()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2017,10 +2017,10 @@ namespace priteTor
                                             break;
                                     }
                                     if (
-                                        !dtWork.ExecuteSQL(
-                                            string.Format(str, _pdHander.pdlno.Trim()
-                                                          , dr["product_id"]
-                                                          , dr["pdqty"], dr["chekqty"], dr["subqty"], dr["itemno"], dr["recid"])))
+                                        str != "" && !dtWork.ExecuteSQL(
+                                            string.Format(str, EscapeSql(_pdHander.pdlno.Trim())
+                                                          , EscapeSql(dr["product_id"].ToString())
+                                                          , dr["pdqty"], dr["chekqty"], dr["subqty"], EscapeSql(dr["itemno"].ToString()), dr["recid"])))
                                     {
                                         SetUserSession("ServerUp", "False");
                                         throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2041,11 +2041,11 @@ namespace priteTor
 
                             if (
                                 !dtWork.ExecuteSQL(
-                                    "update apno set apdate='" + _pdHander.apdate.Trim() + "',tpdqty=" +
+                                    "update apno set apdate='" + EscapeSql(_pdHander.apdate.Trim()) + "',tpdqty=" +
                                     _pdHander.tpdqty + ",tchekqty=" + _pdHander.tchekqty + ",tsubqty=" + _pdHander.tsubqty + ",pdsuser_id='" +
-                                    _pdHander.pdsuser_id.Trim() +
+                                    EscapeSql(_pdHander.pdsuser_id.Trim()) +
                                     "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',memo1='" +
-                                    _pdHander.memo1.Trim() + "' where aplno='" + _pdHander.aplno.Trim() + "'"))
+                                    EscapeSql(_pdHander.memo1.Trim()) + "' where aplno='" + EscapeSql(_pdHander.aplno.Trim()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2066,8 +2066,8 @@ namespace priteTor
                                             if (
                                                 !dtWork.ExecuteSQL(
                                                     "insert into ap(aplno,product_id,pdqty,chekqty,subqty) values('" +
-                                                    _pdHander.aplno.Trim() + "','" +
-                                                    tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
+                                                    EscapeSql(_pdHander.aplno.Trim()) + "','" +
+                                                    EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
                                                     tTable.Rows[i]["pdqty"] + "," +
                                                     tTable.Rows[i]["chekqty"] + "," + tTable.Rows[i]["subqty"] +
                                                     ")"))
@@ -2081,8 +2081,8 @@ namespace priteTor
                                                 !dtWork.ExecuteSQL(
                                                     "update ap set pdqty=" + tTable.Rows[i]["pdqty"] + " ,chekqty=" +
                                                     tTable.Rows[i]["chekqty"] + " , subqty=" + tTable.Rows[i]["subqty"] +
-                                                    " where aplno='" + _pdHander.aplno.Trim() + "' and   product_id='" +
-                                                    tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                    " where aplno='" + EscapeSql(_pdHander.aplno.Trim()) + "' and   product_id='" +
+                                                    EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw
@@ -2095,8 +2095,8 @@ namespace priteTor
 
                                             if (
                                                 !dtWork.ExecuteSQL(
-                                                    "delete from ap where aplno='" + _pdHander.aplno.Trim() +
-                                                    "' and product_id='" + tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                    "delete from ap where aplno='" + EscapeSql(_pdHander.aplno.Trim()) +
+                                                    "' and product_id='" + EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw
@@ -2122,12 +2122,12 @@ namespace priteTor
 
                             if (
                                 !dtWork.ExecuteSQL(
-                                    "update allots set allotdate='" + _allots.allotdate.Trim() + "',outstock_id='" +
-                                    _allots.outstock_id.Trim() + "',instock_id='" + _allots.instock_id.Trim() + "',tallotqty=" +
+                                    "update allots set allotdate='" + EscapeSql(_allots.allotdate.Trim()) + "',outstock_id='" +
+                                    EscapeSql(_allots.outstock_id.Trim()) + "',instock_id='" + EscapeSql(_allots.instock_id.Trim()) + "',tallotqty=" +
                                     _allots.tallotqty + ",tokqty=" + _allots.tallotqty + ",allotsuser_id='" +
-                                    _allots.allotsuser_id.Trim() +
+                                    EscapeSql(_allots.allotsuser_id.Trim()) +
                                     "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',memo1='" +
-                                    _allots.memo1.Trim() + "' where  allotlno='" + _allots.allotlno.Trim() + "'"))
+                                    EscapeSql(_allots.memo1.Trim()) + "' where  allotlno='" + EscapeSql(_allots.allotlno.Trim()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("更新总公司调拨表头失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2149,9 +2149,9 @@ namespace priteTor
                                             if (
                                                 !dtWork.ExecuteSQL(
                                                     "insert into allotdetail(allotlno,product_id,allotqty,okqty,itemno) values('" +
-                                                    _allots.allotlno.Trim() + "','" +
-                                                    tTable.Rows[i]["product_id"].ToString().Trim() + "'," +
-                                                    tTable.Rows[i]["allotqty"] + "," + tTable.Rows[i]["allotqty"] + ",'" + tTable.Rows[i]["itemno"].ToString().Trim() +
+                                                    EscapeSql(_allots.allotlno.Trim()) + "','" +
+                                                    EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'," +
+                                                    tTable.Rows[i]["allotqty"] + "," + tTable.Rows[i]["allotqty"] + ",'" + EscapeSql(tTable.Rows[i]["itemno"].ToString().Trim()) +
                                                     "')"))
                                             {
                                                 SetUserSession("ServerUp", "False");
@@ -2166,8 +2166,8 @@ namespace priteTor
                                                 !dtWork.ExecuteSQL(
                                                     "update allotdetail set allotqty=" + tTable.Rows[i]["allotqty"] +
                                                     ", okqty=" + tTable.Rows[i]["allotqty"] + "  where allotlno='" +
-                                                    _allots.allotlno.Trim() + "' and   product_id='" +
-                                                    tTable.Rows[i]["product_id"].ToString().Trim() + "'"))
+                                                    EscapeSql(_allots.allotlno.Trim()) + "' and   product_id='" +
+                                                    EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw
@@ -2180,8 +2180,8 @@ namespace priteTor
 
                                             if (
                                                 !dtWork.ExecuteSQL(
-                                                    "delete from allotdetail where allotlno='" + _allots.allotlno.Trim() +
-                                                    "' and product_id='" + tTable.Rows[i]["product_id"].ToString().Trim() +
+                                                    "delete from allotdetail where allotlno='" + EscapeSql(_allots.allotlno.Trim()) +
+                                                    "' and product_id='" + EscapeSql(tTable.Rows[i]["product_id"].ToString().Trim()) +
                                                     "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
@@ -2207,7 +2207,7 @@ namespace priteTor
 
 
                             //判断是否已建档，没存在，提示库存未建档
-                            if (!dtWork.GetDataSet("select skuplace from corpstorage where stock_id='" + _stockInitPlaceHander.stock_id.Trim() + "' and product_id='" + _stockInitPlaceHander.product_id.Trim() + "'", tFrmName, ref ds))
+                            if (!dtWork.GetDataSet("select skuplace from corpstorage where stock_id='" + EscapeSql(_stockInitPlaceHander.stock_id.Trim()) + "' and product_id='" + EscapeSql(_stockInitPlaceHander.product_id.Trim()) + "'", tFrmName, ref ds))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("查询失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2220,9 +2220,9 @@ namespace priteTor
 
                             if (
                                 !dtWork.ExecuteSQL(
-                                    "update corpstorage set skuplace='" + _stockInitPlaceHander.skuplace.Trim()
-                                    + "' where  stock_id='" + _stockInitPlaceHander.stock_id.Trim()
-                                    + "' and product_id='" + _stockInitPlaceHander.product_id.Trim() + "'"))
+                                    "update corpstorage set skuplace='" + EscapeSql(_stockInitPlaceHander.skuplace.Trim())
+                                    + "' where  stock_id='" + EscapeSql(_stockInitPlaceHander.stock_id.Trim())
+                                    + "' and product_id='" + EscapeSql(_stockInitPlaceHander.product_id.Trim()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("更新架位失败！" + '\n' + dtWork.Errmsg.Trim());

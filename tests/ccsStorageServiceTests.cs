@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using ConvertDataTableAndList;
 using ConvertDataTableAndList.SaleManager;
 using Xunit;
@@ -159,6 +160,14 @@ namespace Tests
                 "tZipByte1", ZipClass.BZipCompress(Header(lno, "C1", "SUP1")),
                 "tZipByte2", Items(new object[] { "POST", 9m, 1m, 1m, "", "", "", "D" }));
             Assert.Empty(fx.Query("select * from productsummer where lno='" + lno + "'").Rows);
+
+            // Stocktake: E edits a line, a line sent without an edit mode stays as it is.
+            string pdlno = ServiceFixture.Key("PD");
+            PdNo pdh = new PdNo { pdlno = pdlno, pddate = "2024-05-06", stock_id = "ST1", tpdqty = 7, tchekqty = 6, tsubqty = 1, pdsuser_id = "U1", memo1 = "m" };
+            Add(login, "FRMCORPPDNO", pdh, new List<Pd> { new Pd { product_id = "P1", pdqty = 5, chekqty = 4, subqty = 1, itemno = "00001" }, new Pd { product_id = "P2", pdqty = 2, chekqty = 2, itemno = "00002" } });
+            fx.Call(Svc, "EditRecno", "pUserLoginId", login, "tFrmName", "FRMCORPPDNO", "tZipByte1", ZipClass.BZipCompress(pdh),
+                "tZipByte2", ZipClass.BZipCompress(new List<Pd> { new Pd { product_id = "P1", pdqty = 5, chekqty = 5, recnoModel = "E" }, new Pd { product_id = "P2", pdqty = 2, chekqty = 2, recnoModel = "" } }));
+            Assert.Equal(new[] { "P1 5", "P2 2" }, fx.Query("select product_id, chekqty from pd where pdlno='" + pdlno + "' order by product_id").Rows.Cast<DataRow>().Select(r => r["product_id"] + " " + Convert.ToInt32(r["chekqty"])));
 
             // Transfer between stores: allots header and allotdetail rows.
             string allot = ServiceFixture.Key("AL");
