@@ -375,7 +375,8 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("该单已完成！" + '\n' + dtWork.Errmsg);
                         }
                         // Marks the transfer complete before running the approval procedure. The
-                        // check above then refuses any later call for the same number.
+                        // check above then refuses any later call for the same number; a failed
+                        // approval puts the earlier status back.
                         if (!dtWork.ExecuteSQL("update allots set opstatus='已完成' where allotlno='" + EscapeSqlValue(tFilterArray[0].Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
@@ -390,7 +391,10 @@ namespace priteTor
                           + EscapeSqlValue(tFilterArray[5].Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
-                            throw CapturingError.throwErrMsg("总公司仓库调拨审核失败！" + '\n' + dtWork.Errmsg);
+                            string faultMsg = dtWork.Errmsg;
+                            object prevStatus = dsTemp.Tables[0].Rows[0]["opstatus"];
+                            dtWork.ExecuteSQL("update allots set opstatus=" + (prevStatus == DBNull.Value ? "null" : "'" + EscapeSqlValue(prevStatus.ToString()) + "'") + " where allotlno='" + EscapeSqlValue(tFilterArray[0].Trim()) + "'");
+                            throw CapturingError.throwErrMsg("总公司仓库调拨审核失败！" + '\n' + faultMsg);
                         }
                         SetUserSession("ServerUp", "True");
                         break;
@@ -474,8 +478,8 @@ namespace priteTor
                         for (int j = 0; j <= dsTemp.Tables[0].Rows.Count - 1; j++)
                         {
                             // Inserts one staging row per stocktake line, copying only orderslno,
-                            // product_id and itemno.
-                            if (!dtWork.ExecuteSQL("insert into saporderdetail(orderslno,product_id,itemno) values('" + EscapeSqlValue(tFilterArray[0].Trim()) + "','" + EscapeSqlValue(dsTemp.Tables[0].Rows[j]["product_id"].ToString().Trim()) + "','" + EscapeSqlValue(dsTemp.Tables[0].Rows[j]["itemno"].ToString().Trim()) + "')"))
+                            // product_id and itemno, and marking the bill type.
+                            if (!dtWork.ExecuteSQL("insert into saporderdetail(orderslno,product_id,itemno,BillType) values('" + EscapeSqlValue(tFilterArray[0].Trim()) + "','" + EscapeSqlValue(dsTemp.Tables[0].Rows[j]["product_id"].ToString().Trim()) + "','" + EscapeSqlValue(dsTemp.Tables[0].Rows[j]["itemno"].ToString().Trim()) + "','盘点')"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("定入盘点新数据于暂存表失败！" + '\n' + dtWork.Errmsg);

@@ -263,13 +263,14 @@ namespace Tests
             SoapFault f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyOk", "pUserLoginId", login, "tTableName", "FRMCORPPDNO", "tFilterArray", Filter(ServiceFixture.Key("PD"))));
             Assert.Contains("Could not find stored procedure 'P_CorpAgePdFaudit'", f.Message);
 
-            // transfer: marked complete, then the approval procedure
+            // transfer: marked complete, then the approval procedure; its failure puts the status back
             string al = ServiceFixture.Key("AL");
             fx.Exec("insert into allots(allotlno,outstock_id,instock_id,opstatus) values('" + al + "','S1','S2','调拨中')");
             f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyOk", "pUserLoginId", login, "tTableName", "FRMALLOTS", "tFilterArray", Filter(al)));
             Assert.Contains("Could not find stored procedure 'P_CorpAllotsFaudit'", f.Message);
-            Assert.Equal("已完成", Scalar("select opstatus from allots where allotlno='" + al + "'"));
+            Assert.Equal("调拨中", Scalar("select opstatus from allots where allotlno='" + al + "'"));
 
+            fx.Exec("update allots set opstatus='已完成' where allotlno='" + al + "'");
             f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyOk", "pUserLoginId", login, "tTableName", "FRMALLOTS", "tFilterArray", Filter(al)));
             Assert.Contains("该单已完成！", f.Message);
             f = Assert.Throws<SoapFault>(() => fx.Call(Svc, "PdVerifyOk", "pUserLoginId", login, "tTableName", "FRMALLOTS", "tFilterArray", Filter(ServiceFixture.Key("AL"))));
