@@ -82,6 +82,7 @@ namespace priteTor
             DataSet ds;
             string yymmdd = "", yymmddNo = "";
             int maxNo = 0;
+            bool billSaved = false;
             DataTable dtTemp1 = new DataTable("tempa"), dtTemp2 = new DataTable("tempb");
             try
             {
@@ -113,6 +114,7 @@ namespace priteTor
                             loginchk.set_userSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
+                        billSaved = true;
                         for (int i = 0; i < dtTemp1.Rows.Count; i++)
                         {
                             if (!dtWork.ExecuteSQL("insert into ReaGoods(ReaNo,FrameClass,BrandName,SeriesName,Modelm,GoodsId,RedAmount,Wining)" +
@@ -139,6 +141,12 @@ namespace priteTor
             }
             catch (Exception ex)
             {
+                if (billSaved)
+                {
+                    dtWork.ExecuteSQL("delete from  ReaGoods  where ReaNo='" + yymmddNo + "'");
+                    dtWork.ExecuteSQL("delete from  ReaCust where ReaNo='" + yymmddNo + "'");
+                    dtWork.ExecuteSQL("delete from  ReaBill where ReaNo='" + yymmddNo + "'");
+                }
                 loginchk.set_userSession("ServerUp", "False");
                 throw CapturingError.throwErrMsg(ex.Message.Trim());
             }

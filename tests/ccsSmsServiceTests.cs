@@ -141,6 +141,13 @@ namespace Tests
             Assert.Equal("bill" + u, Scalar("select reaName from ReaBill where ReaNo = '" + first + "'"));
             Assert.Equal("G" + u, Scalar("select GoodsId from ReaGoods where ReaNo = '" + first + "'"));
             Assert.Equal("AG1", Scalar("select AgentId from ReaCust where ReaNo = '" + first + "'"));
+
+            // a line that fails takes the bill and its earlier lines with it
+            Fault(() => fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "FRMREABILL",
+                "tFillArry", new[] { "bad" + u, "2024-01-01", "2024-12-31", "2024-02-01", "2024-11-30" },
+                "tZipByte1", ServiceFixture.Rows(GoodsCols, new object[] { "F", "B", "S", "M", "K" + u, "5", "1" }, new object[] { "F", "B", "S", "M", "L" + u, "x", "1" }),
+                "tZipByte2", ServiceFixture.Rows(CustCols, new object[] { "AG1", "P", "C", "全部" })));
+            Assert.Equal("0", Scalar("select (select count(*) from ReaBill where reaName = 'bad" + u + "') + (select count(*) from ReaGoods where GoodsId = 'K" + u + "')"));
         }
 
         [Fact]
