@@ -6,6 +6,7 @@ namespace priteTor
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Data;
+    using System.Linq;
     using System.Web.Services;
     using System.Web.Services.Protocols;
 
@@ -30,6 +31,10 @@ namespace priteTor
             try
             {
                 SeekCondition conditions = (SeekCondition) this._zip.DeCompress(tFilter);
+                if ((conditions.constant != null) && (conditions.constant.Count() > 0) && (conditions.constant[0] != null))
+                {
+                    conditions.constant[0] = conditions.constant[0].Replace("'", "''");
+                }
                 DataSet dataSet = new DataSet();
                 string sql = "";
                 string str2 = "";
@@ -306,7 +311,7 @@ namespace priteTor
                                 str7 = paramament.Value.Replace(",", "|").Replace("'", "");
                             }
                         }
-                        str2 = "exec P_receivalbes '" + str8 + "','" + str9 + "','" + str10 + "','" + str5 + "','" + str6 + "','" + conditions.constant[0].Trim() + "'";
+                        str2 = "exec P_receivalbes '" + str8.Replace("'", "") + "','" + str9 + "','" + str10 + "','" + str5 + "','" + str6 + "','" + conditions.constant[0].Trim() + "'";
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
@@ -430,7 +435,7 @@ namespace priteTor
                         {
                             str9 = "";
                         }
-                        str2 = "exec P_CoMSumQtyReport '" + str8 + "','" + str2 + "','" + str9 + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','3','" + conditions.constant[0].Trim() + "'";
+                        str2 = "exec P_CoMSumQtyReport '" + str8.Replace("'", "") + "','" + str2.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','3','" + conditions.constant[0].Trim() + "'";
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
@@ -510,7 +515,7 @@ namespace priteTor
                         {
                             str9 = "";
                         }
-                        str2 = "exec P_CoMSumQtyReport '" + str8 + "','" + str2 + "','" + str9 + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','1','" + conditions.constant[0].Trim() + "'";
+                        str2 = "exec P_CoMSumQtyReport '" + str8.Replace("'", "") + "','" + str2.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','1','" + conditions.constant[0].Trim() + "'";
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
@@ -590,7 +595,7 @@ namespace priteTor
                         {
                             str9 = "";
                         }
-                        str2 = "exec P_CoMSumQtyReport '" + str8 + "','" + str2 + "','" + str9 + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','2','" + conditions.constant[0].Trim() + "'";
+                        str2 = "exec P_CoMSumQtyReport '" + str8.Replace("'", "") + "','" + str2.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','2','" + conditions.constant[0].Trim() + "'";
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
@@ -630,7 +635,7 @@ namespace priteTor
                         {
                             str9 = "";
                         }
-                        str2 = "exec P_SaleTargetDetail_sum '" + str8 + "','" + str9 + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','1','" + conditions.constant[0].Trim() + "'";
+                        str2 = "exec P_SaleTargetDetail_sum '" + str8.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','1','" + conditions.constant[0].Trim() + "'";
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
@@ -670,7 +675,7 @@ namespace priteTor
                         {
                             str9 = "";
                         }
-                        str2 = "exec P_SaleTargetDetail_sum '" + str8 + "','" + str9 + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','2','" + conditions.constant[0].Trim() + "'";
+                        str2 = "exec P_SaleTargetDetail_sum '" + str8.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','2','" + conditions.constant[0].Trim() + "'";
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
@@ -825,7 +830,7 @@ namespace priteTor
                         else
                         {
                             char[] separator = new char[] { ',' };
-                            strArray = conditions.Condlist[1].Value.Split(separator);
+                            strArray = Array.ConvertAll(conditions.Condlist[1].Value.Split(separator), s => "'" + s.Replace("'", "").Trim() + "'");
                         }
                         if (conditions.Condlist[2].Value == "")
                         {
@@ -847,7 +852,7 @@ namespace priteTor
                         else
                         {
                             char[] chArray8 = new char[] { ',' };
-                            strArray2 = conditions.Condlist[2].Value.Split(chArray8);
+                            strArray2 = Array.ConvertAll(conditions.Condlist[2].Value.Split(chArray8), s => "'" + s.Replace("'", "").Trim() + "'");
                         }
                         if ((strArray != null) && (strArray2 != null))
                         {
@@ -864,14 +869,14 @@ namespace priteTor
                                     {
                                         for (int k = 0; k < strArray4.Length; k++)
                                         {
-                                            if (!dtWork.GetDataSet("select company_id,brand_id,year from  SaleTargetDetail  where company_id=" + strArray[i].ToString() + " and brand_id = " + strArray2[j].ToString() + " and glasspflood = '" + strArray4[k].ToString() + "' and year = '" + conditions.Condlist[0].Value.ToString() + "'", tFrmName, ref dataSet))
+                                            if (!dtWork.GetDataSet("select company_id,brand_id,year from  SaleTargetDetail  where company_id=" + strArray[i].ToString() + " and brand_id = " + strArray2[j].ToString() + " and glasspflood = '" + strArray4[k].ToString() + "' and year = '" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "'", tFrmName, ref dataSet))
                                             {
                                                 this.SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
                                             }
                                             if (dataSet.Tables[0].Rows.Count == 0)
                                             {
-                                                str13 = "INSERT INTO SaleTargetDetail (company_id,brand_id,glasspflood,year) VALUES (" + strArray[i].ToString() + "," + strArray2[j].ToString() + ",'" + strArray4[k].ToString() + "','" + conditions.Condlist[0].Value.ToString() + "')";
+                                                str13 = "INSERT INTO SaleTargetDetail (company_id,brand_id,glasspflood,year) VALUES (" + strArray[i].ToString() + "," + strArray2[j].ToString() + ",'" + strArray4[k].ToString() + "','" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "')";
                                                 if (!dtWork.ExecuteSQL(str13))
                                                 {
                                                     this.SetUserSession("ServerUp", "False");
@@ -882,14 +887,14 @@ namespace priteTor
                                     }
                                     else
                                     {
-                                        if (!dtWork.GetDataSet("select company_id,brand_id,year from  SaleTargetDetail  where company_id=" + strArray[i].ToString() + " and brand_id = " + strArray2[j].ToString() + " and year = '" + conditions.Condlist[0].Value.ToString() + "'", tFrmName, ref dataSet))
+                                        if (!dtWork.GetDataSet("select company_id,brand_id,year from  SaleTargetDetail  where company_id=" + strArray[i].ToString() + " and brand_id = " + strArray2[j].ToString() + " and year = '" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "'", tFrmName, ref dataSet))
                                         {
                                             this.SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
                                         }
                                         if (dataSet.Tables[0].Rows.Count == 0)
                                         {
-                                            str13 = "INSERT INTO SaleTargetDetail (company_id,brand_id,year) VALUES (" + strArray[i].ToString() + "," + strArray2[j].ToString() + ",'" + conditions.Condlist[0].Value.ToString() + "')";
+                                            str13 = "INSERT INTO SaleTargetDetail (company_id,brand_id,year) VALUES (" + strArray[i].ToString() + "," + strArray2[j].ToString() + ",'" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "')";
                                             if (!dtWork.ExecuteSQL(str13))
                                             {
                                                 this.SetUserSession("ServerUp", "False");
@@ -932,7 +937,7 @@ namespace priteTor
                         }
                         else
                         {
-                            str17 = "'" + conditions.Condlist[3].Value.ToString().Trim() + "'";
+                            str17 = "'" + conditions.Condlist[3].Value.ToString().Trim().Replace("'", "") + "'";
                         }
                         if (((conditions.Condlist[4].Value == "") || (conditions.Condlist[4].Value == "全部")) || (conditions.Condlist[4].Value == "'全部'"))
                         {
@@ -940,7 +945,7 @@ namespace priteTor
                         }
                         else
                         {
-                            str18 = "'" + conditions.Condlist[4].Value.ToString().Trim() + "'";
+                            str18 = "'" + conditions.Condlist[4].Value.ToString().Trim().Replace("'", "") + "'";
                         }
                         if (conditions.Condlist[5].Value == "")
                         {
@@ -964,18 +969,18 @@ namespace priteTor
                             str20 = string.Join("|", strArray3);
                             str20 = "'" + str20.Replace("'", "") + "'";
                         }
-                        string str21 = conditions.Condlist[7].Value.ToString().Trim();
+                        string str21 = conditions.Condlist[7].Value.ToString().Trim().Replace("'", "");
                         if (str21 == "全部")
                         {
                             str21 = "";
                         }
                         if (!string.IsNullOrEmpty(conditions.constant[0].Trim()))
                         {
-                            str2 = "exec P_SaleTargetDetail " + str15 + "," + str16 + ",'" + conditions.Condlist[0].Value.ToString() + "','" + conditions.constant[0].Trim() + "'," + str17 + "," + str18 + "," + str19 + "," + str20 + ",'" + str21 + "'";
+                            str2 = "exec P_SaleTargetDetail " + str15 + "," + str16 + ",'" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "','" + conditions.constant[0].Trim() + "'," + str17 + "," + str18 + "," + str19 + "," + str20 + ",'" + str21 + "'";
                         }
                         else
                         {
-                            str2 = "exec P_SaleTargetDetail " + str15 + "," + str16 + ",'" + conditions.Condlist[0].Value.ToString() + "','" + str14 + "'," + str17 + "," + str18 + "," + str19 + "," + str20 + ",'" + str21 + "'";
+                            str2 = "exec P_SaleTargetDetail " + str15 + "," + str16 + ",'" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "','" + str14 + "'," + str17 + "," + str18 + "," + str19 + "," + str20 + ",'" + str21 + "'";
                         }
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
@@ -992,7 +997,7 @@ namespace priteTor
                         {
                             str22 = "1=1";
                         }
-                        sql = " exec P_commissionC  '" + conditions.Condlist[0].Value.ToString() + "-01'";
+                        sql = " exec P_commissionC  '" + conditions.Condlist[0].Value.ToString().Replace("'", "") + "-01'";
                         if (!dtWork.GetDataSet(sql, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
