@@ -45,8 +45,8 @@ namespace priteTor
                 {
                    
                         case "FRMRIGHTS":
-                        if (!dtWork.GetDataSet("Select * from rights where suser_id=\'" + tFilterArray[0].Trim() + "\'"
-                        + " and FunCode=(select FunCode from FunctionList where FunNameChs=\'" + tFilterArray[1].Trim() + "\') ", tFrmName, ref tDs))
+                        if (!dtWork.GetDataSet("Select * from rights where suser_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'"
+                        + " and FunCode=(select FunCode from FunctionList where FunNameChs=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\') ", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -171,9 +171,9 @@ namespace priteTor
                     case "FRMTWOCOMPANYAREA":
                         if (tFilterArray.Length == 2)
                         {
-                            if (!dtWork.GetDataSet("select area_name,area_id from area where area_id=\'" + tFilterArray[0].Trim()+ "\' and area_name=\'" + tFilterArray[1].Trim() + "\'" +
+                            if (!dtWork.GetDataSet("select area_name,area_id from area where area_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\' and area_name=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'" +
                                 "  union select area_name,area_id from area where area_h in (select area_no from area where area_id=\'" + tFilterArray[0].Trim()+
-                                "\' and  area_name=\'" + tFilterArray[1].Trim() + "\') ", tFrmName, ref tDs))
+                                "\' and  area_name=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\') ", tFrmName, ref tDs))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -194,14 +194,14 @@ namespace priteTor
 
                             string tProvinceno = "";
                             string tCityNo = "";
-                            if (!dtWork.GetDataSet("select area_name,area_id,area_no,area_h from area where area_name like \'" + tFilterArray[1].Trim() + "%\'", tFrmName, ref tBasDs))
+                            if (!dtWork.GetDataSet("select area_name,area_id,area_no,area_h from area where area_name like \'" + EscapeSqlValue(tFilterArray[1].Trim()) + "%\'", tFrmName, ref tBasDs))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
                             }
                             if (tBasDs.Tables[0].Rows.Count > 1)
                             {
-                                if (!dtWork.GetDataSet("select area_name,area_id,area_no,area_h from area where area_h=0 and area_name like \'" + tFilterArray[0].Trim() + "%\'", tFrmName, ref tProvDs))
+                                if (!dtWork.GetDataSet("select area_name,area_id,area_no,area_h from area where area_h=0 and area_name like \'" + EscapeSqlValue(tFilterArray[0].Trim()) + "%\'", tFrmName, ref tProvDs))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("查找省份时,数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -236,7 +236,7 @@ namespace priteTor
                         }
                         else
                         {
-                            if (!dtWork.GetDataSet("select area_name,area_id from area where area_id=\'" + tFilterArray[0].Trim() + "\'", tFrmName, ref tDs))
+                            if (!dtWork.GetDataSet("select area_name,area_id from area where area_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'", tFrmName, ref tDs))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -255,7 +255,7 @@ namespace priteTor
                     case "FRMBRANCHSALEAREASUB":
                         if (tFilterArray[0].Trim() != "")
                         {
-                            if (!dtWork.GetDataSet("select company_no,company_na from company where compkind=\'区域\' and area_id<>\'0000\' and busikind=\'直营\' and company_h =\'" + tFilterArray[0].Trim() + "\'", tFrmName, ref tDs))
+                            if (!dtWork.GetDataSet("select company_no,company_na from company where compkind=\'区域\' and area_id<>\'0000\' and busikind=\'直营\' and company_h =\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'", tFrmName, ref tDs))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -296,8 +296,8 @@ namespace priteTor
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name,shoptype1,isLablePeiN, belarea_name,sale_id from company " +
                                      "where busikind=\'\'and compkind=\'代理商\' and company_id in (select a.suser_id from(select suser_id  from company where compkind=\'零售商\' and company_h in(select company_no from " +
-                                     "compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)  union all select suser_id from company where compkind=\'零售商\' " +
-                                     "and company_id in (select company_id from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.suser_id )" +
+                                     "compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)  union all select suser_id from company where compkind=\'零售商\' " +
+                                     "and company_id in (select company_id from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.suser_id )" +
                                      " union all  " +
                                      "select company_id,company_na,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name,intercondition " +
                                     ",businessLicense,businessLicenseName,MEmail" +
@@ -307,8 +307,8 @@ namespace priteTor
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name,shoptype1,isLablePeiN, belarea_name,sale_id  from company " +
                                      "where busikind=\'\'and compkind=\'区域\'" +
                                     "and company_no in (select a.company_h from(select company_h from company  where compkind=\'区域\' and company_no in(select company_no from compright" +
-                                    " where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
-                                    "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1))) as a group by a.company_h) " +
+                                    " where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
+                                    "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1))) as a group by a.company_h) " +
                                      " union all  " +
                                      "select company_id,company_na,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name,intercondition " +
                                     ",businessLicense,businessLicenseName,MEmail" +
@@ -317,8 +317,8 @@ namespace priteTor
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name,shoptype1,isLablePeiN, belarea_name,sale_id  from company " +
                                      "where busikind=\'\'and compkind=\'区域\'" +
-                                     "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0 union all select company_h as company_no from company " +
-                                        "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_no) " +
+                                     "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0 union all select company_h as company_no from company " +
+                                        "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_no) " +
                                      " union all  " +
                                      "select company_id,company_na,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name,intercondition " +
                                     ",businessLicense,businessLicenseName,MEmail" +
@@ -327,8 +327,8 @@ namespace priteTor
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name,shoptype1,isLablePeiN, belarea_name,sale_id from company  " +
                                      "where busikind=\'\'and compkind=\'零售商\' and company_id in (select a.company_id from( select company_id from company where compkind=\'零售商\' " +
-                                    "and company_h in(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
-                                     " company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_id)" +
+                                    "and company_h in(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
+                                     " company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_id)" +
                                     "  order by company_no";
                             }
                             else
@@ -352,7 +352,7 @@ namespace priteTor
                                     "depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile, " +
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name,shoptype1,isLablePeiN, belarea_name,sale_id from company " +
-                                    " where busikind=\'\'and (company_id=\'" + tFilterArray[2].Trim() + "\' and company_h=0)  union all " +
+                                    " where busikind=\'\'and (company_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and company_h=0)  union all " +
                                     "select company_id,company_na,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name,intercondition " +
                                     ",businessLicense,businessLicenseName,MEmail" +
                                     ", cumspec,representative,registercapital,registeraddr," +
@@ -361,9 +361,9 @@ namespace priteTor
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name,shoptype1,isLablePeiN, belarea_name,sale_id from company " +
                                      "where busikind=\'\'and compkind=\'区域\'" +
                                     "and company_no in (select a.company_h from(select company_h from company  where compkind=\'区域\' and company_no in(select company_no from compright" +
-                                    " where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
-                                    "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1))) as a group by a.company_h) " +
-                                     " and (suser_id=\'" + tFilterArray[2].Trim() + "\' and area_id=\'0000\')  union all " +
+                                    " where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
+                                    "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1))) as a group by a.company_h) " +
+                                     " and (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and area_id=\'0000\')  union all " +
                                      "select company_id,company_na,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name,intercondition " +
                                     ",businessLicense,businessLicenseName,MEmail" +
                                     ", cumspec,representative,registercapital,registeraddr," +
@@ -371,9 +371,9 @@ namespace priteTor
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name,shoptype1,isLablePeiN, belarea_name,sale_id from company " +
                                      "where busikind=\'\'and compkind=\'区域\'" +
-                                     "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0 union all select company_h as company_no from company " +
-                                        "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_no) " +
-                                     " and (suser_id=\'" + tFilterArray[2].Trim() + "\' and area_id<>\'0000\' and compkind=\'区域\')  union all " +
+                                     "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0 union all select company_h as company_no from company " +
+                                        "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_no) " +
+                                     " and (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and area_id<>\'0000\' and compkind=\'区域\')  union all " +
                                      "select company_id,company_na,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name,intercondition " +
                                     ",businessLicense,businessLicenseName,MEmail" +
                                     ", cumspec,representative,registercapital,registeraddr," +
@@ -381,9 +381,9 @@ namespace priteTor
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name,shoptype1,isLablePeiN, belarea_name,sale_id from company  " +
                                      "where busikind=\'\'and compkind=\'零售商\' and company_id in (select a.company_id from( select company_id from company where compkind=\'零售商\' " +
-                                    "and company_h in(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
-                                     " company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_id)" +
-                                    " and (suser_id=\'" + tFilterArray[2].Trim() + "\' and compkind=\'零售商\') ";
+                                    "and company_h in(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
+                                     " company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_id)" +
+                                    " and (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and compkind=\'零售商\') ";
                             }
                             else
                             {
@@ -393,7 +393,7 @@ namespace priteTor
                                     "depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile, " +
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name,shoptype1,isLablePeiN, belarea_name,sale_id from company" +
-                                    " where busikind=\'\' and (company_id=\'" + tFilterArray[2].Trim() + "\' and company_h=0) or " +
+                                    " where busikind=\'\' and (company_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and company_h=0) or " +
                                     " (suser_id='" + tFilterArray[2].Trim() + "\' and compkind<>\'代理商\' and compkind<>\'分销店\') order by company_no";
                             }
                         }
@@ -455,8 +455,8 @@ namespace priteTor
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name, " +
                                     "belarea_name,sale_id,beat_id,beat_name,busikind,companyclass,isMergePrint,isLablePeiN,Collect,Mailingname,IisSelfPackage  from company where busikind=\'直营\'and  compkind=\'代理商\' and company_id in (select a.suser_id from(select suser_id" +
-                                    "  from company where compkind=\'零售商\' and company_h in(select company_no from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)  union all select suser_id " +
-                                    "from company where compkind=\'零售商\' and company_id in (select company_id from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.suser_id )" +
+                                    "  from company where compkind=\'零售商\' and company_h in(select company_no from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)  union all select suser_id " +
+                                    "from company where compkind=\'零售商\' and company_id in (select company_id from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.suser_id )" +
                                     " union all " +
 
                                  "select company_id,company_na,payer,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name,intercondition, " +
@@ -466,8 +466,8 @@ namespace priteTor
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name, " +
                                    "belarea_name,sale_id,beat_id,beat_name,busikind,companyclass,isMergePrint,isLablePeiN,Collect,Mailingname,IisSelfPackage   from company where busikind=\'直营\' and compkind=\'区域\'" +
                                    "and company_no in (select a.company_h from(select company_h from company  where compkind=\'区域\' and company_no in(select company_no from compright" +
-                                   " where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
-                                   "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1))) as a group by a.company_h) " +
+                                   " where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
+                                   "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1))) as a group by a.company_h) " +
                                     " union all  " +
 
                                     "select company_id,company_na,payer,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name,intercondition, " +
@@ -476,8 +476,8 @@ namespace priteTor
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name, " +
                                    "belarea_name,sale_id,beat_id,beat_name,busikind,companyclass,isMergePrint,isLablePeiN,Collect,Mailingname,IisSelfPackage   from company where busikind=\'直营\' and compkind=\'区域\'" +
-                                    "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0 union all select company_h as company_no from company " +
-                                       "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_no) " +
+                                    "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0 union all select company_h as company_no from company " +
+                                       "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_no) " +
                                     " union all " +
                                     " " +
 
@@ -488,8 +488,8 @@ namespace priteTor
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name, " +
                                     "belarea_name,sale_id,beat_id,beat_name,busikind,companyclass,isMergePrint,isLablePeiN,Collect,Mailingname,IisSelfPackage   from company where busikind=\'直营\' " +
                                      " and compkind=\'零售商\' and company_id in (select a.company_id from( select company_id from company where compkind=\'零售商\' " +
-                                    "and company_h in(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
-                                     " company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_id)" +
+                                    "and company_h in(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
+                                     " company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_id)" +
                                     "  order by company_no";
                             }
                             else
@@ -512,7 +512,7 @@ namespace priteTor
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name, " +
                                     "belarea_name,sale_id,salstatus,beat_id,beat_name,busikind,companyclass,isMergePrint,isLablePeiN,Collect,Mailingname,IisSelfPackage from company " +
-                                    " where busikind=\'直营\'and (company_id=\'" + tFilterArray[2].Trim() + "\' and company_h=0)  union all " +
+                                    " where busikind=\'直营\'and (company_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and company_h=0)  union all " +
                                     "select company_id,company_na,payer,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name,intercondition, " +
                                     "cumspec,representative,registercapital,registeraddr,depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile,DeliveryFormat, " +
                                     "DeliveryPrintFormat,ReturnFormat,EmailSend,EmailSend1,MobileSend,EnableEmailSend,EnableEmailSend1,EnableMobileSend,evaluate,creditLevel,CompanyType,empLast, " +
@@ -520,18 +520,18 @@ namespace priteTor
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name, " +
                                     "belarea_name,sale_id,salstatus,beat_id,beat_name,busikind,companyclass,isMergePrint,isLablePeiN,Collect,Mailingname,IisSelfPackage   from company where  busikind=\'直营\'and compkind=\'区域\'" +
                                     "and company_no in (select a.company_h from(select company_h from company  where compkind=\'区域\' and company_no in(select company_no from compright" +
-                                    " where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
-                                    "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1))) as a group by a.company_h) " +
-                                    " and (suser_id=\'" + tFilterArray[2].Trim() + "\' and area_id=\'0000\')  union all " +
+                                    " where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
+                                    "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1))) as a group by a.company_h) " +
+                                    " and (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and area_id=\'0000\')  union all " +
                                     "select company_id,company_na,payer,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name,intercondition, " +
                                     "cumspec,representative,registercapital,registeraddr,depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile,DeliveryFormat, " +
                                     "DeliveryPrintFormat,ReturnFormat,EmailSend,EmailSend1,MobileSend,EnableEmailSend,EnableEmailSend1,EnableMobileSend,evaluate,creditLevel,CompanyType,empLast, " +
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name, " +
                                     "belarea_name,sale_id,salstatus ,beat_id,beat_name,busikind,companyclass,isMergePrint,isLablePeiN,Collect,Mailingname,IisSelfPackage  from company where busikind=\'直营\'  and compkind=\'区域\'" +
-                                     "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0 union all select company_h as company_no from company " +
-                                        "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_no) " +
-                                     " and (suser_id=\'" + tFilterArray[2].Trim() + "\' and area_id<>\'0000\' and compkind=\'区域\')  union all " +
+                                     "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0 union all select company_h as company_no from company " +
+                                        "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_no) " +
+                                     " and (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and area_id<>\'0000\' and compkind=\'区域\')  union all " +
                                      " " +
 
                                      " select company_id,company_na,payer,latentcompany_id,latentcompany_name,mothercompany_id,accountdate,sale_name,intercondition, " +
@@ -540,9 +540,9 @@ namespace priteTor
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name, " +
                                     "belarea_name,sale_id,salstatus,beat_id,beat_name,busikind,companyclass,isMergePrint,isLablePeiN,Collect,Mailingname,IisSelfPackage   from company where busikind=\'直营\'  and compkind=\'零售商\' and company_id in (select a.company_id from( select company_id from company where compkind=\'零售商\' " +
-                                    "and company_h in(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
-                                     " company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_id)" +
-                                    " and (suser_id=\'" + tFilterArray[2].Trim() + "\' and compkind=\'零售商\') ";
+                                    "and company_h in(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
+                                     " company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_id)" +
+                                    " and (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and compkind=\'零售商\') ";
                             }
                             else
                             {
@@ -552,7 +552,7 @@ namespace priteTor
                                     "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,convert(bit,0) as ifrealname, " +
                                     "askno,brand_name,corpaddr,memo1,firstsenddate,compkind,company_h,company_no,suser_id,provice_id,provice_name,area_id,area_name, " +
                                     "belarea_name,sale_id,beat_id,beat_name,busikind,companyclass,isMergePrint,isLablePeiN,Collect,Mailingname,IisSelfPackage  from company where busikind=\'直营\'and " +
-                                    " (company_id=\'" + tFilterArray[2].Trim() + "\' and company_h=0) or  (suser_id=\'" + tFilterArray[2].Trim() + "\' and compkind<>\'代理商\' and compkind<>\'分销店\') " +
+                                    " (company_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and company_h=0) or  (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and compkind<>\'代理商\' and compkind<>\'分销店\') " +
                                     "order by company_no";
                             }
                         }
@@ -590,21 +590,21 @@ namespace priteTor
                                  "select company_id,company_na,accountdate,sale_name,intercondition,cumspec,tel,fax,link,job,mobile,brand_name,corpaddr, " +
                                     "compkind,company_h,company_no,suser_id,area_id from company where busikind=\'直营\'and compkind=\'区域\'" +
                                    "and company_no in (select a.company_h from(select company_h from company  where compkind=\'区域\' and company_no in(select company_no from compright" +
-                                   " where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
-                                   "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1))) as a group by a.company_h) " +
+                                   " where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
+                                   "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1))) as a group by a.company_h) " +
                                     " union all  " +
 
                                     "select company_id,company_na,accountdate,sale_name,intercondition,cumspec,tel,fax,link,job,mobile,brand_name,corpaddr, " +
                                     "compkind,company_h,company_no,suser_id,area_id from company where busikind=\'直营\'and compkind=\'区域\'" +
-                                    "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0 union all select company_h as company_no from company " +
-                                       "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_no) " +
+                                    "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0 union all select company_h as company_no from company " +
+                                       "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_no) " +
                                     " union all " +
 
                                  "select company_id,company_na,accountdate,sale_name,intercondition,cumspec,tel,fax,link,job,mobile,brand_name,corpaddr, " +
                                     "compkind,company_h,company_no,suser_id,area_id from company where busikind=\'直营\'and compkind=\'零售商\'" +
                                      " and company_id in (select a.company_id from( select company_id from company where compkind=\'零售商\' " +
-                                    "and company_h in(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
-                                     " company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_id)" +
+                                    "and company_h in(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
+                                     " company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_id)" +
                                     "  order by company_no";
                             }
                             else
@@ -618,35 +618,35 @@ namespace priteTor
                             if (!string.IsNullOrEmpty(tFilterArray[1].Trim()))
                             {
                                 tStrSql = "select company_id,company_na,accountdate,sale_name,intercondition,cumspec,tel,fax,link,job,mobile,brand_name,corpaddr, " +
-                                    "compkind,company_h,company_no,suser_id,area_id from company where busikind=\'直营\'and (company_id=\'" + tFilterArray[2].Trim() + "\' and company_h=0) " +
+                                    "compkind,company_h,company_no,suser_id,area_id from company where busikind=\'直营\'and (company_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and company_h=0) " +
                                     " union all " +
                                     "select company_id,company_na,accountdate,sale_name,intercondition,cumspec,tel,fax,link,job,mobile,brand_name,corpaddr, " +
                                     "compkind,company_h,company_no,suser_id,area_id from company where busikind=\'直营\'and compkind=\'区域\'" +
                                    "and company_no in (select a.company_h from(select company_h from company  where compkind=\'区域\' and company_no in(select company_no from compright" +
-                                   " where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
-                                   "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1))) " +
+                                   " where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
+                                   "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1))) " +
                                    "as a group by a.company_h) " +
-                                    " and (suser_id=\'" + tFilterArray[2].Trim() + "\' and area_id=\'0000\')  union all " +
+                                    " and (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and area_id=\'0000\')  union all " +
                                     "select company_id,company_na,accountdate,sale_name,intercondition,cumspec,tel,fax,link,job,mobile,brand_name,corpaddr, " +
                                     "compkind,company_h,company_no,suser_id,area_id from company where busikind=\'直营\'and compkind=\'区域\'" +
-                                    "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0 union all select company_h as company_no from company " +
-                                       "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_no) " +
-                                    " and (suser_id=\'" + tFilterArray[2].Trim() + "\' and area_id<>\'0000\' and compkind=\'区域\')  union all " +
+                                    "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0 union all select company_h as company_no from company " +
+                                       "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_no) " +
+                                    " and (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and area_id<>\'0000\' and compkind=\'区域\')  union all " +
                                     " " +
 
                                  "select company_id,company_na,accountdate,sale_name,intercondition,cumspec,tel,fax,link,job,mobile,brand_name,corpaddr, " +
                                     "compkind,company_h,company_no,suser_id,area_id from company where busikind=\'直营\'and compkind=\'零售商\'" +
                                      " and company_id in (select a.company_id from( select company_id from company where compkind=\'零售商\' " +
-                                    "and company_h in(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
-                                     " company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_id)" +
-                                    " and (suser_id=\'" + tFilterArray[2].Trim() + "\' and compkind=\'零售商\') ";
+                                    "and company_h in(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
+                                     " company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_id)" +
+                                    " and (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and compkind=\'零售商\') ";
                             }
                             else
                             {
                                 tStrSql = "select company_id,company_na,accountdate,sale_name,intercondition,cumspec,tel,fax,link,job,mobile,brand_name,corpaddr, " +
                                     "compkind,company_h,company_no,suser_id,area_id from company where busikind=\'直营\'and " +
-                                    " (company_id=\'" + tFilterArray[2].Trim() + "\' and company_h=0) or " +
-                                    " (suser_id=\'" + tFilterArray[2].Trim() + "\' and compkind<>\'代理商\' and compkind<>\'分销店\') order by company_no";
+                                    " (company_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and company_h=0) or " +
+                                    " (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and compkind<>\'代理商\' and compkind<>\'分销店\') order by company_no";
                             }
                         }
                         if (!dtWork.GetDataSet(tStrSql, tFrmName, ref tDs))
@@ -690,7 +690,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
                     case "FRMPRODKIND":
-                        if (!dtWork.GetDataSet("select paraId as prodkind_id,parament as prodkind_name,recid from sparadictionary where paratype=\'" + tFilterArray[0].Trim() + "\'", tFrmName, ref tDs))
+                        if (!dtWork.GetDataSet("select paraId as prodkind_id,parament as prodkind_name,recid from sparadictionary where paratype=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -729,15 +729,15 @@ namespace priteTor
                             {
                                 if (tFilterArray[0].Trim() != "全部")
                                 {
-                                    tStrSql = tStrSql + " and product.prodkind_name=" + "\'" + tFilterArray[0].Trim() + "\'";
+                                    tStrSql = tStrSql + " and product.prodkind_name=" + "\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'";
                                 }
                                 if (tFilterArray[1].Trim() != "全部")
                                 {
-                                    tStrSql = tStrSql + " and product.brand_name=" + "\'" + tFilterArray[1].Trim() + "\'";
+                                    tStrSql = tStrSql + " and product.brand_name=" + "\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'";
                                 }
                                 if (tFilterArray[2].Trim() != "全部")
                                 {
-                                    tStrSql = tStrSql + " and product.prodseries_name=" + "\'" + tFilterArray[2].Trim() + "\'";
+                                    tStrSql = tStrSql + " and product.prodseries_name=" + "\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\'";
                                 }
                                 if (tFilterArray[3].Trim() != "全部")
                                 {
@@ -775,11 +775,11 @@ namespace priteTor
                                 }
                                 if (tFilterArray[6].Trim() != "全部")
                                 {
-                                    tStrSql = tStrSql + " and SUBSTRING(product.productyear,1,4) = " + "\'" + tFilterArray[6].Trim() + "\'";
+                                    tStrSql = tStrSql + " and SUBSTRING(product.productyear,1,4) = " + "\'" + EscapeSqlValue(tFilterArray[6].Trim()) + "\'";
                                 }
                                 if (tFilterArray[7].Trim() != "全部")
                                 {
-                                    tStrSql = tStrSql + " and product.glasspflood = " + "\'" + tFilterArray[7].Trim() + "\'";
+                                    tStrSql = tStrSql + " and product.glasspflood = " + "\'" + EscapeSqlValue(tFilterArray[7].Trim()) + "\'";
                                 }
                             }
                             else
@@ -845,8 +845,8 @@ namespace priteTor
                                 if (!dtWork.GetDataSet("select company_id,company_na,accountdate,sale_name,deliverypriority,intercondition,tel,fax,link,job,mobile,brand_name, " +
                                     "corpaddr,sale_id from company where compkind=\'代理商\'  and company.busikind<>\'直营\' and company.company_id in " +
                                     " (select a.company_id from(select suser_id as company_id from company where compkind=\'区域\' and company_no in(select company_no from " +
-                                    " compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)" +
-                                    " union all select suser_id as company_id from company where compkind=\'零售商\' and company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\'" +
+                                    " compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)" +
+                                    " union all select suser_id as company_id from company where compkind=\'零售商\' and company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'" +
                                     "  and ifshop=1)) as a group by a.company_id) " +
 
                                     " order by company_id", tFrmName, ref tDs))
@@ -860,7 +860,7 @@ namespace priteTor
                         else
                         {
                             if (!dtWork.GetDataSet("select company_id,company_na,accountdate,sale_name,deliverypriority,intercondition,tel,fax,link,job,mobile,brand_name, " +
-                                "corpaddr,sale_id from company where compkind=\'代理商\' and company_id=\'" + tFilterArray[0].Trim() + "\'  and busikind<>\'直营\' order by company_id", tFrmName, ref tDs))
+                                "corpaddr,sale_id from company where compkind=\'代理商\' and company_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'  and busikind<>\'直营\' order by company_id", tFrmName, ref tDs))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -871,7 +871,7 @@ namespace priteTor
                     case "FRMCOMPANYSTANDPRICEEDIT":
                         if (!dtWork.GetDataSet("Select product.brand_name,product.prodseries_name,product.product_id,product.product_name,product.modelm,product.colors,product.sizes,tnomalset.price" +
                             ",tnomalset.onecompany_id,tnomalset.cumkind from tnomalset join product on tnomalset.product_id=product.product_id " +
-                            " where tnomalset.onecompany_id=\'" + tFilterArray[0].Trim() + "\' and product.iislock=0 order by  product.product_id", tFrmName, ref tDs))
+                            " where tnomalset.onecompany_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\' and product.iislock=0 order by  product.product_id", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -879,8 +879,8 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
                     case "FRMSELLPRODSELECT":
-                        if (!dtWork.GetDataSet("select top 1 brand_name from initialdisc where  company_id=\'" + tFilterArray[0].Trim() + "\'" +
-                            " and  cumkind=\'" + tFilterArray[1].Trim() + "\' ", tFrmName, ref tDs))
+                        if (!dtWork.GetDataSet("select top 1 brand_name from initialdisc where  company_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'" +
+                            " and  cumkind=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' ", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！！" + '\n' + dtWork.Errmsg.Trim());
@@ -888,9 +888,9 @@ namespace priteTor
                         if (tDs.Tables[tFrmName].Rows.Count != 0)
                         {
                             if (!dtWork.GetDataSet("select convert(bit,1) as choicestatus,brand_name,prodseries_name,product_id,product_name,modelm,colors,sizes,price,prodkind_name " +
-                                " from product where iislock=0 and brand_name in (select brand_name from initialdisc where  company_id=\'" + tFilterArray[0].Trim() + "\'" +
-                                " and  cumkind=\'" + tFilterArray[1].Trim() + "\' group by brand_name) and product_id not in (select product_id from tnomalset where " +
-                                " onecompany_id=\'" + tFilterArray[0].Trim() + "\')", tFrmName, ref tDs))
+                                " from product where iislock=0 and brand_name in (select brand_name from initialdisc where  company_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'" +
+                                " and  cumkind=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' group by brand_name) and product_id not in (select product_id from tnomalset where " +
+                                " onecompany_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\')", tFrmName, ref tDs))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！！" + '\n' + dtWork.Errmsg.Trim());
@@ -899,7 +899,7 @@ namespace priteTor
                         else
                         {
                             if (!dtWork.GetDataSet("select convert(bit,1) as choicestatus,brand_name,prodseries_name,product_id,product_name,modelm,colors,sizes,price,prodkind_name " +
-                                " from product where  iislock=0 and product_id not in (select product_id from tnomalset where onecompany_id=\'" + tFilterArray[0].Trim() + "\')", tFrmName, ref tDs))
+                                " from product where  iislock=0 and product_id not in (select product_id from tnomalset where onecompany_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\')", tFrmName, ref tDs))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！！" + '\n' + dtWork.Errmsg.Trim());
@@ -928,9 +928,9 @@ namespace priteTor
                                    ",contractdisc.effenddate,contractdisc.cumkind from contractdisc join company on contractdisc.company_id=company.company_id " +
                                     " where contractdisc.cumkind='2' and company.compkind=\'零售商\' and company.company_id in " +
                                 " (select a.company_id from(select company_id from company where compkind=\'零售商\' " +
-                                " and company_h in(select company_no from compright where suser_id=\'" + tFilterArray[1].Trim() + "\'" +
+                                " and company_h in(select company_no from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'" +
                                  " and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
-                                " company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\'  " +
+                                " company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'  " +
                                 " and ifshop=1)) as a group by a.company_id)" +
 
                                 " union all " +
@@ -941,9 +941,9 @@ namespace priteTor
                                     " where contractdisc.cumkind='1' and company.compkind=\'代理商\' and company.company_id in " +
                                 "(select a.company_id from(select suser_id as company_id " +
                                  " from company where compkind=\'区域\' and company_no in(select company_no from compright" +
-                                " where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)" +
+                                " where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)" +
                                  " union all select suser_id as company_id from company where compkind=\'零售商\' and company_id in (select company_id from compright " +
-                                 " where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_id) " +
+                                 " where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_id) " +
                                  "  order by contractdisc.contractid ", tFrmName, ref tDs))
                                 {
                                     SetUserSession("ServerUp", "False");
@@ -975,9 +975,9 @@ namespace priteTor
                                   " where contractdisc.cumkind='1' and company.compkind=\'代理商\' and company.company_id in " +
                                   "(select a.company_id from(select suser_id as company_id " +
                                    " from company where compkind=\'区域\' and company_no in(select company_no from compright" +
-                                  " where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)" +
+                                  " where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)" +
                                    " union all select suser_id as company_id from company where compkind=\'零售商\' and company_id in (select company_id from compright " +
-                                   " where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_id) " +
+                                   " where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_id) " +
                                    "  order by contractdisc.contractid ", tFrmName, ref tDs))
                                     {
                                         SetUserSession("ServerUp", "False");
@@ -1005,9 +1005,9 @@ namespace priteTor
                                    ",contractdisc.effenddate,contractdisc.cumkind from contractdisc join company on contractdisc.company_id=company.company_id " +
                                     " where contractdisc.cumkind='2' and company.compkind=\'零售商\' and company.company_id in " +
                                 "(select a.company_id from(select company_id from company where compkind=\'零售商\' " +
-                                " and company_h in(select company_no from compright where suser_id=\'" + tFilterArray[1].Trim() + "\'" +
+                                " and company_h in(select company_no from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'" +
                                  " and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
-                                " company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\'  " +
+                                " company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'  " +
                                 " and ifshop=1)) as a group by a.company_id) order by contractdisc.contractid ", tFrmName, ref tDs))
                                     {
                                         SetUserSession("ServerUp", "False");
@@ -1020,8 +1020,8 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
                     case "FRMCOMPANYPACTDISCEDIT":
-                        if (!dtWork.GetDataSet("Select brand_name,prodseries_name,product_id,contractkind,pricedisc from contractbrandseries where  contractid=\'" + tFilterArray[0].Trim() + "\'" +
-                             " and brand_name=\'" + tFilterArray[1].Trim() + "\'  order by brand_name,prodseries_name", tFrmName, ref tDs))
+                        if (!dtWork.GetDataSet("Select brand_name,prodseries_name,product_id,contractkind,pricedisc from contractbrandseries where  contractid=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'" +
+                             " and brand_name=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'  order by brand_name,prodseries_name", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1041,7 +1041,7 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
 
                     case "FRMPACTBRANDSERIES":
-                        if (!dtWork.GetDataSet("select top 1 brand_name from initialdisc where company_id=\'" + tFilterArray[0].Trim() + "\' and brand_name=\'" + tFilterArray[1].Trim() + "\'", tFrmName, ref tDs))
+                        if (!dtWork.GetDataSet("select top 1 brand_name from initialdisc where company_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\' and brand_name=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1050,7 +1050,7 @@ namespace priteTor
                         {
                             if (!dtWork.GetDataSet("Select brand_name,prodseries_name from product where " +
                                 " brand_name in (select brand_name from initialdisc where  company_id=\'" +
-                                tFilterArray[0].Trim() + "\'  and brand_name=\'" + tFilterArray[1].Trim() + "\' group by brand_name) " +
+                                tFilterArray[0].Trim() + "\'  and brand_name=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' group by brand_name) " +
                                 " group by brand_name,prodseries_name", tFrmName, ref tDs))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1094,7 +1094,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
                     case "FRMPROMOBRANDSERIES":
-                        if (!dtWork.GetDataSet("Select brand_name,prodseries_name,product_id,pricedisc from promobrandseries where promoid=\'" + tFilterArray[0].Trim() + "\'", tFrmName, ref tDs))
+                        if (!dtWork.GetDataSet("Select brand_name,prodseries_name,product_id,pricedisc from promobrandseries where promoid=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1103,7 +1103,7 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
                     case "FRMPROMOAREACOMPANY":
                         if (!dtWork.GetDataSet("Select city_id,city_name,company_id,(select company_na from company where company_id=promoareacompany.company_id and " +
-                            " compkind<>\'区域\') as company_na,city_no,belonecompany_id from promoareacompany where promoid=\'" + tFilterArray[0].Trim() + "\'", tFrmName, ref tDs))
+                            " compkind<>\'区域\') as company_na,city_no,belonecompany_id from promoareacompany where promoid=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1184,23 +1184,23 @@ namespace priteTor
                             tStrSql = "1=1";
                             if (tFilterArray[0].Trim() != "全部")
                             {
-                                tStrSql = tStrSql + " and product.productyear=" + "\'" + tFilterArray[0].Trim() + "\'";
+                                tStrSql = tStrSql + " and product.productyear=" + "\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'";
                             }
                             if (tFilterArray[1].Trim() != "全部")
                             {
-                                tStrSql = tStrSql + " and product.prodkind_name=" + "\'" + tFilterArray[1].Trim() + "\'";
+                                tStrSql = tStrSql + " and product.prodkind_name=" + "\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'";
                             }
                             if (tFilterArray[2].Trim() != "全部")
                             {
-                                tStrSql = tStrSql + " and product.brand_name=" + "\'" + tFilterArray[2].Trim() + "\'";
+                                tStrSql = tStrSql + " and product.brand_name=" + "\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\'";
                             }
                             if (tFilterArray[3].Trim() != "全部")
                             {
-                                tStrSql = tStrSql + " and product.prodseries_name=" + "\'" + tFilterArray[3].Trim() + "\'";
+                                tStrSql = tStrSql + " and product.prodseries_name=" + "\'" + EscapeSqlValue(tFilterArray[3].Trim()) + "\'";
                             }
                             if (tFilterArray[4].Trim() != "全部")
                             {
-                                tStrSql = tStrSql + " and product.modelm=" + "\'" + tFilterArray[4].Trim() + "\'";
+                                tStrSql = tStrSql + " and product.modelm=" + "\'" + EscapeSqlValue(tFilterArray[4].Trim()) + "\'";
                             }
                             if (!dtWork.GetDataSet("Select productyear,prodkind_name,brand_id,brand_name,prodseries_name,product_id,product_name,englishname,modelm," +
                                 "colors,sizes,price,costprice,prodstyles,units,glasskflood,glasspflood,winning,factorystyle,saleorganization,prodtype,labetype,colordescrip," +
@@ -1229,8 +1229,8 @@ namespace priteTor
                             if (!dtWork.GetDataSet("select convert(bit,1) as choicestatus,product.productyear,tgeneralset.product_id,product.prodkind_name," +
                                 " product.modelm,product.colors,tgeneralset.saleway,tgeneralset.pricgrade,tgeneralset.disc,tgeneralset.price,tgeneralset.arrate," +
                                 " tgeneralset.askno,tgeneralset.ifwinning,tgeneralset.winning from tgeneralset join product on tgeneralset.product_id=product.product_id " +
-                                " where (" + tStrSql + ") and tgeneralset.onecompany_id=\'" + tFilterArray[0].Trim() + "\' and tgeneralset.product_id not in " +
-                                " (select product_id from tspectset where twocompany_id=\'" + tFilterArray[2].Trim() + "\') ", tFrmName, ref tDs))
+                                " where (" + tStrSql + ") and tgeneralset.onecompany_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\' and tgeneralset.product_id not in " +
+                                " (select product_id from tspectset where twocompany_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\') ", tFrmName, ref tDs))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！！" + '\n' + dtWork.Errmsg.Trim());
@@ -1253,7 +1253,7 @@ namespace priteTor
                         {
                             if (!dtWork.GetDataSet("select tnomalset.product_id,product.prodkind_name,product.modelm,product.colors,tnomalset.saleway, " +
                                 "tnomalset.pricgrade,tnomalset.disc,tnomalset.price,tnomalset.arrate,tnomalset.askno,tnomalset.ifwinning,tnomalset.winning,  " +
-                                "tnomalset.onecompany_id from tnomalset join product on tnomalset.product_id=product.product_id  where  tnomalset.onecompany_id=" + "\'" + tFilterArray[0].Trim() + "\'", tFrmName, ref tDs))
+                                "tnomalset.onecompany_id from tnomalset join product on tnomalset.product_id=product.product_id  where  tnomalset.onecompany_id=" + "\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'", tFrmName, ref tDs))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1265,7 +1265,7 @@ namespace priteTor
                     case "FRMONECOMPANYSALEPRICESET":
                         if (!dtWork.GetDataSet("select tgeneralset.product_id,product.prodkind_name,product.modelm,product.colors,tgeneralset.saleway, " +
                             "tgeneralset.pricgrade,tgeneralset.disc,tgeneralset.price,tgeneralset.arrate,tgeneralset.askno,tgeneralset.ifwinning,tgeneralset.winning,  " +
-                            "tgeneralset.onecompany_id from tgeneralset join product on tgeneralset.product_id=product.product_id  where  tgeneralset.onecompany_id=" + "\'" + tFilterArray[0].Trim() + "\'", tFrmName, ref tDs))
+                            "tgeneralset.onecompany_id from tgeneralset join product on tgeneralset.product_id=product.product_id  where  tgeneralset.onecompany_id=" + "\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1276,7 +1276,7 @@ namespace priteTor
                     case "FRMSELLPRODSPECTSET":
                         if (!dtWork.GetDataSet("select tspectset.product_id,product.prodkind_name,product.modelm,product.colors,tspectset.saleway, " +
                             "tspectset.pricgrade,tspectset.disc,tspectset.price,tspectset.arrate,tspectset.askno,tspectset.ifwinning,tspectset.winning,  " +
-                            "tspectset.twocompany_id from tspectset join product on tspectset.product_id=product.product_id  where  tspectset.twocompany_id=" + "\'" + tFilterArray[0].Trim() + "\'", tFrmName, ref tDs))
+                            "tspectset.twocompany_id from tspectset join product on tspectset.product_id=product.product_id  where  tspectset.twocompany_id=" + "\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1285,7 +1285,7 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
 
                     case "FRMBUSISHOPDELI":
-                        if (!dtWork.GetDataSet("Select deliperson,linktel,deliaddr,company_id,recid from delivery  where company_id=\'" + tFilterArray[0].Trim() + "\'", tFrmName, ref tDs))
+                        if (!dtWork.GetDataSet("Select deliperson,linktel,deliaddr,company_id,recid from delivery  where company_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1309,7 +1309,7 @@ namespace priteTor
                             tStrSql = "(" + tStrSql + ")";
                             if (!dtWork.GetDataSet("select product.product_name,tnomalset.saleway,\'\' as pricgrade,100 as disc,0 as price,0 as arrate, " +
                                 "0 as askno,convert(bit,1) as ifwinning,0 as winning from tnomalset join product on tnomalset.product_id=product.product_id  where " +
-                                "onecompany_id=\'" + tFilterArray[0].Trim() + "\' group by product.product_name,tnomalset.saleway,tnomalset.pricgrade, " +
+                                "onecompany_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\' group by product.product_name,tnomalset.saleway,tnomalset.pricgrade, " +
                                 "tnomalset.disc,tnomalset.price,tnomalset.arrate,tnomalset.askno,tnomalset.ifwinning,tnomalset.winning" +
                                 " union " +
                                 " select product_name,\'代销\' as saleway,\'一级\' as pricgrade,100 as disc,0 as price,0 as arrate,0 as askno,convert(bit,1) as ifwinning,0 as winning from " +
@@ -1353,7 +1353,7 @@ namespace priteTor
                     case "FRMBSELLPRODSPECTSET":
                         if (!dtWork.GetDataSet("select product.product_name,tspectset.saleway,tspectset.pricgrade,tspectset.disc,tspectset.price,tspectset.arrate, " +
                             "tspectset.askno,tspectset.ifwinning,tspectset.winning from tspectset join product on  tspectset.product_id=product.product_id " +
-                            " where tspectset.twocompany_id=\'" + tFilterArray[0].Trim() + "\' group by  product.product_name,tspectset.saleway,tspectset.pricgrade, " +
+                            " where tspectset.twocompany_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\' group by  product.product_name,tspectset.saleway,tspectset.pricgrade, " +
                             "tspectset.disc,tspectset.price,tspectset.arrate, tspectset.askno,tspectset.ifwinning,tspectset.winning", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1370,7 +1370,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
                     case "FRMTWOCOMPANYIDENTCODE":
-                        if (!dtWork.GetDataSet("select * from twocompany where twocompany_id='" + tFilterArray[0].Trim() + "' ", tFrmName, ref tDs))
+                        if (!dtWork.GetDataSet("select * from twocompany where twocompany_id='" + EscapeSqlValue(tFilterArray[0].Trim()) + "' ", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1378,7 +1378,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
                     case "FRMTWOCOMPANYID":
-                        if (!dtWork.GetDataSet("select mothercompany_id from company where company_id=\'" + tFilterArray[0].Trim() + "\' and compkind=\'零售商\'", tFrmName, ref tDs))
+                        if (!dtWork.GetDataSet("select mothercompany_id from company where company_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\' and compkind=\'零售商\'", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1387,7 +1387,7 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
                     case "MOTHERIDAREA":
                         if (!dtWork.GetDataSet("select company_na from company where compkind=\'区域\' and company_no " +
-                           "in (select company_h from company where  mothercompany_id=\'" + tFilterArray[0].Trim() + "\' and compkind=\'零售商\')", tFrmName, ref tDs))
+                           "in (select company_h from company where  mothercompany_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\' and compkind=\'零售商\')", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1403,7 +1403,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
                     case "MOTHERNAMEADDR":
-                        if (!dtWork.GetDataSet("select twocompany_name from twocompany where twocompany_name=\'" + tFilterArray[0].Trim() + "\'", tFrmName, ref tDs))
+                        if (!dtWork.GetDataSet("select twocompany_name from twocompany where twocompany_name=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1414,7 +1414,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("抱歉：该店名已被其他实名制占用，不能保存！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
-                        if (!dtWork.GetDataSet("select corpaddr from twocompany where corpaddr=\'" + tFilterArray[1].Trim() + "\'", tFrmName, ref tDs))
+                        if (!dtWork.GetDataSet("select corpaddr from twocompany where corpaddr=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1428,14 +1428,14 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
                     case "FRMSONCOMPANYINFOR":
                         if (!dtWork.GetDataSet("select a.company_id,b.company_na,c.provice,d.city " +
-                            "from ((select company_id,suser_id from company where  compkind=\'零售商\' and mothercompany_id=\'" + tFilterArray[0].Trim() + "\') as a " +
+                            "from ((select company_id,suser_id from company where  compkind=\'零售商\' and mothercompany_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\') as a " +
                             "join (select company_na,company_id as suser_id from company where  compkind=\'代理商\' and company_id in " +
-                            "(select suser_id from company where compkind=\'零售商\' and mothercompany_id=\'" + tFilterArray[0].Trim() + "\')) as b  on a.suser_id=b.suser_id " +
+                            "(select suser_id from company where compkind=\'零售商\' and mothercompany_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\')) as b  on a.suser_id=b.suser_id " +
                             "join (select company_na as provice,suser_id from company where compkind=\'区域\' and company_no in " +
                             "(  select company_h from company where compkind=\'区域\' and company_no in (select company_h from company where compkind=\'零售商\' and  " +
-                            "mothercompany_id=\'" + tFilterArray[0].Trim() + "\'))) as c on b.suser_id=c.suser_id " +
+                            "mothercompany_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\'))) as c on b.suser_id=c.suser_id " +
                             "join (select company_na as city,suser_id from company where compkind=\'区域\' " +
-                            " and company_no in (select company_h from company where compkind=\'零售商\' and mothercompany_id=\'" + tFilterArray[0].Trim() + "\')) as d on c.suser_id=d.suser_id)",
+                            " and company_no in (select company_h from company where compkind=\'零售商\' and mothercompany_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\')) as d on c.suser_id=d.suser_id)",
                             tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1460,21 +1460,21 @@ namespace priteTor
                                     "provice_id,provice_name,area_id,area_name, belarea_name,'0' as movemark from company " +
                                     "where busikind='直营'and compkind='区域'" +
                                    "and company_no in (select a.company_h from(select company_h from company  where compkind=\'区域\' and company_no in(select company_no from compright" +
-                                   " where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
-                                   "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1))) as a group by a.company_h) " +
+                                   " where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
+                                   "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1))) as a group by a.company_h) " +
                                     " union all  " +
 
                                     "select company_id,company_na,accountdate,sale_name,intercondition,corpaddr,compkind,company_h,company_no,suser_id, " +
                                     "provice_id,provice_name,area_id,area_name, belarea_name,'0' as movemark from company " +
                                     "where busikind='直营'and compkind='区域'" +
-                                     "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0 union all select company_h as company_no from company " +
-                                        "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_no) " +
+                                     "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0 union all select company_h as company_no from company " +
+                                        "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_no) " +
                                      " union all  select company_id,company_na,accountdate,sale_name,intercondition,corpaddr,compkind,company_h,company_no,suser_id, " +
                                     "provice_id,provice_name,area_id,area_name, belarea_name,'0' as movemark from company " +
                                         "where busikind='直营'and compkind='零售商'" +
                                      " and company_id in (select a.company_id from( select company_id from company where compkind=\'零售商\' " +
-                                    "and company_h in(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
-                                     " company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_id)" +
+                                    "and company_h in(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
+                                     " company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_id)" +
                                     "  order by company_no";
                             }
                             else
@@ -1490,37 +1490,37 @@ namespace priteTor
                             {
                                 tStrSql = "select company_id,company_na,accountdate,sale_name,intercondition,corpaddr,compkind,company_h,company_no,suser_id, " +
                                     "provice_id,provice_name,area_id,area_name, belarea_name,'0' as movemark from company " +
-                                    "where busikind='直营'and (company_id=\'" + tFilterArray[2].Trim() + "\' and company_h=0)  union all " +
+                                    "where busikind='直营'and (company_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and company_h=0)  union all " +
 
                                 "select company_id,company_na,accountdate,sale_name,intercondition,corpaddr,compkind,company_h,company_no,suser_id, " +
                                 "provice_id,provice_name,area_id,area_name, belarea_name,'0' as movemark from company " +
                                 "where busikind='直营'and compkind='区域'" +
                                "and company_no in (select a.company_h from(select company_h from company  where compkind=\'区域\' and company_no in(select company_no from compright" +
-                               " where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
-                               "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1))) as a group by a.company_h) " +
-                                " and (suser_id=\'" + tFilterArray[2].Trim() + "\' and area_id=\'0000\')  union all " +
+                               " where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0)  union all select company_h from company where compkind=\'区域\' " +
+                               "and company_no in(select company_h from company where compkind=\'零售商\' and  company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1))) as a group by a.company_h) " +
+                                " and (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and area_id=\'0000\')  union all " +
                                 "select company_id,company_na,accountdate,sale_name,intercondition,corpaddr,compkind,company_h,company_no,suser_id, " +
                                 "provice_id,provice_name,area_id,area_name, belarea_name,'0' as movemark from company " +
                                 "where busikind='直营'and compkind='区域'" +
-                                "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0 union all select company_h as company_no from company " +
-                                   "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_no) " +
-                                " and (suser_id=\'" + tFilterArray[2].Trim() + "\' and area_id<>\'0000\' and compkind=\'区域\')  union all " +
+                                "and company_no in (select a.company_no from(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0 union all select company_h as company_no from company " +
+                                   "where compkind=\'零售商\' and company_id in  (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_no) " +
+                                " and (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and area_id<>\'0000\' and compkind=\'区域\')  union all " +
 
                                 "select company_id,company_na,accountdate,sale_name,intercondition,corpaddr,compkind,company_h,company_no,suser_id, " +
                                 "provice_id,provice_name,area_id,area_name, belarea_name,'0' as movemark from company " +
                                     "where busikind='直营'and compkind='零售商'" +
                                  " and company_id in (select a.company_id from( select company_id from company where compkind=\'零售商\' " +
-                                "and company_h in(select company_no from compright where  suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
-                                 " company_id in (select company_id from compright where suser_id=\'" + tFilterArray[1].Trim() + "\' and ifshop=1)) as a group by a.company_id)" +
-                                " and (suser_id=\'" + tFilterArray[2].Trim() + "\' and compkind=\'零售商\') ";
+                                "and company_h in(select company_no from compright where  suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=0) union all select company_id from company where compkind=\'零售商\' and " +
+                                 " company_id in (select company_id from compright where suser_id=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\' and ifshop=1)) as a group by a.company_id)" +
+                                " and (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and compkind=\'零售商\') ";
 
                             }
                             else
                             {
                                 tStrSql = "select company_id,company_na,accountdate,sale_name,intercondition,corpaddr,compkind,company_h,company_no,suser_id, " +
                                     "provice_id,provice_name,area_id,area_name, belarea_name,'0' as movemark from company " +
-                                    " where busikind='直营'and (company_id=\'" + tFilterArray[2].Trim() + "\' and company_h=0) or " +
-                                    " (suser_id=\'" + tFilterArray[2].Trim() + "\' and compkind<>\'代理商\' and compkind<>\'分销店\') order by company_no";
+                                    " where busikind='直营'and (company_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and company_h=0) or " +
+                                    " (suser_id=\'" + EscapeSqlValue(tFilterArray[2].Trim()) + "\' and compkind<>\'代理商\' and compkind<>\'分销店\') order by company_no";
                             }
                         }
                         if (!dtWork.GetDataSet(tStrSql, tFrmName, ref tDs))
@@ -1540,7 +1540,7 @@ namespace priteTor
                         return ZipClass.BZipCompress(ConvertTableAndList.OleDataTableToList(tDs.Tables[tFrmName]));
                     case "FRMCONTROCTDISCOUNT":
                         if (!dtWork.GetDataSet("select brand,frame_type,account_type,payment_term,rebate_index,rebate_amount,return_rate,special_clause,discount,remark,recid from " +
-                            "ContractDiscount where contract_id=\'" + tFilterArray[0].Trim() + "\' and brand=\'" + tFilterArray[1].Trim() + "\'", tFrmName, ref tDs))
+                            "ContractDiscount where contract_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\' and brand=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1550,7 +1550,7 @@ namespace priteTor
 
                     case "FRMCONTROCTDISCOUNT1":
                         if (!dtWork.GetDataSet("select distinct account_type  from ContractDiscount where account_type!=''" +
-                            " and customer_id=\'" + tFilterArray[0].Trim() + "\' and brand=\'" + tFilterArray[1].Trim() + "\'", tFrmName, ref tDs))
+                            " and customer_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) + "\' and brand=\'" + EscapeSqlValue(tFilterArray[1].Trim()) + "\'", tFrmName, ref tDs))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
