@@ -106,7 +106,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if ((tZipByte1 == null) || (tZipByte2 == null)) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        oneCompany = (ConvertDataTableAndList.BaseInforManager.OneCompany)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.OneCompany>(tZipByte1));
+                        oneCompany = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.OneCompany>(tZipByte1);
                         if (!dtWork.ExecuteSQL("select company_id from company where company_id = '" + oneCompany.company_id.Trim() + "' and compkind<>'区域'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
@@ -378,7 +378,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        twoCompany = (ConvertDataTableAndList.BaseInforManager.TwoCompany)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.TwoCompany>(tZipByte1));
+                        twoCompany = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.TwoCompany>(tZipByte1);
 
                         if (!dtWork.GetDataSet("select max(serialnumber) as serialnumber from company where compkind='零售商'", tFrmName, ref ds))
                         {
@@ -569,7 +569,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        twoBranch = (ConvertDataTableAndList.BaseInforManager.TwoBranch)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.TwoBranch>(tZipByte1));
+                        twoBranch = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.TwoBranch>(tZipByte1);
                         if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_id = '"
                                                 + twoBranch.company_id.Trim() + "'", ref errMsg))
                         {
@@ -639,7 +639,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         if ((tZipByte1 == null) || (tZipByte2 == null)) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        busiNess = (ConvertDataTableAndList.BaseInforManager.BusiNess)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.BusiNess>(tZipByte1));
+                        busiNess = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.BusiNess>(tZipByte1);
 
                         if (!dtWork.ExecuteSQL("select company_id from company where company_id = '"
                                                 + busiNess.company_id.Trim() + "' and compkind<>'区域'", ref errMsg))
@@ -833,7 +833,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        busiShop = (ConvertDataTableAndList.BaseInforManager.BusiShop)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.BusiShop>(tZipByte1));
+                        busiShop = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.BusiShop>(tZipByte1);
 
                         if (!dtWork.GetDataSet("select max(serialnumber) as serialnumber from company where compkind='零售商'", tFrmName, ref ds))
                         {
@@ -1093,7 +1093,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        busiBranch = (ConvertDataTableAndList.BaseInforManager.BusiBranch)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.BusiBranch>(tZipByte1));
+                        busiBranch = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.BusiBranch>(tZipByte1);
                         if (!dtWork.ExecuteSQL("select company_id from company where compkind='分销店' and company_id = '"
                                                 + busiBranch.company_id.Trim() + "'", ref errMsg))
                         {
@@ -1255,7 +1255,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        brand = (ConvertDataTableAndList.BaseInforManager.Brand)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.Brand>(tZipByte1));
+                        brand = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.Brand>(tZipByte1);
 
                         if (!dtWork.ExecuteSQL("select brand_id from brand where brand_id = '" + brand.brand_id.Trim() + "' ", ref errMsg))
                         {
@@ -1290,7 +1290,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        mateGrp = (ConvertDataTableAndList.BaseInforManager.MateGrp)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.MateGrp>(tZipByte1));
+                        mateGrp = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.MateGrp>(tZipByte1);
 
                         if (!dtWork.ExecuteSQL("select mategrp_id from mategrp where mategrp_id = '" + mateGrp.mategrp_id.Trim() + "' ", ref errMsg))
                         {
@@ -1336,7 +1336,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        prodKind = (ConvertDataTableAndList.BaseInforManager.ProdKind)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ProdKind>(tZipByte1));
+                        prodKind = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ProdKind>(tZipByte1);
 
                         if (!dtWork.ExecuteSQL("select paraId from SParaDictionary where paraId = '" + prodKind.prodkind_id.Trim() + "' and paratype='商品类别'", ref errMsg))
                         {
@@ -1384,7 +1384,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        prodSeries = (ConvertDataTableAndList.BaseInforManager.ProdSeries)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ProdSeries>(tZipByte1));
+                        prodSeries = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ProdSeries>(tZipByte1);
 
                         if (!dtWork.ExecuteSQL("select series_id from brandseries where series_id = '" + prodSeries.series_id.Trim() + "' and brand_id='" + prodSeries.brand_id + "'", ref errMsg))
                         {
@@ -1447,7 +1447,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        product = (ConvertDataTableAndList.BaseInforManager.Product)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.Product>(tZipByte1));
+                        product = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.Product>(tZipByte1);
 
                         if (!dtWork.ExecuteSQL("select product_id from product where product_id = '" + product.product_id.Trim() + "'", ref errMsg))
                         {
@@ -1575,7 +1575,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if ((tZipByte1 == null) || (tZipByte2 == null)) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        contractDisc = (ConvertDataTableAndList.BaseInforManager.ContractDisc)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ContractDisc>(tZipByte1));
+                        contractDisc = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ContractDisc>(tZipByte1);
                         dt = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
                         if (!dtWork.GetDataSet("select max(effenddate) as effenddate from contractdisc where company_id='" + contractDisc.company_id.Trim() + "' and brandname=  '" + contractDisc.brandname.Trim() + "'", tFrmName, ref ds))
                         {
@@ -1634,7 +1634,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if ((tZipByte1 == null) || (tZipByte2 == null)) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        promoDisc = (ConvertDataTableAndList.BaseInforManager.PromoDisc)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.PromoDisc>(tZipByte1));
+                        promoDisc = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.PromoDisc>(tZipByte1);
 
                         dt = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
 
@@ -1708,7 +1708,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        downArea = (ConvertDataTableAndList.BaseInforManager.DownArea)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownArea>(tZipByte1));
+                        downArea = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownArea>(tZipByte1);
 
                         if (!dtWork.ExecuteSQL("select area_id from area where area_id = '" + downArea.area_id.Trim() + "' and area_name = '" + downArea.area_name.Trim() + "'", ref errMsg))
                         {
@@ -1798,7 +1798,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        downSupplier = (ConvertDataTableAndList.BaseInforManager.DownSupplier)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownSupplier>(tZipByte1));
+                        downSupplier = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownSupplier>(tZipByte1);
                         if (!dtWork.ExecuteSQL("select supplier_id from supplier where supplier_id = '" + downSupplier.supplier_id.Trim() + "'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1837,7 +1837,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        downStock = (ConvertDataTableAndList.BaseInforManager.DownStock)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownStock>(tZipByte1));
+                        downStock = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownStock>(tZipByte1);
 
                         if (!dtWork.ExecuteSQL("select stock_name from stock where stock_id = '" + downStock.stock_id.Trim() + "'", ref errMsg))
                         {
@@ -1875,7 +1875,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        accountOpenStorage = (ConvertDataTableAndList.BaseInforManager.AccountOpenStorage)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenStorage>(tZipByte1));
+                        accountOpenStorage = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenStorage>(tZipByte1);
                         if (!dtWork.ExecuteSQL("select company_id  from company where company_id= '" + accountOpenStorage.company_id.Trim() + "'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1951,7 +1951,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        accountOpenBill = (ConvertDataTableAndList.BaseInforManager.AccountOpenBill)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenBill>(tZipByte1));
+                        accountOpenBill = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenBill>(tZipByte1);
                         if (!dtWork.ExecuteSQL("select recid from peigdno where peigoodlno='" + accountOpenBill.peigoodlno.Trim() + "'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
@@ -2002,7 +2002,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        accountOpenGetherRecord = (ConvertDataTableAndList.BaseInforManager.AccountOpenGetherRecord)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenGetherRecord>(tZipByte1));
+                        accountOpenGetherRecord = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenGetherRecord>(tZipByte1);
                         if (!dtWork.ExecuteSQL("select company_id from company where company_id='" + accountOpenGetherRecord.company_id.Trim() + "'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
@@ -2035,7 +2035,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        downExpresscompany = (ConvertDataTableAndList.BaseInforManager.DownExpresscompany)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownExpresscompany>(tZipByte1));
+                        downExpresscompany = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownExpresscompany>(tZipByte1);
                         if (!dtWork.ExecuteSQL("select expressname from expresscompany where expressname = '" + downExpresscompany.expressname.Trim() + "'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
@@ -2069,7 +2069,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        downMobilarea = (ConvertDataTableAndList.BaseInforManager.DownMobilarea)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownMobilarea>(tZipByte1));
+                        downMobilarea = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownMobilarea>(tZipByte1);
                         if (!dtWork.ExecuteSQL("select mobnum from captcha..mobilarea where mobnum = '" + downMobilarea.mobnum.Trim() + "'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
@@ -2103,7 +2103,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        downDeliperson = (ConvertDataTableAndList.BaseInforManager.DownDeliperson)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownDeliperson>(tZipByte1));
+                        downDeliperson = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownDeliperson>(tZipByte1);
                         if (!dtWork.ExecuteSQL("Select deliperson from delivery where deliperson  = '" + downDeliperson.deliperson.Trim() + "' and linktel  = '" + downDeliperson.linktel.Trim() + "' and deliaddr='" + downDeliperson.deliaddr.Trim() + "' and company_id='" + downDeliperson.company_id.Trim() + "'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
@@ -2178,7 +2178,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                 case "FRMCONTROCTDISCOUNT":
                     {
                         if ((tZipByte1 == null) || (tZipByte2 == null)) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
-                        contractDisc1 = (ConvertDataTableAndList.BaseInforManager.ContractDisc)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ContractDisc>(tZipByte1));
+                        contractDisc1 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ContractDisc>(tZipByte1);
 
                         dt1 = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
                         for (i19 = 0; i19 < dt1.Rows.Count; i19++)
@@ -2249,7 +2249,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
-                        commissionSet = (ConvertDataTableAndList.BaseInforManager.CommissionSet)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.CommissionSet>(tZipByte1));
+                        commissionSet = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.CommissionSet>(tZipByte1);
 
                         if (!dtWork.ExecuteSQL("insert into commissionSet(startdate,enddate,companyType,areaName,IsNewArea,brand,glassName,salesID,salesType,saleSbalance) " +
                         "values ('" + commissionSet.startdate.Trim() + "','" + commissionSet.enddate.Trim() + "','" + commissionSet.companyType.Trim() +

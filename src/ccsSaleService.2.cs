@@ -35,7 +35,7 @@ namespace priteTor
                 switch (tTableName.ToUpper().Trim())
                 {
                     case "FRMPRODUCTING":
-                        ConvertDataTableAndList.CommonSH.CommonData mCommon = (ConvertDataTableAndList.CommonSH.CommonData)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1));
+                        ConvertDataTableAndList.CommonSH.CommonData mCommon = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1);
                         if (!dtWork.GetDataSet("select Producting from ProductAmound where Material='" + SqlQuote(mCommon.Field1) + "'", "tmpTable", ref tmpds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -54,7 +54,7 @@ namespace priteTor
 
                         break;
                     case "FRMDROPPARAIMPORTU":
-                        ConvertDataTableAndList.CommonSH.CommonData mCommon1 = (ConvertDataTableAndList.CommonSH.CommonData)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1));
+                        ConvertDataTableAndList.CommonSH.CommonData mCommon1 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1);
                         if (!dtWork.ExecuteSQL(mCommon1.Field1))
                         {
                             SetUserSession("ServerUp", "False");
@@ -62,14 +62,14 @@ namespace priteTor
                         }
                         break;
                     case "FRMCORPINNO":
-                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader = (ConvertDataTableAndList.SaleManager.tradeHeader)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader.trandate.Trim()) + "',tranqty=" + tmpHeader.tranqty + ",oasuser_id='" + SqlQuote(tmpHeader.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改状态保存表头失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
 
-                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail = (List<ConvertDataTableAndList.SaleManager.TradeDetail>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2);
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myTradeDetail, tTableName);
                         for (int i = 0; i <= tmpDt.Rows.Count - 1; i++)
                         {
@@ -138,14 +138,14 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMCORPOUTNO":
-                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader1 = (ConvertDataTableAndList.SaleManager.tradeHeader)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader1 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader1.trandate.Trim()) + "',tranqty=" + tmpHeader1.tranqty + ",oasuser_id='" + SqlQuote(tmpHeader1.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader1.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader1.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改状态保存表头失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
 
-                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail1 = (List<ConvertDataTableAndList.SaleManager.TradeDetail>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail1 = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2);
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myTradeDetail1, tTableName);
                         for (int i = 0; i <= tmpDt.Rows.Count - 1; i++)
                         {
@@ -217,7 +217,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMCORPSDNO":
-                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader2 = (ConvertDataTableAndList.SaleManager.tradeHeader)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader2 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         if (tmpHeader2.gmethod == "系统制单")
                         {
                             if (!dtWork.ExecuteSQL("update corptrade set deliperson='" + SqlQuote(tmpHeader2.deliperson.Trim()) + "', linktel='" + SqlQuote(tmpHeader2.linktel.Trim()) + "',deliaddr='" + SqlQuote(tmpHeader2.deliaddr.Trim()) + "',mailingdate='" + SqlQuote(tmpHeader2.mailingdate.Trim()) + "',mailingnumber='" + SqlQuote(tmpHeader2.mailingnumber.Trim()) + "',mailingname='" + SqlQuote(tmpHeader2.mailingname.Trim()) + "',memo1='" + SqlQuote(tmpHeader2.memo1.Trim()) + "'  where tranlno='" + SqlQuote(tmpHeader2.tranlno.Trim()) + "'"))
@@ -234,7 +234,7 @@ namespace priteTor
                                 throw CapturingError.throwErrMsg("修改状态保存表头失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                             }
 
-                            List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail2 = (List<ConvertDataTableAndList.SaleManager.TradeDetail>)ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2);
+                            List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail2 = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2);
                             tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myTradeDetail2, tTableName);
                             for (int i = 0; i <= tmpDt.Rows.Count - 1; i++)
                             {
@@ -303,14 +303,14 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMFACBKNO":
-                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader3 = (ConvertDataTableAndList.SaleManager.tradeHeader)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader3 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader3.trandate.Trim()) + "',tranqty=" + tmpHeader3.tranqty + ",tranamt=" + tmpHeader3.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader3.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader3.memo1.Trim()) + "'  where tranlno='" + SqlQuote(tmpHeader3.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
 
-                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail3 = (List<ConvertDataTableAndList.SaleManager.TradeDetail>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail3 = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2);
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myTradeDetail3, tTableName);
                         for (int i = 0; i <= tmpDt.Rows.Count - 1; i++)
                         {
@@ -379,7 +379,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMZFBKNO":
-                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader4 = (ConvertDataTableAndList.SaleManager.tradeHeader)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader4 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
 
                         if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader4.trandate.Trim()) + "',tranqty=" + tmpHeader4.tranqty + ",tranamt=" + tmpHeader4.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader4.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader4.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader4.tranlno.Trim()) + "'"))
                         {
@@ -387,7 +387,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
 
-                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail4 = (List<ConvertDataTableAndList.SaleManager.TradeDetail>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail4 = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2);
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myTradeDetail4, tTableName);
                         for (int i = 0; i <= tmpDt.Rows.Count - 1; i++)
                         {
@@ -456,7 +456,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMCORPZFNO":
-                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader5 = (ConvertDataTableAndList.SaleManager.tradeHeader)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader5 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         if (tmpHeader5.gmethod == "系统制单")
                         {
                             if (!dtWork.ExecuteSQL("update corptrade set deliperson='" + SqlQuote(tmpHeader5.deliperson.Trim()) + "', linktel='" + SqlQuote(tmpHeader5.linktel.Trim()) + "',deliaddr='" + SqlQuote(tmpHeader5.deliaddr.Trim()) + "',mailingdate='" + SqlQuote(tmpHeader5.mailingdate.Trim()) + "',mailingnumber='" + SqlQuote(tmpHeader5.mailingnumber.Trim()) + "',mailingname='" + SqlQuote(tmpHeader5.mailingname.Trim()) + "',memo1='" + SqlQuote(tmpHeader5.memo1.Trim()) + "'  where tranlno='" + SqlQuote(tmpHeader5.tranlno.Trim()) + "'"))
@@ -473,7 +473,7 @@ namespace priteTor
                                 throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                             }
 
-                            List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail5 = (List<ConvertDataTableAndList.SaleManager.TradeDetail>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2));
+                            List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail5 = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2);
                             tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myTradeDetail5, tTableName);
                             for (int i = 0; i <= tmpDt.Rows.Count - 1; i++)
                             {
@@ -544,14 +544,14 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMFACINNO":
-                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader8 = (ConvertDataTableAndList.SaleManager.tradeHeader)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader8 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader8.trandate.Trim()) + "',tranqty=" + tmpHeader8.tranqty + ",tranamt=" + tmpHeader8.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader8.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader8.memo1.Trim()) + "'  where tranlno='" + SqlQuote(tmpHeader8.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
 
-                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail8 = (List<ConvertDataTableAndList.SaleManager.TradeDetail>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail8 = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2);
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myTradeDetail8, tTableName);
                         for (int i = 0; i <= tmpDt.Rows.Count - 1; i++)
                         {
@@ -619,14 +619,14 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMCORPDCNO":
-                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader9 = (ConvertDataTableAndList.SaleManager.tradeHeader)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader9 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader9.trandate.Trim()) + "',tranqty=" + tmpHeader9.tranqty + ",oasuser_id='" + SqlQuote(tmpHeader9.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader9.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader9.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
 
-                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail9 = (List<ConvertDataTableAndList.SaleManager.TradeDetail>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail9 = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2);
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myTradeDetail9, tTableName);
                         icode = 0;
                         strcode = "";
@@ -702,14 +702,14 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMZFINNO":
-                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader10 = (ConvertDataTableAndList.SaleManager.tradeHeader)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader10 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader10.trandate.Trim()) + "',tranqty=" + tmpHeader10.tranqty + ",tranamt=" + tmpHeader10.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader10.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader10.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader10.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
 
-                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail10 = (List<ConvertDataTableAndList.SaleManager.TradeDetail>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail10 = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2);
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myTradeDetail10, tTableName);
                         for (int i = 0; i <= tmpDt.Rows.Count - 1; i++)
                         {
@@ -777,14 +777,14 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMFACSDNO":
-                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader6 = (ConvertDataTableAndList.SaleManager.tradeHeader)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader6 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update companytrade set trandate='" + SqlQuote(tmpHeader6.trandate.Trim()) + "',tranqty=" + tmpHeader6.tranqty + ",tranamt=" + tmpHeader6.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader6.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader6.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader6.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
 
-                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail6 = (List<ConvertDataTableAndList.SaleManager.TradeDetail>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail6 = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2);
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myTradeDetail6, tTableName);
                         for (int i = 0; i <= tmpDt.Rows.Count - 1; i++)
                         {
@@ -895,14 +895,14 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMRETABKNO":
-                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader7 = (ConvertDataTableAndList.SaleManager.tradeHeader)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader7 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update companytrade set trandate='" + SqlQuote(tmpHeader7.trandate.Trim()) + "',tranqty=" + tmpHeader7.tranqty + ",tranamt=" + tmpHeader7.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader7.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader7.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader7.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
 
-                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail7 = (List<ConvertDataTableAndList.SaleManager.TradeDetail>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.TradeDetail> myTradeDetail7 = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.TradeDetail>>(tZipByte2);
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myTradeDetail7, tTableName);
                         for (int i = 0; i <= tmpDt.Rows.Count - 1; i++)
                         {
@@ -972,14 +972,14 @@ namespace priteTor
                         break;
 
                     case "FRMCORPPDNO":
-                        ConvertDataTableAndList.SaleManager.PdNo mPdNo=(ConvertDataTableAndList.SaleManager.PdNo)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.PdNo>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.PdNo mPdNo=ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.PdNo>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update pdno set pddate='" + SqlQuote(mPdNo.pddate.Trim()) + "',tpdqty=" + mPdNo.tpdqty + ",tchekqty=" + mPdNo.tchekqty + ",tsubqty=" + mPdNo.tsubqty + ",pdsuser_id='" + SqlQuote(mPdNo.pdsuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',memo1='" + SqlQuote(mPdNo.memo1.Trim()) + "' where pdlno='" + SqlQuote(mPdNo.pdlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
 
-                        List<ConvertDataTableAndList.SaleManager.Pd> myPdlist=(List<ConvertDataTableAndList.SaleManager.Pd>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.Pd>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.Pd> myPdlist=ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.Pd>>(tZipByte2);
                         tmpDt=ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myPdlist,tTableName);
                         
                         foreach(DataRow item in tmpDt.Rows)
@@ -1011,14 +1011,14 @@ namespace priteTor
                             SetUserSession("ServerUp", "True");
                             break;
                     case "FRMAGEPDNO":
-                        ConvertDataTableAndList.SaleManager.Apno mAp = (ConvertDataTableAndList.SaleManager.Apno)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.Apno>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.Apno mAp = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.Apno>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update apno set apdate='" + SqlQuote(mAp.apdate.Trim()) + "',tpdqty=" + mAp.tpdqty + ",tchekqty=" + mAp.tchekqty + ",tsubqty=" + mAp.tsubqty + ",pdsuser_id='" + SqlQuote(mAp.pdsuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',memo1='" + SqlQuote(mAp.memo1.Trim()) + "' where aplno='" + SqlQuote(mAp.aplno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
 
-                        List<ConvertDataTableAndList.SaleManager.Ap> myAplist = (List<ConvertDataTableAndList.SaleManager.Ap>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.Ap>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.Ap> myAplist = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.Ap>>(tZipByte2);
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myAplist, tTableName);
                         for (int i = 0; i <= tmpDt.Rows.Count - 1; i++)
                         {
@@ -1057,14 +1057,14 @@ namespace priteTor
 
                     case "FRMALLOTS":
 
-                        ConvertDataTableAndList.SaleManager.allots mAllots = (ConvertDataTableAndList.SaleManager.allots)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.allots>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.allots mAllots = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.allots>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update allots set allotdate='" + SqlQuote(mAllots.allotdate.Trim()) + "',outstock_id='" + SqlQuote(mAllots.outstock_id.Trim()) + "',instock_id='" + SqlQuote(mAllots.instock_id.Trim()) + "',tallotqty=" + mAllots.tallotqty + ",tokqty=" + mAllots.tallotqty + ",allotsuser_id='" + SqlQuote(mAllots.allotsuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',memo1='" + SqlQuote(mAllots.memo1.Trim()) + "' where  allotlno='" + SqlQuote(mAllots.allotlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("更新总公司调拨表头失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
 
-                        List<ConvertDataTableAndList.SaleManager.allotdetail> mallotDetail = (List<ConvertDataTableAndList.SaleManager.allotdetail>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.allotdetail>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.allotdetail> mallotDetail = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.allotdetail>>(tZipByte2);
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(mallotDetail, tTableName);
                         for (int i = 0; i <= tmpDt.Rows.Count - 1; i++)
                         {
@@ -1101,7 +1101,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMSKUSTOCKINITPLACEDTS":
-                        ConvertDataTableAndList.StockManager.StockInitPlace mStockPlace = (ConvertDataTableAndList.StockManager.StockInitPlace)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.StockManager.StockInitPlace>(tZipByte1));
+                        ConvertDataTableAndList.StockManager.StockInitPlace mStockPlace = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.StockManager.StockInitPlace>(tZipByte1);
                         if (!dtWork.GetDataSet("select skuplace from corpstorage where stock_id='" + SqlQuote(mStockPlace.stock_id.Trim()) + "' and product_id='" + SqlQuote(mStockPlace.product_id.Trim()) + "'", tTableName, ref tmpds))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1120,7 +1120,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMSALESMAINTAINEDITSTATUS":
-                        ConvertDataTableAndList.SaleManager.salesMaintion mSalesMaintion = (ConvertDataTableAndList.SaleManager.salesMaintion)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintion>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.salesMaintion mSalesMaintion = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintion>(tZipByte1);
                         string sql1 = string.Format("update salesMaintion set Opstatus='{0}' where SaleslNo='{1}'", SqlQuote(mSalesMaintion.memo), SqlQuote(mSalesMaintion.Saleslno));
                         if (!dtWork.ExecuteSQL(sql1))
                         {
@@ -1131,7 +1131,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMSALESMAINTAINEDIT":
-                        ConvertDataTableAndList.SaleManager.salesMaintion mSalesMaintions = (ConvertDataTableAndList.SaleManager.salesMaintion)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintion>(tZipByte1));//售后维修单头
+                        ConvertDataTableAndList.SaleManager.salesMaintion mSalesMaintions = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintion>(tZipByte1);//售后维修单头
                         string ss1 = "update salesMaintion set Company_id='{0}',Mailingnumber='{1}',Mailingname='{2}',Mailingqty={3},ReceiveDate='{4}',ConfirmDate='{5}',"
                         + "Completedate='{6}',IsOrder='{7}',sendAddress='{8}',sendPerson='{9}',PersonLink='{10}',sendMailingnumber='{11}',sendMailingname='{12}',sendMailingqty={13},"
                         +"SendDate='{14}',memo='{15}',Opstatus='{16}' "
@@ -1144,7 +1144,7 @@ namespace priteTor
                         }
 
 
-                        List<ConvertDataTableAndList.SaleManager.salesMaintiondetialstart> myDetailstart = (List<ConvertDataTableAndList.SaleManager.salesMaintiondetialstart>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.salesMaintiondetialstart>>(tZipByte2));//售后维修单初始明细表
+                        List<ConvertDataTableAndList.SaleManager.salesMaintiondetialstart> myDetailstart = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.salesMaintiondetialstart>>(tZipByte2);//售后维修单初始明细表
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myDetailstart, tTableName);//售后维修单初始明细表中的值取出
                         for (int i = 0; i < tmpDt.Rows.Count; i++)
                         {
@@ -1179,7 +1179,7 @@ namespace priteTor
                         SetUserSession("ServerUp", "True");
                         break;
                     case "FRMSALESMAINTAINOPERATION":
-                        ConvertDataTableAndList.SaleManager.salesMaintion mSalesMaintionOP = (ConvertDataTableAndList.SaleManager.salesMaintion)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintion>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.salesMaintion mSalesMaintionOP = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintion>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update salesMaintion set Opstatus='" + SqlQuote(mSalesMaintionOP.Opstatus.Trim()) + "',isOrder='" + SqlQuote(mSalesMaintionOP.IsOrder) + "', sendAddress='" + SqlQuote(mSalesMaintionOP.sendAddress.Trim()) + "',sendPerson='" + mSalesMaintionOP.sendPerson.Trim()
                             + "', PersonLink='" + SqlQuote(mSalesMaintionOP.PersonLink.Trim()) + "',sendMailingnumber='" + SqlQuote(mSalesMaintionOP.sendMailingnumber.Trim()) + "', sendMailingname='" + SqlQuote(mSalesMaintionOP.sendMailingname.Trim()) + "',sendMailingqty='" + mSalesMaintionOP.sendMailingqty
                             + "', SendDate='" + SqlQuote(mSalesMaintionOP.SendDate.Trim()) + "', memo='" + SqlQuote(mSalesMaintionOP.memo.Trim()) + "',company_id='" + SqlQuote(mSalesMaintionOP.Company_id.Trim()) + "'  where recid='" + mSalesMaintionOP.Recid + "' and Saleslno='" + SqlQuote(mSalesMaintionOP.Saleslno.Trim()) + "'"))
@@ -1189,7 +1189,7 @@ namespace priteTor
                         }
 
 
-                        List<ConvertDataTableAndList.SaleManager.salesMaintiondetail> myMaintionList = (List<ConvertDataTableAndList.SaleManager.salesMaintiondetail>)(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.salesMaintiondetail>>(tZipByte2));
+                        List<ConvertDataTableAndList.SaleManager.salesMaintiondetail> myMaintionList = ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.SaleManager.salesMaintiondetail>>(tZipByte2);
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myMaintionList, tTableName);
                         for (int i = 0; i < tmpDt.Rows.Count; i++)
                         {
@@ -1204,7 +1204,7 @@ namespace priteTor
 
                         break;
                     case "FRMSALESMAINTAINDETAILEDIT":
-                        ConvertDataTableAndList.SaleManager.salesMaintiondetail mSalesMaintionORder = (ConvertDataTableAndList.SaleManager.salesMaintiondetail)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintiondetail>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.salesMaintiondetail mSalesMaintionORder = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintiondetail>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update salesMaintionDetail set orderslno='" + SqlQuote(mSalesMaintionORder.orderslno.Trim()) + "'  where recid=" + mSalesMaintionORder.Recid + " and Saleslno='" + SqlQuote(mSalesMaintionORder.Saleslno.Trim()) + "' and mouldNo='" + SqlQuote(mSalesMaintionORder.MouldNo.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1212,7 +1212,7 @@ namespace priteTor
                         }
                         break;
                     case "SALESMAINTIONSENDMAILING": //售后维修单快递明细编辑
-                        ConvertDataTableAndList.SaleManager.salesMaintion mSalesMaintionSendMailings = (ConvertDataTableAndList.SaleManager.salesMaintion)(ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintion>(tZipByte1));
+                        ConvertDataTableAndList.SaleManager.salesMaintion mSalesMaintionSendMailings = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintion>(tZipByte1);
                         if (!dtWork.ExecuteSQL("update salesMaintion set sendMailingnumber='" + SqlQuote(mSalesMaintionSendMailings.sendMailingnumber.Trim()) +  "',sendMailingname='" + SqlQuote(mSalesMaintionSendMailings.sendMailingname.Trim())
                             + "',sendMailingqty='" + mSalesMaintionSendMailings.sendMailingqty
                             + "', SendDate='" + SqlQuote(mSalesMaintionSendMailings.SendDate.Trim()) + "' where  Saleslno='" + SqlQuote(mSalesMaintionSendMailings.Saleslno.Trim()) + "'"))
