@@ -40,13 +40,13 @@ namespace priteTor
                 string str2 = "";
                 string str3 = "";
                 string str4 = "";
-                string str5 = "";
-                string str6 = "";
-                string str7 = "";
-                string str8 = "";
+                string provice = "";
+                string city = "";
+                string saleOrganization = "";
+                string firstDate = "";
                 string str9 = "";
-                string str10 = "";
-                string str11 = "0";
+                string saleAreaName = "";
+                string datesRead = "0";
                 int num = 0;
                 int num2 = 0;
                 switch (tFrmName.ToUpper().Trim())
@@ -286,9 +286,9 @@ namespace priteTor
                     case "FRMRECEIVABLESREPT":
                         foreach (SeekConditionParament paramament in conditions.Condlist)
                         {
-                            if ((paramament.Fieldname == "date1") && (str8 == ""))
+                            if ((paramament.Fieldname == "date1") && (firstDate == ""))
                             {
-                                str8 = paramament.Value;
+                                firstDate = paramament.Value;
                             }
                             if (paramament.Fieldname == "company_id")
                             {
@@ -296,22 +296,22 @@ namespace priteTor
                             }
                             if (paramament.Fieldname == "saleareaname")
                             {
-                                str10 = paramament.Value.Replace(",", "|").Replace("'", "");
+                                saleAreaName = paramament.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament.Fieldname == "provice")
                             {
-                                str5 = paramament.Value.Replace(",", "|").Replace("'", "");
+                                provice = paramament.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament.Fieldname == "city")
                             {
-                                str6 = paramament.Value.Replace(",", "|").Replace("'", "");
+                                city = paramament.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament.Fieldname == "saleorganization")
                             {
-                                str7 = paramament.Value.Replace(",", "|").Replace("'", "");
+                                saleOrganization = paramament.Value.Replace(",", "|").Replace("'", "");
                             }
                         }
-                        str2 = "exec P_receivalbes '" + str8.Replace("'", "") + "','" + str9 + "','" + str10 + "','" + str5 + "','" + str6 + "','" + conditions.constant[0].Trim() + "'";
+                        str2 = "exec P_receivalbes '" + firstDate.Replace("'", "") + "','" + str9 + "','" + saleAreaName + "','" + provice + "','" + city + "','" + conditions.constant[0].Trim() + "'";
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
@@ -381,33 +381,33 @@ namespace priteTor
                             {
                                 if (paramament3.Fieldname == "YMD")
                                 {
-                                    if ((str11 == "1") && (paramament3.Fieldname == "YMD"))
+                                    if ((datesRead == "1") && (paramament3.Fieldname == "YMD"))
                                     {
                                         str2 = paramament3.Value;
-                                        str11 = "2";
+                                        datesRead = "2";
                                         char[] separator = new char[] { ' ' };
                                         str2 = str2.Split(separator)[0];
                                     }
-                                    if ((str11 == "0") && (paramament3.Fieldname == "YMD"))
+                                    if ((datesRead == "0") && (paramament3.Fieldname == "YMD"))
                                     {
-                                        str8 = paramament3.Value;
-                                        str11 = "1";
+                                        firstDate = paramament3.Value;
+                                        datesRead = "1";
                                     }
                                 }
                             }
                             else if ((num2 == 1) && (paramament3.Fieldname == "YMD1"))
                             {
-                                if ((str11 == "1") && (paramament3.Fieldname == "YMD1"))
+                                if ((datesRead == "1") && (paramament3.Fieldname == "YMD1"))
                                 {
                                     str2 = paramament3.Value;
-                                    str11 = "2";
+                                    datesRead = "2";
                                     char[] chArray2 = new char[] { ' ' };
                                     str2 = str2.Split(chArray2)[0];
                                 }
-                                if ((str11 == "0") && (paramament3.Fieldname == "YMD1"))
+                                if ((datesRead == "0") && (paramament3.Fieldname == "YMD1"))
                                 {
-                                    str8 = paramament3.Value;
-                                    str11 = "1";
+                                    firstDate = paramament3.Value;
+                                    datesRead = "1";
                                 }
                             }
                             if (paramament3.Fieldname == "companygroupname")
@@ -416,26 +416,26 @@ namespace priteTor
                             }
                             if (paramament3.Fieldname == "saleareaname")
                             {
-                                str10 = paramament3.Value.Replace(",", "|").Replace("'", "");
+                                saleAreaName = paramament3.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament3.Fieldname == "provice")
                             {
-                                str5 = paramament3.Value.Replace(",", "|").Replace("'", "");
+                                provice = paramament3.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament3.Fieldname == "city")
                             {
-                                str6 = paramament3.Value.Replace(",", "|").Replace("'", "");
+                                city = paramament3.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament3.Fieldname == "saleorganization")
                             {
-                                str7 = paramament3.Value.Replace(",", "|").Replace("'", "").Replace(" ", "");
+                                saleOrganization = paramament3.Value.Replace(",", "|").Replace("'", "").Replace(" ", "");
                             }
                         }
                         if (str9 == "全部")
                         {
                             str9 = "";
                         }
-                        str2 = "exec P_CoMSumQtyReport '" + str8.Replace("'", "") + "','" + str2.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','3','" + conditions.constant[0].Trim() + "'";
+                        str2 = "exec P_CoMSumQtyReport '" + firstDate.Replace("'", "") + "','" + str2.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + saleAreaName + "','" + provice + "','" + city + "','" + saleOrganization + "','3','" + conditions.constant[0].Trim() + "'";
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
@@ -461,33 +461,33 @@ namespace priteTor
                             {
                                 if (paramament4.Fieldname == "YMD")
                                 {
-                                    if ((str11 == "1") && (paramament4.Fieldname == "YMD"))
+                                    if ((datesRead == "1") && (paramament4.Fieldname == "YMD"))
                                     {
                                         str2 = paramament4.Value;
-                                        str11 = "2";
+                                        datesRead = "2";
                                         char[] chArray3 = new char[] { ' ' };
                                         str2 = str2.Split(chArray3)[0];
                                     }
-                                    if ((str11 == "0") && (paramament4.Fieldname == "YMD"))
+                                    if ((datesRead == "0") && (paramament4.Fieldname == "YMD"))
                                     {
-                                        str8 = paramament4.Value;
-                                        str11 = "1";
+                                        firstDate = paramament4.Value;
+                                        datesRead = "1";
                                     }
                                 }
                             }
                             else if ((num2 == 1) && (paramament4.Fieldname == "YMD1"))
                             {
-                                if ((str11 == "1") && (paramament4.Fieldname == "YMD1"))
+                                if ((datesRead == "1") && (paramament4.Fieldname == "YMD1"))
                                 {
                                     str2 = paramament4.Value;
-                                    str11 = "2";
+                                    datesRead = "2";
                                     char[] chArray4 = new char[] { ' ' };
                                     str2 = str2.Split(chArray4)[0];
                                 }
-                                if ((str11 == "0") && (paramament4.Fieldname == "YMD1"))
+                                if ((datesRead == "0") && (paramament4.Fieldname == "YMD1"))
                                 {
-                                    str8 = paramament4.Value;
-                                    str11 = "1";
+                                    firstDate = paramament4.Value;
+                                    datesRead = "1";
                                 }
                             }
                             if (paramament4.Fieldname == "companygroupname")
@@ -496,26 +496,26 @@ namespace priteTor
                             }
                             if (paramament4.Fieldname == "saleareaname")
                             {
-                                str10 = paramament4.Value.Replace(",", "|").Replace("'", "");
+                                saleAreaName = paramament4.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament4.Fieldname == "provice")
                             {
-                                str5 = paramament4.Value.Replace(",", "|").Replace("'", "");
+                                provice = paramament4.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament4.Fieldname == "city")
                             {
-                                str6 = paramament4.Value.Replace(",", "|").Replace("'", "");
+                                city = paramament4.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament4.Fieldname == "saleorganization")
                             {
-                                str7 = paramament4.Value.Replace(",", "|").Replace("'", "").Replace(" ", "");
+                                saleOrganization = paramament4.Value.Replace(",", "|").Replace("'", "").Replace(" ", "");
                             }
                         }
                         if (str9 == "全部")
                         {
                             str9 = "";
                         }
-                        str2 = "exec P_CoMSumQtyReport '" + str8.Replace("'", "") + "','" + str2.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','1','" + conditions.constant[0].Trim() + "'";
+                        str2 = "exec P_CoMSumQtyReport '" + firstDate.Replace("'", "") + "','" + str2.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + saleAreaName + "','" + provice + "','" + city + "','" + saleOrganization + "','1','" + conditions.constant[0].Trim() + "'";
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
@@ -541,33 +541,33 @@ namespace priteTor
                             {
                                 if (paramament5.Fieldname == "YMD")
                                 {
-                                    if ((str11 == "1") && (paramament5.Fieldname == "YMD"))
+                                    if ((datesRead == "1") && (paramament5.Fieldname == "YMD"))
                                     {
                                         str2 = paramament5.Value;
-                                        str11 = "2";
+                                        datesRead = "2";
                                         char[] chArray5 = new char[] { ' ' };
                                         str2 = str2.Split(chArray5)[0];
                                     }
-                                    if ((str11 == "0") && (paramament5.Fieldname == "YMD"))
+                                    if ((datesRead == "0") && (paramament5.Fieldname == "YMD"))
                                     {
-                                        str8 = paramament5.Value;
-                                        str11 = "1";
+                                        firstDate = paramament5.Value;
+                                        datesRead = "1";
                                     }
                                 }
                             }
                             else if ((num2 == 1) && (paramament5.Fieldname == "YMD1"))
                             {
-                                if ((str11 == "1") && (paramament5.Fieldname == "YMD1"))
+                                if ((datesRead == "1") && (paramament5.Fieldname == "YMD1"))
                                 {
                                     str2 = paramament5.Value;
-                                    str11 = "2";
+                                    datesRead = "2";
                                     char[] chArray6 = new char[] { ' ' };
                                     str2 = str2.Split(chArray6)[0];
                                 }
-                                if ((str11 == "0") && (paramament5.Fieldname == "YMD1"))
+                                if ((datesRead == "0") && (paramament5.Fieldname == "YMD1"))
                                 {
-                                    str8 = paramament5.Value;
-                                    str11 = "1";
+                                    firstDate = paramament5.Value;
+                                    datesRead = "1";
                                 }
                             }
                             if (paramament5.Fieldname == "companygroupname")
@@ -576,26 +576,26 @@ namespace priteTor
                             }
                             if (paramament5.Fieldname == "saleareaname")
                             {
-                                str10 = paramament5.Value.Replace(",", "|").Replace("'", "");
+                                saleAreaName = paramament5.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament5.Fieldname == "provice")
                             {
-                                str5 = paramament5.Value.Replace(",", "|").Replace("'", "");
+                                provice = paramament5.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament5.Fieldname == "city")
                             {
-                                str6 = paramament5.Value.Replace(",", "|").Replace("'", "");
+                                city = paramament5.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament5.Fieldname == "saleorganization")
                             {
-                                str7 = paramament5.Value.Replace(",", "|").Replace("'", "").Replace(" ", "");
+                                saleOrganization = paramament5.Value.Replace(",", "|").Replace("'", "").Replace(" ", "");
                             }
                         }
                         if (str9 == "全部")
                         {
                             str9 = "";
                         }
-                        str2 = "exec P_CoMSumQtyReport '" + str8.Replace("'", "") + "','" + str2.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','2','" + conditions.constant[0].Trim() + "'";
+                        str2 = "exec P_CoMSumQtyReport '" + firstDate.Replace("'", "") + "','" + str2.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + saleAreaName + "','" + provice + "','" + city + "','" + saleOrganization + "','2','" + conditions.constant[0].Trim() + "'";
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
@@ -608,7 +608,7 @@ namespace priteTor
                         {
                             if (paramament6.Fieldname == "YYY")
                             {
-                                str8 = paramament6.Value;
+                                firstDate = paramament6.Value;
                             }
                             if (paramament6.Fieldname == "companygroupname")
                             {
@@ -616,26 +616,26 @@ namespace priteTor
                             }
                             if (paramament6.Fieldname == "saleareaname")
                             {
-                                str10 = paramament6.Value.Replace(",", "|").Replace("'", "");
+                                saleAreaName = paramament6.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament6.Fieldname == "provice")
                             {
-                                str5 = paramament6.Value.Replace(",", "|").Replace("'", "");
+                                provice = paramament6.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament6.Fieldname == "city")
                             {
-                                str6 = paramament6.Value.Replace(",", "|").Replace("'", "");
+                                city = paramament6.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament6.Fieldname == "saleorganization")
                             {
-                                str7 = paramament6.Value.Replace(",", "|").Replace("'", "").Replace(" ", "");
+                                saleOrganization = paramament6.Value.Replace(",", "|").Replace("'", "").Replace(" ", "");
                             }
                         }
                         if (str9 == "全部")
                         {
                             str9 = "";
                         }
-                        str2 = "exec P_SaleTargetDetail_sum '" + str8.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','1','" + conditions.constant[0].Trim() + "'";
+                        str2 = "exec P_SaleTargetDetail_sum '" + firstDate.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + saleAreaName + "','" + provice + "','" + city + "','" + saleOrganization + "','1','" + conditions.constant[0].Trim() + "'";
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
@@ -648,7 +648,7 @@ namespace priteTor
                         {
                             if (paramament7.Fieldname == "YYY")
                             {
-                                str8 = paramament7.Value;
+                                firstDate = paramament7.Value;
                             }
                             if (paramament7.Fieldname == "companygroupname")
                             {
@@ -656,26 +656,26 @@ namespace priteTor
                             }
                             if (paramament7.Fieldname == "saleareaname")
                             {
-                                str10 = paramament7.Value.Replace(",", "|").Replace("'", "");
+                                saleAreaName = paramament7.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament7.Fieldname == "provice")
                             {
-                                str5 = paramament7.Value.Replace(",", "|").Replace("'", "");
+                                provice = paramament7.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament7.Fieldname == "city")
                             {
-                                str6 = paramament7.Value.Replace(",", "|").Replace("'", "");
+                                city = paramament7.Value.Replace(",", "|").Replace("'", "");
                             }
                             if (paramament7.Fieldname == "saleorganization")
                             {
-                                str7 = paramament7.Value.Replace(",", "|").Replace("'", "").Replace(" ", "");
+                                saleOrganization = paramament7.Value.Replace(",", "|").Replace("'", "").Replace(" ", "");
                             }
                         }
                         if (str9 == "全部")
                         {
                             str9 = "";
                         }
-                        str2 = "exec P_SaleTargetDetail_sum '" + str8.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + str10 + "','" + str5 + "','" + str6 + "','" + str7 + "','2','" + conditions.constant[0].Trim() + "'";
+                        str2 = "exec P_SaleTargetDetail_sum '" + firstDate.Replace("'", "") + "','" + str9.Replace("'", "") + "','" + saleAreaName + "','" + provice + "','" + city + "','" + saleOrganization + "','2','" + conditions.constant[0].Trim() + "'";
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
                             this.SetUserSession("ServerUp", "False");
@@ -787,11 +787,11 @@ namespace priteTor
                     }
                     case "FRMSALETARGETDETAIL":
                     {
-                        string str13 = "";
-                        string[] strArray = null;
-                        string[] strArray2 = null;
+                        string insertSql = "";
+                        string[] companyIds = null;
+                        string[] brandIds = null;
                         string[] strArray3 = null;
-                        string[] strArray4 = new string[] { "光学架", "太阳架" };
+                        string[] frameKinds = new string[] { "光学架", "太阳架" };
                         if (!string.IsNullOrEmpty(conditions.constant[0].Trim()) && (conditions.Condlist[1].Value == ""))
                         {
                             string cmdText = "select company_id from company where (compkind='零售商' or compkind='代理商') and company_h in(select company_no from compright where suser_id='" + conditions.constant[0].Trim() + "' and ifshop=0) union all select  company_id from company where (compkind='零售商' or compkind='代理商') and company_id in (select company_id from compright where  suser_id='" + conditions.constant[0].Trim() + "' and ifshop=1) ";
@@ -807,7 +807,7 @@ namespace priteTor
                                 {
                                     list.Add("'" + row["company_id"].ToString() + "'");
                                 }
-                                strArray = list.ToArray();
+                                companyIds = list.ToArray();
                             }
                         }
                         else if (conditions.Condlist[1].Value == "")
@@ -824,13 +824,13 @@ namespace priteTor
                                 {
                                     list2.Add("'" + row2["company_id"].ToString() + "'");
                                 }
-                                strArray = list2.ToArray();
+                                companyIds = list2.ToArray();
                             }
                         }
                         else
                         {
                             char[] separator = new char[] { ',' };
-                            strArray = Array.ConvertAll(conditions.Condlist[1].Value.Split(separator), s => "'" + s.Replace("'", "").Trim() + "'");
+                            companyIds = Array.ConvertAll(conditions.Condlist[1].Value.Split(separator), s => "'" + s.Replace("'", "").Trim() + "'");
                         }
                         if (conditions.Condlist[2].Value == "")
                         {
@@ -846,38 +846,38 @@ namespace priteTor
                                 {
                                     list3.Add("'" + row3["brand_name"].ToString() + "'");
                                 }
-                                strArray2 = list3.ToArray();
+                                brandIds = list3.ToArray();
                             }
                         }
                         else
                         {
                             char[] chArray8 = new char[] { ',' };
-                            strArray2 = Array.ConvertAll(conditions.Condlist[2].Value.Split(chArray8), s => "'" + s.Replace("'", "").Trim() + "'");
+                            brandIds = Array.ConvertAll(conditions.Condlist[2].Value.Split(chArray8), s => "'" + s.Replace("'", "").Trim() + "'");
                         }
-                        if ((strArray != null) && (strArray2 != null))
+                        if ((companyIds != null) && (brandIds != null))
                         {
-                            for (int i = 0; i < strArray.Length; i++)
+                            for (int i = 0; i < companyIds.Length; i++)
                             {
-                                for (int j = 0; j < strArray2.Length; j++)
+                                for (int j = 0; j < brandIds.Length; j++)
                                 {
-                                    if (!dtWork.GetDataSet("select company_id from company where compkind='代理商' and busikind<>'直营' and company_id=" + strArray[i].ToString(), tFrmName, ref dataSet))
+                                    if (!dtWork.GetDataSet("select company_id from company where compkind='代理商' and busikind<>'直营' and company_id=" + companyIds[i].ToString(), tFrmName, ref dataSet))
                                     {
                                         this.SetUserSession("ServerUp", "False");
                                         throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
                                     }
                                     if (dataSet.Tables[0].Rows.Count != 0)
                                     {
-                                        for (int k = 0; k < strArray4.Length; k++)
+                                        for (int k = 0; k < frameKinds.Length; k++)
                                         {
-                                            if (!dtWork.GetDataSet("select company_id,brand_id,year from  SaleTargetDetail  where company_id=" + strArray[i].ToString() + " and brand_id = " + strArray2[j].ToString() + " and glasspflood = '" + strArray4[k].ToString() + "' and year = '" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "'", tFrmName, ref dataSet))
+                                            if (!dtWork.GetDataSet("select company_id,brand_id,year from  SaleTargetDetail  where company_id=" + companyIds[i].ToString() + " and brand_id = " + brandIds[j].ToString() + " and glasspflood = '" + frameKinds[k].ToString() + "' and year = '" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "'", tFrmName, ref dataSet))
                                             {
                                                 this.SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
                                             }
                                             if (dataSet.Tables[0].Rows.Count == 0)
                                             {
-                                                str13 = "INSERT INTO SaleTargetDetail (company_id,brand_id,glasspflood,year) VALUES (" + strArray[i].ToString() + "," + strArray2[j].ToString() + ",'" + strArray4[k].ToString() + "','" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "')";
-                                                if (!dtWork.ExecuteSQL(str13))
+                                                insertSql = "INSERT INTO SaleTargetDetail (company_id,brand_id,glasspflood,year) VALUES (" + companyIds[i].ToString() + "," + brandIds[j].ToString() + ",'" + frameKinds[k].ToString() + "','" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "')";
+                                                if (!dtWork.ExecuteSQL(insertSql))
                                                 {
                                                     this.SetUserSession("ServerUp", "False");
                                                     throw CapturingError.throwErrMsg("删除数据失败！" + '\n' + dtWork.Errmsg);
@@ -887,15 +887,15 @@ namespace priteTor
                                     }
                                     else
                                     {
-                                        if (!dtWork.GetDataSet("select company_id,brand_id,year from  SaleTargetDetail  where company_id=" + strArray[i].ToString() + " and brand_id = " + strArray2[j].ToString() + " and year = '" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "'", tFrmName, ref dataSet))
+                                        if (!dtWork.GetDataSet("select company_id,brand_id,year from  SaleTargetDetail  where company_id=" + companyIds[i].ToString() + " and brand_id = " + brandIds[j].ToString() + " and year = '" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "'", tFrmName, ref dataSet))
                                         {
                                             this.SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
                                         }
                                         if (dataSet.Tables[0].Rows.Count == 0)
                                         {
-                                            str13 = "INSERT INTO SaleTargetDetail (company_id,brand_id,year) VALUES (" + strArray[i].ToString() + "," + strArray2[j].ToString() + ",'" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "')";
-                                            if (!dtWork.ExecuteSQL(str13))
+                                            insertSql = "INSERT INTO SaleTargetDetail (company_id,brand_id,year) VALUES (" + companyIds[i].ToString() + "," + brandIds[j].ToString() + ",'" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "')";
+                                            if (!dtWork.ExecuteSQL(insertSql))
                                             {
                                                 this.SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("删除数据失败！" + '\n' + dtWork.Errmsg);
@@ -907,29 +907,29 @@ namespace priteTor
                         }
                         dataSet = null;
                         string str14 = "";
-                        string str15 = "";
-                        string str16 = "";
+                        string companyList = "";
+                        string brandList = "";
                         string str17 = "";
                         string str18 = "";
                         string str19 = "";
                         string str20 = "";
                         if (conditions.Condlist[1].Value == "")
                         {
-                            str15 = "''";
+                            companyList = "''";
                         }
                         else
                         {
-                            str15 = string.Join("|", strArray);
-                            str15 = "'" + str15.Replace("'", "") + "'";
+                            companyList = string.Join("|", companyIds);
+                            companyList = "'" + companyList.Replace("'", "") + "'";
                         }
                         if (conditions.Condlist[2].Value == "")
                         {
-                            str16 = "''";
+                            brandList = "''";
                         }
                         else
                         {
-                            str16 = string.Join("|", strArray2);
-                            str16 = "'" + str16.Replace("'", "") + "'";
+                            brandList = string.Join("|", brandIds);
+                            brandList = "'" + brandList.Replace("'", "") + "'";
                         }
                         if (((conditions.Condlist[3].Value == "") || (conditions.Condlist[3].Value == "全部")) || (conditions.Condlist[3].Value == "'全部'"))
                         {
@@ -976,11 +976,11 @@ namespace priteTor
                         }
                         if (!string.IsNullOrEmpty(conditions.constant[0].Trim()))
                         {
-                            str2 = "exec P_SaleTargetDetail " + str15 + "," + str16 + ",'" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "','" + conditions.constant[0].Trim() + "'," + str17 + "," + str18 + "," + str19 + "," + str20 + ",'" + str21 + "'";
+                            str2 = "exec P_SaleTargetDetail " + companyList + "," + brandList + ",'" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "','" + conditions.constant[0].Trim() + "'," + str17 + "," + str18 + "," + str19 + "," + str20 + ",'" + str21 + "'";
                         }
                         else
                         {
-                            str2 = "exec P_SaleTargetDetail " + str15 + "," + str16 + ",'" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "','" + str14 + "'," + str17 + "," + str18 + "," + str19 + "," + str20 + ",'" + str21 + "'";
+                            str2 = "exec P_SaleTargetDetail " + companyList + "," + brandList + ",'" + conditions.Condlist[0].Value.ToString().Replace("'", "''") + "','" + str14 + "'," + str17 + "," + str18 + "," + str19 + "," + str20 + ",'" + str21 + "'";
                         }
                         if (!dtWork.GetDataSet(str2, tFrmName, ref dataSet))
                         {
