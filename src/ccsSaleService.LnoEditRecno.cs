@@ -36,7 +36,7 @@ namespace priteTor
                 {
                     case "FRMPRODUCTING":
                         ConvertDataTableAndList.CommonSH.CommonData mCommon = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1);
-                        if (!dtWork.GetDataSet("select Producting from ProductAmound where Material='" + SqlQuote(mCommon.Field1) + "'", "tmpTable", ref tmpds))
+                        if (!dtWork.GetDataSet("select Producting from ProductAmound where Material='" + EscapeSqlText(mCommon.Field1) + "'", "tmpTable", ref tmpds))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -44,7 +44,7 @@ namespace priteTor
                         if (tmpds.Tables["tmpTable"].Rows.Count > 0 && int.Parse(tmpds.Tables["tmpTable"].Rows[0]["Producting"].ToString().Trim()) >= int.Parse(mCommon.Field2))
                         {
                             int jj = int.Parse(tmpds.Tables["tmpTable"].Rows[0]["Producting"].ToString().Trim()) - int.Parse(mCommon.Field2);
-                            if (!dtWork.ExecuteSQL("update ProductAmound set Producting='" + jj + "' where Material='" + SqlQuote(mCommon.Field1) + "'"))
+                            if (!dtWork.ExecuteSQL("update ProductAmound set Producting='" + jj + "' where Material='" + EscapeSqlText(mCommon.Field1) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("修改状态删除明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -63,7 +63,7 @@ namespace priteTor
                         break;
                     case "FRMCORPINNO":
                         ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader.trandate.Trim()) + "',tranqty=" + tmpHeader.tranqty + ",oasuser_id='" + SqlQuote(tmpHeader.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader.tranlno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSqlText(tmpHeader.trandate.Trim()) + "',tranqty=" + tmpHeader.tranqty + ",oasuser_id='" + EscapeSqlText(tmpHeader.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + EscapeSqlText(tmpHeader.memo1.Trim()) + "' where tranlno='" + EscapeSqlText(tmpHeader.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改状态保存表头失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -78,7 +78,7 @@ namespace priteTor
                                 switch (tmpDt.Rows[i]["recnoModel"].ToString().Trim().ToUpper())
                                 {
                                     case "A":
-                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc,itemno,fileno,po) values('ZR','" + SqlQuote(tmpHeader.tranlno.Trim()) + "','','" + System.DateTime.Now.ToShortDateString() + "','" + SqlQuote(tmpHeader.socompany_id.Trim()) + "','" + SqlQuote(tmpHeader.socompany_id.Trim()) + "','" + SqlQuote(tmpHeader.stock_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + ",0,1,'" + SqlQuote(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["po"].ToString().Trim()) + "')"))
+                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc,itemno,fileno,po) values('ZR','" + EscapeSqlText(tmpHeader.tranlno.Trim()) + "','','" + System.DateTime.Now.ToShortDateString() + "','" + EscapeSqlText(tmpHeader.socompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader.socompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader.stock_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + ",0,1,'" + EscapeSqlText(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["po"].ToString().Trim()) + "')"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("新增状态保存明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -86,14 +86,14 @@ namespace priteTor
 
                                         break;
                                     case "E":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "' and  fileno='" + SqlQuote(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "' and  po='" + SqlQuote(tmpDt.Rows[i]["po"].ToString().Trim()) + "' and  itemno='" + SqlQuote(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "' and  fileno='" + EscapeSqlText(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "' and  po='" + EscapeSqlText(tmpDt.Rows[i]["po"].ToString().Trim()) + "' and  itemno='" + EscapeSqlText(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " where lno='" + SqlQuote(tmpHeader.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "' and  fileno='" + SqlQuote(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "' and  po='" + SqlQuote(tmpDt.Rows[i]["po"].ToString().Trim()) + "' and  itemno='" + SqlQuote(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " where lno='" + EscapeSqlText(tmpHeader.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "' and  fileno='" + EscapeSqlText(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "' and  po='" + EscapeSqlText(tmpDt.Rows[i]["po"].ToString().Trim()) + "' and  itemno='" + EscapeSqlText(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -101,7 +101,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " where lno='" + SqlQuote(tmpHeader.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "' and  fileno='" + SqlQuote(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "' and  po='" + SqlQuote(tmpDt.Rows[i]["po"].ToString().Trim()) + "' and  itemno='" + SqlQuote(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " where lno='" + EscapeSqlText(tmpHeader.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "' and  fileno='" + EscapeSqlText(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "' and  po='" + EscapeSqlText(tmpDt.Rows[i]["po"].ToString().Trim()) + "' and  itemno='" + EscapeSqlText(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -109,14 +109,14 @@ namespace priteTor
                                         }
                                         break;
                                     case "D":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "' and  fileno='" + SqlQuote(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "' and  po='" + SqlQuote(tmpDt.Rows[i]["po"].ToString().Trim()) + "' and  itemno='" + SqlQuote(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "' and  fileno='" + EscapeSqlText(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "' and  po='" + EscapeSqlText(tmpDt.Rows[i]["po"].ToString().Trim()) + "' and  itemno='" + EscapeSqlText(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + SqlQuote(tmpHeader.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "' and  fileno='" + SqlQuote(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "' and  po='" + SqlQuote(tmpDt.Rows[i]["po"].ToString().Trim()) + "' and  itemno='" + SqlQuote(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + EscapeSqlText(tmpHeader.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "' and  fileno='" + EscapeSqlText(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "' and  po='" + EscapeSqlText(tmpDt.Rows[i]["po"].ToString().Trim()) + "' and  itemno='" + EscapeSqlText(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -124,7 +124,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + SqlQuote(tmpHeader.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "' and  fileno='" + SqlQuote(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "' and  po='" + SqlQuote(tmpDt.Rows[i]["po"].ToString().Trim()) + "' and  itemno='" + SqlQuote(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + EscapeSqlText(tmpHeader.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "' and  fileno='" + EscapeSqlText(tmpDt.Rows[i]["fileno"].ToString().Trim()) + "' and  po='" + EscapeSqlText(tmpDt.Rows[i]["po"].ToString().Trim()) + "' and  itemno='" + EscapeSqlText(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -139,7 +139,7 @@ namespace priteTor
                         break;
                     case "FRMCORPOUTNO":
                         ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader1 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader1.trandate.Trim()) + "',tranqty=" + tmpHeader1.tranqty + ",oasuser_id='" + SqlQuote(tmpHeader1.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader1.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader1.tranlno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSqlText(tmpHeader1.trandate.Trim()) + "',tranqty=" + tmpHeader1.tranqty + ",oasuser_id='" + EscapeSqlText(tmpHeader1.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + EscapeSqlText(tmpHeader1.memo1.Trim()) + "' where tranlno='" + EscapeSqlText(tmpHeader1.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改状态保存表头失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -154,7 +154,7 @@ namespace priteTor
                                 switch (tmpDt.Rows[i]["recnoModel"].ToString().Trim().ToUpper())
                                 {
                                     case "A":
-                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('0T','" + SqlQuote(tmpHeader1.tranlno.Trim()) + "','','" + SqlQuote(tmpHeader1.trandate.Trim()) + "','" + SqlQuote(tmpHeader1.socompany_id.Trim()) + "','" + SqlQuote(tmpHeader1.socompany_id.Trim()) + "','" + SqlQuote(tmpHeader1.stock_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + ",0,1)"))
+                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('0T','" + EscapeSqlText(tmpHeader1.tranlno.Trim()) + "','','" + EscapeSqlText(tmpHeader1.trandate.Trim()) + "','" + EscapeSqlText(tmpHeader1.socompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader1.socompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader1.stock_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + ",0,1)"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("修改状态新增明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -162,14 +162,14 @@ namespace priteTor
 
                                         break;
                                     case "E":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader1.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader1.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + "  where lno='" + SqlQuote(tmpHeader1.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + "  where lno='" + EscapeSqlText(tmpHeader1.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -177,7 +177,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + "  where lno='" + SqlQuote(tmpHeader1.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + "  where lno='" + EscapeSqlText(tmpHeader1.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -186,14 +186,14 @@ namespace priteTor
 
                                         break;
                                     case "D":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader1.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader1.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + SqlQuote(tmpHeader1.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + EscapeSqlText(tmpHeader1.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -201,7 +201,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + SqlQuote(tmpHeader1.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + EscapeSqlText(tmpHeader1.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -220,7 +220,7 @@ namespace priteTor
                         ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader2 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         if (tmpHeader2.gmethod == "系统制单")
                         {
-                            if (!dtWork.ExecuteSQL("update corptrade set deliperson='" + SqlQuote(tmpHeader2.deliperson.Trim()) + "', linktel='" + SqlQuote(tmpHeader2.linktel.Trim()) + "',deliaddr='" + SqlQuote(tmpHeader2.deliaddr.Trim()) + "',mailingdate='" + SqlQuote(tmpHeader2.mailingdate.Trim()) + "',mailingnumber='" + SqlQuote(tmpHeader2.mailingnumber.Trim()) + "',mailingname='" + SqlQuote(tmpHeader2.mailingname.Trim()) + "',memo1='" + SqlQuote(tmpHeader2.memo1.Trim()) + "'  where tranlno='" + SqlQuote(tmpHeader2.tranlno.Trim()) + "'"))
+                            if (!dtWork.ExecuteSQL("update corptrade set deliperson='" + EscapeSqlText(tmpHeader2.deliperson.Trim()) + "', linktel='" + EscapeSqlText(tmpHeader2.linktel.Trim()) + "',deliaddr='" + EscapeSqlText(tmpHeader2.deliaddr.Trim()) + "',mailingdate='" + EscapeSqlText(tmpHeader2.mailingdate.Trim()) + "',mailingnumber='" + EscapeSqlText(tmpHeader2.mailingnumber.Trim()) + "',mailingname='" + EscapeSqlText(tmpHeader2.mailingname.Trim()) + "',memo1='" + EscapeSqlText(tmpHeader2.memo1.Trim()) + "'  where tranlno='" + EscapeSqlText(tmpHeader2.tranlno.Trim()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("修改状态保存表头失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -228,7 +228,7 @@ namespace priteTor
                         }
                         else
                         {
-                            if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader2.trandate.Trim()) + "',tranqty=" + tmpHeader2.tranqty + ",tranamt=" + tmpHeader2.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader2.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',deliperson='" + SqlQuote(tmpHeader2.deliperson.Trim()) + "', linktel='" + SqlQuote(tmpHeader2.linktel.Trim()) + "',deliaddr='" + SqlQuote(tmpHeader2.deliaddr.Trim()) + "',mailingdate='" + SqlQuote(tmpHeader2.mailingdate.Trim()) + "',mailingnumber='" + SqlQuote(tmpHeader2.mailingnumber.Trim()) + "',mailingname='" + SqlQuote(tmpHeader2.mailingname.Trim()) + "',memo1='" + SqlQuote(tmpHeader2.memo1.Trim()) + "'  where tranlno='" + SqlQuote(tmpHeader2.tranlno.Trim()) + "'"))
+                            if (!dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSqlText(tmpHeader2.trandate.Trim()) + "',tranqty=" + tmpHeader2.tranqty + ",tranamt=" + tmpHeader2.tranamt + ",oasuser_id='" + EscapeSqlText(tmpHeader2.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',deliperson='" + EscapeSqlText(tmpHeader2.deliperson.Trim()) + "', linktel='" + EscapeSqlText(tmpHeader2.linktel.Trim()) + "',deliaddr='" + EscapeSqlText(tmpHeader2.deliaddr.Trim()) + "',mailingdate='" + EscapeSqlText(tmpHeader2.mailingdate.Trim()) + "',mailingnumber='" + EscapeSqlText(tmpHeader2.mailingnumber.Trim()) + "',mailingname='" + EscapeSqlText(tmpHeader2.mailingname.Trim()) + "',memo1='" + EscapeSqlText(tmpHeader2.memo1.Trim()) + "'  where tranlno='" + EscapeSqlText(tmpHeader2.tranlno.Trim()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("修改状态保存表头失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -243,7 +243,7 @@ namespace priteTor
                                     switch (tmpDt.Rows[i]["recnoModel"].ToString().Trim().ToUpper())
                                     {
                                         case "A":
-                                            if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('ZF','" + SqlQuote(tmpHeader2.tranlno.Trim()) + "','','" + SqlQuote(tmpHeader2.trandate.Trim()) + "','" + SqlQuote(tmpHeader2.socompany_id.Trim()) + "','" + SqlQuote(tmpHeader2.mdcompany_id.Trim()) + "','" + SqlQuote(tmpHeader2.stock_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
+                                            if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('ZF','" + EscapeSqlText(tmpHeader2.tranlno.Trim()) + "','','" + EscapeSqlText(tmpHeader2.trandate.Trim()) + "','" + EscapeSqlText(tmpHeader2.socompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader2.mdcompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader2.stock_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态新增明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -251,14 +251,14 @@ namespace priteTor
 
                                             break;
                                         case "E":
-                                            if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader2.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                            if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader2.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                             }
                                             if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                             {
-                                                if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader2.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                                if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader2.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw CapturingError.throwErrMsg("修改状态修改明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -266,7 +266,7 @@ namespace priteTor
                                             }
                                             else
                                             {
-                                                if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader2.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                                if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader2.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw CapturingError.throwErrMsg("修改状态修改明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -274,14 +274,14 @@ namespace priteTor
                                             }
                                             break;
                                         case "D":
-                                            if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader2.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                            if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader2.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                             }
                                             if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                             {
-                                                if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + SqlQuote(tmpHeader2.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                                if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + EscapeSqlText(tmpHeader2.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw CapturingError.throwErrMsg("修改状态删除明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -289,7 +289,7 @@ namespace priteTor
                                             }
                                             else
                                             {
-                                                if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + SqlQuote(tmpHeader2.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                                if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + EscapeSqlText(tmpHeader2.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw CapturingError.throwErrMsg("修改状态删除明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -304,7 +304,7 @@ namespace priteTor
                         break;
                     case "FRMFACBKNO":
                         ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader3 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader3.trandate.Trim()) + "',tranqty=" + tmpHeader3.tranqty + ",tranamt=" + tmpHeader3.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader3.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader3.memo1.Trim()) + "'  where tranlno='" + SqlQuote(tmpHeader3.tranlno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSqlText(tmpHeader3.trandate.Trim()) + "',tranqty=" + tmpHeader3.tranqty + ",tranamt=" + tmpHeader3.tranamt + ",oasuser_id='" + EscapeSqlText(tmpHeader3.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + EscapeSqlText(tmpHeader3.memo1.Trim()) + "'  where tranlno='" + EscapeSqlText(tmpHeader3.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -319,7 +319,7 @@ namespace priteTor
                                 switch (tmpDt.Rows[i]["recnoModel"].ToString().Trim().ToUpper())
                                 {
                                     case "A":
-                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('1T','" + SqlQuote(tmpHeader3.tranlno.Trim()) + "','','" + SqlQuote(tmpHeader3.trandate.Trim()) + "','" + SqlQuote(tmpHeader3.socompany_id.Trim()) + "','" + SqlQuote(tmpHeader3.mdcompany_id.Trim()) + "','" + SqlQuote(tmpHeader3.stock_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
+                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('1T','" + EscapeSqlText(tmpHeader3.tranlno.Trim()) + "','','" + EscapeSqlText(tmpHeader3.trandate.Trim()) + "','" + EscapeSqlText(tmpHeader3.socompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader3.mdcompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader3.stock_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -327,14 +327,14 @@ namespace priteTor
 
                                         break;
                                     case "E":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader3.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader3.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader3.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader3.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -342,7 +342,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader3.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader3.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -350,14 +350,14 @@ namespace priteTor
                                         }
                                         break;
                                     case "D":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader3.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader3.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + SqlQuote(tmpHeader3.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + EscapeSqlText(tmpHeader3.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -365,7 +365,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + SqlQuote(tmpHeader3.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + EscapeSqlText(tmpHeader3.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -381,7 +381,7 @@ namespace priteTor
                     case "FRMZFBKNO":
                         ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader4 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader4.trandate.Trim()) + "',tranqty=" + tmpHeader4.tranqty + ",tranamt=" + tmpHeader4.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader4.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader4.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader4.tranlno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSqlText(tmpHeader4.trandate.Trim()) + "',tranqty=" + tmpHeader4.tranqty + ",tranamt=" + tmpHeader4.tranamt + ",oasuser_id='" + EscapeSqlText(tmpHeader4.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + EscapeSqlText(tmpHeader4.memo1.Trim()) + "' where tranlno='" + EscapeSqlText(tmpHeader4.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -396,7 +396,7 @@ namespace priteTor
                                 switch (tmpDt.Rows[i]["recnoModel"].ToString().Trim().ToUpper())
                                 {
                                     case "A":
-                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('1T','" + SqlQuote(tmpHeader4.tranlno.Trim()) + "','','" + SqlQuote(tmpHeader4.trandate.Trim()) + "','" + SqlQuote(tmpHeader4.socompany_id.Trim()) + "','" + SqlQuote(tmpHeader4.mdcompany_id.Trim()) + "','" + SqlQuote(tmpHeader4.stock_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
+                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('1T','" + EscapeSqlText(tmpHeader4.tranlno.Trim()) + "','','" + EscapeSqlText(tmpHeader4.trandate.Trim()) + "','" + EscapeSqlText(tmpHeader4.socompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader4.mdcompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader4.stock_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -404,14 +404,14 @@ namespace priteTor
 
                                         break;
                                     case "E":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader4.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader4.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader4.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader4.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -419,7 +419,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader4.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader4.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -427,14 +427,14 @@ namespace priteTor
                                         }
                                         break;
                                     case "D":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader4.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader4.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + SqlQuote(tmpHeader4.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + EscapeSqlText(tmpHeader4.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -442,7 +442,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + SqlQuote(tmpHeader4.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + EscapeSqlText(tmpHeader4.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -459,7 +459,7 @@ namespace priteTor
                         ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader5 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
                         if (tmpHeader5.gmethod == "系统制单")
                         {
-                            if (!dtWork.ExecuteSQL("update corptrade set deliperson='" + SqlQuote(tmpHeader5.deliperson.Trim()) + "', linktel='" + SqlQuote(tmpHeader5.linktel.Trim()) + "',deliaddr='" + SqlQuote(tmpHeader5.deliaddr.Trim()) + "',mailingdate='" + SqlQuote(tmpHeader5.mailingdate.Trim()) + "',mailingnumber='" + SqlQuote(tmpHeader5.mailingnumber.Trim()) + "',mailingname='" + SqlQuote(tmpHeader5.mailingname.Trim()) + "',memo1='" + SqlQuote(tmpHeader5.memo1.Trim()) + "'  where tranlno='" + SqlQuote(tmpHeader5.tranlno.Trim()) + "'"))
+                            if (!dtWork.ExecuteSQL("update corptrade set deliperson='" + EscapeSqlText(tmpHeader5.deliperson.Trim()) + "', linktel='" + EscapeSqlText(tmpHeader5.linktel.Trim()) + "',deliaddr='" + EscapeSqlText(tmpHeader5.deliaddr.Trim()) + "',mailingdate='" + EscapeSqlText(tmpHeader5.mailingdate.Trim()) + "',mailingnumber='" + EscapeSqlText(tmpHeader5.mailingnumber.Trim()) + "',mailingname='" + EscapeSqlText(tmpHeader5.mailingname.Trim()) + "',memo1='" + EscapeSqlText(tmpHeader5.memo1.Trim()) + "'  where tranlno='" + EscapeSqlText(tmpHeader5.tranlno.Trim()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("修改状态保存表头失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -467,7 +467,7 @@ namespace priteTor
                         }
                         else
                         {
-                            if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader5.trandate.Trim()) + "',tranqty=" + tmpHeader5.tranqty + ",tranamt=" + tmpHeader5.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader5.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader5.memo1.Trim()) + "' where  tranlno='" + SqlQuote(tmpHeader5.tranlno.Trim()) + "'"))
+                            if (!dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSqlText(tmpHeader5.trandate.Trim()) + "',tranqty=" + tmpHeader5.tranqty + ",tranamt=" + tmpHeader5.tranamt + ",oasuser_id='" + EscapeSqlText(tmpHeader5.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + EscapeSqlText(tmpHeader5.memo1.Trim()) + "' where  tranlno='" + EscapeSqlText(tmpHeader5.tranlno.Trim()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -482,7 +482,7 @@ namespace priteTor
                                     switch (tmpDt.Rows[i]["recnoModel"].ToString().Trim().ToUpper())
                                     {
                                         case "A":
-                                            if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('ZF','" + SqlQuote(tmpHeader5.tranlno.Trim()) + "','','" + SqlQuote(tmpHeader5.trandate.Trim()) + "','" + SqlQuote(tmpHeader5.socompany_id.Trim()) + "','" + SqlQuote(tmpHeader5.mdcompany_id.Trim()) + "','" + SqlQuote(tmpHeader5.stock_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
+                                            if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('ZF','" + EscapeSqlText(tmpHeader5.tranlno.Trim()) + "','','" + EscapeSqlText(tmpHeader5.trandate.Trim()) + "','" + EscapeSqlText(tmpHeader5.socompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader5.mdcompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader5.stock_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -490,14 +490,14 @@ namespace priteTor
 
                                             break;
                                         case "E":
-                                            if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader5.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                            if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader5.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                             }
                                             if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                             {
-                                                if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader5.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                                if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader5.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -505,7 +505,7 @@ namespace priteTor
                                             }
                                             else
                                             {
-                                                if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader5.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                                if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader5.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -513,14 +513,14 @@ namespace priteTor
                                             }
                                             break;
                                         case "D":
-                                            if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader5.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                            if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader5.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                             }
                                             if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                             {
-                                                if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + SqlQuote(tmpHeader5.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                                if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + EscapeSqlText(tmpHeader5.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -528,7 +528,7 @@ namespace priteTor
                                             }
                                             else
                                             {
-                                                if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + SqlQuote(tmpHeader5.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                                if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + EscapeSqlText(tmpHeader5.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                                 {
                                                     SetUserSession("ServerUp", "False");
                                                     throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -545,7 +545,7 @@ namespace priteTor
                         break;
                     case "FRMFACINNO":
                         ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader8 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader8.trandate.Trim()) + "',tranqty=" + tmpHeader8.tranqty + ",tranamt=" + tmpHeader8.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader8.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader8.memo1.Trim()) + "'  where tranlno='" + SqlQuote(tmpHeader8.tranlno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSqlText(tmpHeader8.trandate.Trim()) + "',tranqty=" + tmpHeader8.tranqty + ",tranamt=" + tmpHeader8.tranamt + ",oasuser_id='" + EscapeSqlText(tmpHeader8.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + EscapeSqlText(tmpHeader8.memo1.Trim()) + "'  where tranlno='" + EscapeSqlText(tmpHeader8.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -560,21 +560,21 @@ namespace priteTor
                                 switch (tmpDt.Rows[i]["recnoModel"].ToString().Trim().ToUpper())
                                 {
                                     case "A":
-                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('ZF','" + SqlQuote(tmpHeader8.tranlno.Trim()) + "','','" + SqlQuote(tmpHeader8.trandate.Trim()) + "','" + SqlQuote(tmpHeader8.socompany_id.Trim()) + "','" + SqlQuote(tmpHeader8.mdcompany_id.Trim()) + "','" + SqlQuote(tmpHeader8.stock_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
+                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('ZF','" + EscapeSqlText(tmpHeader8.tranlno.Trim()) + "','','" + EscapeSqlText(tmpHeader8.trandate.Trim()) + "','" + EscapeSqlText(tmpHeader8.socompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader8.mdcompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader8.stock_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         break;
                                     case "E":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader8.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader8.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader8.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader8.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -582,7 +582,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader8.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader8.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -590,14 +590,14 @@ namespace priteTor
                                         }
                                         break;
                                     case "D":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader8.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader8.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + SqlQuote(tmpHeader8.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + EscapeSqlText(tmpHeader8.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -605,7 +605,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + SqlQuote(tmpHeader8.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + EscapeSqlText(tmpHeader8.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -620,7 +620,7 @@ namespace priteTor
                         break;
                     case "FRMCORPDCNO":
                         ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader9 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader9.trandate.Trim()) + "',tranqty=" + tmpHeader9.tranqty + ",oasuser_id='" + SqlQuote(tmpHeader9.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader9.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader9.tranlno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSqlText(tmpHeader9.trandate.Trim()) + "',tranqty=" + tmpHeader9.tranqty + ",oasuser_id='" + EscapeSqlText(tmpHeader9.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + EscapeSqlText(tmpHeader9.memo1.Trim()) + "' where tranlno='" + EscapeSqlText(tmpHeader9.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -630,7 +630,7 @@ namespace priteTor
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myTradeDetail9, tTableName);
                         icode = 0;
                         strcode = "";
-                        dtWork.ExecuteSQL("select MAX(itemno) as aa from (select itemno  from productsummertmp where lno='" + SqlQuote(tmpHeader9.tranlno.Trim()) + "' union  select itemno  from productsummer where lno='" + SqlQuote(tmpHeader9.tranlno.Trim()) + "')  as a", ref strcode);
+                        dtWork.ExecuteSQL("select MAX(itemno) as aa from (select itemno  from productsummertmp where lno='" + EscapeSqlText(tmpHeader9.tranlno.Trim()) + "' union  select itemno  from productsummer where lno='" + EscapeSqlText(tmpHeader9.tranlno.Trim()) + "')  as a", ref strcode);
                         if (!string.IsNullOrEmpty(strcode))
                         {
                             icode = Convert.ToInt32(strcode.Substring(0, strcode.Length - 1));
@@ -643,21 +643,21 @@ namespace priteTor
                                 {
                                     case "A":
                                         icode++;
-                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc,itemno) values('0B','" + SqlQuote(tmpHeader9.tranlno.Trim()) + "','','" + SqlQuote(tmpHeader9.trandate.Trim()) + "','00','00','" + SqlQuote(tmpHeader9.stock_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + ",0,1,'" + icode.ToString("D5") + "0')"))
+                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc,itemno) values('0B','" + EscapeSqlText(tmpHeader9.tranlno.Trim()) + "','','" + EscapeSqlText(tmpHeader9.trandate.Trim()) + "','00','00','" + EscapeSqlText(tmpHeader9.stock_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + ",0,1,'" + icode.ToString("D5") + "0')"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         break;
                                     case "E":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader9.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader9.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + "  where lno='" + SqlQuote(tmpHeader9.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + "  where lno='" + EscapeSqlText(tmpHeader9.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -665,7 +665,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + "  where lno='" + SqlQuote(tmpHeader9.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + "  where lno='" + EscapeSqlText(tmpHeader9.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -673,14 +673,14 @@ namespace priteTor
                                         }
                                         break;
                                     case "D":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader9.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader9.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + SqlQuote(tmpHeader9.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + EscapeSqlText(tmpHeader9.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -688,7 +688,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + SqlQuote(tmpHeader9.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + EscapeSqlText(tmpHeader9.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -703,7 +703,7 @@ namespace priteTor
                         break;
                     case "FRMZFINNO":
                         ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader10 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + SqlQuote(tmpHeader10.trandate.Trim()) + "',tranqty=" + tmpHeader10.tranqty + ",tranamt=" + tmpHeader10.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader10.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader10.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader10.tranlno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update corptrade set trandate='" + EscapeSqlText(tmpHeader10.trandate.Trim()) + "',tranqty=" + tmpHeader10.tranqty + ",tranamt=" + tmpHeader10.tranamt + ",oasuser_id='" + EscapeSqlText(tmpHeader10.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + EscapeSqlText(tmpHeader10.memo1.Trim()) + "' where tranlno='" + EscapeSqlText(tmpHeader10.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -718,21 +718,21 @@ namespace priteTor
                                 switch (tmpDt.Rows[i]["recnoModel"].ToString().Trim().ToUpper())
                                 {
                                     case "A":
-                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('ZF','" + SqlQuote(tmpHeader10.tranlno.Trim()) + "','','" + SqlQuote(tmpHeader10.trandate.Trim()) + "','" + SqlQuote(tmpHeader10.socompany_id.Trim()) + "','" + SqlQuote(tmpHeader10.mdcompany_id.Trim()) + "','" + SqlQuote(tmpHeader10.stock_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
+                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('ZF','" + EscapeSqlText(tmpHeader10.tranlno.Trim()) + "','','" + EscapeSqlText(tmpHeader10.trandate.Trim()) + "','" + EscapeSqlText(tmpHeader10.socompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader10.mdcompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader10.stock_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         break;
                                     case "E":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader10.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader10.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader10.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader10.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -740,7 +740,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader10.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader10.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -748,14 +748,14 @@ namespace priteTor
                                         }
                                         break;
                                     case "D":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader10.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader10.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + SqlQuote(tmpHeader10.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + EscapeSqlText(tmpHeader10.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -763,7 +763,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + SqlQuote(tmpHeader10.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + EscapeSqlText(tmpHeader10.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -778,7 +778,7 @@ namespace priteTor
                         break;
                     case "FRMFACSDNO":
                         ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader6 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update companytrade set trandate='" + SqlQuote(tmpHeader6.trandate.Trim()) + "',tranqty=" + tmpHeader6.tranqty + ",tranamt=" + tmpHeader6.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader6.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader6.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader6.tranlno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update companytrade set trandate='" + EscapeSqlText(tmpHeader6.trandate.Trim()) + "',tranqty=" + tmpHeader6.tranqty + ",tranamt=" + tmpHeader6.tranamt + ",oasuser_id='" + EscapeSqlText(tmpHeader6.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + EscapeSqlText(tmpHeader6.memo1.Trim()) + "' where tranlno='" + EscapeSqlText(tmpHeader6.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -793,19 +793,19 @@ namespace priteTor
                                 switch (tmpDt.Rows[i]["recnoModel"].ToString().Trim().ToUpper())
                                 {
                                     case "A":
-                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('1F','" + SqlQuote(tmpHeader6.tranlno.Trim()) + "','','" + SqlQuote(tmpHeader6.trandate.Trim()) + "','" + SqlQuote(tmpHeader6.socompany_id.Trim()) + "','" + SqlQuote(tmpHeader6.mdcompany_id.Trim()) + "','" + SqlQuote(tmpHeader6.stock_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
+                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('1F','" + EscapeSqlText(tmpHeader6.tranlno.Trim()) + "','','" + EscapeSqlText(tmpHeader6.trandate.Trim()) + "','" + EscapeSqlText(tmpHeader6.socompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader6.mdcompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader6.stock_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
-                                        if (!dtWork.GetDataSet("select product_id from tspectset where twocompany_id='" + SqlQuote(tmpHeader6.mdcompany_id.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from tspectset where twocompany_id='" + EscapeSqlText(tmpHeader6.mdcompany_id.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("update tspectset set disc=" + tmpDt.Rows[i]["disc"] + ",price=" + tmpDt.Rows[i]["price"] + " where  twocompany_id= '" + SqlQuote(tmpHeader6.mdcompany_id.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update tspectset set disc=" + tmpDt.Rows[i]["disc"] + ",price=" + tmpDt.Rows[i]["price"] + " where  twocompany_id= '" + EscapeSqlText(tmpHeader6.mdcompany_id.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("更新零售商单价表失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -813,7 +813,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("insert into tspectset(twocompany_id,product_id,saleway,arrate,disc,price,pricgrade,askno,ifwinning,winning)  values('" + SqlQuote(tmpHeader6.mdcompany_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "','代销',100," + tmpDt.Rows[i]["disc"] + "," + tmpDt.Rows[i]["price"] + ",'一级',0,0,0)"))
+                                            if (!dtWork.ExecuteSQL("insert into tspectset(twocompany_id,product_id,saleway,arrate,disc,price,pricgrade,askno,ifwinning,winning)  values('" + EscapeSqlText(tmpHeader6.mdcompany_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "','代销',100," + tmpDt.Rows[i]["disc"] + "," + tmpDt.Rows[i]["price"] + ",'一级',0,0,0)"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("写入零售商单价表失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -821,14 +821,14 @@ namespace priteTor
                                         }
                                         break;
                                     case "E":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where lno='" + SqlQuote(tmpHeader6.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where lno='" + EscapeSqlText(tmpHeader6.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader6.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader6.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -836,21 +836,21 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader6.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader6.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                             }
 
                                         }
-                                        if (!dtWork.GetDataSet("select product_id from tspectset where twocompany_id='" + SqlQuote(tmpHeader6.mdcompany_id.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from tspectset where twocompany_id='" + EscapeSqlText(tmpHeader6.mdcompany_id.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("update tspectset set disc=" + tmpDt.Rows[i]["disc"] + ",price=" + tmpDt.Rows[i]["price"] + " where  twocompany_id= '" + SqlQuote(tmpHeader6.mdcompany_id.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update tspectset set disc=" + tmpDt.Rows[i]["disc"] + ",price=" + tmpDt.Rows[i]["price"] + " where  twocompany_id= '" + EscapeSqlText(tmpHeader6.mdcompany_id.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("更新零售商单价表失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -858,7 +858,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("insert into tspectset(twocompany_id,product_id,saleway,arrate,disc,price,pricgrade,askno,ifwinning,winning)  values('" + SqlQuote(tmpHeader6.mdcompany_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "','代销',100," + tmpDt.Rows[i]["disc"] + "," + tmpDt.Rows[i]["price"] + ",'一级',0,0,0)"))
+                                            if (!dtWork.ExecuteSQL("insert into tspectset(twocompany_id,product_id,saleway,arrate,disc,price,pricgrade,askno,ifwinning,winning)  values('" + EscapeSqlText(tmpHeader6.mdcompany_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "','代销',100," + tmpDt.Rows[i]["disc"] + "," + tmpDt.Rows[i]["price"] + ",'一级',0,0,0)"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("写入零售商单价表失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -866,14 +866,14 @@ namespace priteTor
                                         }
                                         break;
                                     case "D":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where lno='" + SqlQuote(tmpHeader6.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where lno='" + EscapeSqlText(tmpHeader6.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + SqlQuote(tmpHeader6.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + EscapeSqlText(tmpHeader6.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -881,7 +881,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + SqlQuote(tmpHeader6.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + EscapeSqlText(tmpHeader6.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -896,7 +896,7 @@ namespace priteTor
                         break;
                     case "FRMRETABKNO":
                         ConvertDataTableAndList.SaleManager.tradeHeader tmpHeader7 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.tradeHeader>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update companytrade set trandate='" + SqlQuote(tmpHeader7.trandate.Trim()) + "',tranqty=" + tmpHeader7.tranqty + ",tranamt=" + tmpHeader7.tranamt + ",oasuser_id='" + SqlQuote(tmpHeader7.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + SqlQuote(tmpHeader7.memo1.Trim()) + "' where tranlno='" + SqlQuote(tmpHeader7.tranlno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update companytrade set trandate='" + EscapeSqlText(tmpHeader7.trandate.Trim()) + "',tranqty=" + tmpHeader7.tranqty + ",tranamt=" + tmpHeader7.tranamt + ",oasuser_id='" + EscapeSqlText(tmpHeader7.oasuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',fauditmemo='',memo1='" + EscapeSqlText(tmpHeader7.memo1.Trim()) + "' where tranlno='" + EscapeSqlText(tmpHeader7.tranlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -911,21 +911,21 @@ namespace priteTor
                                 switch (tmpDt.Rows[i]["recnoModel"].ToString().Trim().ToUpper())
                                 {
                                     case "A":
-                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('2T','" + SqlQuote(tmpHeader7.tranlno.Trim()) + "','','" + SqlQuote(tmpHeader7.trandate.Trim()) + "','" + SqlQuote(tmpHeader7.socompany_id.Trim()) + "','" + SqlQuote(tmpHeader7.mdcompany_id.Trim()) + "','" + SqlQuote(tmpHeader7.stock_id.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
+                                        if (!dtWork.ExecuteSQL("insert into productsummertmp(transtatus,lno,peigoodlno,trandate,parcompany_id,soncompany_id,stock_id,product_id,tranqty,price,disc) values('2T','" + EscapeSqlText(tmpHeader7.tranlno.Trim()) + "','','" + EscapeSqlText(tmpHeader7.trandate.Trim()) + "','" + EscapeSqlText(tmpHeader7.socompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader7.mdcompany_id.Trim()) + "','" + EscapeSqlText(tmpHeader7.stock_id.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["tradeqty"] + "," + tmpDt.Rows[i]["price"] + "," + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + ")"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         break;
                                     case "E":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader7.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader7.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader7.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummertmp set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader7.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -933,7 +933,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + SqlQuote(tmpHeader7.tranlno.Trim()) + "' and  product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("update productsummer set tranqty=" + tmpDt.Rows[i]["tradeqty"] + " , price=" + tmpDt.Rows[i]["price"] + " ,disc=" + (decimal.Parse(tmpDt.Rows[i]["disc"].ToString().Trim()) / 100) + "  where lno='" + EscapeSqlText(tmpHeader7.tranlno.Trim()) + "' and  product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -942,14 +942,14 @@ namespace priteTor
                                         }
                                         break;
                                     case "D":
-                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + SqlQuote(tmpHeader7.tranlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
+                                        if (!dtWork.GetDataSet("select product_id from productsummertmp where  lno='" + EscapeSqlText(tmpHeader7.tranlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'", "tmpTable", ref tmpds))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("查找数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         if (tmpds.Tables["tmpTable"].Rows.Count > 0)
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + SqlQuote(tmpHeader7.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummertmp where lno='" + EscapeSqlText(tmpHeader7.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -957,7 +957,7 @@ namespace priteTor
                                         }
                                         else
                                         {
-                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + SqlQuote(tmpHeader7.tranlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                            if (!dtWork.ExecuteSQL("delete from productsummer where lno='" + EscapeSqlText(tmpHeader7.tranlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -973,7 +973,7 @@ namespace priteTor
 
                     case "FRMCORPPDNO":
                         ConvertDataTableAndList.SaleManager.PdNo mPdNo=ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.PdNo>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update pdno set pddate='" + SqlQuote(mPdNo.pddate.Trim()) + "',tpdqty=" + mPdNo.tpdqty + ",tchekqty=" + mPdNo.tchekqty + ",tsubqty=" + mPdNo.tsubqty + ",pdsuser_id='" + SqlQuote(mPdNo.pdsuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',memo1='" + SqlQuote(mPdNo.memo1.Trim()) + "' where pdlno='" + SqlQuote(mPdNo.pdlno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update pdno set pddate='" + EscapeSqlText(mPdNo.pddate.Trim()) + "',tpdqty=" + mPdNo.tpdqty + ",tchekqty=" + mPdNo.tchekqty + ",tsubqty=" + mPdNo.tsubqty + ",pdsuser_id='" + EscapeSqlText(mPdNo.pdsuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',memo1='" + EscapeSqlText(mPdNo.memo1.Trim()) + "' where pdlno='" + EscapeSqlText(mPdNo.pdlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1000,7 +1000,7 @@ namespace priteTor
                                         strcode = "delete from pd where recid={6}";
                                         break;
                                 }
-                                if (strcode != "" && !dtWork.ExecuteSQL(string.Format(strcode, SqlQuote(mPdNo.pdlno.Trim()), SqlQuote(item["product_id"]), item["pdqty"], item["chekqty"], item["subqty"], SqlQuote(item["itemno"]), item["recid"])))
+                                if (strcode != "" && !dtWork.ExecuteSQL(string.Format(strcode, EscapeSqlText(mPdNo.pdlno.Trim()), EscapeSqlText(item["product_id"].ToString()), item["pdqty"], item["chekqty"], item["subqty"], EscapeSqlText(item["itemno"].ToString()), item["recid"])))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1012,7 +1012,7 @@ namespace priteTor
                             break;
                     case "FRMAGEPDNO":
                         ConvertDataTableAndList.SaleManager.Apno mAp = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.Apno>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update apno set apdate='" + SqlQuote(mAp.apdate.Trim()) + "',tpdqty=" + mAp.tpdqty + ",tchekqty=" + mAp.tchekqty + ",tsubqty=" + mAp.tsubqty + ",pdsuser_id='" + SqlQuote(mAp.pdsuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',memo1='" + SqlQuote(mAp.memo1.Trim()) + "' where aplno='" + SqlQuote(mAp.aplno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update apno set apdate='" + EscapeSqlText(mAp.apdate.Trim()) + "',tpdqty=" + mAp.tpdqty + ",tchekqty=" + mAp.tchekqty + ",tsubqty=" + mAp.tsubqty + ",pdsuser_id='" + EscapeSqlText(mAp.pdsuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',memo1='" + EscapeSqlText(mAp.memo1.Trim()) + "' where aplno='" + EscapeSqlText(mAp.aplno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("修改保存发货表头数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1027,14 +1027,14 @@ namespace priteTor
                                 switch (tmpDt.Rows[i]["recnoModel"].ToString().Trim().ToUpper())
                                 {
                                     case "A":
-                                        if (!dtWork.ExecuteSQL("insert into ap(aplno,product_id,pdqty,chekqty,subqty) values('" + SqlQuote(mAp.aplno.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["pdqty"] + "," + tmpDt.Rows[i]["chekqty"] + "," + tmpDt.Rows[i]["subqty"] + ")"))
+                                        if (!dtWork.ExecuteSQL("insert into ap(aplno,product_id,pdqty,chekqty,subqty) values('" + EscapeSqlText(mAp.aplno.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["pdqty"] + "," + tmpDt.Rows[i]["chekqty"] + "," + tmpDt.Rows[i]["subqty"] + ")"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("修改状态新增明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         break;
                                     case "E":
-                                        if (!dtWork.ExecuteSQL("update ap set pdqty=" + tmpDt.Rows[i]["pdqty"] + " ,chekqty=" + tmpDt.Rows[i]["chekqty"] + " , subqty=" + tmpDt.Rows[i]["subqty"] + " where aplno='" + SqlQuote(mAp.aplno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                        if (!dtWork.ExecuteSQL("update ap set pdqty=" + tmpDt.Rows[i]["pdqty"] + " ,chekqty=" + tmpDt.Rows[i]["chekqty"] + " , subqty=" + tmpDt.Rows[i]["subqty"] + " where aplno='" + EscapeSqlText(mAp.aplno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("修改状态修改明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1042,7 +1042,7 @@ namespace priteTor
 
                                         break;
                                     case "D":
-                                        if (!dtWork.ExecuteSQL("delete from ap where aplno='" + SqlQuote(mAp.aplno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                        if (!dtWork.ExecuteSQL("delete from ap where aplno='" + EscapeSqlText(mAp.aplno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("修改状态删除明细数据失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1058,7 +1058,7 @@ namespace priteTor
                     case "FRMALLOTS":
 
                         ConvertDataTableAndList.SaleManager.allots mAllots = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.allots>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update allots set allotdate='" + SqlQuote(mAllots.allotdate.Trim()) + "',outstock_id='" + SqlQuote(mAllots.outstock_id.Trim()) + "',instock_id='" + SqlQuote(mAllots.instock_id.Trim()) + "',tallotqty=" + mAllots.tallotqty + ",tokqty=" + mAllots.tallotqty + ",allotsuser_id='" + SqlQuote(mAllots.allotsuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',memo1='" + SqlQuote(mAllots.memo1.Trim()) + "' where  allotlno='" + SqlQuote(mAllots.allotlno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update allots set allotdate='" + EscapeSqlText(mAllots.allotdate.Trim()) + "',outstock_id='" + EscapeSqlText(mAllots.outstock_id.Trim()) + "',instock_id='" + EscapeSqlText(mAllots.instock_id.Trim()) + "',tallotqty=" + mAllots.tallotqty + ",tokqty=" + mAllots.tallotqty + ",allotsuser_id='" + EscapeSqlText(mAllots.allotsuser_id.Trim()) + "',fauditstatus='已提交',fauditdate='1900-01-01',fauditsuser_id='',memo1='" + EscapeSqlText(mAllots.memo1.Trim()) + "' where  allotlno='" + EscapeSqlText(mAllots.allotlno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("更新总公司调拨表头失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1074,21 +1074,21 @@ namespace priteTor
                                 {
                                     case "A":
                                         icode++;
-                                        if (!dtWork.ExecuteSQL("insert into allotdetail(allotlno,product_id,allotqty,okqty,itemno) values('" + SqlQuote(mAllots.allotlno.Trim()) + "','" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["allotqty"] + "," + tmpDt.Rows[i]["allotqty"] + ",'" + SqlQuote(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "')"))
+                                        if (!dtWork.ExecuteSQL("insert into allotdetail(allotlno,product_id,allotqty,okqty,itemno) values('" + EscapeSqlText(mAllots.allotlno.Trim()) + "','" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'," + tmpDt.Rows[i]["allotqty"] + "," + tmpDt.Rows[i]["allotqty"] + ",'" + EscapeSqlText(tmpDt.Rows[i]["itemno"].ToString().Trim()) + "')"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("新增总公司调拨明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         break;
                                     case "E":
-                                        if (!dtWork.ExecuteSQL("update allotdetail set allotqty=" + tmpDt.Rows[i]["allotqty"] + ", okqty=" + tmpDt.Rows[i]["allotqty"] + "  where allotlno='" + SqlQuote(mAllots.allotlno.Trim()) + "' and   product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                        if (!dtWork.ExecuteSQL("update allotdetail set allotqty=" + tmpDt.Rows[i]["allotqty"] + ", okqty=" + tmpDt.Rows[i]["allotqty"] + "  where allotlno='" + EscapeSqlText(mAllots.allotlno.Trim()) + "' and   product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("更新总公司调拨明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                                         }
                                         break;
                                     case "D":
-                                        if (!dtWork.ExecuteSQL("delete from allotdetail where allotlno='" + SqlQuote(mAllots.allotlno.Trim()) + "' and product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
+                                        if (!dtWork.ExecuteSQL("delete from allotdetail where allotlno='" + EscapeSqlText(mAllots.allotlno.Trim()) + "' and product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString().Trim()) + "'"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("删除总公司调拨明细失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1102,7 +1102,7 @@ namespace priteTor
                         break;
                     case "FRMSKUSTOCKINITPLACEDTS":
                         ConvertDataTableAndList.StockManager.StockInitPlace mStockPlace = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.StockManager.StockInitPlace>(tZipByte1);
-                        if (!dtWork.GetDataSet("select skuplace from corpstorage where stock_id='" + SqlQuote(mStockPlace.stock_id.Trim()) + "' and product_id='" + SqlQuote(mStockPlace.product_id.Trim()) + "'", tTableName, ref tmpds))
+                        if (!dtWork.GetDataSet("select skuplace from corpstorage where stock_id='" + EscapeSqlText(mStockPlace.stock_id.Trim()) + "' and product_id='" + EscapeSqlText(mStockPlace.product_id.Trim()) + "'", tTableName, ref tmpds))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("查询失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1112,7 +1112,7 @@ namespace priteTor
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("仓库[" + mStockPlace.stock_id.Trim() + "],物料[" + mStockPlace.product_id.Trim() + "],不存在！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("update corpstorage set skuplace='" + SqlQuote(mStockPlace.skuplace.Trim()) + "' where  stock_id='" + SqlQuote(mStockPlace.stock_id.Trim()) + "' and product_id='" + SqlQuote(mStockPlace.product_id.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update corpstorage set skuplace='" + EscapeSqlText(mStockPlace.skuplace.Trim()) + "' where  stock_id='" + EscapeSqlText(mStockPlace.stock_id.Trim()) + "' and product_id='" + EscapeSqlText(mStockPlace.product_id.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("更新架位失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1121,7 +1121,7 @@ namespace priteTor
                         break;
                     case "FRMSALESMAINTAINEDITSTATUS":
                         ConvertDataTableAndList.SaleManager.salesMaintion mSalesMaintion = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintion>(tZipByte1);
-                        string sql1 = string.Format("update salesMaintion set Opstatus='{0}' where SaleslNo='{1}'", SqlQuote(mSalesMaintion.memo), SqlQuote(mSalesMaintion.Saleslno));
+                        string sql1 = string.Format("update salesMaintion set Opstatus='{0}' where SaleslNo='{1}'", EscapeSqlText(mSalesMaintion.memo), EscapeSqlText(mSalesMaintion.Saleslno));
                         if (!dtWork.ExecuteSQL(sql1))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1136,7 +1136,7 @@ namespace priteTor
                         + "Completedate='{6}',IsOrder='{7}',sendAddress='{8}',sendPerson='{9}',PersonLink='{10}',sendMailingnumber='{11}',sendMailingname='{12}',sendMailingqty={13},"
                         +"SendDate='{14}',memo='{15}',Opstatus='{16}' "
                         + "where SaleslNo='{17}'";
-                        string sql2 =string.Format(ss1,SqlQuote(mSalesMaintions.Company_id),SqlQuote(mSalesMaintions.Mailingnumber),SqlQuote(mSalesMaintions.Mailingname),mSalesMaintions.Mailingqty.ToString(),SqlQuote(mSalesMaintions.ReceiveDate),SqlQuote(mSalesMaintions.ConfirmDate),SqlQuote(mSalesMaintions.Completedate),SqlQuote(mSalesMaintions.IsOrder),SqlQuote(mSalesMaintions.sendAddress),SqlQuote(mSalesMaintions.sendPerson),SqlQuote(mSalesMaintions.PersonLink),SqlQuote(mSalesMaintions.sendMailingnumber),SqlQuote(mSalesMaintions.sendMailingname),mSalesMaintions.sendMailingqty.ToString(),SqlQuote(mSalesMaintions.SendDate),SqlQuote(mSalesMaintions.memo),SqlQuote(mSalesMaintions.Opstatus),SqlQuote(mSalesMaintions.Saleslno));
+                        string sql2 =string.Format(ss1,EscapeSqlText(mSalesMaintions.Company_id),EscapeSqlText(mSalesMaintions.Mailingnumber),EscapeSqlText(mSalesMaintions.Mailingname),mSalesMaintions.Mailingqty.ToString(),EscapeSqlText(mSalesMaintions.ReceiveDate),EscapeSqlText(mSalesMaintions.ConfirmDate),EscapeSqlText(mSalesMaintions.Completedate),EscapeSqlText(mSalesMaintions.IsOrder),EscapeSqlText(mSalesMaintions.sendAddress),EscapeSqlText(mSalesMaintions.sendPerson),EscapeSqlText(mSalesMaintions.PersonLink),EscapeSqlText(mSalesMaintions.sendMailingnumber),EscapeSqlText(mSalesMaintions.sendMailingname),mSalesMaintions.sendMailingqty.ToString(),EscapeSqlText(mSalesMaintions.SendDate),EscapeSqlText(mSalesMaintions.memo),EscapeSqlText(mSalesMaintions.Opstatus),EscapeSqlText(mSalesMaintions.Saleslno));
                         if (!dtWork.ExecuteSQL(sql2))
                         {
                             SetUserSession("ServerUp", "False");
@@ -1148,7 +1148,7 @@ namespace priteTor
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myDetailstart, tTableName);//售后维修单初始明细表中的值取出
                         for (int i = 0; i < tmpDt.Rows.Count; i++)
                         {
-                            string sql5 = "select recid from salesMaintionDetailStart where Saleslno='" + SqlQuote(mSalesMaintions.Saleslno) + "' and  MouldNo='" + SqlQuote(tmpDt.Rows[i]["MouldNo"].ToString().Trim()) + "'";
+                            string sql5 = "select recid from salesMaintionDetailStart where Saleslno='" + EscapeSqlText(mSalesMaintions.Saleslno) + "' and  MouldNo='" + EscapeSqlText(tmpDt.Rows[i]["MouldNo"].ToString().Trim()) + "'";
                             if (!dtWork.GetDataSet(sql5, tTableName, ref tmpds))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1157,7 +1157,7 @@ namespace priteTor
                             if (tmpds.Tables[0].Rows.Count > 0)
                             {
                                 string sql3 = "update salesMaintionDetailStart set peigoodqty={1},oksendqty={2},memo='{3}',itemno='{4}',OrderType='{6}',LastSendDate='{7}',isLastDate='{8}' where Saleslno='{5}' and MouldNo='{0}'";
-                                sql3 = string.Format(sql3, SqlQuote(tmpDt.Rows[i]["MouldNo"].ToString().Trim()), tmpDt.Rows[i]["peigoodqty"].ToString(), tmpDt.Rows[i]["oksendqty"].ToString(), SqlQuote(tmpDt.Rows[i]["memo"].ToString().Trim()), SqlQuote(tmpDt.Rows[i]["itemno"].ToString().Trim()),SqlQuote(mSalesMaintions.Saleslno),SqlQuote(tmpDt.Rows[i]["OrderType"].ToString().Trim()),SqlQuote(tmpDt.Rows[i]["LastSendDate"]),tmpDt.Rows[i]["isLastDate"].ToString());
+                                sql3 = string.Format(sql3, EscapeSqlText(tmpDt.Rows[i]["MouldNo"].ToString().Trim()), tmpDt.Rows[i]["peigoodqty"].ToString(), tmpDt.Rows[i]["oksendqty"].ToString(), EscapeSqlText(tmpDt.Rows[i]["memo"].ToString().Trim()), EscapeSqlText(tmpDt.Rows[i]["itemno"].ToString().Trim()),EscapeSqlText(mSalesMaintions.Saleslno),EscapeSqlText(tmpDt.Rows[i]["OrderType"].ToString().Trim()),EscapeSqlText(tmpDt.Rows[i]["LastSendDate"].ToString()),tmpDt.Rows[i]["isLastDate"].ToString());
                                 if (!dtWork.ExecuteSQL(sql3))
                                 {
                                     SetUserSession("ServerUp", "False");
@@ -1167,7 +1167,7 @@ namespace priteTor
                             else
                             {
                                 string sql4 = "insert into salesMaintionDetailStart(Saleslno,MouldNo,peigoodqty,oksendqty,memo,itemno,OrderType,LastSendDate)  values('{0}','{1}',{2},{3},'{4}','{5}','{6}','{7}')";
-                                sql4 = string.Format(sql4,SqlQuote(mSalesMaintions.Saleslno), SqlQuote(tmpDt.Rows[i]["MouldNo"].ToString().Trim()), tmpDt.Rows[i]["peigoodqty"].ToString(), tmpDt.Rows[i]["oksendqty"].ToString(), SqlQuote(tmpDt.Rows[i]["memo"].ToString().Trim()), SqlQuote(tmpDt.Rows[i]["itemno"].ToString().Trim()), SqlQuote(tmpDt.Rows[i]["OrderType"].ToString().Trim()), SqlQuote(tmpDt.Rows[i]["LastSendDate"].ToString().Trim()));
+                                sql4 = string.Format(sql4,EscapeSqlText(mSalesMaintions.Saleslno), EscapeSqlText(tmpDt.Rows[i]["MouldNo"].ToString().Trim()), tmpDt.Rows[i]["peigoodqty"].ToString(), tmpDt.Rows[i]["oksendqty"].ToString(), EscapeSqlText(tmpDt.Rows[i]["memo"].ToString().Trim()), EscapeSqlText(tmpDt.Rows[i]["itemno"].ToString().Trim()), EscapeSqlText(tmpDt.Rows[i]["OrderType"].ToString().Trim()), EscapeSqlText(tmpDt.Rows[i]["LastSendDate"].ToString().Trim()));
                                 if (!dtWork.ExecuteSQL(sql4))
                                 {
                                     SetUserSession("ServerUp", "False");
@@ -1180,9 +1180,9 @@ namespace priteTor
                         break;
                     case "FRMSALESMAINTAINOPERATION":
                         ConvertDataTableAndList.SaleManager.salesMaintion mSalesMaintionOP = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintion>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update salesMaintion set Opstatus='" + SqlQuote(mSalesMaintionOP.Opstatus.Trim()) + "',isOrder='" + SqlQuote(mSalesMaintionOP.IsOrder) + "', sendAddress='" + SqlQuote(mSalesMaintionOP.sendAddress.Trim()) + "',sendPerson='" + mSalesMaintionOP.sendPerson.Trim()
-                            + "', PersonLink='" + SqlQuote(mSalesMaintionOP.PersonLink.Trim()) + "',sendMailingnumber='" + SqlQuote(mSalesMaintionOP.sendMailingnumber.Trim()) + "', sendMailingname='" + SqlQuote(mSalesMaintionOP.sendMailingname.Trim()) + "',sendMailingqty='" + mSalesMaintionOP.sendMailingqty
-                            + "', SendDate='" + SqlQuote(mSalesMaintionOP.SendDate.Trim()) + "', memo='" + SqlQuote(mSalesMaintionOP.memo.Trim()) + "',company_id='" + SqlQuote(mSalesMaintionOP.Company_id.Trim()) + "'  where recid='" + mSalesMaintionOP.Recid + "' and Saleslno='" + SqlQuote(mSalesMaintionOP.Saleslno.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update salesMaintion set Opstatus='" + EscapeSqlText(mSalesMaintionOP.Opstatus.Trim()) + "',isOrder='" + EscapeSqlText(mSalesMaintionOP.IsOrder) + "', sendAddress='" + EscapeSqlText(mSalesMaintionOP.sendAddress.Trim()) + "',sendPerson='" + mSalesMaintionOP.sendPerson.Trim()
+                            + "', PersonLink='" + EscapeSqlText(mSalesMaintionOP.PersonLink.Trim()) + "',sendMailingnumber='" + EscapeSqlText(mSalesMaintionOP.sendMailingnumber.Trim()) + "', sendMailingname='" + EscapeSqlText(mSalesMaintionOP.sendMailingname.Trim()) + "',sendMailingqty='" + mSalesMaintionOP.sendMailingqty
+                            + "', SendDate='" + EscapeSqlText(mSalesMaintionOP.SendDate.Trim()) + "', memo='" + EscapeSqlText(mSalesMaintionOP.memo.Trim()) + "',company_id='" + EscapeSqlText(mSalesMaintionOP.Company_id.Trim()) + "'  where recid='" + mSalesMaintionOP.Recid + "' and Saleslno='" + EscapeSqlText(mSalesMaintionOP.Saleslno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("售后维修单修改失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1193,9 +1193,9 @@ namespace priteTor
                         tmpDt = ConvertDataTableAndList.ConvertTableAndList.ConvertListToDataTable(myMaintionList, tTableName);
                         for (int i = 0; i < tmpDt.Rows.Count; i++)
                         {
-                            if (!dtWork.ExecuteSQL("update salesMaintionDetail set Opstatus='" + SqlQuote(tmpDt.Rows[i]["opstatus"]) + "',MainTainDept='" + SqlQuote(tmpDt.Rows[i]["MainTainDept"]) + "',"
-                               + "  question='" + SqlQuote(tmpDt.Rows[i]["question"]) + "', Result='" + SqlQuote(tmpDt.Rows[i]["Result"]) + "' , feePrice=" + tmpDt.Rows[i]["feePrice"] + ",isableM='" + SqlQuote(tmpDt.Rows[i]["isableM"]) + "',"
-                               + "  completedate='" + SqlQuote(tmpDt.Rows[i]["completedate"]) + "', memo='" + SqlQuote(tmpDt.Rows[i]["memo"]) + "' ,product_id='" + SqlQuote(tmpDt.Rows[i]["product_id"]) + "', isLastDate= "+(bool.Parse(tmpDt.Rows[i]["isLastDate"].ToString().Trim())?1:0)+"   where recid=" + tmpDt.Rows[i]["recid"] + " and Saleslno='" + SqlQuote(tmpDt.Rows[i]["Saleslno"]) + "' and mouldNo='" + SqlQuote(tmpDt.Rows[i]["mouldNo"]) + "' and itemno='" + SqlQuote(tmpDt.Rows[i]["itemno"]) + "'"))
+                            if (!dtWork.ExecuteSQL("update salesMaintionDetail set Opstatus='" + EscapeSqlText(tmpDt.Rows[i]["opstatus"].ToString()) + "',MainTainDept='" + EscapeSqlText(tmpDt.Rows[i]["MainTainDept"].ToString()) + "',"
+                               + "  question='" + EscapeSqlText(tmpDt.Rows[i]["question"].ToString()) + "', Result='" + EscapeSqlText(tmpDt.Rows[i]["Result"].ToString()) + "' , feePrice=" + tmpDt.Rows[i]["feePrice"] + ",isableM='" + EscapeSqlText(tmpDt.Rows[i]["isableM"].ToString()) + "',"
+                               + "  completedate='" + EscapeSqlText(tmpDt.Rows[i]["completedate"].ToString()) + "', memo='" + EscapeSqlText(tmpDt.Rows[i]["memo"].ToString()) + "' ,product_id='" + EscapeSqlText(tmpDt.Rows[i]["product_id"].ToString()) + "', isLastDate= "+(bool.Parse(tmpDt.Rows[i]["isLastDate"].ToString().Trim())?1:0)+"   where recid=" + tmpDt.Rows[i]["recid"] + " and Saleslno='" + EscapeSqlText(tmpDt.Rows[i]["Saleslno"].ToString()) + "' and mouldNo='" + EscapeSqlText(tmpDt.Rows[i]["mouldNo"].ToString()) + "' and itemno='" + EscapeSqlText(tmpDt.Rows[i]["itemno"].ToString()) + "'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("售后维修单修改失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1205,7 +1205,7 @@ namespace priteTor
                         break;
                     case "FRMSALESMAINTAINDETAILEDIT":
                         ConvertDataTableAndList.SaleManager.salesMaintiondetail mSalesMaintionORder = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintiondetail>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update salesMaintionDetail set orderslno='" + SqlQuote(mSalesMaintionORder.orderslno.Trim()) + "'  where recid=" + mSalesMaintionORder.Recid + " and Saleslno='" + SqlQuote(mSalesMaintionORder.Saleslno.Trim()) + "' and mouldNo='" + SqlQuote(mSalesMaintionORder.MouldNo.Trim()) + "'"))
+                        if (!dtWork.ExecuteSQL("update salesMaintionDetail set orderslno='" + EscapeSqlText(mSalesMaintionORder.orderslno.Trim()) + "'  where recid=" + mSalesMaintionORder.Recid + " and Saleslno='" + EscapeSqlText(mSalesMaintionORder.Saleslno.Trim()) + "' and mouldNo='" + EscapeSqlText(mSalesMaintionORder.MouldNo.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("售后维修单修改失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1213,9 +1213,9 @@ namespace priteTor
                         break;
                     case "SALESMAINTIONSENDMAILING": //售后维修单快递明细编辑
                         ConvertDataTableAndList.SaleManager.salesMaintion mSalesMaintionSendMailings = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.SaleManager.salesMaintion>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("update salesMaintion set sendMailingnumber='" + SqlQuote(mSalesMaintionSendMailings.sendMailingnumber.Trim()) +  "',sendMailingname='" + SqlQuote(mSalesMaintionSendMailings.sendMailingname.Trim())
+                        if (!dtWork.ExecuteSQL("update salesMaintion set sendMailingnumber='" + EscapeSqlText(mSalesMaintionSendMailings.sendMailingnumber.Trim()) +  "',sendMailingname='" + EscapeSqlText(mSalesMaintionSendMailings.sendMailingname.Trim())
                             + "',sendMailingqty='" + mSalesMaintionSendMailings.sendMailingqty
-                            + "', SendDate='" + SqlQuote(mSalesMaintionSendMailings.SendDate.Trim()) + "' where  Saleslno='" + SqlQuote(mSalesMaintionSendMailings.Saleslno.Trim()) + "'"))
+                            + "', SendDate='" + EscapeSqlText(mSalesMaintionSendMailings.SendDate.Trim()) + "' where  Saleslno='" + EscapeSqlText(mSalesMaintionSendMailings.Saleslno.Trim()) + "'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("售后维修单修改失败！" + ((char)(13)).ToString() + dtWork.Errmsg.Trim());
@@ -1232,11 +1232,6 @@ namespace priteTor
                 SetUserSession("ServerUp", "False");
                 throw CapturingError.throwErrMsg(ex.Message.Trim());
             }
-        }
-
-        private static string SqlQuote(object value)
-        {
-            return value == null ? "" : value.ToString().Replace("'", "''");
         }
     }
 }
