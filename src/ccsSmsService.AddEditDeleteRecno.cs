@@ -13,7 +13,7 @@ using CCS2012;
 namespace priteTor
 {
     /// <summary>
-    /// WebService1 的摘要说明
+    /// ccsSmsService 的摘要说明
     /// </summary>
     public partial class ccsSmsService : System.Web.Services.WebService
     {
