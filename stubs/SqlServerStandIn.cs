@@ -17,6 +17,7 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
@@ -196,15 +197,15 @@ namespace SqlServerStandIn
             inner.Connection = connection.Inner;
             inner.Parameters.Clear();
             foreach (SqlParameter p in parameters)
-                inner.Parameters.Add(new SqliteParameter(p.ParameterName, p.DbType) { Value = p.Value });
+                inner.Parameters.Add(new SqliteParameter(p.ParameterName, p.DbType) { Value = p.Value is string s ? TSql.DateLiteral(s) : p.Value });
             inner.CommandText = TSql.Rewrite(Regex.Replace(CommandText, @"\[?(\w+)\]?\.(?:\[?dbo\]?)?\.(?=\[?\w)", m => connection.Attach(m.Groups[1].Value) ? m.Groups[1].Value + "." : "", RegexOptions.IgnoreCase));
             return inner;
         }
 
-        /// <summary>'' written into a datetime column is 1900-01-01 on SQL Server, 'true'/'false' into a bit column 1/0: so set in each table the command wrote.</summary>
+        /// <summary>'' written into a datetime column is 1900-01-01 on SQL Server, 'true'/'false' into a bit column 1/0 (as literals or parameters): so set in each table the command wrote.</summary>
         private int AsSqlServerStores(int result)
         {
-            if (!Regex.IsMatch(CommandText, @"''|'(true|false)'", RegexOptions.IgnoreCase))
+            if (!Regex.IsMatch(CommandText, @"''|'(true|false)'", RegexOptions.IgnoreCase) && !inner.Parameters.Cast<SqliteParameter>().Any(p => Regex.IsMatch(Convert.ToString(p.Value), @"^(|true|false)$", RegexOptions.IgnoreCase)))
                 return result;
             foreach (Match t in Regex.Matches(inner.CommandText, @"\b(?:insert\s+into|update)\s+(\w+\.)?\[?(\w+)", RegexOptions.IgnoreCase))
             {
@@ -276,7 +277,7 @@ namespace SqlServerStandIn
 
         /// <summary>A date in the form DateTime.ToString() gives here (M/d/yyyy[ H:mm:ss]) is read by SQL Server into its datetime: stored as ISO text,
         /// a date at midnight (also ISO 'yyyy-MM-dd 00:00:00') as 'yyyy-MM-dd', so that values and bounds compare as SQL Server's datetime does.</summary>
-        private static string DateLiteral(string s)
+        internal static string DateLiteral(string s)
         {
             DateTime d;
             if (!Regex.IsMatch(s, @"^((\d{1,2}/\d{1,2}/\d{4}|\d{4}/\d{1,2}/\d{1,2})( \d{1,2}:\d{2}(:\d{2})?( [AP]M)?)?|\d{4}-\d{1,2}-\d{1,2} 0{1,2}:00(:00)?)\s*$") || !DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))

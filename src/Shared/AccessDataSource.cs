@@ -57,6 +57,14 @@ namespace AccessDataSource
             paras.Add(p);
         }
 
+        /// <summary>The value as a parameter of the next command; answers the parameter's name, for the command's text.</summary>
+        public string addPara(object value)
+        {
+            string name = "@v" + paras.Count;
+            addPara(name, value, SqlDbType.NVarChar, -1);
+            return name;
+        }
+
         private DbCommand NewCommand(DbConnection conn, string sql, CommandType type)
         {
             DbCommand cmd = conn.CreateCommand();
