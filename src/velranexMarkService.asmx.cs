@@ -334,7 +334,7 @@ namespace priteTor
                             else if (!paramament2.Value.Equals("全部") && !string.IsNullOrEmpty(paramament2.Value))
                             {
                                 paramament2.checkSqlText();
-                                str4 = string.Concat(new object[] { str4, string.IsNullOrEmpty(str4) ? "" : " and ", paramament2.Fieldname, " ", paramament2.Mark, " ", paramament2.Mark.ToLower().Equals("in") ? "(" : "'", (paramament2.Value == "空") ? "" : paramament2.Value, paramament2.Mark.ToLower().Equals("in") ? ")" : "'" });
+                                str4 = string.Concat(new object[] { str4, string.IsNullOrEmpty(str4) ? "" : " and ", paramament2.Fieldname, " ", paramament2.Mark, " ", paramament2.Mark.ToLower().Equals("in") ? "(" + paramament2.Value + ")" : dtWork.addPara((paramament2.Value == "空") ? "" : paramament2.Value) });
                             }
                         }
                         sql = str4;

@@ -75,6 +75,9 @@ namespace Tests
             fx.Exec("insert into ProductPicture(FileName, Document) values ('" + p + "1', x'01'), ('NoPicShow', x'02')");
             DataTable stock = Report(login, "FRMMARKCORPPRODSTORAGESUM", ServiceFixture.Seek("brand_name", "=", bn));
             Assert.Equal(new[] { p + "1 12 9 " + p + "1", p + "2   NoPicShow" }, stock.Rows.Cast<DataRow>().Select(r => r["product_id"] + " " + r["ableStock"] + " " + r["Producting"] + " " + r["FileName"]).OrderBy(x => x));
+            // a brand with an apostrophe in its name
+            fx.Exec("insert into product(product_id, brand_name) values ('" + p + "3', 'O''Neil" + k + "')");
+            Assert.Equal(p + "3", Report(login, "FRMMARKCORPPRODSTORAGESUM", ServiceFixture.Seek("brand_name", "=", "O'Neil" + k)).Rows.Cast<DataRow>().Single()["product_id"]);
 
             // sale targets: the setup writes a row per company and brand (an agent's per frame kind) before its procedure
             byte[] target = ServiceFixture.Seek("year", "=", "2031", "company_id", "in", "'" + a + "','S" + k + "'", "brand_id", "in", "'" + bn + "'", "a", "=", "", "b", "=", "", "c", "=", "", "d", "=", "", "e", "=", "");
