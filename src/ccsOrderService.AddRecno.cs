@@ -64,7 +64,7 @@ namespace priteTor
                         return a;
                     case "FRMPOSTER":
                         OrderManager.Poster poter = ZipClass.BZipDeCompress<OrderManager.Poster>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("Select orderslno from poster where orderslno = '" + poter.orderslno.Trim() + "'", ref sorder))
+                        if (!dtWork.ExecuteSQL("Select orderslno from poster where orderslno = " + dtWork.addPara(poter.orderslno.Trim()), ref sorder))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("返回当前订单流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -74,7 +74,7 @@ namespace priteTor
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("该宣传品单号已被其他用占用，请再保存！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("insert into poster(orderslno,orderdate,cumkind,company_id,brand_name,disckind,accountkind,sale_id,torderqty,taffirmqty,tordermoney,gmethod,ordersuser_id,ordersmemo,opstatus,deliverypriority,intercondition,mailingdate,mailingnumber,mailingname,deliveryid,interid,solno,deliperson,linktel,deliaddr,branch_id,branch_name,saleareaname,saleareaid,companygroupname,companygroupid)  values('" + poter.orderslno.Trim() + "','" + System.DateTime.Now.ToString("yyyy-MM-dd") + "','" + poter.cumkind.Trim() + "','" + poter.company_id.Trim() + "','" + poter.brand_name.Trim() + "','" + poter.disckind.Trim() + "','" + poter.accountkind.Trim() + "','" + poter.sale_id.Trim() + "'," + poter.torderqty + "," + poter.taffirmqty + "," + poter.tordermoney + ",1, '" + poter.ordersuser_id.Trim() + "','" + poter.ordersmemo.Trim() + "','" + poter.opstatus.Trim() + "','" + poter.deliverypriority.Trim() + "', '" + poter.intercondition.Trim() + "','" + poter.mailingdate.Trim() + "','" + poter.mailingnumber.Trim() + "','" + poter.mailingname.Trim() + "','" + poter.deliveryid.Trim() + "','" + poter.interid.Trim() + "','" + poter.solno.Trim() + "','" + poter.deliperson.Trim() + "','" + poter.linktel.Trim() + "','" + poter.deliaddr.Trim() + "','" + poter.branch_id.Trim() + "','" + poter.branch_name.Trim() + "','" + poter.saleareaname.Trim() + "','" + poter.saleareaid.Trim() + "','" + poter.companygroupname.Trim() + "','" + poter.companygroupid.Trim() + "')"))
+                        if (!dtWork.ExecuteSQL("insert into poster(orderslno,orderdate,cumkind,company_id,brand_name,disckind,accountkind,sale_id,torderqty,taffirmqty,tordermoney,gmethod,ordersuser_id,ordersmemo,opstatus,deliverypriority,intercondition,mailingdate,mailingnumber,mailingname,deliveryid,interid,solno,deliperson,linktel,deliaddr,branch_id,branch_name,saleareaname,saleareaid,companygroupname,companygroupid)  values(" + dtWork.addPara(poter.orderslno.Trim()) + ",'" + System.DateTime.Now.ToString("yyyy-MM-dd") + "'," + dtWork.addPara(poter.cumkind.Trim()) + "," + dtWork.addPara(poter.company_id.Trim()) + "," + dtWork.addPara(poter.brand_name.Trim()) + "," + dtWork.addPara(poter.disckind.Trim()) + "," + dtWork.addPara(poter.accountkind.Trim()) + "," + dtWork.addPara(poter.sale_id.Trim()) + "," + poter.torderqty + "," + poter.taffirmqty + "," + poter.tordermoney + ",1, " + dtWork.addPara(poter.ordersuser_id.Trim()) + "," + dtWork.addPara(poter.ordersmemo.Trim()) + "," + dtWork.addPara(poter.opstatus.Trim()) + "," + dtWork.addPara(poter.deliverypriority.Trim()) + ", " + dtWork.addPara(poter.intercondition.Trim()) + "," + dtWork.addPara(poter.mailingdate.Trim()) + "," + dtWork.addPara(poter.mailingnumber.Trim()) + "," + dtWork.addPara(poter.mailingname.Trim()) + "," + dtWork.addPara(poter.deliveryid.Trim()) + "," + dtWork.addPara(poter.interid.Trim()) + "," + dtWork.addPara(poter.solno.Trim()) + "," + dtWork.addPara(poter.deliperson.Trim()) + "," + dtWork.addPara(poter.linktel.Trim()) + "," + dtWork.addPara(poter.deliaddr.Trim()) + "," + dtWork.addPara(poter.branch_id.Trim()) + "," + dtWork.addPara(poter.branch_name.Trim()) + "," + dtWork.addPara(poter.saleareaname.Trim()) + "," + dtWork.addPara(poter.saleareaid.Trim()) + "," + dtWork.addPara(poter.companygroupname.Trim()) + "," + dtWork.addPara(poter.companygroupid.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("新增保存订单表头失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -84,7 +84,7 @@ namespace priteTor
                       {
                           if (!string.IsNullOrEmpty(Ptable.Rows[i]["product_id"].ToString().Trim()))
                           {
-                          if (!dtWork.ExecuteSQL("insert into posterdetail(orderslno,itemno,product_id,orderqty,affirmqty,price,ordermoney, memo1) values('" + poter.orderslno + "','" + Ptable.Rows[i]["itemno"].ToString().Trim() + "','" + Ptable.Rows[i]["product_id"].ToString().Trim() + "'," + Ptable.Rows[i]["orderqty"] + " ," + Ptable.Rows[i]["affirmqty"] + " ," + Ptable.Rows[i]["price"] + "," + Ptable.Rows[i]["ordermoney"] + ",'" + Ptable.Rows[i]["memo1"].ToString().Trim() + "')"))
+                          if (!dtWork.ExecuteSQL("insert into posterdetail(orderslno,itemno,product_id,orderqty,affirmqty,price,ordermoney, memo1) values(" + dtWork.addPara(poter.orderslno) + "," + dtWork.addPara(Ptable.Rows[i]["itemno"].ToString().Trim()) + "," + dtWork.addPara(Ptable.Rows[i]["product_id"].ToString().Trim()) + "," + dtWork.addPara(Ptable.Rows[i]["orderqty"]) + " ," + dtWork.addPara(Ptable.Rows[i]["affirmqty"]) + " ," + dtWork.addPara(Ptable.Rows[i]["price"]) + "," + dtWork.addPara(Ptable.Rows[i]["ordermoney"]) + "," + dtWork.addPara(Ptable.Rows[i]["memo1"].ToString().Trim()) + ")"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("新增保存订单明细失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -93,12 +93,12 @@ namespace priteTor
                             taffirmqty = taffirmqty + int.Parse(Ptable.Rows[i]["affirmqty"].ToString().Trim());
                           }
                       }
-                        if (!dtWork.ExecuteSQL("update poster set torderqty=" + torderqty + ",taffirmqty=" + taffirmqty + " where orderslno='" + poter.orderslno.Trim() + "' "))
+                        if (!dtWork.ExecuteSQL("update poster set torderqty=" + torderqty + ",taffirmqty=" + taffirmqty + " where orderslno=" + dtWork.addPara(poter.orderslno.Trim()) + " "))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("更新当前订单汇总数量失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from poster where orderslno = '" + poter.orderslno.Trim() + "'", ref a))
+                        if (!dtWork.ExecuteSQL("Select recid from poster where orderslno = " + dtWork.addPara(poter.orderslno.Trim()), ref a))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("返回当前订单流水号失败！" + '\n' + dtWork.Errmsg.Trim());

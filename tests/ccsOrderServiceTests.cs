@@ -40,9 +40,10 @@ namespace Tests
             return int.Parse(ServiceFixture.Text(fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", form, "tZipByte1", ZipClass.BZipCompress(o), "tZipByte2", detail)));
         }
 
-        private int AddPoster(string login, string lno, string company)
+        private int AddPoster(string login, string lno, string company, string memo = "")
         {
             Poster p = Header<Poster>();
+            p.ordersmemo = memo; p.deliaddr = memo;
             p.orderslno = lno; p.company_id = company; p.cumkind = "代理商"; p.brand_name = "BR"; p.opstatus = "未进行"; p.tordermoney = 40;
             byte[] detail = ServiceFixture.Rows(new[] { "itemno", "product_id", "orderqty", "affirmqty", "price", "ordermoney", "memo1" },
                 new object[] { "1", "PS1", 4, 3, 10, 40, "x" });
@@ -107,6 +108,11 @@ namespace Tests
             Assert.Equal(4, Convert.ToInt32(ph.Rows[0]["torderqty"]));
             Assert.Equal(3, Convert.ToInt32(ph.Rows[0]["taffirmqty"]));
             Assert.Equal(1, fx.Query("select * from posterdetail where orderslno='" + poster + "'").Rows.Count);
+
+            // an apostrophe in the number, a buyer's message or an address is saved as it is
+            AddPoster(login, poster + "O'N", "C1", "O'Neil, St. Mary's Rd");
+            Assert.Equal("O'Neil, St. Mary's Rd", fx.Query("select deliaddr from poster where orderslno='" + poster + "O''N'").Rows[0][0]);
+            Assert.Equal(4, Convert.ToInt32(fx.Query("select torderqty from poster where orderslno='" + poster + "O''N'").Rows[0][0]));
         }
 
         [Fact]
