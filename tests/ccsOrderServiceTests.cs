@@ -29,9 +29,10 @@ namespace Tests
             return h;
         }
 
-        private int AddOrder(string login, string form, string lno, string company, string product = "P")
+        private int AddOrder(string login, string form, string lno, string company, string product = "P", string memo = "")
         {
             Orders o = Header<Orders>();
+            o.BuyerMessage = memo; o.BuyerNickname = memo; o.deliaddr = memo;
             o.orderslno = lno; o.company_id = company; o.cumkind = "代理商"; o.brand_name = "BR"; o.disckind = "正常";
             o.accountkind = "购销"; o.delivdate = "2026-01-01"; o.fauditstatus = "已提交"; o.lnodisc = 1; o.tordermoney = 300;
             byte[] detail = ServiceFixture.Rows(new[] { "itemno", "product_id", "orderqty", "affirmqty", "price", "disc", "actdisc", "discprice", "ordermoney", "usestockqty", "passageqty", "memo1", "salesItemNo" },
@@ -113,6 +114,9 @@ namespace Tests
             AddPoster(login, poster + "O'N", "C1", "O'Neil, St. Mary's Rd");
             Assert.Equal("O'Neil, St. Mary's Rd", fx.Query("select deliaddr from poster where orderslno='" + poster + "O''N'").Rows[0][0]);
             Assert.Equal(4, Convert.ToInt32(fx.Query("select torderqty from poster where orderslno='" + poster + "O''N'").Rows[0][0]));
+            AddOrder(login, "FRMORDERS", order + "O'N", "C1", "P", "O'Neil, St. Mary's Rd");
+            Assert.Equal("O'Neil, St. Mary's Rd", fx.Query("select BuyerMessage from orders where orderslno='" + order + "O''N'").Rows[0][0]);
+            Assert.Equal(2, fx.Query("select * from orderdetail where orderslno='" + order + "O''N'").Rows.Count);
         }
 
         [Fact]
