@@ -247,7 +247,7 @@ namespace priteTor
                         DataTable Ctable = ConvertTableAndList.ConvertOleListToDataTable(ZipClass.BZipDeCompress<List<ConvertTableAndList.Item>>(tZipByte2), tFrmName);
                       for (int i = 0; i < Ctable.Rows.Count; i++)
                       {
-                          if (!dtWork.ExecuteSQL("update corpstorage set zrqty=zrqty+" + Ctable.Rows[i]["peigdqty"].ToString() + " where stock_id='6003' and product_id='" + Ctable.Rows[i]["product_id"].ToString() + "'"))
+                          if (!dtWork.ExecuteSQL("update corpstorage set zrqty=zrqty+" + dtWork.addPara(Ctable.Rows[i]["peigdqty"].ToString()) + " where stock_id='6003' and product_id=" + dtWork.addPara(Ctable.Rows[i]["product_id"].ToString())))
                           {
                               SetUserSession("ServerUp", "False");
                               throw CapturingError.throwErrMsg("转配货单时回写订单明细失败！" + '\n' + dtWork.Errmsg.Trim());

@@ -73,10 +73,11 @@ namespace Tests
             string login = fx.Login();
             string p = ServiceFixture.Key("P"), order = ServiceFixture.Key("ORD"), back = ServiceFixture.Key("BK");
             AddOrder(login, "FRMORDERS", order, "C1", p);
-            fx.Exec("insert into corpstorage(stock_id, product_id) values ('6003', '" + p + "1')");
+            fx.Exec("insert into corpstorage(stock_id, product_id) values ('6003', '" + p + "1'), ('6003', '" + p + "O''NEILL')");
             fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "FRMCORPSTORAGE1", "tZipByte1", ZipClass.BZipCompress(Header<PeiGood>()),
-                "tZipByte2", ServiceFixture.Rows(new[] { "product_id", "peigdqty" }, new object[] { p + "1", 4 }));
+                "tZipByte2", ServiceFixture.Rows(new[] { "product_id", "peigdqty" }, new object[] { p + "1", 4 }, new object[] { p + "O'NEILL", "2" }));
             Assert.Equal("4", Column(fx.Query("select zrqty from corpstorage where product_id='" + p + "1'"), "zrqty"));
+            Assert.Equal("2", Column(fx.Query("select zrqty from corpstorage where product_id='" + p + "O''NEILL'"), "zrqty"));
 
             AddPick(login, "FRMCVTOPDETAIL", ServiceFixture.Key("PG"), order, "C1", "正常", "", p + "1", p + "2");
             Assert.Equal("1,1", Column(fx.Query("select peigdqty from orderdetail where orderslno='" + order + "'"), "peigdqty"));
