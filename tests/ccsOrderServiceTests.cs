@@ -29,9 +29,10 @@ namespace Tests
             return h;
         }
 
-        private int AddOrder(string login, string form, string lno, string company, string product = "P")
+        private int AddOrder(string login, string form, string lno, string company, string product = "P", string memo = "")
         {
             Orders o = Header<Orders>();
+            o.BuyerMessage = memo; o.BuyerNickname = memo; o.deliaddr = memo;
             o.orderslno = lno; o.company_id = company; o.cumkind = "代理商"; o.brand_name = "BR"; o.disckind = "正常";
             o.accountkind = "购销"; o.delivdate = "2026-01-01"; o.fauditstatus = "已提交"; o.lnodisc = 1; o.tordermoney = 300;
             byte[] detail = ServiceFixture.Rows(new[] { "itemno", "product_id", "orderqty", "affirmqty", "price", "disc", "actdisc", "discprice", "ordermoney", "usestockqty", "passageqty", "memo1", "salesItemNo" },
@@ -40,9 +41,10 @@ namespace Tests
             return int.Parse(ServiceFixture.Text(fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", form, "tZipByte1", ZipClass.BZipCompress(o), "tZipByte2", detail)));
         }
 
-        private int AddPoster(string login, string lno, string company)
+        private int AddPoster(string login, string lno, string company, string memo = "")
         {
             Poster p = Header<Poster>();
+            p.ordersmemo = memo; p.deliaddr = memo;
             p.orderslno = lno; p.company_id = company; p.cumkind = "代理商"; p.brand_name = "BR"; p.opstatus = "未进行"; p.tordermoney = 40;
             byte[] detail = ServiceFixture.Rows(new[] { "itemno", "product_id", "orderqty", "affirmqty", "price", "ordermoney", "memo1" },
                 new object[] { "1", "PS1", 4, 3, 10, 40, "x" });
@@ -71,10 +73,11 @@ namespace Tests
             string login = fx.Login();
             string p = ServiceFixture.Key("P"), order = ServiceFixture.Key("ORD"), back = ServiceFixture.Key("BK");
             AddOrder(login, "FRMORDERS", order, "C1", p);
-            fx.Exec("insert into corpstorage(stock_id, product_id) values ('6003', '" + p + "1')");
+            fx.Exec("insert into corpstorage(stock_id, product_id) values ('6003', '" + p + "1'), ('6003', '" + p + "O''NEILL')");
             fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "FRMCORPSTORAGE1", "tZipByte1", ZipClass.BZipCompress(Header<PeiGood>()),
-                "tZipByte2", ServiceFixture.Rows(new[] { "product_id", "peigdqty" }, new object[] { p + "1", 4 }));
+                "tZipByte2", ServiceFixture.Rows(new[] { "product_id", "peigdqty" }, new object[] { p + "1", 4 }, new object[] { p + "O'NEILL", "2" }));
             Assert.Equal("4", Column(fx.Query("select zrqty from corpstorage where product_id='" + p + "1'"), "zrqty"));
+            Assert.Equal("2", Column(fx.Query("select zrqty from corpstorage where product_id='" + p + "O''NEILL'"), "zrqty"));
 
             AddPick(login, "FRMCVTOPDETAIL", ServiceFixture.Key("PG"), order, "C1", "正常", "", p + "1", p + "2");
             Assert.Equal("1,1", Column(fx.Query("select peigdqty from orderdetail where orderslno='" + order + "'"), "peigdqty"));
@@ -107,6 +110,14 @@ namespace Tests
             Assert.Equal(4, Convert.ToInt32(ph.Rows[0]["torderqty"]));
             Assert.Equal(3, Convert.ToInt32(ph.Rows[0]["taffirmqty"]));
             Assert.Equal(1, fx.Query("select * from posterdetail where orderslno='" + poster + "'").Rows.Count);
+
+            // an apostrophe in the number, a buyer's message or an address is saved as it is
+            AddPoster(login, poster + "O'N", "C1", "O'Neil, St. Mary's Rd");
+            Assert.Equal("O'Neil, St. Mary's Rd", fx.Query("select deliaddr from poster where orderslno='" + poster + "O''N'").Rows[0][0]);
+            Assert.Equal(4, Convert.ToInt32(fx.Query("select torderqty from poster where orderslno='" + poster + "O''N'").Rows[0][0]));
+            AddOrder(login, "FRMORDERS", order + "O'N", "C1", "P", "O'Neil, St. Mary's Rd");
+            Assert.Equal("O'Neil, St. Mary's Rd", fx.Query("select BuyerMessage from orders where orderslno='" + order + "O''N'").Rows[0][0]);
+            Assert.Equal(2, fx.Query("select * from orderdetail where orderslno='" + order + "O''N'").Rows.Count);
         }
 
         [Fact]
