@@ -139,6 +139,11 @@ namespace priteTor
         [WebMethod(true)]
         public DataSet DownLoladArry(string pUserLoginId, string tFrmName, string[] tFilter, ref string tFileName)
         {
+            if (loginchk.checkUserLoginTime(pUserLoginId))
+            {
+                loginchk.set_userSession("ServerUp", "False");
+                throw CapturingError.throwErrMsg("用户登录已过期，请重新登录" + "\n" + dtWork.Errmsg.Trim());
+            }
             DataSet tds = new DataSet();
             try
             {

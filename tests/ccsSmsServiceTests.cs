@@ -337,6 +337,7 @@ namespace Tests
             Assert.Contains("用户登录已过期", Fault(() => fx.Call(Svc, "DownLoadFilter", "pUserLoginId", stale, "tTableName", "FRMDRAW", "tempTablenName", "t", "tFilterArray", new[] { "" })).Message);
             Assert.Contains("用户登录已过期", Fault(() => fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", stale, "tFrmName", "frmreabill", "tFilter", ServiceFixture.Seek(new[] { "" }, ""), "tFilename", "")).Message);
             Assert.Contains("用户登录已过期", Fault(() => fx.Call(Svc, "AddRecno", "pUserLoginId", stale, "tFrmName", "FRMREABILL", "tFillArry", new[] { "" }, "tZipByte1", null, "tZipByte2", null)).Message);
+            Assert.Contains("用户登录已过期", Fault(() => fx.Call(Svc, "DownLoladArry", "pUserLoginId", "nobody", "tFrmName", "frmTwoCompanyPointSet", "tFilter", new[] { "" }, "tFileName", "")).Message);
         }
 
         [Fact]
