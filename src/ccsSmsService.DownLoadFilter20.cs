@@ -467,6 +467,7 @@ namespace priteTor
                 loginchk.set_userSession("ServerUp", "False");
                 throw new Exception("请选择汇总项，谢谢。");
             }
+            foreach (string tField in tGroup.Split(',')) new SeekConditionParament { Fieldname = tField.Trim(), Mark = "=" }.checkSqlText();   //汇总项须是字段名
             tGroup = "select " + tGroup + ",sum(a.saleqty) as saleqty,sum(winning) as winning from " +
                "(select smlook.onecompany_id,(select top 1 company_na from company where  compkind='代理商' " +
                " and company_id=smlook.onecompany_id) as onecompany_na,smlook.twocompany_id," +

@@ -32,6 +32,7 @@ namespace priteTor
                 throw new Exception("请选择汇总项，谢谢。");
 
             }
+            foreach (string tField in GroupCondition.Split(',')) new SeekConditionParament { Fieldname = tField.Trim(), Mark = "=" }.checkSqlText();   //汇总项须是字段名
             SqlCommand = "select " + GroupCondition + ",sum(a.saleqty) as saleqty from " +
                          "(select clerk.company_id as twocompany_id,company.company_na as twocompany_na, company.area_name as city_name,clerk.clerk_name,product.brand_name as product_name,product.prodseries_name as prodkind_name,"+
                          "product.modelm, product.colors,count(*) as saleqty from captcha..smlook smlook join product on smlook.product_id=product.product_id "+
