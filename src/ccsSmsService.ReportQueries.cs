@@ -247,6 +247,16 @@ namespace priteTor
             String SqlCommand = "";
             DataSet responseData = new DataSet();
             Condition = tseekCondition.getWhereStr();
+            if (Condition.IndexOf("已锁定") >= 0)   //查询功能对查询条件进行特别处理
+            { //如果是已锁定则为1
+                Condition = Condition.Substring(0, Condition.IndexOf("clerk.iflock")) + " clerk.iflock=1";
+
+            }
+            else if (Condition.IndexOf("未锁定") >= 0)   //查询功能对查询条件进行特别处理
+            { //如果是未锁定则不为1
+                Condition = Condition.Substring(0, Condition.IndexOf("clerk.iflock")) + " clerk.iflock<>1";
+
+            }
             if (!string.IsNullOrEmpty(tseekCondition.constant[0].Trim()))
             {
                 if (string.IsNullOrEmpty(Condition)) Condition = " 1=1 and ((clerk.company_id<>'' and clerk.company_id in (select company_id from company where compkind='零售商'  and company_h in (select area_no from compright where suser_id='" +
@@ -257,16 +267,6 @@ namespace priteTor
                                                                  tseekCondition.constant[0].Trim().Replace("'", "''") + "'))) or (clerk.onecompany_id<>''  and clerk.onecompany_id in " +
                                                                  "(select suser_id from company where compkind='零售商' and company_h in (select area_no from  compright where suser_id='" + tseekCondition.constant[0].Trim().Replace("'", "''") +
                                                                  "') group by suser_id)))";
-            }
-            if (Condition.IndexOf("已锁定") >= 0)   //查询功能对查询条件进行特别处理
-            { //如果是已锁定则为1
-                Condition = Condition.Substring(0, Condition.IndexOf("clerk.iflock")) + " clerk.iflock=1";
-
-            }
-            else if (Condition.IndexOf("未锁定") >= 0)   //查询功能对查询条件进行特别处理
-            { //如果是未锁定则不为1
-                Condition = Condition.Substring(0, Condition.IndexOf("clerk.iflock")) + " clerk.iflock<>1";
-
             }
             Condition = string.IsNullOrEmpty(Condition) ? "" : " where " + Condition;
             if (Condition.Contains("clerk.lockdate"))

@@ -304,6 +304,10 @@ namespace Tests
                 "tFilter", ServiceFixture.Seek(new[] { "U" + u }, group, "clerk.clerkkind", "=", "回收"), "tFilename", ""), "tFilename").Tables["temp"];
             Assert.Equal(new object[] { m1 }, report("frmMobileDetail", "").Rows.Cast<DataRow>().Select(r => r["looktel"]));
             Assert.Equal(new[] { "AG1" + u + " 1" }, report("frmCorpWinningGoodSum", "onecompany_id").Rows.Cast<DataRow>().Select(r => r["onecompany_id"] + " " + r["saleqty"]));
+            // so does the clerk list when a lock status is picked
+            DataTable unlocked = Report(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmClerkUnlock",
+                "tFilter", ServiceFixture.Seek(new[] { "U" + u }, "", "clerk.iflock", "=", "未锁定"), "tFilename", ""), "tFilename").Tables["temp"];
+            Assert.Equal(new object[] { m1 }, unlocked.Rows.Cast<DataRow>().Select(r => r["mobile"]));
         }
 
         [Fact]
