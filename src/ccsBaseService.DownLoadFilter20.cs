@@ -81,23 +81,26 @@ namespace priteTor
                             {
                                 if (tcondition.Fieldname == "company_id")
                                 {
-                                    sqlStr = sqlStr + " and company_id " + tcondition.Mark + "(" + tcondition.Value + ")";
+                                    tcondition.checkSqlText();
+                                    sqlStr = sqlStr + " and company_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
                                 }
                                 if (tcondition.Fieldname == "saleid")
                                 {
-                                    sqlStr = sqlStr + " and saleid " + tcondition.Mark + "(" + tcondition.Value + ")";
+                                    tcondition.checkSqlText();
+                                    sqlStr = sqlStr + " and saleid " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
                                 }
                                 if (tcondition.Fieldname == "belonecompany_id")
                                 {
-                                    sqlStr = sqlStr + " and belonecompany_id " + tcondition.Mark + "(" + tcondition.Value + ")";
+                                    tcondition.checkSqlText();
+                                    sqlStr = sqlStr + " and belonecompany_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
                                 }
                                 if (tcondition.Fieldname == "coid")
                                 {
-                                    sqlStr = sqlStr + " and coid in(select company_id from company where company_no=" + tcondition.Value + ")";
+                                    sqlStr = sqlStr + " and coid in(select company_id from company where company_no=" + dtWork.addPara(tcondition.Value) + ")";
                                 }
                                 if (tcondition.Fieldname == "city_id")
                                 {
-                                    sqlStr = sqlStr + " and city_id in (select company_id from company where company_no=" + tcondition.Value + ")";
+                                    sqlStr = sqlStr + " and city_id in (select company_id from company where company_no=" + dtWork.addPara(tcondition.Value) + ")";
                                 }
                             }
                         }
