@@ -229,23 +229,26 @@ namespace priteTor
                             {
                                 if (tcondition.Fieldname == "company_id")
                                 {
-                                    sqlStr = sqlStr + " and company.company_id " + tcondition.Mark + "(" + tcondition.Value + ")";
+                                    tcondition.checkSqlText();
+                                    sqlStr = sqlStr + " and company.company_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
                                 }
                                 if (tcondition.Fieldname == "sale_id")
                                 {
-                                    sqlStr = sqlStr + " and company.sale_id " + tcondition.Mark + "(" + tcondition.Value + ")";
+                                    tcondition.checkSqlText();
+                                    sqlStr = sqlStr + " and company.sale_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
                                 }
                                 if (tcondition.Fieldname == "suser_id")
                                 {
-                                    sqlStr = sqlStr + " and company.suser_id " + tcondition.Mark + "(" + tcondition.Value + ")";
+                                    tcondition.checkSqlText();
+                                    sqlStr = sqlStr + " and company.suser_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
                                 }
                                 if (tcondition.Fieldname == "company_p")
                                 {
-                                    sqlStr = sqlStr + " and provice_id in(select company_id from company where company_no=" + tcondition.Value + ")";
+                                    sqlStr = sqlStr + " and provice_id in(select company_id from company where company_no=" + dtWork.addPara(tcondition.Value) + ")";
                                 }
                                 if (tcondition.Fieldname == "company_C")
                                 {
-                                    sqlStr = sqlStr + " and area_id in (select company_id from company where company_no=" + tcondition.Value + ")";
+                                    sqlStr = sqlStr + " and area_id in (select company_id from company where company_no=" + dtWork.addPara(tcondition.Value) + ")";
                                 }
                             }
                         }

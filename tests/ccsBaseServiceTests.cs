@@ -546,6 +546,7 @@ namespace Tests
             // a single value (not an in-list) is a value, as getWhereStr takes it
             Is("M~|Promo", dl("FRMCOMPANYPROMODISC", ServiceFixture.Seek("company_id", "=", "R" + k, "city_id", "=", Id("select company_no from company where company_id='C~'").ToString())), null, "promoid,promoname");
             Is("H~|Pact", dl("FRMCOMPANYPACTDISC", ServiceFixture.Seek("company_id", "=", "A" + k)), null, "contractid,contractname");
+            Is("A~|NameA~|1", dl("FRMCOMPANYSTANDARDPRICE", ServiceFixture.Seek("company_id", "=", "A" + k)), null, "company_id,company_na,cumkind");
             Is("|批发|Brand~|光学架|2024;KA|批发|Brand~|光学架|2024", dl("FRMPRICECONFIG", ServiceFixture.Seek("year", "=", "2024", "compkind", "=", "批发", "brand_id", "in", "'Brand" + k + "'", "glasspflood", "=", "光学架")), null, "KA,compkind,brand_id,glasspflood,year");
         }
 
