@@ -107,7 +107,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if ((tZipByte1 == null) || (tZipByte2 == null)) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
                         oneCompany = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.OneCompany>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("select company_id from company where company_id = '" + oneCompany.company_id.Trim() + "' and compkind<>'区域'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select company_id from company where company_id = " + dtWork.addPara(oneCompany.company_id.Trim()) + " and compkind<>'区域'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -118,7 +118,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(oneCompany.company_id.Trim() + "，已经存在，请不要重复添加！");
                         }
 
-                        if (!dtWork.ExecuteSQL("select company_id from company where company_na = '" + oneCompany.company_na.Trim() + "' and compkind<>'区域'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select company_id from company where company_na = " + dtWork.addPara(oneCompany.company_na.Trim()) + " and compkind<>'区域'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -137,59 +137,59 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                                                         "evaluate,creditLevel,CompanyType,empLast,searchkeywords,ifwinning,disc," +
                                                                         "brand_name,corpaddr,memo1,compkind,company_h,busikind,sale_id,cumtype,beat_id,beat_name" +
                                                                         ",provice_id,provice_name,area_id,area_name,belarea_name,Collect,Mailingname,IisSelfPackage) "
-                                                                 + "values('"
-                                                                 + oneCompany.company_id.Trim() + "','"
-                                                                 + oneCompany.company_na.Trim() + "','"
-                                                                 + oneCompany.accountdate.Trim() + "','"
-                                                                 + oneCompany.sale_name.Trim() + "','"
-                                                                 + oneCompany.intercondition.Trim() + "','"
-                                                                 + oneCompany.cumspec.Trim() + "','"
-                                                                 + oneCompany.representative.Trim() + "',"
-                                                                 + oneCompany.registercapital + ",'"
-                                                                 + oneCompany.registeraddr.Trim() + "','"
-                                                                 + oneCompany.depositbank.Trim() + "','"
-                                                                 + oneCompany.bankaccount.Trim() + "','"
-                                                                 + oneCompany.invoicekind.Trim() + "','"
-                                                                 + oneCompany.dutyparagraph.Trim() + "','"
-                                                                 + oneCompany.tel.Trim() + "','"
-                                                                 + oneCompany.fax.Trim() + "','"
-                                                                 + oneCompany.link.Trim() + "','"
-                                                                 + oneCompany.job.Trim() + "','"
-                                                                 + oneCompany.mobile.Trim() + "','"
-                                                                 + oneCompany.deliveryFormat.Trim() + "','"
-                                                                 + oneCompany.deliveryPrintFormat.Trim() + "','"
-                                                                 + oneCompany.returnFormat.Trim() + "','"
-                                                                 + oneCompany.deliverypriority.Trim() + "','"
-                                                                 + oneCompany.emailSend.Trim() + "','"
-                                                                 + oneCompany.emailSend1.Trim() + "','"
-                                                                 + oneCompany.mobileSend.Trim() + "',"
+                                                                 + "values("
+                                                                 + dtWork.addPara(oneCompany.company_id.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.company_na.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.accountdate.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.sale_name.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.intercondition.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.cumspec.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.representative.Trim()) + ","
+                                                                 + oneCompany.registercapital + ","
+                                                                 + dtWork.addPara(oneCompany.registeraddr.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.depositbank.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.bankaccount.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.invoicekind.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.dutyparagraph.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.tel.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.fax.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.link.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.job.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.mobile.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.deliveryFormat.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.deliveryPrintFormat.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.returnFormat.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.deliverypriority.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.emailSend.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.emailSend1.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.mobileSend.Trim()) + ","
                                                                  + (oneCompany.enableEmailSend == false ? 0 : 1) + ","
                                                                  + (oneCompany.enableEmailSend1 == false ? 0 : 1) + ","
-                                                                 + (oneCompany.enableMobileSend == false ? 0 : 1) + ",'"
-                                                                 + oneCompany.evaluate.Trim() + "','"
-                                                                 + oneCompany.creditLevel.Trim() + "','"
-                                                                 + oneCompany.companyType.Trim() + "','"
-                                                                 + oneCompany.empLast.Trim() + "','"
-                                                                 + oneCompany.searchkeywords.Trim() + "',"
+                                                                 + (oneCompany.enableMobileSend == false ? 0 : 1) + ","
+                                                                 + dtWork.addPara(oneCompany.evaluate.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.creditLevel.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.companyType.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.empLast.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.searchkeywords.Trim()) + ","
                                                                  + (oneCompany.ifwinning == false ? 0 : 1) + ","
-                                                                 + oneCompany.disc + ",'"
-                                                                 + oneCompany.brand_name.Trim() + "','"
-                                                                 + oneCompany.corpaddr.Trim() + "','"
-                                                                 + oneCompany.memo1.Trim() + "','"
+                                                                 + oneCompany.disc + ","
+                                                                 + dtWork.addPara(oneCompany.brand_name.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.corpaddr.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.memo1.Trim()) + ",'"
                                                                  + "代理商',0,'"
                                                                  + ""
-                                                                 + "','"
-                                                                 + oneCompany.sale_id.Trim() + "','"
-                                                                 + "批发" + "','"
-                                                                 + oneCompany.beat_id.Trim() + "','"
-                                                                 + oneCompany.beat_name.Trim() + "','" 
-                                                                 + oneCompany.provice_id + "','"
-                                                                 + oneCompany.provice_name + "','"
-                                                                 + oneCompany.area_id + "','"
-                                                                 + oneCompany.area_name + "','"
-                                                                 + oneCompany.belarea_name + "',"
-                                                                 + (oneCompany.Collect == false ? 0 : 1) + ",'"
-                                                                 + oneCompany.mailingname + "',"
+                                                                 + "',"
+                                                                 + dtWork.addPara(oneCompany.sale_id.Trim()) + ",'"
+                                                                 + "批发" + "',"
+                                                                 + dtWork.addPara(oneCompany.beat_id.Trim()) + ","
+                                                                 + dtWork.addPara(oneCompany.beat_name.Trim()) + "," 
+                                                                 + dtWork.addPara(oneCompany.provice_id ?? "") + ","
+                                                                 + dtWork.addPara(oneCompany.provice_name ?? "") + ","
+                                                                 + dtWork.addPara(oneCompany.area_id ?? "") + ","
+                                                                 + dtWork.addPara(oneCompany.area_name ?? "") + ","
+                                                                 + dtWork.addPara(oneCompany.belarea_name ?? "") + ","
+                                                                 + (oneCompany.Collect == false ? 0 : 1) + ","
+                                                                 + dtWork.addPara(oneCompany.mailingname ?? "") + ","
                                                                  + (oneCompany.IisSelfPackage == false ? 0 : 1) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
@@ -197,7 +197,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
 
                         AddNo = 0;
-                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='代理商' and company_id  = '" + oneCompany.company_id.Trim() + "'", ref AddNo))
+                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='代理商' and company_id  = " + dtWork.addPara(oneCompany.company_id.Trim()), ref AddNo))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前笔数据流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -222,20 +222,20 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             for (i3 = 0; i3 < dArr.Length; i3++)
                             {
                                 if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind) "
-                                                     + "values('"
-                                                     + dArr[i3]["company_id"].ToString().Trim() + "','"
-                                                     + dArr[i3]["company_na"].ToString().Trim() + "', '区域','0000',"
-                                                     + AddNo + ",'"
-                                                     + oneCompany.company_id.Trim() + "','')"))
+                                                     + "values("
+                                                     + dtWork.addPara(dArr[i3]["company_id"].ToString().Trim()) + ","
+                                                     + dtWork.addPara(dArr[i3]["company_na"].ToString().Trim()) + ", '区域','0000',"
+                                                     + AddNo + ","
+                                                     + dtWork.addPara(oneCompany.company_id.Trim()) + ",'')"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("新增省份失败！" + '\n' + dtWork.Errmsg.Trim());
                                 }
-                                if (!dtWork.GetDataSet("select company_no from company where company_id='"
-                                                           + dArr[i3]["company_id"].ToString().Trim() + "' and  company_na='"
-                                                           + dArr[i3]["company_na"].ToString().Trim() + "' and compkind='区域' and area_id='0000' and  company_h="
-                                                           + AddNo + " and suser_id='"
-                                                           + oneCompany.company_id.Trim() + "'", "tmpArea", ref ds))
+                                if (!dtWork.GetDataSet("select company_no from company where company_id="
+                                                           + dtWork.addPara(dArr[i3]["company_id"].ToString().Trim()) + " and  company_na="
+                                                           + dtWork.addPara(dArr[i3]["company_na"].ToString().Trim()) + " and compkind='区域' and area_id='0000' and  company_h="
+                                                           + AddNo + " and suser_id="
+                                                           + dtWork.addPara(oneCompany.company_id.Trim()), "tmpArea", ref ds))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("获取当前新增省份流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -260,23 +260,23 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                 {
 
                                     if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind,provice_id,provice_name) "
-                                                                 + "values('"
-                                                                 + dArr1[i5]["company_id"].ToString().Trim() + "','"
-                                                                 + dArr1[i5]["company_na"].ToString().Trim() + "', '区域','',"
-                                                                 + i6 + ",'"
-                                                                 + oneCompany.company_id.Trim() + "','','"
-                                                                 + dArr[i3]["company_id"].ToString().Trim()
-                                                                 + "','"
-                                                                 + dArr[i3]["company_na"].ToString().Trim() + "')"))
+                                                                 + "values("
+                                                                 + dtWork.addPara(dArr1[i5]["company_id"].ToString().Trim()) + ","
+                                                                 + dtWork.addPara(dArr1[i5]["company_na"].ToString().Trim()) + ", '区域','',"
+                                                                 + i6 + ","
+                                                                 + dtWork.addPara(oneCompany.company_id.Trim()) + ",'',"
+                                                                 + dtWork.addPara(dArr[i3]["company_id"].ToString().Trim())
+                                                                 + ","
+                                                                 + dtWork.addPara(dArr[i3]["company_na"].ToString().Trim()) + ")"))
                                     {
                                         SetUserSession("ServerUp", "False");
                                         throw CapturingError.throwErrMsg("新增城市失败！" + '\n' + dtWork.Errmsg.Trim());
                                     }
-                                    if (!dtWork.GetDataSet("select company_no from company where company_id='"
-                                                               + dArr1[i5]["company_id"].ToString().Trim() + "' and  company_na='"
-                                                               + dArr1[i5]["company_na"].ToString().Trim() + "' and compkind='区域' and  company_h="
-                                                               + i6 + " and  suser_id='"
-                                                               + oneCompany.company_id.Trim() + "'", "tmpArea", ref ds))
+                                    if (!dtWork.GetDataSet("select company_no from company where company_id="
+                                                               + dtWork.addPara(dArr1[i5]["company_id"].ToString().Trim()) + " and  company_na="
+                                                               + dtWork.addPara(dArr1[i5]["company_na"].ToString().Trim()) + " and compkind='区域' and  company_h="
+                                                               + i6 + " and  suser_id="
+                                                               + dtWork.addPara(oneCompany.company_id.Trim()), "tmpArea", ref ds))
                                     {
                                         SetUserSession("ServerUp", "False");
                                         throw CapturingError.throwErrMsg("获取当前新增城市流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -313,7 +313,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         //20110421 新增代理商时，将初始化折扣值插入表中
                         tbrand = oneCompany.brand_name.Trim();
-                        if (!dtWork.ExecuteSQL("delete from initialdisc where company_id='" + oneCompany.company_id.Trim() + "' "))
+                        if (!dtWork.ExecuteSQL("delete from initialdisc where company_id=" + dtWork.addPara(oneCompany.company_id.Trim()) + " "))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("删除当前代理商初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -332,9 +332,9 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                         start = str[j2].ToString().Trim().IndexOf("[") + 1;
                                         end = str[j2].ToString().Trim().IndexOf("]");
                                         if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) "
-                                                    + "values('"
-                                                    + oneCompany.company_id.Trim() + "','"
-                                                    + str[j2].ToString().Trim().Substring(0, start - 1) + "',"
+                                                    + "values("
+                                                    + dtWork.addPara(oneCompany.company_id.Trim()) + ","
+                                                    + dtWork.addPara(str[j2].ToString().Trim().Substring(0, start - 1)) + ","
                                                     + decimal.Parse(str[j2].ToString().Trim().Substring(start, end - start))
                                                     + ",'1')"))
                                         {
@@ -356,10 +356,10 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             for (j1 = 0; j1 < ds.Tables[tFrmName].Rows.Count; j1++)
                             {
                                 if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) "
-                                                           + "values('"
-                                                           + oneCompany.company_id.Trim() + "','"
-                                                           + ds.Tables[tFrmName].Rows[j1]["brand_name"].ToString().Trim()
-                                                           + "',100,'1')"))
+                                                           + "values("
+                                                           + dtWork.addPara(oneCompany.company_id.Trim()) + ","
+                                                           + dtWork.addPara(ds.Tables[tFrmName].Rows[j1]["brand_name"].ToString().Trim())
+                                                           + ",100,'1')"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("新增代理商初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -398,8 +398,8 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
 
 
-                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_id = '"
-                                             + twoCompany.company_id.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_id = "
+                                             + dtWork.addPara(twoCompany.company_id.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -411,8 +411,8 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(twoCompany.company_id.Trim() + "，已经存在，请不要重复添加！");
                         }
 
-                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_na = '"
-                                            + twoCompany.company_na.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_na = "
+                                            + dtWork.addPara(twoCompany.company_na.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -427,59 +427,59 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                                                        "searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,askno,brand_name,corpaddr,memo1,compkind,company_h," +
                                                                      "suser_id,provice_id,provice_name,area_id,area_name,belarea_name,sale_id,busikind,serialnumber,businessLicense,businessLicenseName,MEmail" +
                                                                         ",shoptype1,isLablePeiN) "
-                                                                  + "values('"
-                                                                  + twoCompany.company_id.Trim() + "','"
-                                                                  + twoCompany.company_na.Trim() + "','"
-                                                                  + twoCompany.latentcompany_id.Trim() + "','"
-                                                                  + twoCompany.latentcompany_name.Trim() + "','"
-                                                                  + twoCompany.company_id.Trim() + "','"
-                                                                  + twoCompany.accountdate.Trim() + "','"
-                                                                  + twoCompany.sale_name.Trim() + "','"
-                                                                  + twoCompany.intercondition.Trim() + "','"
-                                                                  + twoCompany.cumspec.Trim() + "','"
-                                                                  + twoCompany.representative.Trim() + "',"
-                                                                  + twoCompany.registercapital + ",'"
-                                                                  + twoCompany.registeraddr.Trim() + "','"
-                                                                  + twoCompany.depositbank.Trim() + "','"
-                                                                  + twoCompany.bankaccount.Trim() + "','"
-                                                                  + twoCompany.invoicekind.Trim() + "','"
-                                                                  + twoCompany.dutyparagraph.Trim() + "','"
-                                                                  + twoCompany.tel.Trim() + "','"
-                                                                  + twoCompany.fax.Trim() + "','"
-                                                                  + twoCompany.link.Trim() + "','"
-                                                                  + twoCompany.job.Trim() + "','"
-                                                                  + twoCompany.mobile.Trim() + "','"
-                                                                  + twoCompany.deliverypriority.Trim() + "','"
-                                                                  + twoCompany.searchkeywords.Trim() + "',"
-                                                                  + twoCompany.storesnub + ",'"
-                                                                  + twoCompany.cumtype.Trim() + "','"
-                                                                  + twoCompany.kacum.Trim() + "',"
+                                                                  + "values("
+                                                                  + dtWork.addPara(twoCompany.company_id.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.company_na.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.latentcompany_id.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.latentcompany_name.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.company_id.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.accountdate.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.sale_name.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.intercondition.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.cumspec.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.representative.Trim()) + ","
+                                                                  + twoCompany.registercapital + ","
+                                                                  + dtWork.addPara(twoCompany.registeraddr.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.depositbank.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.bankaccount.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.invoicekind.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.dutyparagraph.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.tel.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.fax.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.link.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.job.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.mobile.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.deliverypriority.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.searchkeywords.Trim()) + ","
+                                                                  + twoCompany.storesnub + ","
+                                                                  + dtWork.addPara(twoCompany.cumtype.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.kacum.Trim()) + ","
                                                                   + (twoCompany.ifwinning == false ? 0 : 1) + " ,"
-                                                                  + (twoCompany.salstatus == false ? 0 : 1) + ",'"
-                                                                  + twoCompany.salesgrade.Trim() + "',"
-                                                                  + (twoCompany.blacklist == false ? 0 : 1) + " ,'"
-                                                                  + twoCompany.jindu.Trim() + "','"
-                                                                  + twoCompany.weidu.Trim() + "',"
+                                                                  + (twoCompany.salstatus == false ? 0 : 1) + ","
+                                                                  + dtWork.addPara(twoCompany.salesgrade.Trim()) + ","
+                                                                  + (twoCompany.blacklist == false ? 0 : 1) + " ,"
+                                                                  + dtWork.addPara(twoCompany.jindu.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.weidu.Trim()) + ","
                                                                   + twoCompany.disc + ","
-                                                                  + twoCompany.askno + ",'"
-                                                                  + twoCompany.brand_name.Trim() + "','"
-                                                                  + twoCompany.corpaddr.Trim() + "','"
-                                                                  + twoCompany.memo1.Trim() + "','"
+                                                                  + twoCompany.askno + ","
+                                                                  + dtWork.addPara(twoCompany.brand_name.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.corpaddr.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.memo1.Trim()) + ",'"
                                                                   + "零售商',"
-                                                                  + twoCompany.company_h + ",'"
-                                                                  + twoCompany.suser_id.Trim() + "','"
-                                                                  + twoCompany.provice_id.Trim() + "','"
-                                                                  + twoCompany.provice_name.Trim() + "','"
-                                                                  + twoCompany.area_id.Trim() + "','"
-                                                                  + twoCompany.area_name.Trim() + "','"
-                                                                  + twoCompany.belarea_name.Trim() + "','"
-                                                                  + twoCompany.sale_id.Trim() + "','"
+                                                                  + twoCompany.company_h + ","
+                                                                  + dtWork.addPara(twoCompany.suser_id.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.provice_id.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.provice_name.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.area_id.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.area_name.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.belarea_name.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.sale_id.Trim()) + ",'"
                                                                   + "" + "','"
-                                                                  + tSerialNumber + "','"
-                                                                  + twoCompany.businessLicense+"','"
-                                                                  + twoCompany.businessLicenseName+"','"
-                                                                  + twoCompany.mEmail+"','"
-                                                                  + twoCompany.shopType1 + "',"
+                                                                  + tSerialNumber + "',"
+                                                                  + dtWork.addPara(twoCompany.businessLicense ?? "")+","
+                                                                  + dtWork.addPara(twoCompany.businessLicenseName ?? "")+","
+                                                                  + dtWork.addPara(twoCompany.mEmail ?? "")+","
+                                                                  + dtWork.addPara(twoCompany.shopType1 ?? "") + ","
                                                                   + (twoCompany.isLablePeiN ? 1 : 0) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
@@ -488,7 +488,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         //当添加一个零售商时，需向company中添加实际分销商ID为自身零售商ID加后缀"SH",只能为一,且分销店编号也以零售商编号
 
-                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='零售商' and company_id  = '" + twoCompany.company_id.Trim() + "'", ref AddNo))
+                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='零售商' and company_id  = " + dtWork.addPara(twoCompany.company_id.Trim()), ref AddNo))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前零售商流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -501,58 +501,58 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                                                      "intercondition,cumspec,representative,registercapital,registeraddr,depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile,deliverypriority," +
                                                                        "searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,askno,brand_name,corpaddr,memo1,compkind,company_h," +
                                                                      "suser_id,provice_id,provice_name,area_id,area_name,belarea_name,sale_id,busikind,serialnumber,businessLicense,businessLicenseName,MEmail) "
-                                                                  + "values('"
-                                                                  + qCode + "','"
-                                                                  + twoCompany.company_na.Trim() + "','"
-                                                                  + twoCompany.latentcompany_id.Trim() + "','"
-                                                                  + twoCompany.latentcompany_name.Trim() + "','"
-                                                                  + twoCompany.company_id.Trim() + "','"
-                                                                  + twoCompany.accountdate.Trim() + "','"
-                                                                  + twoCompany.sale_name.Trim() + "','"
-                                                                  + twoCompany.intercondition.Trim() + "','"
-                                                                  + twoCompany.cumspec.Trim() + "','"
-                                                                  + twoCompany.representative.Trim() + "',"
-                                                                  + twoCompany.registercapital + ",'"
-                                                                  + twoCompany.registeraddr.Trim() + "','"
-                                                                  + twoCompany.depositbank.Trim() + "','"
-                                                                  + twoCompany.bankaccount.Trim() + "','"
-                                                                  + twoCompany.invoicekind.Trim() + "','"
-                                                                  + twoCompany.dutyparagraph.Trim() + "','"
-                                                                  + twoCompany.tel.Trim() + "','"
-                                                                  + twoCompany.fax.Trim() + "','"
-                                                                  + twoCompany.link.Trim() + "','"
-                                                                  + twoCompany.job.Trim() + "','"
-                                                                  + twoCompany.mobile.Trim() + "','"
-                                                                  + twoCompany.deliverypriority.Trim() + "','"
-                                                                  + twoCompany.searchkeywords.Trim() + "',"
-                                                                  + twoCompany.storesnub + ",'"
-                                                                  + twoCompany.cumtype.Trim() + "','"
-                                                                  + twoCompany.kacum.Trim() + "',"
+                                                                  + "values("
+                                                                  + dtWork.addPara(qCode) + ","
+                                                                  + dtWork.addPara(twoCompany.company_na.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.latentcompany_id.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.latentcompany_name.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.company_id.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.accountdate.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.sale_name.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.intercondition.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.cumspec.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.representative.Trim()) + ","
+                                                                  + twoCompany.registercapital + ","
+                                                                  + dtWork.addPara(twoCompany.registeraddr.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.depositbank.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.bankaccount.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.invoicekind.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.dutyparagraph.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.tel.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.fax.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.link.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.job.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.mobile.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.deliverypriority.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.searchkeywords.Trim()) + ","
+                                                                  + twoCompany.storesnub + ","
+                                                                  + dtWork.addPara(twoCompany.cumtype.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.kacum.Trim()) + ","
                                                                   + (twoCompany.ifwinning == false ? 0 : 1) + " ,"
-                                                                  + (twoCompany.salstatus == false ? 0 : 1) + ",'"
-                                                                  + twoCompany.salesgrade.Trim() + "',"
-                                                                  + (twoCompany.blacklist == false ? 0 : 1) + " ,'"
-                                                                  + twoCompany.jindu.Trim() + "','"
-                                                                  + twoCompany.weidu.Trim() + "',"
+                                                                  + (twoCompany.salstatus == false ? 0 : 1) + ","
+                                                                  + dtWork.addPara(twoCompany.salesgrade.Trim()) + ","
+                                                                  + (twoCompany.blacklist == false ? 0 : 1) + " ,"
+                                                                  + dtWork.addPara(twoCompany.jindu.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.weidu.Trim()) + ","
                                                                   + twoCompany.disc + ","
-                                                                  + twoCompany.askno + ",'"
-                                                                  + twoCompany.brand_name.Trim() + "','"
-                                                                  + twoCompany.corpaddr.Trim() + "','"
-                                                                  + twoCompany.memo1.Trim() + "','"
+                                                                  + twoCompany.askno + ","
+                                                                  + dtWork.addPara(twoCompany.brand_name.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.corpaddr.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.memo1.Trim()) + ",'"
                                                                   + "分销店',"
-                                                                  + AddNo + ",'"
-                                                                  + twoCompany.suser_id.Trim() + "','"
-                                                                  + twoCompany.provice_id.Trim() + "','"
-                                                                  + twoCompany.provice_name.Trim() + "','"
-                                                                  + twoCompany.area_id.Trim() + "','"
-                                                                  + twoCompany.area_name.Trim() + "','"
-                                                                  + twoCompany.belarea_name.Trim() + "','"
-                                                                  + twoCompany.sale_id.Trim() + "','"
+                                                                  + AddNo + ","
+                                                                  + dtWork.addPara(twoCompany.suser_id.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.provice_id.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.provice_name.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.area_id.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.area_name.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.belarea_name.Trim()) + ","
+                                                                  + dtWork.addPara(twoCompany.sale_id.Trim()) + ",'"
                                                                   + "" + "','"
-                                                                  + tSerialNumber + "','"
-                                                                  + twoCompany.businessLicense + "','"
-                                                                  + twoCompany.businessLicenseName + "','"
-                                                                  + twoCompany.mEmail + "')"))
+                                                                  + tSerialNumber + "',"
+                                                                  + dtWork.addPara(twoCompany.businessLicense ?? "") + ","
+                                                                  + dtWork.addPara(twoCompany.businessLicenseName ?? "") + ","
+                                                                  + dtWork.addPara(twoCompany.mEmail ?? "") + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -570,8 +570,8 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
                         twoBranch = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.TwoBranch>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_id = '"
-                                                + twoBranch.company_id.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_id = "
+                                                + dtWork.addPara(twoBranch.company_id.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -584,46 +584,46 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,mothercompany_id,whetheroffice,district,tel,fax,link,job,mobile,shoparea," +
                                                                    "salesmoney,salesgrade,mktgrade,otherbrand,cooperation,lightbrand,vmchance,shoplocation,thefloor," +
                                                                    "brand_name,brandbar,brandadvert,corpaddr,memo1,company_h,suser_id,provice_id,provice_name,area_id,area_name,belarea_name,compkind,busikind,shoptype) "
-                                                             + "values('"
-                                                             + twoBranch.company_id.Trim() + "', '"
-                                                             + twoBranch.company_na.Trim() + "','"
-                                                             + twoBranch.company_id.Trim() + "',"
-                                                             + (twoBranch.whetheroffice == false ? 0 : 1) + " ,'"
-                                                             + twoBranch.district.Trim() + "','"
-                                                             + twoBranch.tel.Trim() + "','"
-                                                             + twoBranch.fax.Trim() + "','"
-                                                             + twoBranch.link.Trim() + "','"
-                                                             + twoBranch.job.Trim() + "','"
-                                                             + twoBranch.mobile.Trim() + "',"
+                                                             + "values("
+                                                             + dtWork.addPara(twoBranch.company_id.Trim()) + ", "
+                                                             + dtWork.addPara(twoBranch.company_na.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.company_id.Trim()) + ","
+                                                             + (twoBranch.whetheroffice == false ? 0 : 1) + " ,"
+                                                             + dtWork.addPara(twoBranch.district.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.tel.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.fax.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.link.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.job.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.mobile.Trim()) + ","
                                                              + twoBranch.shoparea + ","
-                                                             + twoBranch.salesmoney + ",'"
-                                                             + twoBranch.salesgrade.Trim() + "','"
-                                                             + twoBranch.mktgrade.Trim() + "','"
-                                                             + twoBranch.otherbrand.Trim() + "','"
-                                                             + twoBranch.cooperation.Trim() + "','"
-                                                             + twoBranch.lightbrand.Trim() + "','"
-                                                             + twoBranch.vmchance.Trim() + "','"
-                                                             + twoBranch.shoplocation.Trim() + "','"
-                                                             + twoBranch.thefloor.Trim() + "','"
-                                                             + twoBranch.brand_name.Trim() + "','"
-                                                             + twoBranch.brandbar.Trim() + "','"
-                                                             + twoBranch.brandadvert.Trim() + "','"
-                                                             + twoBranch.corpaddr.Trim() + "','"
-                                                             + twoBranch.memo1.Trim() + "',"
-                                                             + twoBranch.company_h + ",'"
-                                                             + twoBranch.suser_id.Trim() + "','"
-                                                             + twoBranch.provice_id.Trim() + "','"
-                                                             + twoBranch.provice_name.Trim() + "','"
-                                                             + twoBranch.area_id.Trim() + "','"
-                                                             + twoBranch.area_name.Trim() + "','"
-                                                             + twoBranch.belarea_name.Trim() + "','"
-                                                             + "分销店','','"
-                                                             + twoBranch.shop_type + "')"))
+                                                             + twoBranch.salesmoney + ","
+                                                             + dtWork.addPara(twoBranch.salesgrade.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.mktgrade.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.otherbrand.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.cooperation.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.lightbrand.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.vmchance.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.shoplocation.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.thefloor.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.brand_name.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.brandbar.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.brandadvert.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.corpaddr.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.memo1.Trim()) + ","
+                                                             + twoBranch.company_h + ","
+                                                             + dtWork.addPara(twoBranch.suser_id.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.provice_id.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.provice_name.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.area_id.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.area_name.Trim()) + ","
+                                                             + dtWork.addPara(twoBranch.belarea_name.Trim()) + ",'"
+                                                             + "分销店','',"
+                                                             + dtWork.addPara(twoBranch.shop_type ?? "") + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='分销店' and company_id  = '" + twoBranch.company_id.Trim() + "'", ref AddNo))
+                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='分销店' and company_id  = " + dtWork.addPara(twoBranch.company_id.Trim()), ref AddNo))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("下载当前直营分销店流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -641,8 +641,8 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         busiNess = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.BusiNess>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("select company_id from company where company_id = '"
-                                                + busiNess.company_id.Trim() + "' and compkind<>'区域'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select company_id from company where company_id = "
+                                                + dtWork.addPara(busiNess.company_id.Trim()) + " and compkind<>'区域'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -654,8 +654,8 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(busiNess.company_id.Trim() + "，已经存在，请不要重复添加！");
                         }
 
-                        if (!dtWork.ExecuteSQL("select company_id from company where company_na = '"
-                                               + busiNess.company_na.Trim() + "' and compkind<>'区域'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select company_id from company where company_na = "
+                                               + dtWork.addPara(busiNess.company_na.Trim()) + " and compkind<>'区域'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -671,41 +671,41 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                                                        "depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile," +
                                                                        "deliverypriority,searchkeywords,ifwinning,disc," +
                                                                        "brand_name,corpaddr,memo1,compkind,company_h,busikind,sale_id)  "
-                                                                 + "values('"
-                                                                 + busiNess.company_id.Trim() + "','"
-                                                                 + busiNess.company_na.Trim() + "','"
-                                                                 + busiNess.accountdate.Trim() + "','"
-                                                                 + busiNess.sale_name.Trim() + "','"
-                                                                 + busiNess.intercondition.Trim() + "','"
-                                                                 + busiNess.cumspec.Trim() + "','"
-                                                                 + busiNess.representative.Trim() + "',"
-                                                                 + busiNess.registercapital + ",'"
-                                                                 + busiNess.registeraddr.Trim() + "','"
-                                                                 + busiNess.depositbank.Trim() + "','"
-                                                                 + busiNess.bankaccount.Trim() + "','"
-                                                                 + busiNess.invoicekind.Trim() + "','"
-                                                                 + busiNess.dutyparagraph.Trim() + "','"
-                                                                 + busiNess.tel.Trim() + "','"
-                                                                 + busiNess.fax.Trim() + "','"
-                                                                 + busiNess.link.Trim() + "','"
-                                                                 + busiNess.job.Trim() + "','"
-                                                                 + busiNess.mobile.Trim() + "','"
-                                                                 + busiNess.deliverypriority.Trim() + "','"
-                                                                 + busiNess.searchkeywords.Trim() + "',"
+                                                                 + "values("
+                                                                 + dtWork.addPara(busiNess.company_id.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.company_na.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.accountdate.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.sale_name.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.intercondition.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.cumspec.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.representative.Trim()) + ","
+                                                                 + busiNess.registercapital + ","
+                                                                 + dtWork.addPara(busiNess.registeraddr.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.depositbank.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.bankaccount.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.invoicekind.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.dutyparagraph.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.tel.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.fax.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.link.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.job.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.mobile.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.deliverypriority.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.searchkeywords.Trim()) + ","
                                                                  + (busiNess.ifwinning == false ? 0 : 1) + ","
-                                                                 + busiNess.disc + ",'"
-                                                                 + busiNess.brand_name.Trim() + "','"
-                                                                 + busiNess.corpaddr.Trim() + "','"
-                                                                 + busiNess.memo1.Trim() + "','"
-                                                                 + "代理商',0,'直营','"
-                                                                 + busiNess.sale_id.Trim() + "')"))
+                                                                 + busiNess.disc + ","
+                                                                 + dtWork.addPara(busiNess.brand_name.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.corpaddr.Trim()) + ","
+                                                                 + dtWork.addPara(busiNess.memo1.Trim()) + ",'"
+                                                                 + "代理商',0,'直营',"
+                                                                 + dtWork.addPara(busiNess.sale_id.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
                         AddNo = 0;
-                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='代理商' and company_id  = '" + busiNess.company_id.Trim() + "'", ref AddNo))
+                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='代理商' and company_id  = " + dtWork.addPara(busiNess.company_id.Trim()), ref AddNo))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前笔数据流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -732,20 +732,20 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             for (j7 = 0; j7 < dArr.Length; j7++)
                             {
                                 if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind)  "
-                                                     + "values('"
-                                                     + dArr[j7]["company_id"].ToString().Trim() + "','"
-                                                     + dArr[j7]["company_na"].ToString().Trim() + "', '区域','0000',"
-                                                     + AddNo + ",'"
-                                                     + busiNess.company_id.Trim() + "','直营')"))
+                                                     + "values("
+                                                     + dtWork.addPara(dArr[j7]["company_id"].ToString().Trim()) + ","
+                                                     + dtWork.addPara(dArr[j7]["company_na"].ToString().Trim()) + ", '区域','0000',"
+                                                     + AddNo + ","
+                                                     + dtWork.addPara(busiNess.company_id.Trim()) + ",'直营')"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("新增省份失败！" + '\n' + dtWork.Errmsg.Trim());
                                 }
-                                if (!dtWork.GetDataSet("select company_no from company where company_id='"
-                                                           + dArr[j7]["company_id"].ToString().Trim() + "' and  company_na='"
-                                                           + dArr[j7]["company_na"].ToString().Trim() + "' and compkind='区域' and area_id='0000' and  company_h="
-                                                           + AddNo + " and suser_id='"
-                                                           + busiNess.company_id.Trim() + "'", "tmpArea", ref ds))
+                                if (!dtWork.GetDataSet("select company_no from company where company_id="
+                                                           + dtWork.addPara(dArr[j7]["company_id"].ToString().Trim()) + " and  company_na="
+                                                           + dtWork.addPara(dArr[j7]["company_na"].ToString().Trim()) + " and compkind='区域' and area_id='0000' and  company_h="
+                                                           + AddNo + " and suser_id="
+                                                           + dtWork.addPara(busiNess.company_id.Trim()), "tmpArea", ref ds))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("获取当前新增省份流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -770,23 +770,23 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                 {
 
                                     if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind,provice_id,provice_name) "
-                                                                 + "values('"
-                                                                 + dArr1[j9]["company_id"].ToString().Trim() + "','"
-                                                                 + dArr1[j9]["company_na"].ToString().Trim() + "', '区域','',"
-                                                                 + i6 + ",'"
-                                                                 + busiNess.company_id.Trim() + "','直营','"
-                                                                 + dArr[j7]["company_id"].ToString().Trim()
-                                                                 + "','"
-                                                                 + dArr[j7]["company_na"].ToString().Trim() + "')"))
+                                                                 + "values("
+                                                                 + dtWork.addPara(dArr1[j9]["company_id"].ToString().Trim()) + ","
+                                                                 + dtWork.addPara(dArr1[j9]["company_na"].ToString().Trim()) + ", '区域','',"
+                                                                 + i6 + ","
+                                                                 + dtWork.addPara(busiNess.company_id.Trim()) + ",'直营',"
+                                                                 + dtWork.addPara(dArr[j7]["company_id"].ToString().Trim())
+                                                                 + ","
+                                                                 + dtWork.addPara(dArr[j7]["company_na"].ToString().Trim()) + ")"))
                                     {
                                         SetUserSession("ServerUp", "False");
                                         throw CapturingError.throwErrMsg("新增城市失败！" + '\n' + dtWork.Errmsg.Trim());
                                     }
-                                    if (!dtWork.GetDataSet("select company_no from company where company_id='"
-                                                               + dArr1[j9]["company_id"].ToString().Trim() + "' and  company_na='"
-                                                               + dArr1[j9]["company_na"].ToString().Trim() + "' and compkind='区域' and  company_h="
-                                                               + i6 + " and  suser_id='"
-                                                               + busiNess.company_id.Trim() + "'", "tmpArea", ref ds))
+                                    if (!dtWork.GetDataSet("select company_no from company where company_id="
+                                                               + dtWork.addPara(dArr1[j9]["company_id"].ToString().Trim()) + " and  company_na="
+                                                               + dtWork.addPara(dArr1[j9]["company_na"].ToString().Trim()) + " and compkind='区域' and  company_h="
+                                                               + i6 + " and  suser_id="
+                                                               + dtWork.addPara(busiNess.company_id.Trim()), "tmpArea", ref ds))
                                     {
                                         SetUserSession("ServerUp", "False");
                                         throw CapturingError.throwErrMsg("获取当前新增城市流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -850,8 +850,8 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             serialNumber = int.Parse(ds.Tables[tFrmName].Rows[0]["serialnumber"].ToString().Trim()) + 1;
                             tSerialNumber = serialNumber.ToString("D6");
                         }
-                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_id = '"
-                                                + busiShop.company_id.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_id = "
+                                                + dtWork.addPara(busiShop.company_id.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -862,8 +862,8 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(busiShop.company_id.Trim() + "，已经存在，请不要重复添加！");
                         }
 
-                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_na = '"
-                                             + busiShop.company_na.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select company_id from company where compkind<>'区域' and company_na = "
+                                             + dtWork.addPara(busiShop.company_na.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -881,76 +881,76 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                                                      "deliverypriority,searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,askno,brand_name,corpaddr,memo1,compkind,company_h,"+
                                                                      "suser_id,provice_id,provice_name,area_id,area_name,belarea_name,sale_id,busikind,serialnumber,beat_id,beat_name,companyclass" +
                                                                      ",isMergePrint,isLablePeiN,Collect,Mailingname,IisSelfPackage) "
-                                                                  + "values('"
-                                                                  + busiShop.company_id.Trim() + "','"
-                                                                  + busiShop.company_na.Trim() + "','"
-                                                                  + busiShop.payer.Trim() + "','"
-                                                                  + busiShop.latentcompany_id.Trim() + "','"
-                                                                  + busiShop.latentcompany_name.Trim() + "','"
-                                                                  + busiShop.company_id.Trim() + "','"
-                                                                  + busiShop.accountdate.Trim() + "','"
-                                                                  + busiShop.sale_name.Trim() + "','"
-                                                                  + busiShop.intercondition.Trim() + "','"
-                                                                  + busiShop.cumspec.Trim() + "','"
-                                                                  + busiShop.representative.Trim() + "',"
-                                                                  + busiShop.registercapital + ",'"
-                                                                  + busiShop.registeraddr.Trim() + "','"
-                                                                  + busiShop.depositbank.Trim() + "','"
-                                                                  + busiShop.bankaccount.Trim() + "','"
-                                                                  + busiShop.invoicekind.Trim() + "','"
-                                                                  + busiShop.dutyparagraph.Trim() + "','"
-                                                                  + busiShop.tel.Trim() + "','"
-                                                                  + busiShop.fax.Trim() + "','"
-                                                                  + busiShop.link.Trim() + "','"
-                                                                  + busiShop.job.Trim() + "','"
-                                                                  + busiShop.mobile.Trim() + "','"
-                                                                  + busiShop.deliveryFormat.Trim() + "','"
-                                                                  + busiShop.deliveryPrintFormat.Trim() + "','"
-                                                                  + busiShop.returnFormat.Trim() + "','"
-                                                                  + busiShop.emailSend.Trim() + "','"
-                                                                  + busiShop.emailSend1.Trim() + "','"
-                                                                  + busiShop.mobileSend.Trim() + "',"
+                                                                  + "values("
+                                                                  + dtWork.addPara(busiShop.company_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.company_na.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.payer.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.latentcompany_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.latentcompany_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.company_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.accountdate.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.sale_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.intercondition.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.cumspec.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.representative.Trim()) + ","
+                                                                  + busiShop.registercapital + ","
+                                                                  + dtWork.addPara(busiShop.registeraddr.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.depositbank.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.bankaccount.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.invoicekind.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.dutyparagraph.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.tel.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.fax.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.link.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.job.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.mobile.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.deliveryFormat.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.deliveryPrintFormat.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.returnFormat.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.emailSend.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.emailSend1.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.mobileSend.Trim()) + ","
                                                                   + (busiShop.enableEmailSend == false ? 0 : 1) + ","
                                                                   + (busiShop.enableEmailSend1 == false ? 0 : 1) + ","
-                                                                  + (busiShop.enableMobileSend == false ? 0 : 1) + ",'"
-                                                                  + busiShop.evaluate.Trim() + "','"
-                                                                  + busiShop.creditLevel.Trim() + "','"
-                                                                  + busiShop.evaluate.Trim() + "','"
-                                                                  + busiShop.creditLevel.Trim() + "','"
-                                                                  + busiShop.deliverypriority.Trim() + "','"
-                                                                  + busiShop.searchkeywords.Trim() + "',"
-                                                                  + busiShop.storesnub + ",'"
-                                                                  + busiShop.cumtype.Trim() + "','"
-                                                                  + busiShop.kacum.Trim() + "',"
+                                                                  + (busiShop.enableMobileSend == false ? 0 : 1) + ","
+                                                                  + dtWork.addPara(busiShop.evaluate.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.creditLevel.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.companyType.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.empLast.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.deliverypriority.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.searchkeywords.Trim()) + ","
+                                                                  + busiShop.storesnub + ","
+                                                                  + dtWork.addPara(busiShop.cumtype.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.kacum.Trim()) + ","
                                                                   + (busiShop.ifwinning == false ? 0 : 1) + " ,"
-                                                                  + (busiShop.salstatus == false ? 0 : 1) + ",'"
-                                                                  + busiShop.salesgrade.Trim() + "',"
-                                                                  + (busiShop.blacklist == false ? 0 : 1) + " ,'"
-                                                                  + busiShop.jindu.Trim() + "','"
-                                                                  + busiShop.weidu.Trim() + "',"
+                                                                  + (busiShop.salstatus == false ? 0 : 1) + ","
+                                                                  + dtWork.addPara(busiShop.salesgrade.Trim()) + ","
+                                                                  + (busiShop.blacklist == false ? 0 : 1) + " ,"
+                                                                  + dtWork.addPara(busiShop.jindu.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.weidu.Trim()) + ","
                                                                   + busiShop.disc + ","
-                                                                  + busiShop.askno + ",'"
-                                                                  + busiShop.brand_name.Trim() + "','"
-                                                                  + busiShop.corpaddr.Trim() + "','"
-                                                                  + busiShop.memo1.Trim() + "','"
+                                                                  + busiShop.askno + ","
+                                                                  + dtWork.addPara(busiShop.brand_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.corpaddr.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.memo1.Trim()) + ",'"
                                                                   + "零售商',"
-                                                                  + busiShop.company_h + ",'"
-                                                                  + busiShop.suser_id.Trim() + "','"
-                                                                  + busiShop.provice_id.Trim() + "','"
-                                                                  + busiShop.provice_name.Trim() + "','"
-                                                                  + busiShop.area_id.Trim() + "','"
-                                                                  + busiShop.area_name.Trim() + "','"
-                                                                  + busiShop.belarea_name.Trim() + "','"
-                                                                  + busiShop.sale_id.Trim() + "','"
+                                                                  + busiShop.company_h + ","
+                                                                  + dtWork.addPara(busiShop.suser_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.provice_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.provice_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.area_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.area_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.belarea_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.sale_id.Trim()) + ",'"
                                                                   + "直营" + "','"
-                                                                  + tSerialNumber + "','"
-                                                                  + busiShop.beat_id.Trim() + "','"
-                                                                  + busiShop.beat_name.Trim() + "','"
-                                                                  + busiShop.company_class.Trim() + "',"
+                                                                  + tSerialNumber + "',"
+                                                                  + dtWork.addPara(busiShop.beat_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.beat_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.company_class.Trim()) + ","
                                                                   + (busiShop.isMergePrint ? 1 : 0) + ","
                                                                   + (busiShop.isLablePeiN ? 1 : 0) + ","
-                                                                  + (busiShop.Collect ? 1 : 0) + ",'"
-                                                                  + busiShop.mailingname + "',"
+                                                                  + (busiShop.Collect ? 1 : 0) + ","
+                                                                  + dtWork.addPara(busiShop.mailingname ?? "") + ","
                                                                   + (busiShop.IisSelfPackage ? 1 : 0) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
@@ -958,7 +958,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
                         //当添加一个零售商时，需向company中添加实际分销商ID为自身零售商ID加后缀"SH",只能为一
 
-                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='零售商' and company_id  = '" + busiShop.company_id.Trim() + "'", ref AddNo))
+                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='零售商' and company_id  = " + dtWork.addPara(busiShop.company_id.Trim()), ref AddNo))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前直营店流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -971,64 +971,64 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                                                      "intercondition,cumspec,representative,registercapital,registeraddr,depositbank,bankaccount,invoicekind,dutyparagraph,tel,fax,link,job,mobile,deliverypriority," +
                                                                        "searchkeywords,storesnub,cumtype,kacum,ifwinning,salstatus,salesgrade,blacklist,jindu,weidu,disc,askno,brand_name,corpaddr,memo1,compkind,company_h," +
                                                                      "suser_id,provice_id,provice_name,area_id,area_name,belarea_name,sale_id,busikind,serialnumber,beat_id,beat_name) "
-                                                                  + "values('"
-                                                                  + qCode + "','"
-                                                                  + busiShop.company_na.Trim() + "','"
-                                                                  + busiShop.latentcompany_id.Trim() + "','"
-                                                                  + busiShop.latentcompany_name.Trim() + "','"
-                                                                  + busiShop.company_id.Trim() + "','"
-                                                                  + busiShop.accountdate.Trim() + "','"
-                                                                  + busiShop.sale_name.Trim() + "','"
-                                                                  + busiShop.intercondition.Trim() + "','"
-                                                                  + busiShop.cumspec.Trim() + "','"
-                                                                  + busiShop.representative.Trim() + "',"
-                                                                  + busiShop.registercapital + ",'"
-                                                                  + busiShop.registeraddr.Trim() + "','"
-                                                                  + busiShop.depositbank.Trim() + "','"
-                                                                  + busiShop.bankaccount.Trim() + "','"
-                                                                  + busiShop.invoicekind.Trim() + "','"
-                                                                  + busiShop.dutyparagraph.Trim() + "','"
-                                                                  + busiShop.tel.Trim() + "','"
-                                                                  + busiShop.fax.Trim() + "','"
-                                                                  + busiShop.link.Trim() + "','"
-                                                                  + busiShop.job.Trim() + "','"
-                                                                  + busiShop.mobile.Trim() + "','"
-                                                                  + busiShop.deliverypriority.Trim() + "','"
-                                                                  + busiShop.searchkeywords.Trim() + "',"
-                                                                  + busiShop.storesnub + ",'"
-                                                                  + busiShop.cumtype.Trim() + "','"
-                                                                  + busiShop.kacum.Trim() + "',"
+                                                                  + "values("
+                                                                  + dtWork.addPara(qCode) + ","
+                                                                  + dtWork.addPara(busiShop.company_na.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.latentcompany_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.latentcompany_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.company_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.accountdate.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.sale_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.intercondition.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.cumspec.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.representative.Trim()) + ","
+                                                                  + busiShop.registercapital + ","
+                                                                  + dtWork.addPara(busiShop.registeraddr.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.depositbank.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.bankaccount.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.invoicekind.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.dutyparagraph.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.tel.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.fax.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.link.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.job.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.mobile.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.deliverypriority.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.searchkeywords.Trim()) + ","
+                                                                  + busiShop.storesnub + ","
+                                                                  + dtWork.addPara(busiShop.cumtype.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.kacum.Trim()) + ","
                                                                   + (busiShop.ifwinning == false ? 0 : 1) + " ,"
-                                                                  + (busiShop.salstatus == false ? 0 : 1) + ",'"
-                                                                  + busiShop.salesgrade.Trim() + "',"
-                                                                  + (busiShop.blacklist == false ? 0 : 1) + " ,'"
-                                                                  + busiShop.jindu.Trim() + "','"
-                                                                  + busiShop.weidu.Trim() + "',"
+                                                                  + (busiShop.salstatus == false ? 0 : 1) + ","
+                                                                  + dtWork.addPara(busiShop.salesgrade.Trim()) + ","
+                                                                  + (busiShop.blacklist == false ? 0 : 1) + " ,"
+                                                                  + dtWork.addPara(busiShop.jindu.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.weidu.Trim()) + ","
                                                                   + busiShop.disc + ","
-                                                                  + busiShop.askno + ",'"
-                                                                  + busiShop.brand_name.Trim() + "','"
-                                                                  + busiShop.corpaddr.Trim() + "','"
-                                                                  + busiShop.memo1.Trim() + "','"
+                                                                  + busiShop.askno + ","
+                                                                  + dtWork.addPara(busiShop.brand_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.corpaddr.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.memo1.Trim()) + ",'"
                                                                   + "分销店',"
-                                                                  + AddNo + ",'"
-                                                                  + busiShop.suser_id.Trim() + "','"
-                                                                  + busiShop.provice_id.Trim() + "','"
-                                                                  + busiShop.provice_name.Trim() + "','"
-                                                                  + busiShop.area_id.Trim() + "','"
-                                                                  + busiShop.area_name.Trim() + "','"
-                                                                  + busiShop.belarea_name.Trim() + "','"
-                                                                  + busiShop.sale_id.Trim() + "','"
+                                                                  + AddNo + ","
+                                                                  + dtWork.addPara(busiShop.suser_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.provice_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.provice_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.area_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.area_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.belarea_name.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.sale_id.Trim()) + ",'"
                                                                   + "直营" + "','"
-                                                                  + tSerialNumber + "','"
-                                                                  + busiShop.beat_id.Trim() + "','"
-                                                                  + busiShop.beat_name.Trim() + "')"))
+                                                                  + tSerialNumber + "',"
+                                                                  + dtWork.addPara(busiShop.beat_id.Trim()) + ","
+                                                                  + dtWork.addPara(busiShop.beat_name.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
                         //20110421 新增直营客户时，将初始化折扣值插入表中
                         tbrand = busiShop.brand_name.Trim();
-                        if (!dtWork.ExecuteSQL("delete from initialdisc where company_id='" + busiShop.company_id.Trim() + "'"))
+                        if (!dtWork.ExecuteSQL("delete from initialdisc where company_id=" + dtWork.addPara(busiShop.company_id.Trim())))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("删除当前直营店原初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1046,9 +1046,9 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                         start = str[j11].ToString().Trim().IndexOf("[") + 1;
                                         end = str[j11].ToString().Trim().IndexOf("]");
                                         if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) "
-                                                    + "values('"
-                                                    + busiShop.company_id.Trim() + "','"
-                                                    + str[j11].ToString().Trim().Substring(0, start - 1) + "',"
+                                                    + "values("
+                                                    + dtWork.addPara(busiShop.company_id.Trim()) + ","
+                                                    + dtWork.addPara(str[j11].ToString().Trim().Substring(0, start - 1)) + ","
                                                     + decimal.Parse(str[j11].ToString().Trim().Substring(start, end - start))
                                                     + ",'2')"))
                                         {
@@ -1070,10 +1070,10 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             for (j11 = 0; j11 < ds.Tables[tFrmName].Rows.Count; j11++)
                             {
                                 if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) "
-                                                           + "values('"
-                                                           + busiShop.company_id.Trim() + "','"
-                                                           + ds.Tables[tFrmName].Rows[j11]["brand_name"].ToString().Trim()
-                                                           + "',100,'2')"))
+                                                           + "values("
+                                                           + dtWork.addPara(busiShop.company_id.Trim()) + ","
+                                                           + dtWork.addPara(ds.Tables[tFrmName].Rows[j11]["brand_name"].ToString().Trim())
+                                                           + ",100,'2')"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("新增直营店初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1094,8 +1094,8 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
                         busiBranch = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.BusiBranch>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("select company_id from company where compkind='分销店' and company_id = '"
-                                                + busiBranch.company_id.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select company_id from company where compkind='分销店' and company_id = "
+                                                + dtWork.addPara(busiBranch.company_id.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1109,52 +1109,52 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,mothercompany_id,whetheroffice,district,tel,fax,link,job,mobile,EmailSend,MobileSend,EnableEmailSend,EnableMobileSend,shoparea," +
                                                                    "salesmoney,salesgrade,mktgrade,otherbrand,cooperation,lightbrand,vmchance,shoplocation,thefloor," +
                                                                    "brand_name,brandbar,brandadvert,corpaddr,memo1,company_h,suser_id,provice_id,provice_name,area_id,area_name,belarea_name,compkind,busikind,coperadeBrand_name,salstatus,storeLevel) "
-                                                             + "values('"
-                                                             + busiBranch.company_id.Trim() + "', '"
-                                                             + busiBranch.company_na.Trim() + "','"
-                                                             + busiBranch.company_id.Trim() + "',"
-                                                             + (busiBranch.whetheroffice == false ? 0 : 1) + " ,'"
-                                                             + busiBranch.district.Trim() + "','"
-                                                             + busiBranch.tel.Trim() + "','"
-                                                             + busiBranch.fax.Trim() + "','"
-                                                             + busiBranch.link.Trim() + "','"
-                                                             + busiBranch.job.Trim() + "','"
-                                                             + busiBranch.mobile.Trim() + "','"
-                                                             + busiBranch.emailSend.Trim() + "','"
-                                                             + busiBranch.mobileSend.Trim() + "',"
+                                                             + "values("
+                                                             + dtWork.addPara(busiBranch.company_id.Trim()) + ", "
+                                                             + dtWork.addPara(busiBranch.company_na.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.company_id.Trim()) + ","
+                                                             + (busiBranch.whetheroffice == false ? 0 : 1) + " ,"
+                                                             + dtWork.addPara(busiBranch.district.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.tel.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.fax.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.link.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.job.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.mobile.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.emailSend.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.mobileSend.Trim()) + ","
                                                              + (busiBranch.enableEmailSend == false ? 0 : 1) + ","
                                                              + (busiBranch.enableMobileSend == false ? 0 : 1) + ","
                                                              + busiBranch.shoparea + ","
-                                                             + busiBranch.salesmoney + ",'"
-                                                             + busiBranch.salesgrade.Trim() + "','"
-                                                             + busiBranch.mktgrade.Trim() + "','"
-                                                             + busiBranch.otherbrand.Trim() + "','"
-                                                             + busiBranch.cooperation.Trim() + "','"
-                                                             + busiBranch.lightbrand.Trim() + "','"
-                                                             + busiBranch.vmchance.Trim() + "','"
-                                                             + busiBranch.shoplocation.Trim() + "','"
-                                                             + busiBranch.thefloor.Trim() + "','"
-                                                             + busiBranch.brand_name.Trim() + "','"
-                                                             + busiBranch.brandbar.Trim() + "','"
-                                                             + busiBranch.brandadvert.Trim() + "','"
-                                                             + busiBranch.corpaddr.Trim() + "','"
-                                                             + busiBranch.memo1.Trim() + "',"
-                                                             + busiBranch.company_h + ",'"
-                                                             + busiBranch.suser_id.Trim() + "','"
-                                                             + busiBranch.provice_id.Trim() + "','"
-                                                             + busiBranch.provice_name.Trim() + "','"
-                                                             + busiBranch.area_id.Trim() + "','"
-                                                             + busiBranch.area_name.Trim() + "','"
-                                                             + busiBranch.belarea_name.Trim() + "','"
-                                                             + "分销店','直营','"
-                                                             + busiBranch.coperadeBrand_name.Trim() + "',"
-                                                             + (busiBranch.salstatus == false ? 0 : 1) + ",'"
-                                                             + busiBranch.store_level.Trim() + "')"))
+                                                             + busiBranch.salesmoney + ","
+                                                             + dtWork.addPara(busiBranch.salesgrade.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.mktgrade.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.otherbrand.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.cooperation.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.lightbrand.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.vmchance.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.shoplocation.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.thefloor.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.brand_name.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.brandbar.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.brandadvert.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.corpaddr.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.memo1.Trim()) + ","
+                                                             + busiBranch.company_h + ","
+                                                             + dtWork.addPara(busiBranch.suser_id.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.provice_id.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.provice_name.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.area_id.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.area_name.Trim()) + ","
+                                                             + dtWork.addPara(busiBranch.belarea_name.Trim()) + ",'"
+                                                             + "分销店','直营',"
+                                                             + dtWork.addPara(busiBranch.coperadeBrand_name.Trim()) + ","
+                                                             + (busiBranch.salstatus == false ? 0 : 1) + ","
+                                                             + dtWork.addPara(busiBranch.store_level.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='分销店' and company_id  = '" + busiBranch.company_id.Trim() + "'", ref AddNo))
+                        if (!dtWork.ExecuteSQL("Select company_no from company where compkind='分销店' and company_id  = " + dtWork.addPara(busiBranch.company_id.Trim()), ref AddNo))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("下载当前直营分销店流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1710,7 +1710,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         downArea = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownArea>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("select area_id from area where area_id = '" + downArea.area_id.Trim() + "' and area_name = '" + downArea.area_name.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select area_id from area where area_id = " + dtWork.addPara(downArea.area_id.Trim()) + " and area_name = " + dtWork.addPara(downArea.area_name.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1722,15 +1722,15 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(downArea.area_id.Trim() + "，已经存在，请不要重复添加！");
                         }
                         if (!dtWork.ExecuteSQL("insert into area(area_id,area_name,area_h) "
-                                                 + "values('"
-                                                 + downArea.area_id.Trim() + "','"
-                                                 + downArea.area_name.Trim() + "',"
+                                                 + "values("
+                                                 + dtWork.addPara(downArea.area_id.Trim()) + ","
+                                                 + dtWork.addPara(downArea.area_name.Trim()) + ","
                                                  + downArea.area_h + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select area_no from area where area_id  = '" + downArea.area_id.Trim() + "' and area_name = '" + downArea.area_name.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("Select area_no from area where area_id  = " + dtWork.addPara(downArea.area_id.Trim()) + " and area_name = " + dtWork.addPara(downArea.area_name.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("返回当前记录流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1742,7 +1742,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                 case "FRMCREDITMANAGE"://信用管理
                     {
                         c1 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("select consumer from creditManage where consumer = '" + c1.Field1.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select consumer from creditManage where consumer = " + dtWork.addPara(c1.Field1.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1754,11 +1754,11 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(c1.Field1.Trim() + "，已经存在，请不要重复添加！");
                         }
                         if (!dtWork.ExecuteSQL("insert into creditManage(consumer,consumerName,isLock,creditStanding) "
-                                              + "values('"
-                                              + c1.Field1.Trim() + "','"
-                                              + c1.Field4.Trim() + "','"
-                                              + c1.Field2.Trim() + "',"
-                                              + c1.Field3.Trim() + ")"))
+                                              + "values("
+                                              + dtWork.addPara(c1.Field1.Trim()) + ","
+                                              + dtWork.addPara(c1.Field4.Trim()) + ","
+                                              + dtWork.addPara(c1.Field2.Trim()) + ","
+                                              + dtWork.addPara(c1.Field3.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1769,7 +1769,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                     {
                         c2 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("select consumer from creditManage where consumer = '" + c2.Field3.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select consumer from creditManage where consumer = " + dtWork.addPara(c2.Field3.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1799,7 +1799,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
                         downSupplier = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownSupplier>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("select supplier_id from supplier where supplier_id = '" + downSupplier.supplier_id.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select supplier_id from supplier where supplier_id = " + dtWork.addPara(downSupplier.supplier_id.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1811,20 +1811,20 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(downSupplier.supplier_id.Trim() + "，已经存在，请不要重复添加！");
                         }
                         if (!dtWork.ExecuteSQL("insert into supplier(supplier_id,supplier_na,link,job,tel,mobile,fax,corpaddr) "
-                                               + "values('"
-                                               + downSupplier.supplier_id.Trim() + "','"
-                                               + downSupplier.supplier_na.Trim() + "','"
-                                               + downSupplier.link.Trim() + "','"
-                                               + downSupplier.job.Trim() + "','"
-                                               + downSupplier.tel.Trim() + "','"
-                                               + downSupplier.mobile.Trim() + "','"
-                                               + downSupplier.fax.Trim() + "','"
-                                               + downSupplier.corpaddr.Trim() + "')"))
+                                               + "values("
+                                               + dtWork.addPara(downSupplier.supplier_id.Trim()) + ","
+                                               + dtWork.addPara(downSupplier.supplier_na.Trim()) + ","
+                                               + dtWork.addPara(downSupplier.link.Trim()) + ","
+                                               + dtWork.addPara(downSupplier.job.Trim()) + ","
+                                               + dtWork.addPara(downSupplier.tel.Trim()) + ","
+                                               + dtWork.addPara(downSupplier.mobile.Trim()) + ","
+                                               + dtWork.addPara(downSupplier.fax.Trim()) + ","
+                                               + dtWork.addPara(downSupplier.corpaddr.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from supplier where supplier_id  = '" + downSupplier.supplier_id.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from supplier where supplier_id  = " + dtWork.addPara(downSupplier.supplier_id.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg(dtWork.Errmsg.Trim());
@@ -1839,7 +1839,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         downStock = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownStock>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("select stock_name from stock where stock_id = '" + downStock.stock_id.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select stock_name from stock where stock_id = " + dtWork.addPara(downStock.stock_id.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1852,17 +1852,17 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
 
                         if (!dtWork.ExecuteSQL("insert into stock(stock_id,stock_name,ifcalculate,tel,addr) "
-                                               + "values('"
-                                               + downStock.stock_id.Trim() + "','"
-                                               + downStock.stock_name.Trim() + "',"
-                                               + (downStock.ifcalculate == false ? 0 : 1) + ",'"
-                                               + downStock.tel.Trim() + "','"
-                                               + downStock.addr.Trim() + "')"))
+                                               + "values("
+                                               + dtWork.addPara(downStock.stock_id.Trim()) + ","
+                                               + dtWork.addPara(downStock.stock_name.Trim()) + ","
+                                               + (downStock.ifcalculate == false ? 0 : 1) + ","
+                                               + dtWork.addPara(downStock.tel.Trim()) + ","
+                                               + dtWork.addPara(downStock.addr.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from stock where stock_id  = '" + downStock.stock_id.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from stock where stock_id  = " + dtWork.addPara(downStock.stock_id.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("返回当前仓库流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2036,7 +2036,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
                         downExpresscompany = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownExpresscompany>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("select expressname from expresscompany where expressname = '" + downExpresscompany.expressname.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select expressname from expresscompany where expressname = " + dtWork.addPara(downExpresscompany.expressname.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -2048,15 +2048,15 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(downExpresscompany.expressname.Trim() + "，已经存在，请不要重复添加！");
                         }
                         if (!dtWork.ExecuteSQL("insert into expresscompany(expressname,expresstel,expressman) "
-                                                 + "values('"
-                                                 + downExpresscompany.expressname.Trim() + "','"
-                                                 + downExpresscompany.expresstel.Trim() + "','"
-                                                 + downExpresscompany.expressman.Trim() + "')"))
+                                                 + "values("
+                                                 + dtWork.addPara(downExpresscompany.expressname.Trim()) + ","
+                                                 + dtWork.addPara(downExpresscompany.expresstel.Trim()) + ","
+                                                 + dtWork.addPara(downExpresscompany.expressman.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from expresscompany where expressname  = '" + downExpresscompany.expressname.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from expresscompany where expressname  = " + dtWork.addPara(downExpresscompany.expressname.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前物流公司流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2104,7 +2104,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
                         downDeliperson = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownDeliperson>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("Select deliperson from delivery where deliperson  = '" + downDeliperson.deliperson.Trim() + "' and linktel  = '" + downDeliperson.linktel.Trim() + "' and deliaddr='" + downDeliperson.deliaddr.Trim() + "' and company_id='" + downDeliperson.company_id.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("Select deliperson from delivery where deliperson  = " + dtWork.addPara(downDeliperson.deliperson.Trim()) + " and linktel  = " + dtWork.addPara(downDeliperson.linktel.Trim()) + " and deliaddr=" + dtWork.addPara(downDeliperson.deliaddr.Trim()) + " and company_id=" + dtWork.addPara(downDeliperson.company_id.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -2116,16 +2116,16 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
 
                         if (!dtWork.ExecuteSQL("insert into delivery(deliperson,linktel,deliaddr,company_id) "
-                                                 + "values('"
-                                                 + downDeliperson.deliperson.Trim() + "','"
-                                                 + downDeliperson.linktel.Trim() + "','"
-                                                 + downDeliperson.deliaddr.Trim() + "','"
-                                                 + downDeliperson.company_id.Trim() + "')"))
+                                                 + "values("
+                                                 + dtWork.addPara(downDeliperson.deliperson.Trim()) + ","
+                                                 + dtWork.addPara(downDeliperson.linktel.Trim()) + ","
+                                                 + dtWork.addPara(downDeliperson.deliaddr.Trim()) + ","
+                                                 + dtWork.addPara(downDeliperson.company_id.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from delivery where deliperson  = '" + downDeliperson.deliperson.Trim() + "' and linktel  = '" + downDeliperson.linktel.Trim() + "' and deliaddr='" + downDeliperson.deliaddr.Trim() + "' and company_id='" + downDeliperson.company_id.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from delivery where deliperson  = " + dtWork.addPara(downDeliperson.deliperson.Trim()) + " and linktel  = " + dtWork.addPara(downDeliperson.linktel.Trim()) + " and deliaddr=" + dtWork.addPara(downDeliperson.deliaddr.Trim()) + " and company_id=" + dtWork.addPara(downDeliperson.company_id.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());

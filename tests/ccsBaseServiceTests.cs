@@ -131,10 +131,10 @@ namespace Tests
             Assert.Equal("Brand " + u, brand.Rows[0]["brand_name"]);
             Assert.Equal(1, Convert.ToInt32(brand.Rows[0]["ifshow"]));
 
-            int stockId = Add(login, "FRMSTOCK", new DownStock { stock_id = "S" + u, stock_name = "Stock " + u, ifcalculate = false, tel = "123", addr = "Road 1" });
+            int stockId = Add(login, "FRMSTOCK", new DownStock { stock_id = "S" + u, stock_name = "Stock " + u, ifcalculate = false, tel = "123", addr = "O'Neil Road" });
             DataTable stock = fx.Query("select recid, stock_name, ifcalculate, addr from stock where stock_id = 'S" + u + "'");
             Assert.Equal(stockId, Convert.ToInt32(stock.Rows[0]["recid"]));
-            Assert.Equal("Road 1", stock.Rows[0]["addr"]);
+            Assert.Equal("O'Neil Road", stock.Rows[0]["addr"]);
             Assert.Equal(0, Convert.ToInt32(stock.Rows[0]["ifcalculate"]));
         }
 
@@ -144,18 +144,18 @@ namespace Tests
             string u = k;
             Ex("insert into brand(brand_id, brand_name) values ('B~', 'Brand~')", "insert into peigdno(peigoodlno) values ('G~')");
             byte[] areas = Typed(AreaCols, new object[] { "P" + u, "Prov", "0000", 0, -1 }, new object[] { "C" + u, "City", "", -1, -2 });
-            int agent = Add(L, "FRMONECOMPANY", M(new OneCompany { company_id = "A" + u, company_na = "Agent" + u, accountdate = "2024-01-02", brand_name = "Brand" + u + "[90]", mailingname = "SF", registercapital = 5, Collect = true }), areas);
+            int agent = Add(L, "FRMONECOMPANY", M(new OneCompany { company_id = "A" + u, company_na = "Agent" + u, accountdate = "2024-01-02", brand_name = "Brand" + u + "[90]", mailingname = "SF", registercapital = 5, Collect = true, link = "O'Neil" }), areas);
             Is("2|2024-01-02|SF|1|5|90|1", "select (select count(*) from company where suser_id='A~' and compkind='区域'), accountdate, Mailingname, Collect, registercapital, (select disc from initialdisc where company_id='A~'), (select cumkind from initialdisc where company_id='A~') from company where company_no=" + agent);
             int city = Id("select company_no from company where company_id='C~'");
-            int shop = Add(L, "FRMTWOCOMPANY", M(new TwoCompany { company_id = "R" + u, company_na = "Retail" + u, accountdate = "2024-01-02", company_h = city, suser_id = "A" + u, askno = 3, salstatus = true, shopType1 = "T1", mEmail = "m@x" }));
+            int shop = Add(L, "FRMTWOCOMPANY", M(new TwoCompany { company_id = "R" + u, company_na = "Retail" + u, accountdate = "2024-01-02", company_h = city, suser_id = "A" + u, askno = 3, salstatus = true, shopType1 = "T1", mEmail = "m@x", link = "O'Neil" }));
             Is("零售商|" + city + "|3|1|T1|m@x|6;分销店|" + shop + "|3|1||m@x|6", "select compkind, company_h, askno, salstatus, shoptype1, MEmail, len(serialnumber) from company where company_id in ('R~', 'R~SH') order by company_no");
-            int branch = Add(L, "FRMTWOCOMPSHOP", M(new TwoBranch { company_id = "R" + u + "01", company_na = "Branch", company_h = shop, whetheroffice = true, shoparea = 12.5m, shop_type = "Mall" }));
+            int branch = Add(L, "FRMTWOCOMPSHOP", M(new TwoBranch { company_id = "R" + u + "01", company_na = "Branch", company_h = shop, whetheroffice = true, shoparea = 12.5m, shop_type = "Mall", link = "O'Neil" }));
             Is("分销店|1|12.5|Mall", "select compkind, whetheroffice, shoparea, shoptype from company where company_no=" + branch);
-            int direct = Add(L, "FRMBUSINESS", M(new BusiNess { company_id = "D" + u, company_na = "Direct" + u, accountdate = "2024-01-02", registercapital = 7 }), Typed(AreaCols, new object[] { "Q" + u, "Prov", "0000", 0, -1 }));
+            int direct = Add(L, "FRMBUSINESS", M(new BusiNess { company_id = "D" + u, company_na = "Direct" + u, accountdate = "2024-01-02", registercapital = 7, link = "O'Neil" }), Typed(AreaCols, new object[] { "Q" + u, "Prov", "0000", 0, -1 }));
             Is("直营|7|直营|Q~", "select a.busikind, a.registercapital, b.busikind as k, b.company_id from company as a join company as b on b.company_h=a.company_no where a.company_no=" + direct);
-            int dshop = Add(L, "FRMBUSISHOP", M(new BusiShop { company_id = "E" + u, company_na = "DShop" + u, accountdate = "2024-01-02", company_h = city, payer = "Payer", company_class = "K1", brand_name = "Brand" + u + "[80]", isMergePrint = true, blacklist = true }));
-            Is("Payer|K1|1|1|80|2|分销店", "select payer, companyclass, isMergePrint, blacklist, (select disc from initialdisc where company_id='E~'), (select cumkind from initialdisc where company_id='E~'), (select compkind from company where company_id='E~SH') from company where company_no=" + dshop);
-            int dbranch = Add(L, "FRMBUSIBRANCH", M(new BusiBranch { company_id = "E" + u + "01", company_na = "DBranch", company_h = dshop, coperadeBrand_name = "Brand" + u, store_level = "A", salstatus = true, enableEmailSend = true }));
+            int dshop = Add(L, "FRMBUSISHOP", M(new BusiShop { company_id = "E" + u, company_na = "DShop" + u, accountdate = "2024-01-02", company_h = city, payer = "Payer", company_class = "K1", brand_name = "Brand" + u + "[80]", isMergePrint = true, blacklist = true, link = "O'Neil", companyType = "CT", empLast = "EL" }));
+            Is("Payer|K1|1|1|CT|EL|80|2|分销店", "select payer, companyclass, isMergePrint, blacklist, CompanyType, empLast, (select disc from initialdisc where company_id='E~'), (select cumkind from initialdisc where company_id='E~'), (select compkind from company where company_id='E~SH') from company where company_no=" + dshop);
+            int dbranch = Add(L, "FRMBUSIBRANCH", M(new BusiBranch { company_id = "E" + u + "01", company_na = "DBranch", company_h = dshop, coperadeBrand_name = "Brand" + u, store_level = "A", salstatus = true, enableEmailSend = true, link = "O'Neil" }));
             Is("直营|Brand~|A|1|1", "select busikind, coperadeBrand_name, storeLevel, salstatus, EnableEmailSend from company where company_no=" + dbranch);
 
             Add(L, "FRMPARA", ServiceFixture.Rows(new[] { "parament", "paratype" }, new object[] { "Para", "T" + u }, new object[] { "Parb", "T" + u }));
@@ -180,12 +180,12 @@ namespace Tests
                     new object[] { 1, "Brand" + u, "Series" + u, "P" + u, 70, "", "", "", 0, "" }, new object[] { 2, "", "", "", 0, "C" + u, "City", "R" + u, city, "A" + u }));
             Is("Promo|P~|70|R~|" + city, "select promoname, b.product_id, b.pricedisc, c.company_id, c.city_no from promodisc as a join promobrandseries as b on a.promoid=b.promoid join promoareacompany as c on a.promoid=c.promoid where a.recid=" + promo);
 
-            int area = Add(L, "FRMAREA", new DownArea { area_id = "AR" + u, area_name = "Area" });
+            int area = Add(L, "FRMAREA", new DownArea { area_id = "AR" + u, area_name = "O'Area" });
             Is("AR~", "select area_id from area where area_no=" + area);
-            Add(L, "FRMCREDITMANAGE", new CommonData { Field1 = "A" + u, Field2 = "否", Field3 = "1000", Field4 = "Agent" });
+            Add(L, "FRMCREDITMANAGE", new CommonData { Field1 = "A" + u, Field2 = "否", Field3 = "1000", Field4 = "O'Agent" });
             Add(L, "FRMCREDITMANAGEBATCH", new CommonData { Field3 = "A" + u, Field2 = "update creditManage set creditStanding=2000 where consumer='A" + u + "'" });
-            Is("Agent|否|2000", "select consumerName, isLock, creditStanding from creditManage where consumer='A~'");
-            int supplier = Add(L, "FRMSUPPLIER", M(new DownSupplier { supplier_id = "V" + u, supplier_na = "Supp" }));
+            Is("O'Agent|否|2000", "select consumerName, isLock, creditStanding from creditManage where consumer='A~'");
+            int supplier = Add(L, "FRMSUPPLIER", M(new DownSupplier { supplier_id = "V" + u, supplier_na = "Supp", corpaddr = "O'Neil Road" }));
             Is("V~|Supp", "select supplier_id, supplier_na from supplier where recid=" + supplier);
             int storage = Add(L, "FRMSTORAGEINSOPEN", M(new AccountOpenStorage { company_id = "A" + u, brand_id = "B" + u, brand_name = "Brand" + u, syear = "2024", stype = "期初", sqty = 5, sprice = 50 }));
             Is("A~|5|50", "select company_id, sqty, sprice from AccountOpenStorage where recid=" + storage);
@@ -193,9 +193,9 @@ namespace Tests
             Is("G~|BC1", "select peigoodlno, BankCertificate from AccountOpenBill where recid=" + bill);
             int gather = Add(L, "FRMGATHERINGINAOPEN", new AccountOpenGetherRecord { company_id = "A" + u, getherDate = new DateTime(2024, 3, 1), getherprice = "300" });
             Is("A~|2024-03-01|300", "select company_id, getherDate, getherprice from AccountOpenGetherRecord where recid=" + gather);
-            int express = Add(L, "FRMEXPRESSCOMPANY", new DownExpresscompany { expressname = "X" + u, expresstel = "1", expressman = "Man" });
-            Is("X~|Man", "select expressname, expressman from expresscompany where recid=" + express);
-            int deli = Add(L, "FRMDELIPERSON", new DownDeliperson { company_id = "R" + u, deliperson = "Li", linktel = "2", deliaddr = "Road" });
+            int express = Add(L, "FRMEXPRESSCOMPANY", new DownExpresscompany { expressname = "X" + u, expresstel = "1", expressman = "O'Man" });
+            Is("X~|O'Man", "select expressname, expressman from expresscompany where recid=" + express);
+            int deli = Add(L, "FRMDELIPERSON", new DownDeliperson { company_id = "R" + u, deliperson = "Li", linktel = "2", deliaddr = "O'Neil Road" });
             Is("R~|Li", "select company_id, deliperson from delivery where recid=" + deli);
 
             Add(L, "FRMCUSTCHANGEBEAT", ServiceFixture.Rows(new[] { "suser_id", "provice_id", "provice_name", "area_id", "area_name", "belarea_name", "company_h", "company_no" }, new object[] { "D" + u, "Q" + u, "Prov", "", "", "East", city, shop }));
