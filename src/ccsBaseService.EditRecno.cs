@@ -59,7 +59,7 @@ namespace priteTor
                         }
                         dbaInsert = ConvertTableAndList.ConvertOleListToDataTable(ZipClass.BZipDeCompress<List<ConvertTableAndList.Item>>(tZipByte2), tFrmName);
                         DataSet dscom = new DataSet();
-                        if (!dtWork.GetDataSet("select * from company where company_id='" + dbaInsert.Rows[0]["company_id"].ToString().Trim() + "'", tFrmName, ref dscom))
+                        if (!dtWork.GetDataSet("select * from company where company_id=" + dtWork.addPara(dbaInsert.Rows[0]["company_id"].ToString().Trim()), tFrmName, ref dscom))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -80,58 +80,58 @@ namespace priteTor
                         string beatName = com["beat_name"].ToString().Trim();
                         if (string.IsNullOrEmpty(aa))
                         {
-                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_name,company_na,mothercompany_id,accountdate,sale_id,sale_name,intercondition,cumtype,deliverypriority,whetheroffice,searchkeywords,tel,fax,link,job,mobile,salesgrade,mktgrade,corpaddr,company_h,uprecndate,suser_id,provice_id,provice_name,area_id,area_name,belarea_name,compkind,busikind,serialnumber,beat_name,beat_id) values('"
-                                + shopId + "','"
-                                + com["company_name"].ToString().Trim() + "','"
-                                + com["company_na"].ToString().Trim() + "','"
-                                + com["company_id"].ToString().Trim() + "','"
-                                + DateTime.Parse(com["accountdate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss") + "','"
-                                + com["sale_id"].ToString().Trim() + "','"
-                                + com["sale_name"].ToString().Trim() + "','"
-                                + com["intercondition"].ToString().Trim() + "','"
-                                + com["cumtype"].ToString().Trim() + "','"
-                                + com["deliverypriority"].ToString().Trim() + "',1,'"
-                                + com["searchkeywords"].ToString().Trim() + "','"
-                                + com["tel"].ToString().Trim() + "','"
-                                + com["fax"].ToString().Trim() + "','"
-                                + com["link"].ToString().Trim() + "','"
-                                + com["job"].ToString().Trim() + "','"
-                                + com["mobile"].ToString().Trim() + "','"
-                                + com["salesgrade"].ToString().Trim() + "','"
-                                + com["mktgrade"].ToString().Trim() + "','"
-                                + com["corpaddr"].ToString().Trim() + "',"
-                                + com["company_no"].ToString().Trim() + ",'"
-                                + DateTime.Parse(com["uprecndate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss") + "','"
-                                + com["suser_id"].ToString().Trim() + "','"
-                                + com["provice_id"].ToString().Trim() + "','"
-                                + com["provice_name"].ToString().Trim() + "','"
-                                + com["area_id"].ToString().Trim() + "','"
-                                + com["area_name"].ToString().Trim() + "','"
-                                + com["belarea_name"].ToString().Trim() + "','分销店','"
-                                + com["busikind"].ToString().Trim() + "','"
-                                + com["serialnumber"].ToString().Trim() + "','"
-                                + beatName + "',case when '"
-                                + beatName + "'='CHN_E' then '华东区'  when '"
-                                + beatName + "'='西区' then 'CHN_W' when '"
-                                + beatName + "'='华南区' then 'CHN_S'  when '"
-                                + beatName + "'='华北区' then 'CHN_N' when '"
-                                + beatName + "'='东北区' then 'CHN_NE'  when '"
-                                + beatName + "'='西北区' then 'CHN_NW'  when '"
-                                + beatName + "'='西南区' then 'CHN_SW'  when '"
-                                + beatName + "'='南区' then 'CHN_PS'  else '' end)"))
+                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_name,company_na,mothercompany_id,accountdate,sale_id,sale_name,intercondition,cumtype,deliverypriority,whetheroffice,searchkeywords,tel,fax,link,job,mobile,salesgrade,mktgrade,corpaddr,company_h,uprecndate,suser_id,provice_id,provice_name,area_id,area_name,belarea_name,compkind,busikind,serialnumber,beat_name,beat_id) values("
+                                + dtWork.addPara(shopId) + ","
+                                + dtWork.addPara(com["company_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["company_na"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["company_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(DateTime.Parse(com["accountdate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss")) + ","
+                                + dtWork.addPara(com["sale_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["sale_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["intercondition"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["cumtype"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["deliverypriority"].ToString().Trim()) + ",1,"
+                                + dtWork.addPara(com["searchkeywords"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["tel"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["fax"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["link"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["job"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["mobile"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["salesgrade"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["mktgrade"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["corpaddr"].ToString().Trim()) + ","
+                                + com["company_no"].ToString().Trim() + ","
+                                + dtWork.addPara(DateTime.Parse(com["uprecndate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss")) + ","
+                                + dtWork.addPara(com["suser_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["provice_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["provice_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["area_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["area_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["belarea_name"].ToString().Trim()) + ",'分销店',"
+                                + dtWork.addPara(com["busikind"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["serialnumber"].ToString().Trim()) + ","
+                                + dtWork.addPara(beatName) + ",case when "
+                                + dtWork.addPara(beatName) + "='CHN_E' then '华东区'  when "
+                                + dtWork.addPara(beatName) + "='西区' then 'CHN_W' when "
+                                + dtWork.addPara(beatName) + "='华南区' then 'CHN_S'  when "
+                                + dtWork.addPara(beatName) + "='华北区' then 'CHN_N' when "
+                                + dtWork.addPara(beatName) + "='东北区' then 'CHN_NE'  when "
+                                + dtWork.addPara(beatName) + "='西北区' then 'CHN_NW'  when "
+                                + dtWork.addPara(beatName) + "='西南区' then 'CHN_SW'  when "
+                                + dtWork.addPara(beatName) + "='南区' then 'CHN_PS'  else '' end)"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                             }
                         }
-                        if (!dtWork.ExecuteSQL(string.Format("select company_id from company where compkind<>'区域' and company_id = '{0}' ", branch["branch_id"].ToString().Trim()), ref bb))
+                        if (!dtWork.ExecuteSQL(string.Format("select company_id from company where compkind<>'区域' and company_id = {0} ", dtWork.addPara(branch["branch_id"].ToString().Trim())), ref bb))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库错误！" + dtWork.Errmsg.ToString().Trim());
                         }
                         if (!string.IsNullOrEmpty(bb))
                         {
-                            if (!dtWork.ExecuteSQL("update company set company_na='" + branch["branch_name"].ToString().Trim() + "',tel='" + branch["tel"].ToString().Trim() + "', link='" + branch["link"].ToString().Trim() + "',corpaddr='" + branch["corpaddr"].ToString().Trim() + "'  where company_id='" + branch["branch_id"].ToString().Trim() + "' and compkind='分销店'"))
+                            if (!dtWork.ExecuteSQL("update company set company_na=" + dtWork.addPara(branch["branch_name"].ToString().Trim()) + ",tel=" + dtWork.addPara(branch["tel"].ToString().Trim()) + ", link=" + dtWork.addPara(branch["link"].ToString().Trim()) + ",corpaddr=" + dtWork.addPara(branch["corpaddr"].ToString().Trim()) + "  where company_id=" + dtWork.addPara(branch["branch_id"].ToString().Trim()) + " and compkind='分销店'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据更新失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -139,44 +139,44 @@ namespace priteTor
                         }
                         else
                         {
-                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_name,company_na,mothercompany_id,accountdate,sale_id,sale_name,intercondition,cumtype,deliverypriority,whetheroffice,searchkeywords,tel,fax,link,job,mobile,salesgrade,mktgrade,corpaddr,company_h,uprecndate,suser_id,provice_id,provice_name,area_id,area_name,belarea_name,compkind,busikind,beat_name,beat_id) values('"
-                                + branch["branch_id"].ToString().Trim() + "','"
-                                + com["company_name"].ToString().Trim() + "','"
-                                + branch["branch_name"].ToString().Trim() + "','"
-                                + branch["branch_id"].ToString().Trim() + "','"
-                                + DateTime.Parse(com["accountdate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss") + "','"
-                                + com["sale_id"].ToString().Trim() + "','"
-                                + com["sale_name"].ToString().Trim() + "','"
-                                + com["intercondition"].ToString().Trim() + "','"
-                                + com["cumtype"].ToString().Trim() + "','"
-                                + com["deliverypriority"].ToString().Trim() + "',0,'"
-                                + com["searchkeywords"].ToString().Trim() + "','"
-                                + branch["tel"].ToString().Trim() + "','"
-                                + com["fax"].ToString().Trim() + "','"
-                                + branch["link"].ToString().Trim() + "','"
-                                + com["job"].ToString().Trim() + "','"
-                                + com["mobile"].ToString().Trim() + "','"
-                                + com["salesgrade"].ToString().Trim() + "','"
-                                + com["mktgrade"].ToString().Trim() + "','"
-                                + branch["corpaddr"].ToString().Trim() + "',"
-                                + com["company_no"].ToString().Trim() + ",'"
-                                + DateTime.Parse(com["uprecndate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss") + "','"
-                                + com["suser_id"].ToString().Trim() + "','"
-                                + com["provice_id"].ToString().Trim() + "','"
-                                + com["provice_name"].ToString().Trim() + "','"
-                                + com["area_id"].ToString().Trim() + "','"
-                                + com["area_name"].ToString().Trim() + "','"
-                                + com["belarea_name"].ToString().Trim() + "','分销店','"
-                                + com["busikind"].ToString().Trim() + "','"
-                                + beatName + "',case when '"
-                                + beatName + "'='CHN_E' then '华东区'  when '"
-                                + beatName + "'='西区' then 'CHN_W' when '"
-                                + beatName + "'='华南区' then 'CHN_S'  when '"
-                                + beatName + "'='华北区' then 'CHN_N' when '"
-                                + beatName + "'='东北区' then 'CHN_NE'   when '"
-                                + beatName + "'='西北区' then 'CHN_NW'  when '"
-                                + beatName + "'='西南区' then 'CHN_SW' when '"
-                                + beatName + "'='南区' then 'CHN_PS'  else '' end)"))
+                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_name,company_na,mothercompany_id,accountdate,sale_id,sale_name,intercondition,cumtype,deliverypriority,whetheroffice,searchkeywords,tel,fax,link,job,mobile,salesgrade,mktgrade,corpaddr,company_h,uprecndate,suser_id,provice_id,provice_name,area_id,area_name,belarea_name,compkind,busikind,beat_name,beat_id) values("
+                                + dtWork.addPara(branch["branch_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["company_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(branch["branch_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(branch["branch_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(DateTime.Parse(com["accountdate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss")) + ","
+                                + dtWork.addPara(com["sale_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["sale_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["intercondition"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["cumtype"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["deliverypriority"].ToString().Trim()) + ",0,"
+                                + dtWork.addPara(com["searchkeywords"].ToString().Trim()) + ","
+                                + dtWork.addPara(branch["tel"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["fax"].ToString().Trim()) + ","
+                                + dtWork.addPara(branch["link"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["job"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["mobile"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["salesgrade"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["mktgrade"].ToString().Trim()) + ","
+                                + dtWork.addPara(branch["corpaddr"].ToString().Trim()) + ","
+                                + com["company_no"].ToString().Trim() + ","
+                                + dtWork.addPara(DateTime.Parse(com["uprecndate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss")) + ","
+                                + dtWork.addPara(com["suser_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["provice_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["provice_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["area_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["area_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["belarea_name"].ToString().Trim()) + ",'分销店',"
+                                + dtWork.addPara(com["busikind"].ToString().Trim()) + ","
+                                + dtWork.addPara(beatName) + ",case when "
+                                + dtWork.addPara(beatName) + "='CHN_E' then '华东区'  when "
+                                + dtWork.addPara(beatName) + "='西区' then 'CHN_W' when "
+                                + dtWork.addPara(beatName) + "='华南区' then 'CHN_S'  when "
+                                + dtWork.addPara(beatName) + "='华北区' then 'CHN_N' when "
+                                + dtWork.addPara(beatName) + "='东北区' then 'CHN_NE'   when "
+                                + dtWork.addPara(beatName) + "='西北区' then 'CHN_NW'  when "
+                                + dtWork.addPara(beatName) + "='西南区' then 'CHN_SW' when "
+                                + dtWork.addPara(beatName) + "='南区' then 'CHN_PS'  else '' end)"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());

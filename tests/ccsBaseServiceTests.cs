@@ -367,6 +367,10 @@ namespace Tests
             Add(L, "FRMTWOCOMPANY", M(new TwoCompany { company_id = "R" + k, company_na = "Retail" + k, accountdate = "2024-01-02", suser_id = "A" + k }));
             Edit("FRMBRANCHINPUT", null, ServiceFixture.Rows(new[] { "company_id", "branch_id", "branch_name", "tel", "link", "corpaddr" }, new object[] { "R" + k, "R" + k + "B", "Branch", "1", "Li", "Road" }));
             Is("Branch|分销店", "select company_na, compkind from company where company_id='R~B'");
+            Ex("update company set company_name='O''Neil' where company_id='R~'");
+            Edit("FRMBRANCHINPUT", null, ServiceFixture.Rows(new[] { "company_id", "branch_id", "branch_name", "tel", "link", "corpaddr" }, new object[] { "R" + k, "R" + k + "C", "O'Neil's", "1", "Li", "Road" }));
+            Edit("FRMBRANCHINPUT", null, ServiceFixture.Rows(new[] { "company_id", "branch_id", "branch_name", "tel", "link", "corpaddr" }, new object[] { "R" + k, "R" + k + "B", "O'Neil", "1", "Li", "Road" }));
+            Is("O'Neil|;O'Neil's|O'Neil", "select company_na, company_name from company where company_id in ('R~B', 'R~C') order by company_id");
         }
 
         [Fact]
