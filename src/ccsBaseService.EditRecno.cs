@@ -191,7 +191,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("未传递有效参数！");
                         }
                         ConvertDataTableAndList.BaseInforManager.OneCompany OneCompany = ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.OneCompany>(tZipByte1);
-                        if (!dtWork.ExecuteSQL(string.Format("select company_id from company where compkind<>'区域' and company_na= '{0}' and company_id <> '{1}' ", OneCompany.company_na.Trim(), OneCompany.company_id.Trim()), ref bb))
+                        if (!dtWork.ExecuteSQL(string.Format("select company_id from company where compkind<>'区域' and company_na= {0} and company_id <> {1} ", dtWork.addPara(OneCompany.company_na.Trim()), dtWork.addPara(OneCompany.company_id.Trim())), ref bb))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库错误！" + dtWork.Errmsg.ToString().Trim());
@@ -201,14 +201,14 @@ namespace priteTor
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg(OneCompany.company_na.Trim() + "，已经存在，请不要重复！");
                         }
-                        if (!dtWork.ExecuteSQL("update company set company_na='" + OneCompany.company_na.Trim() + "',accountdate='" + OneCompany.accountdate.Trim() + "',sale_name='" + OneCompany.sale_name.Trim() + "',intercondition='" + OneCompany.intercondition.Trim()
-                          + "',cumspec='" + OneCompany.cumspec.Trim() + "',representative='" + OneCompany.representative.Trim() + "',registercapital=" + OneCompany.registercapital + ",registeraddr='" + OneCompany.registeraddr.Trim() + "',depositbank='" + OneCompany.depositbank.Trim() + "',bankaccount='" + OneCompany.bankaccount.Trim()
-                          + "',invoicekind='" + OneCompany.invoicekind.Trim() + "',dutyparagraph='" + OneCompany.dutyparagraph.Trim() + "',tel='" + OneCompany.tel.Trim() + "',fax='" + OneCompany.fax.Trim() + "',link='" + OneCompany.link.Trim() + "',job='" + OneCompany.job.Trim() + "',mobile='" + OneCompany.mobile.Trim()
-                          + "',beat_id='" + OneCompany.beat_id.Trim() + "',beat_name='" + OneCompany.beat_name.Trim() + "',DeliveryFormat='" + OneCompany.deliveryFormat.Trim() + "',DeliveryPrintFormat='" + OneCompany.deliveryPrintFormat.Trim() + "',ReturnFormat='" + OneCompany.returnFormat.Trim() + "',EmailSend='" + OneCompany.emailSend.Trim() + "',EmailSend1='" + OneCompany.emailSend1.Trim() + "',MobileSend='" + OneCompany.mobileSend.Trim()
-                          + "',EnableEmailSend=" + (OneCompany.enableEmailSend == true ? 1 : 0) + ",EnableEmailSend1=" + (OneCompany.enableEmailSend1 == true ? 1 : 0) + ",EnableMobileSend=" + (OneCompany.enableMobileSend == true ? 1 : 0) + ",evaluate='" + OneCompany.evaluate.Trim() + "',creditLevel='" + OneCompany.creditLevel.Trim() + "',CompanyType='" + OneCompany.companyType.Trim() + "',empLast='" + OneCompany.empLast.Trim() + "',deliverypriority='" + OneCompany.deliverypriority.Trim()
-                          + "',searchkeywords='" + OneCompany.searchkeywords.Trim() + "',ifwinning=" + (OneCompany.ifwinning == true ? 1 : 0) + ",disc=" + OneCompany.disc + ",brand_name='" + OneCompany.brand_name.Trim() + "',corpaddr='" + OneCompany.corpaddr.Trim() + "',memo1='" + OneCompany.memo1.Trim() + "',sale_id='" + OneCompany.sale_id.Trim() + "',provice_id='" + OneCompany.provice_id + "',provice_name='" + OneCompany.provice_name + "',area_id='" + OneCompany.area_id + "',area_name='" + OneCompany.area_name + "',belarea_name='" + OneCompany.belarea_name
-                          + "',Collect=" + (OneCompany.Collect == true ? 1 : 0) + ",Mailingname='" + OneCompany.mailingname + "',IisSelfPackage=" + (OneCompany.IisSelfPackage == true ? 1 : 0)
-                          + " where  company_id='" + OneCompany.company_id.Trim() + "' and compkind='代理商'"))
+                        if (!dtWork.ExecuteSQL("update company set company_na=" + dtWork.addPara(OneCompany.company_na.Trim()) + ",accountdate=" + dtWork.addPara(OneCompany.accountdate.Trim()) + ",sale_name=" + dtWork.addPara(OneCompany.sale_name.Trim()) + ",intercondition=" + dtWork.addPara(OneCompany.intercondition.Trim())
+                          + ",cumspec=" + dtWork.addPara(OneCompany.cumspec.Trim()) + ",representative=" + dtWork.addPara(OneCompany.representative.Trim()) + ",registercapital=" + OneCompany.registercapital + ",registeraddr=" + dtWork.addPara(OneCompany.registeraddr.Trim()) + ",depositbank=" + dtWork.addPara(OneCompany.depositbank.Trim()) + ",bankaccount=" + dtWork.addPara(OneCompany.bankaccount.Trim())
+                          + ",invoicekind=" + dtWork.addPara(OneCompany.invoicekind.Trim()) + ",dutyparagraph=" + dtWork.addPara(OneCompany.dutyparagraph.Trim()) + ",tel=" + dtWork.addPara(OneCompany.tel.Trim()) + ",fax=" + dtWork.addPara(OneCompany.fax.Trim()) + ",link=" + dtWork.addPara(OneCompany.link.Trim()) + ",job=" + dtWork.addPara(OneCompany.job.Trim()) + ",mobile=" + dtWork.addPara(OneCompany.mobile.Trim())
+                          + ",beat_id=" + dtWork.addPara(OneCompany.beat_id.Trim()) + ",beat_name=" + dtWork.addPara(OneCompany.beat_name.Trim()) + ",DeliveryFormat=" + dtWork.addPara(OneCompany.deliveryFormat.Trim()) + ",DeliveryPrintFormat=" + dtWork.addPara(OneCompany.deliveryPrintFormat.Trim()) + ",ReturnFormat=" + dtWork.addPara(OneCompany.returnFormat.Trim()) + ",EmailSend=" + dtWork.addPara(OneCompany.emailSend.Trim()) + ",EmailSend1=" + dtWork.addPara(OneCompany.emailSend1.Trim()) + ",MobileSend=" + dtWork.addPara(OneCompany.mobileSend.Trim())
+                          + ",EnableEmailSend=" + (OneCompany.enableEmailSend == true ? 1 : 0) + ",EnableEmailSend1=" + (OneCompany.enableEmailSend1 == true ? 1 : 0) + ",EnableMobileSend=" + (OneCompany.enableMobileSend == true ? 1 : 0) + ",evaluate=" + dtWork.addPara(OneCompany.evaluate.Trim()) + ",creditLevel=" + dtWork.addPara(OneCompany.creditLevel.Trim()) + ",CompanyType=" + dtWork.addPara(OneCompany.companyType.Trim()) + ",empLast=" + dtWork.addPara(OneCompany.empLast.Trim()) + ",deliverypriority=" + dtWork.addPara(OneCompany.deliverypriority.Trim())
+                          + ",searchkeywords=" + dtWork.addPara(OneCompany.searchkeywords.Trim()) + ",ifwinning=" + (OneCompany.ifwinning == true ? 1 : 0) + ",disc=" + OneCompany.disc + ",brand_name=" + dtWork.addPara(OneCompany.brand_name.Trim()) + ",corpaddr=" + dtWork.addPara(OneCompany.corpaddr.Trim()) + ",memo1=" + dtWork.addPara(OneCompany.memo1.Trim()) + ",sale_id=" + dtWork.addPara(OneCompany.sale_id.Trim()) + ",provice_id=" + dtWork.addPara(OneCompany.provice_id ?? "") + ",provice_name=" + dtWork.addPara(OneCompany.provice_name ?? "") + ",area_id=" + dtWork.addPara(OneCompany.area_id ?? "") + ",area_name=" + dtWork.addPara(OneCompany.area_name ?? "") + ",belarea_name=" + dtWork.addPara(OneCompany.belarea_name ?? "")
+                          + ",Collect=" + (OneCompany.Collect == true ? 1 : 0) + ",Mailingname=" + dtWork.addPara(OneCompany.mailingname ?? "") + ",IisSelfPackage=" + (OneCompany.IisSelfPackage == true ? 1 : 0)
+                          + " where  company_id=" + dtWork.addPara(OneCompany.company_id.Trim()) + " and compkind='代理商'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据更新失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -233,13 +233,13 @@ namespace priteTor
                             {
                                 if (int.Parse(dss1[i]["recnstatus"].ToString().Trim()) == 1)//表示新增
                                 {
-                                    if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind)  values('" + dss1[i]["company_id"].ToString().Trim() + "','" + dss1[i]["company_na"].ToString().Trim() + "', '区域','0000'," + OneCompany.company_no + ",'" + OneCompany.company_id.Trim() + "','')"))
+                                    if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind)  values(" + dtWork.addPara(dss1[i]["company_id"].ToString().Trim()) + "," + dtWork.addPara(dss1[i]["company_na"].ToString().Trim()) + ", '区域','0000'," + OneCompany.company_no + "," + dtWork.addPara(OneCompany.company_id.Trim()) + ",'')"))
                                     {
                                         SetUserSession("ServerUp", "False");
                                         throw CapturingError.throwErrMsg("新增省份失败！" + '\n' + dtWork.Errmsg.Trim());
                                     }
 
-                                    if (!dtWork.GetDataSet("select company_no from company where company_id='" + dss1[i]["company_id"].ToString().Trim() + "' and  company_na='" + dss1[i]["company_na"].ToString().Trim() + "' and compkind='区域' and area_id='0000' and  company_h=" + OneCompany.company_no + " and suser_id='" + OneCompany.company_id + "'", "tmpArea", ref dsTemp))
+                                    if (!dtWork.GetDataSet("select company_no from company where company_id=" + dtWork.addPara(dss1[i]["company_id"].ToString().Trim()) + " and  company_na=" + dtWork.addPara(dss1[i]["company_na"].ToString().Trim()) + " and compkind='区域' and area_id='0000' and  company_h=" + OneCompany.company_no + " and suser_id=" + dtWork.addPara(OneCompany.company_id), "tmpArea", ref dsTemp))
                                     {
                                         SetUserSession("ServerUp", "False");
                                         throw CapturingError.throwErrMsg("下载当前省份流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -258,14 +258,14 @@ namespace priteTor
                                     dss2 = dbaServer.Select("company_h=" + dss1[i]["company_no"]);
                                     for (int j = 0; j <= dss2.Length - 1; j++)
                                     {
-                                        if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind,provice_id,provice_name)  values('" + dss2[j]["company_id"].ToString().Trim() + "', '" + dss2[j]["company_na"].ToString().Trim() + "','区域','',"
-                                            + post + ",'" + OneCompany.company_id.Trim() + "','','" + dss1[i]["company_id"].ToString().Trim() + "','" + dss1[i]["company_na"].ToString().Trim() + "')"))
+                                        if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind,provice_id,provice_name)  values(" + dtWork.addPara(dss2[j]["company_id"].ToString().Trim()) + ", " + dtWork.addPara(dss2[j]["company_na"].ToString().Trim()) + ",'区域','',"
+                                            + post + "," + dtWork.addPara(OneCompany.company_id.Trim()) + ",''," + dtWork.addPara(dss1[i]["company_id"].ToString().Trim()) + "," + dtWork.addPara(dss1[i]["company_na"].ToString().Trim()) + ")"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("新增城市失败！" + '\n' + dtWork.Errmsg.Trim());
                                         }
 
-                                        if (!dtWork.GetDataSet("select company_no from company where company_id='" + dss2[j]["company_id"].ToString().Trim() + "' and  company_na='" + dss2[j]["company_na"].ToString().Trim() + "' and compkind='区域' and  company_h=" + post + " and suser_id='" + OneCompany.company_id.Trim() + "'", "tmpArea", ref dsTemp))
+                                        if (!dtWork.GetDataSet("select company_no from company where company_id=" + dtWork.addPara(dss2[j]["company_id"].ToString().Trim()) + " and  company_na=" + dtWork.addPara(dss2[j]["company_na"].ToString().Trim()) + " and compkind='区域' and  company_h=" + post + " and suser_id=" + dtWork.addPara(OneCompany.company_id.Trim()), "tmpArea", ref dsTemp))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("获取当前城市流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -298,14 +298,14 @@ namespace priteTor
                                         }
                                         else if (int.Parse(dss2[j]["recnstatus"].ToString().Trim()) == 1)
                                         {
-                                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind,provice_id,provice_name)  values('" + dss2[j]["company_id"].ToString().Trim() + "', '" + dss2[j]["company_na"].ToString().Trim() + "','区域','',"
-                                            + dss1[i]["company_no"] + ",'" + OneCompany.company_id.Trim() + "','','" + dss1[i]["company_id"].ToString().Trim() + "','" + dss1[i]["company_na"].ToString() + "')"))
+                                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind,provice_id,provice_name)  values(" + dtWork.addPara(dss2[j]["company_id"].ToString().Trim()) + ", " + dtWork.addPara(dss2[j]["company_na"].ToString().Trim()) + ",'区域','',"
+                                            + dss1[i]["company_no"] + "," + dtWork.addPara(OneCompany.company_id.Trim()) + ",''," + dtWork.addPara(dss1[i]["company_id"].ToString().Trim()) + "," + dtWork.addPara(dss1[i]["company_na"].ToString()) + ")"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("新增城市失败！" + '\n' + dtWork.Errmsg.Trim());
                                             }
 
-                                            if (!dtWork.GetDataSet("select company_no from company where  company_id='" + dss2[j]["company_id"].ToString().Trim() + "' and  company_na='" + dss2[j]["company_na"].ToString().Trim() + "' and compkind='区域' and company_h=" + dss1[i]["company_no"] + " and  suser_id='" + OneCompany.company_id.Trim() + "'", "tmpArea", ref dsTemp))
+                                            if (!dtWork.GetDataSet("select company_no from company where  company_id=" + dtWork.addPara(dss2[j]["company_id"].ToString().Trim()) + " and  company_na=" + dtWork.addPara(dss2[j]["company_na"].ToString().Trim()) + " and compkind='区域' and company_h=" + dss1[i]["company_no"] + " and  suser_id=" + dtWork.addPara(OneCompany.company_id.Trim()), "tmpArea", ref dsTemp))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("获取当前城市流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -346,7 +346,7 @@ namespace priteTor
                         }
 
                         brandnames = OneCompany.brand_name.Trim();
-                        if (!dtWork.ExecuteSQL("delete from initialdisc where company_id='" + OneCompany.company_id.Trim() + "'"))
+                        if (!dtWork.ExecuteSQL("delete from initialdisc where company_id=" + dtWork.addPara(OneCompany.company_id.Trim())))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("删除当前代理商初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -362,8 +362,8 @@ namespace priteTor
                                     {
                                         starts = brands[i].ToString().Trim().IndexOf("[") + 1;
                                         ends = brands[i].ToString().Trim().IndexOf("]");
-                                        if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) values('"
-                                          + OneCompany.company_id.Trim() + "','" + brands[i].ToString().Trim().Substring(0, starts - 1) + "'," + decimal.Parse(brands[i].ToString().Trim().Substring(starts, ends - starts)) + ",'1')"))
+                                        if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) values("
+                                          + dtWork.addPara(OneCompany.company_id.Trim()) + "," + dtWork.addPara(brands[i].ToString().Trim().Substring(0, starts - 1)) + "," + decimal.Parse(brands[i].ToString().Trim().Substring(starts, ends - starts)) + ",'1')"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("新增代理商初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -381,8 +381,8 @@ namespace priteTor
                             }
                             for (int i = 0; i <= dsTemp.Tables[tFrmName].Rows.Count - 1; i++)
                             {
-                                if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) values('"
-                                    + OneCompany.company_id.Trim() + "','" + dsTemp.Tables[tFrmName].Rows[i]["brand_name"].ToString().Trim() + "',100,'1')"))
+                                if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) values("
+                                    + dtWork.addPara(OneCompany.company_id.Trim()) + "," + dtWork.addPara(dsTemp.Tables[tFrmName].Rows[i]["brand_name"].ToString().Trim()) + ",100,'1')"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("新增当理商初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());

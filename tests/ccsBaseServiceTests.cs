@@ -279,6 +279,9 @@ namespace Tests
             Edit("FRMONECOMPANY", M(new OneCompany { company_id = "A" + u, company_no = agent, company_na = "Agent", accountdate = "2024-02-01", mailingname = "EMS", brand_name = "Brand" + u + "[95]" }),
                 Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no", "recnstatus", "select_log" }, new object[] { "N" + u, "New", "0000", agent, -1, 1, true }));
             Is("Agent|2024-02-01|EMS|95|" + agent, "select company_na, accountdate, Mailingname, (select disc from initialdisc where company_id='A~'), (select company_h from company where company_id='N~') from company where company_id='A~'");
+            Edit("FRMONECOMPANY", M(new OneCompany { company_id = "A" + u, company_no = agent, company_na = "O'Neil" + u, accountdate = "2024-02-01", link = "O'Neil", brand_name = "Brand" + u + "[95]" }),
+                Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no", "recnstatus", "select_log" }, new object[] { "", "", "0000", 0, 0, 0, false }));
+            Is("O'Neil~|O'Neil|95", "select company_na, link, (select disc from initialdisc where company_id='A~') from company where company_id='A~'");
             Edit("FRMTWOCOMPANY", M(new TwoCompany { company_id = "R" + u, company_na = "Retail", accountdate = "2024-02-01", company_h = city, askno = 4, salstatus = false, shopType1 = "T2" }));
             Is("Retail|4|0|T2", "select company_na, askno, salstatus, shoptype1 from company where company_id='R~'");
             Edit("FRMTWOCOMPSHOP", M(new TwoBranch { company_id = "R" + u + "SH", company_na = "Shop", shoparea = 20, shop_type = "Street" }));
