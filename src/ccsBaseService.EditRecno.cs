@@ -1077,7 +1077,7 @@ namespace priteTor
                         }
                         for (int i = 0; i <= dbaServer.Rows.Count - 1; i++)
                         {
-                            if (!dtWork.ExecuteSQL("insert into contractbrandseries(contractid,brand_name,prodseries_name,product_id,contractkind,pricedisc)  values('" + ContractDiscModel.contractid.Trim() + "','" + dbaServer.Rows[i]["brand_name"].ToString().Trim() + "','" + dbaServer.Rows[i]["prodseries_name"].ToString().Trim() + "','" + dbaServer.Rows[i]["product_id"].ToString().Trim() + "','" + dbaServer.Rows[i]["contractkind"].ToString().Trim() + "'," + dbaServer.Rows[i]["pricedisc"] + ")"))
+                            if (!dtWork.ExecuteSQL("insert into contractbrandseries(contractid,brand_name,prodseries_name,product_id,contractkind,pricedisc)  values(" + dtWork.addPara(ContractDiscModel.contractid.Trim()) + "," + dtWork.addPara(dbaServer.Rows[i]["brand_name"].ToString().Trim()) + "," + dtWork.addPara(dbaServer.Rows[i]["prodseries_name"].ToString().Trim()) + "," + dtWork.addPara(dbaServer.Rows[i]["product_id"].ToString().Trim()) + "," + dtWork.addPara(dbaServer.Rows[i]["contractkind"].ToString().Trim()) + "," + dtWork.addPara(dbaServer.Rows[i]["pricedisc"].ToString()) + ")"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("插入明细数据失败！" + '\n' + dtWork.Errmsg.Trim());
