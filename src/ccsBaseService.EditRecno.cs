@@ -1412,7 +1412,7 @@ namespace priteTor
                         for (int i = 0; i <= dbaLocal.Rows.Count - 1; i++)
                         {
                             test = "";
-                            test1 = "select * from Salary where Year='" + dbaLocal.Rows[i]["Year"].ToString().Trim() + "' and Month='" + dbaLocal.Rows[i]["Month"].ToString().Trim() + "' and NO='" + dbaLocal.Rows[i]["NO"].ToString().Trim() + "'";
+                            test1 = "select * from Salary where Year=" + dtWork.addPara(dbaLocal.Rows[i]["Year"].ToString().Trim()) + " and Month=" + dtWork.addPara(dbaLocal.Rows[i]["Month"].ToString().Trim()) + " and NO=" + dtWork.addPara(dbaLocal.Rows[i]["NO"].ToString().Trim());
                             if (!dtWork.GetDataSet(test1, tFrmName, ref dsTemp))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1423,16 +1423,17 @@ namespace priteTor
                             {
                                 for (int j = 0; j <= dbaLocal.Columns.Count - 1; j++)
                                 {
+                                    new SeekConditionParament { Fieldname = dbaLocal.Columns[j].ColumnName, Mark = "=" }.checkSqlText();
                                     if (test == "")
                                     {
-                                        test = dbaLocal.Columns[j].ColumnName + " = '" + dbaLocal.Rows[i][dbaLocal.Columns[j].ColumnName].ToString().Trim() + "'";
+                                        test = dbaLocal.Columns[j].ColumnName + " = " + dtWork.addPara(dbaLocal.Rows[i][dbaLocal.Columns[j].ColumnName].ToString().Trim());
                                     }
                                     else
                                     {
-                                        test = test + "," + dbaLocal.Columns[j].ColumnName + " = '" + dbaLocal.Rows[i][dbaLocal.Columns[j].ColumnName].ToString().Trim() + "'";
+                                        test = test + "," + dbaLocal.Columns[j].ColumnName + " = " + dtWork.addPara(dbaLocal.Rows[i][dbaLocal.Columns[j].ColumnName].ToString().Trim());
                                     }
                                 }
-                                test = "update Salary set " + test + " where Year='" + dbaLocal.Rows[i]["Year"].ToString().Trim() + "' and Month='" + dbaLocal.Rows[i]["Month"].ToString().Trim() + "' and NO='" + dbaLocal.Rows[i]["NO"].ToString().Trim() + "'";
+                                test = "update Salary set " + test + " where Year=" + dtWork.addPara(dbaLocal.Rows[i]["Year"].ToString().Trim()) + " and Month=" + dtWork.addPara(dbaLocal.Rows[i]["Month"].ToString().Trim()) + " and NO=" + dtWork.addPara(dbaLocal.Rows[i]["NO"].ToString().Trim());
                             }
                             else
                             {
@@ -1441,11 +1442,11 @@ namespace priteTor
                                     aa = aa + "|" + dbaLocal.Columns[j].ColumnName + ":" + dbaLocal.Rows[i][j].ToString().Trim();
                                     if (test == "")
                                     {
-                                        test = "'" + dbaLocal.Rows[i][j].ToString().Trim() + "'";
+                                        test = dtWork.addPara(dbaLocal.Rows[i][j].ToString().Trim());
                                     }
                                     else
                                     {
-                                        test = test + ",'" + dbaLocal.Rows[i][j].ToString().Trim() + "'";
+                                        test = test + "," + dtWork.addPara(dbaLocal.Rows[i][j].ToString().Trim());
                                     }
                                 }
                                 test = "insert into Salary values (" + test + ")";
@@ -1457,7 +1458,7 @@ namespace priteTor
                                 throw CapturingError.throwErrMsg("保存失败！" + '\n' + dtWork.Errmsg.Trim());
                             }
 
-                            test1 = "select * from Logs where TypeNo='Salary'and  content3='" + dbaLocal.Rows[i]["Year"].ToString().Trim() + "' and content4='" + dbaLocal.Rows[i]["Month"].ToString().Trim() + "' and content5='" + dbaLocal.Rows[i]["NO"].ToString().Trim() + "'";
+                            test1 = "select * from Logs where TypeNo='Salary'and  content3=" + dtWork.addPara(dbaLocal.Rows[i]["Year"].ToString().Trim()) + " and content4=" + dtWork.addPara(dbaLocal.Rows[i]["Month"].ToString().Trim()) + " and content5=" + dtWork.addPara(dbaLocal.Rows[i]["NO"].ToString().Trim());
                             if (!dtWork.GetDataSet(test1, tFrmName, ref dsTemp))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1465,7 +1466,7 @@ namespace priteTor
                             }
                             if (dsTemp.Tables[0].Rows.Count == 0)
                             {
-                                test = "insert into Logs (TypeNo,RecordDateTime,content1,content3,content4,content5) values ('Salary','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','已导入','" + dbaLocal.Rows[i]["Year"].ToString().Trim() + "','" + dbaLocal.Rows[i]["Month"].ToString().Trim() + "','" + dbaLocal.Rows[i]["NO"].ToString().Trim() + "')";
+                                test = "insert into Logs (TypeNo,RecordDateTime,content1,content3,content4,content5) values ('Salary','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','已导入'," + dtWork.addPara(dbaLocal.Rows[i]["Year"].ToString().Trim()) + "," + dtWork.addPara(dbaLocal.Rows[i]["Month"].ToString().Trim()) + "," + dtWork.addPara(dbaLocal.Rows[i]["NO"].ToString().Trim()) + ")";
                                 if (!dtWork.ExecuteSQL(test))
                                 {
                                     SetUserSession("ServerUp", "False");
@@ -1474,7 +1475,7 @@ namespace priteTor
                             }
                             else
                             {
-                                test = "update  Logs set content1='已导入' where  TypeNo='Salary'and  content3='" + dbaLocal.Rows[i]["Year"].ToString().Trim() + "' and content4='" + dbaLocal.Rows[i]["Month"].ToString().Trim() + "' and content5='" + dbaLocal.Rows[i]["NO"].ToString().Trim() + "'";
+                                test = "update  Logs set content1='已导入' where  TypeNo='Salary'and  content3=" + dtWork.addPara(dbaLocal.Rows[i]["Year"].ToString().Trim()) + " and content4=" + dtWork.addPara(dbaLocal.Rows[i]["Month"].ToString().Trim()) + " and content5=" + dtWork.addPara(dbaLocal.Rows[i]["NO"].ToString().Trim());
                                 if (!dtWork.ExecuteSQL(test))
                                 {
                                     SetUserSession("ServerUp", "False");

@@ -352,6 +352,8 @@ namespace Tests
             Edit("FRMSALARY_UPLOAD", new CommonData(), ServiceFixture.Rows(pay, new object[] { "2024", "5", "N" + u, "Li", "3000" }));
             Edit("FRMSALARY_UPLOAD", new CommonData(), ServiceFixture.Rows(pay, new object[] { "2024", "5", "N" + u, "Li", "3100" }));
             Is("3100|已导入", "select Amount, (select content1 from Logs where TypeNo='Salary' and content5='N~') from Salary where NO='N~'");
+            Edit("FRMSALARY_UPLOAD", new CommonData(), ServiceFixture.Rows(pay, new object[] { "2024", "5", "N" + u, "O'Neil", "3200" }, new object[] { "2024", "5", "O" + u, "O'Neil", "900" }));
+            Is("O'Neil|3200;O'Neil|900", "select Name, Amount from Salary where NO in ('N~', 'O~') order by NO");
             Edit("FRMCOMMISION_UPLOAD", new CommonData(), ServiceFixture.Rows(pay, new object[] { "2024", "5", "N" + u, "Li", "200" }));
             Is("200|已导入记录：1条", "select Amount, (select content2 from Logs where TypeNo='Salary' and content5='N~') from Commision where NO='N~'");
             Edit("FRMSALARY_SEND", new CommonData { Field1 = "One" }, ServiceFixture.Rows(new[] { "content3", "content4", "content5" }, new object[] { "2024", "5", "N" + u }));
