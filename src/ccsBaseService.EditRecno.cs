@@ -1651,7 +1651,7 @@ namespace priteTor
                             tmp[4] = dtbTemp.Rows[i]["seriesName"].ToString();
                             if (tmp[0] != "")
                             {
-                                tmpsql = "update product set brand_id=brand_id " + ((tmp[3] != "") ? " ,productyear = '" + tmp[3] + "'" : "") + ((tmp[2] != "") ? " ,mirrorboxid = '" + tmp[2] + "'" : "") + ((tmp[1] != "") ? " ,price = " + tmp[1] + "" : "") + ((tmp[4] != "") ? " ,prodseries_name = '" + tmp[4] + "'" : "") + " where product_id='" + tmp[0] + "'";
+                                tmpsql = "update product set brand_id=brand_id " + ((tmp[3] != "") ? " ,productyear = " + dtWork.addPara(tmp[3]) : "") + ((tmp[2] != "") ? " ,mirrorboxid = " + dtWork.addPara(tmp[2]) : "") + ((tmp[1] != "") ? " ,price = " + dtWork.addPara(tmp[1]) : "") + ((tmp[4] != "") ? " ,prodseries_name = " + dtWork.addPara(tmp[4]) : "") + " where product_id=" + dtWork.addPara(tmp[0]);
                                 if (!dtWork.ExecuteSQL(string.Format(tmpsql)))
                                 {
                                     SetUserSession("ServerUp", "False");

@@ -361,6 +361,8 @@ namespace Tests
 
             Edit("FRMPRODUCTPDUPDATE", null, ServiceFixture.Rows(new[] { "product_id", "productPrice", "glassesBox", "publishYM", "seriesName" }, new object[] { "P" + u, "130", "BOX1", "2025", "" }));
             Is("130|BOX1|2025", "select price, mirrorboxid, productyear from product where product_id='P~'");
+            Edit("FRMPRODUCTPDUPDATE", null, ServiceFixture.Rows(new[] { "product_id", "productPrice", "glassesBox", "publishYM", "seriesName" }, new object[] { "P" + u, "", "", "", "Men's" }));
+            Is("130|Men's", "select price, prodseries_name from product where product_id='P~'");
             Edit("FRMPRODUCTTYPE1UPDATE", new CommonData { Field1 = "tester" }, ServiceFixture.Rows(new[] { "productID", "productType1" }, new object[] { "P" + u, "T9" }));
             Is("T9|tester|T9", "select ProductType1, (select creator from productType1History where productID='P~'), (select productTyp1 from productType1History where productID='P~') from product where product_id='P~'");
             Edit("FRMPRODUCTPD", null, ServiceFixture.Rows(new[] { "product_id", "producttype", "designrt", "profitrt" }, new object[] { "P" + u, "新品", "", "30%" }));
