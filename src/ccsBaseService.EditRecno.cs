@@ -59,7 +59,7 @@ namespace priteTor
                         }
                         dbaInsert = ConvertTableAndList.ConvertOleListToDataTable(ZipClass.BZipDeCompress<List<ConvertTableAndList.Item>>(tZipByte2), tFrmName);
                         DataSet dscom = new DataSet();
-                        if (!dtWork.GetDataSet("select * from company where company_id='" + dbaInsert.Rows[0]["company_id"].ToString().Trim() + "'", tFrmName, ref dscom))
+                        if (!dtWork.GetDataSet("select * from company where company_id=" + dtWork.addPara(dbaInsert.Rows[0]["company_id"].ToString().Trim()), tFrmName, ref dscom))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -80,58 +80,58 @@ namespace priteTor
                         string beatName = com["beat_name"].ToString().Trim();
                         if (string.IsNullOrEmpty(aa))
                         {
-                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_name,company_na,mothercompany_id,accountdate,sale_id,sale_name,intercondition,cumtype,deliverypriority,whetheroffice,searchkeywords,tel,fax,link,job,mobile,salesgrade,mktgrade,corpaddr,company_h,uprecndate,suser_id,provice_id,provice_name,area_id,area_name,belarea_name,compkind,busikind,serialnumber,beat_name,beat_id) values('"
-                                + shopId + "','"
-                                + com["company_name"].ToString().Trim() + "','"
-                                + com["company_na"].ToString().Trim() + "','"
-                                + com["company_id"].ToString().Trim() + "','"
-                                + DateTime.Parse(com["accountdate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss") + "','"
-                                + com["sale_id"].ToString().Trim() + "','"
-                                + com["sale_name"].ToString().Trim() + "','"
-                                + com["intercondition"].ToString().Trim() + "','"
-                                + com["cumtype"].ToString().Trim() + "','"
-                                + com["deliverypriority"].ToString().Trim() + "',1,'"
-                                + com["searchkeywords"].ToString().Trim() + "','"
-                                + com["tel"].ToString().Trim() + "','"
-                                + com["fax"].ToString().Trim() + "','"
-                                + com["link"].ToString().Trim() + "','"
-                                + com["job"].ToString().Trim() + "','"
-                                + com["mobile"].ToString().Trim() + "','"
-                                + com["salesgrade"].ToString().Trim() + "','"
-                                + com["mktgrade"].ToString().Trim() + "','"
-                                + com["corpaddr"].ToString().Trim() + "',"
-                                + com["company_no"].ToString().Trim() + ",'"
-                                + DateTime.Parse(com["uprecndate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss") + "','"
-                                + com["suser_id"].ToString().Trim() + "','"
-                                + com["provice_id"].ToString().Trim() + "','"
-                                + com["provice_name"].ToString().Trim() + "','"
-                                + com["area_id"].ToString().Trim() + "','"
-                                + com["area_name"].ToString().Trim() + "','"
-                                + com["belarea_name"].ToString().Trim() + "','分销店','"
-                                + com["busikind"].ToString().Trim() + "','"
-                                + com["serialnumber"].ToString().Trim() + "','"
-                                + beatName + "',case when '"
-                                + beatName + "'='CHN_E' then '华东区'  when '"
-                                + beatName + "'='西区' then 'CHN_W' when '"
-                                + beatName + "'='华南区' then 'CHN_S'  when '"
-                                + beatName + "'='华北区' then 'CHN_N' when '"
-                                + beatName + "'='东北区' then 'CHN_NE'  when '"
-                                + beatName + "'='西北区' then 'CHN_NW'  when '"
-                                + beatName + "'='西南区' then 'CHN_SW'  when '"
-                                + beatName + "'='南区' then 'CHN_PS'  else '' end)"))
+                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_name,company_na,mothercompany_id,accountdate,sale_id,sale_name,intercondition,cumtype,deliverypriority,whetheroffice,searchkeywords,tel,fax,link,job,mobile,salesgrade,mktgrade,corpaddr,company_h,uprecndate,suser_id,provice_id,provice_name,area_id,area_name,belarea_name,compkind,busikind,serialnumber,beat_name,beat_id) values("
+                                + dtWork.addPara(shopId) + ","
+                                + dtWork.addPara(com["company_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["company_na"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["company_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(DateTime.Parse(com["accountdate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss")) + ","
+                                + dtWork.addPara(com["sale_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["sale_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["intercondition"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["cumtype"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["deliverypriority"].ToString().Trim()) + ",1,"
+                                + dtWork.addPara(com["searchkeywords"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["tel"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["fax"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["link"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["job"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["mobile"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["salesgrade"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["mktgrade"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["corpaddr"].ToString().Trim()) + ","
+                                + com["company_no"].ToString().Trim() + ","
+                                + dtWork.addPara(DateTime.Parse(com["uprecndate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss")) + ","
+                                + dtWork.addPara(com["suser_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["provice_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["provice_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["area_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["area_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["belarea_name"].ToString().Trim()) + ",'分销店',"
+                                + dtWork.addPara(com["busikind"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["serialnumber"].ToString().Trim()) + ","
+                                + dtWork.addPara(beatName) + ",case when "
+                                + dtWork.addPara(beatName) + "='CHN_E' then '华东区'  when "
+                                + dtWork.addPara(beatName) + "='西区' then 'CHN_W' when "
+                                + dtWork.addPara(beatName) + "='华南区' then 'CHN_S'  when "
+                                + dtWork.addPara(beatName) + "='华北区' then 'CHN_N' when "
+                                + dtWork.addPara(beatName) + "='东北区' then 'CHN_NE'  when "
+                                + dtWork.addPara(beatName) + "='西北区' then 'CHN_NW'  when "
+                                + dtWork.addPara(beatName) + "='西南区' then 'CHN_SW'  when "
+                                + dtWork.addPara(beatName) + "='南区' then 'CHN_PS'  else '' end)"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                             }
                         }
-                        if (!dtWork.ExecuteSQL(string.Format("select company_id from company where compkind<>'区域' and company_id = '{0}' ", branch["branch_id"].ToString().Trim()), ref bb))
+                        if (!dtWork.ExecuteSQL(string.Format("select company_id from company where compkind<>'区域' and company_id = {0} ", dtWork.addPara(branch["branch_id"].ToString().Trim())), ref bb))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库错误！" + dtWork.Errmsg.ToString().Trim());
                         }
                         if (!string.IsNullOrEmpty(bb))
                         {
-                            if (!dtWork.ExecuteSQL("update company set company_na='" + branch["branch_name"].ToString().Trim() + "',tel='" + branch["tel"].ToString().Trim() + "', link='" + branch["link"].ToString().Trim() + "',corpaddr='" + branch["corpaddr"].ToString().Trim() + "'  where company_id='" + branch["branch_id"].ToString().Trim() + "' and compkind='分销店'"))
+                            if (!dtWork.ExecuteSQL("update company set company_na=" + dtWork.addPara(branch["branch_name"].ToString().Trim()) + ",tel=" + dtWork.addPara(branch["tel"].ToString().Trim()) + ", link=" + dtWork.addPara(branch["link"].ToString().Trim()) + ",corpaddr=" + dtWork.addPara(branch["corpaddr"].ToString().Trim()) + "  where company_id=" + dtWork.addPara(branch["branch_id"].ToString().Trim()) + " and compkind='分销店'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据更新失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -139,44 +139,44 @@ namespace priteTor
                         }
                         else
                         {
-                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_name,company_na,mothercompany_id,accountdate,sale_id,sale_name,intercondition,cumtype,deliverypriority,whetheroffice,searchkeywords,tel,fax,link,job,mobile,salesgrade,mktgrade,corpaddr,company_h,uprecndate,suser_id,provice_id,provice_name,area_id,area_name,belarea_name,compkind,busikind,beat_name,beat_id) values('"
-                                + branch["branch_id"].ToString().Trim() + "','"
-                                + com["company_name"].ToString().Trim() + "','"
-                                + branch["branch_name"].ToString().Trim() + "','"
-                                + branch["branch_id"].ToString().Trim() + "','"
-                                + DateTime.Parse(com["accountdate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss") + "','"
-                                + com["sale_id"].ToString().Trim() + "','"
-                                + com["sale_name"].ToString().Trim() + "','"
-                                + com["intercondition"].ToString().Trim() + "','"
-                                + com["cumtype"].ToString().Trim() + "','"
-                                + com["deliverypriority"].ToString().Trim() + "',0,'"
-                                + com["searchkeywords"].ToString().Trim() + "','"
-                                + branch["tel"].ToString().Trim() + "','"
-                                + com["fax"].ToString().Trim() + "','"
-                                + branch["link"].ToString().Trim() + "','"
-                                + com["job"].ToString().Trim() + "','"
-                                + com["mobile"].ToString().Trim() + "','"
-                                + com["salesgrade"].ToString().Trim() + "','"
-                                + com["mktgrade"].ToString().Trim() + "','"
-                                + branch["corpaddr"].ToString().Trim() + "',"
-                                + com["company_no"].ToString().Trim() + ",'"
-                                + DateTime.Parse(com["uprecndate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss") + "','"
-                                + com["suser_id"].ToString().Trim() + "','"
-                                + com["provice_id"].ToString().Trim() + "','"
-                                + com["provice_name"].ToString().Trim() + "','"
-                                + com["area_id"].ToString().Trim() + "','"
-                                + com["area_name"].ToString().Trim() + "','"
-                                + com["belarea_name"].ToString().Trim() + "','分销店','"
-                                + com["busikind"].ToString().Trim() + "','"
-                                + beatName + "',case when '"
-                                + beatName + "'='CHN_E' then '华东区'  when '"
-                                + beatName + "'='西区' then 'CHN_W' when '"
-                                + beatName + "'='华南区' then 'CHN_S'  when '"
-                                + beatName + "'='华北区' then 'CHN_N' when '"
-                                + beatName + "'='东北区' then 'CHN_NE'   when '"
-                                + beatName + "'='西北区' then 'CHN_NW'  when '"
-                                + beatName + "'='西南区' then 'CHN_SW' when '"
-                                + beatName + "'='南区' then 'CHN_PS'  else '' end)"))
+                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_name,company_na,mothercompany_id,accountdate,sale_id,sale_name,intercondition,cumtype,deliverypriority,whetheroffice,searchkeywords,tel,fax,link,job,mobile,salesgrade,mktgrade,corpaddr,company_h,uprecndate,suser_id,provice_id,provice_name,area_id,area_name,belarea_name,compkind,busikind,beat_name,beat_id) values("
+                                + dtWork.addPara(branch["branch_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["company_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(branch["branch_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(branch["branch_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(DateTime.Parse(com["accountdate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss")) + ","
+                                + dtWork.addPara(com["sale_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["sale_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["intercondition"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["cumtype"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["deliverypriority"].ToString().Trim()) + ",0,"
+                                + dtWork.addPara(com["searchkeywords"].ToString().Trim()) + ","
+                                + dtWork.addPara(branch["tel"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["fax"].ToString().Trim()) + ","
+                                + dtWork.addPara(branch["link"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["job"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["mobile"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["salesgrade"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["mktgrade"].ToString().Trim()) + ","
+                                + dtWork.addPara(branch["corpaddr"].ToString().Trim()) + ","
+                                + com["company_no"].ToString().Trim() + ","
+                                + dtWork.addPara(DateTime.Parse(com["uprecndate"].ToString().Trim()).ToString("MM/dd/yyyy HH:mm:ss")) + ","
+                                + dtWork.addPara(com["suser_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["provice_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["provice_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["area_id"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["area_name"].ToString().Trim()) + ","
+                                + dtWork.addPara(com["belarea_name"].ToString().Trim()) + ",'分销店',"
+                                + dtWork.addPara(com["busikind"].ToString().Trim()) + ","
+                                + dtWork.addPara(beatName) + ",case when "
+                                + dtWork.addPara(beatName) + "='CHN_E' then '华东区'  when "
+                                + dtWork.addPara(beatName) + "='西区' then 'CHN_W' when "
+                                + dtWork.addPara(beatName) + "='华南区' then 'CHN_S'  when "
+                                + dtWork.addPara(beatName) + "='华北区' then 'CHN_N' when "
+                                + dtWork.addPara(beatName) + "='东北区' then 'CHN_NE'   when "
+                                + dtWork.addPara(beatName) + "='西北区' then 'CHN_NW'  when "
+                                + dtWork.addPara(beatName) + "='西南区' then 'CHN_SW' when "
+                                + dtWork.addPara(beatName) + "='南区' then 'CHN_PS'  else '' end)"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -191,7 +191,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("未传递有效参数！");
                         }
                         ConvertDataTableAndList.BaseInforManager.OneCompany OneCompany = ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.OneCompany>(tZipByte1);
-                        if (!dtWork.ExecuteSQL(string.Format("select company_id from company where compkind<>'区域' and company_na= '{0}' and company_id <> '{1}' ", OneCompany.company_na.Trim(), OneCompany.company_id.Trim()), ref bb))
+                        if (!dtWork.ExecuteSQL(string.Format("select company_id from company where compkind<>'区域' and company_na= {0} and company_id <> {1} ", dtWork.addPara(OneCompany.company_na.Trim()), dtWork.addPara(OneCompany.company_id.Trim())), ref bb))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库错误！" + dtWork.Errmsg.ToString().Trim());
@@ -201,14 +201,14 @@ namespace priteTor
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg(OneCompany.company_na.Trim() + "，已经存在，请不要重复！");
                         }
-                        if (!dtWork.ExecuteSQL("update company set company_na='" + OneCompany.company_na.Trim() + "',accountdate='" + OneCompany.accountdate.Trim() + "',sale_name='" + OneCompany.sale_name.Trim() + "',intercondition='" + OneCompany.intercondition.Trim()
-                          + "',cumspec='" + OneCompany.cumspec.Trim() + "',representative='" + OneCompany.representative.Trim() + "',registercapital=" + OneCompany.registercapital + ",registeraddr='" + OneCompany.registeraddr.Trim() + "',depositbank='" + OneCompany.depositbank.Trim() + "',bankaccount='" + OneCompany.bankaccount.Trim()
-                          + "',invoicekind='" + OneCompany.invoicekind.Trim() + "',dutyparagraph='" + OneCompany.dutyparagraph.Trim() + "',tel='" + OneCompany.tel.Trim() + "',fax='" + OneCompany.fax.Trim() + "',link='" + OneCompany.link.Trim() + "',job='" + OneCompany.job.Trim() + "',mobile='" + OneCompany.mobile.Trim()
-                          + "',beat_id='" + OneCompany.beat_id.Trim() + "',beat_name='" + OneCompany.beat_name.Trim() + "',DeliveryFormat='" + OneCompany.deliveryFormat.Trim() + "',DeliveryPrintFormat='" + OneCompany.deliveryPrintFormat.Trim() + "',ReturnFormat='" + OneCompany.returnFormat.Trim() + "',EmailSend='" + OneCompany.emailSend.Trim() + "',EmailSend1='" + OneCompany.emailSend1.Trim() + "',MobileSend='" + OneCompany.mobileSend.Trim()
-                          + "',EnableEmailSend=" + (OneCompany.enableEmailSend == true ? 1 : 0) + ",EnableEmailSend1=" + (OneCompany.enableEmailSend1 == true ? 1 : 0) + ",EnableMobileSend=" + (OneCompany.enableMobileSend == true ? 1 : 0) + ",evaluate='" + OneCompany.evaluate.Trim() + "',creditLevel='" + OneCompany.creditLevel.Trim() + "',CompanyType='" + OneCompany.companyType.Trim() + "',empLast='" + OneCompany.empLast.Trim() + "',deliverypriority='" + OneCompany.deliverypriority.Trim()
-                          + "',searchkeywords='" + OneCompany.searchkeywords.Trim() + "',ifwinning=" + (OneCompany.ifwinning == true ? 1 : 0) + ",disc=" + OneCompany.disc + ",brand_name='" + OneCompany.brand_name.Trim() + "',corpaddr='" + OneCompany.corpaddr.Trim() + "',memo1='" + OneCompany.memo1.Trim() + "',sale_id='" + OneCompany.sale_id.Trim() + "',provice_id='" + OneCompany.provice_id + "',provice_name='" + OneCompany.provice_name + "',area_id='" + OneCompany.area_id + "',area_name='" + OneCompany.area_name + "',belarea_name='" + OneCompany.belarea_name
-                          + "',Collect=" + (OneCompany.Collect == true ? 1 : 0) + ",Mailingname='" + OneCompany.mailingname + "',IisSelfPackage=" + (OneCompany.IisSelfPackage == true ? 1 : 0)
-                          + " where  company_id='" + OneCompany.company_id.Trim() + "' and compkind='代理商'"))
+                        if (!dtWork.ExecuteSQL("update company set company_na=" + dtWork.addPara(OneCompany.company_na.Trim()) + ",accountdate=" + dtWork.addPara(OneCompany.accountdate.Trim()) + ",sale_name=" + dtWork.addPara(OneCompany.sale_name.Trim()) + ",intercondition=" + dtWork.addPara(OneCompany.intercondition.Trim())
+                          + ",cumspec=" + dtWork.addPara(OneCompany.cumspec.Trim()) + ",representative=" + dtWork.addPara(OneCompany.representative.Trim()) + ",registercapital=" + OneCompany.registercapital + ",registeraddr=" + dtWork.addPara(OneCompany.registeraddr.Trim()) + ",depositbank=" + dtWork.addPara(OneCompany.depositbank.Trim()) + ",bankaccount=" + dtWork.addPara(OneCompany.bankaccount.Trim())
+                          + ",invoicekind=" + dtWork.addPara(OneCompany.invoicekind.Trim()) + ",dutyparagraph=" + dtWork.addPara(OneCompany.dutyparagraph.Trim()) + ",tel=" + dtWork.addPara(OneCompany.tel.Trim()) + ",fax=" + dtWork.addPara(OneCompany.fax.Trim()) + ",link=" + dtWork.addPara(OneCompany.link.Trim()) + ",job=" + dtWork.addPara(OneCompany.job.Trim()) + ",mobile=" + dtWork.addPara(OneCompany.mobile.Trim())
+                          + ",beat_id=" + dtWork.addPara(OneCompany.beat_id.Trim()) + ",beat_name=" + dtWork.addPara(OneCompany.beat_name.Trim()) + ",DeliveryFormat=" + dtWork.addPara(OneCompany.deliveryFormat.Trim()) + ",DeliveryPrintFormat=" + dtWork.addPara(OneCompany.deliveryPrintFormat.Trim()) + ",ReturnFormat=" + dtWork.addPara(OneCompany.returnFormat.Trim()) + ",EmailSend=" + dtWork.addPara(OneCompany.emailSend.Trim()) + ",EmailSend1=" + dtWork.addPara(OneCompany.emailSend1.Trim()) + ",MobileSend=" + dtWork.addPara(OneCompany.mobileSend.Trim())
+                          + ",EnableEmailSend=" + (OneCompany.enableEmailSend == true ? 1 : 0) + ",EnableEmailSend1=" + (OneCompany.enableEmailSend1 == true ? 1 : 0) + ",EnableMobileSend=" + (OneCompany.enableMobileSend == true ? 1 : 0) + ",evaluate=" + dtWork.addPara(OneCompany.evaluate.Trim()) + ",creditLevel=" + dtWork.addPara(OneCompany.creditLevel.Trim()) + ",CompanyType=" + dtWork.addPara(OneCompany.companyType.Trim()) + ",empLast=" + dtWork.addPara(OneCompany.empLast.Trim()) + ",deliverypriority=" + dtWork.addPara(OneCompany.deliverypriority.Trim())
+                          + ",searchkeywords=" + dtWork.addPara(OneCompany.searchkeywords.Trim()) + ",ifwinning=" + (OneCompany.ifwinning == true ? 1 : 0) + ",disc=" + OneCompany.disc + ",brand_name=" + dtWork.addPara(OneCompany.brand_name.Trim()) + ",corpaddr=" + dtWork.addPara(OneCompany.corpaddr.Trim()) + ",memo1=" + dtWork.addPara(OneCompany.memo1.Trim()) + ",sale_id=" + dtWork.addPara(OneCompany.sale_id.Trim()) + ",provice_id=" + dtWork.addPara(OneCompany.provice_id ?? "") + ",provice_name=" + dtWork.addPara(OneCompany.provice_name ?? "") + ",area_id=" + dtWork.addPara(OneCompany.area_id ?? "") + ",area_name=" + dtWork.addPara(OneCompany.area_name ?? "") + ",belarea_name=" + dtWork.addPara(OneCompany.belarea_name ?? "")
+                          + ",Collect=" + (OneCompany.Collect == true ? 1 : 0) + ",Mailingname=" + dtWork.addPara(OneCompany.mailingname ?? "") + ",IisSelfPackage=" + (OneCompany.IisSelfPackage == true ? 1 : 0)
+                          + " where  company_id=" + dtWork.addPara(OneCompany.company_id.Trim()) + " and compkind='代理商'"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据更新失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -233,13 +233,13 @@ namespace priteTor
                             {
                                 if (int.Parse(dss1[i]["recnstatus"].ToString().Trim()) == 1)//表示新增
                                 {
-                                    if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind)  values('" + dss1[i]["company_id"].ToString().Trim() + "','" + dss1[i]["company_na"].ToString().Trim() + "', '区域','0000'," + OneCompany.company_no + ",'" + OneCompany.company_id.Trim() + "','')"))
+                                    if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind)  values(" + dtWork.addPara(dss1[i]["company_id"].ToString().Trim()) + "," + dtWork.addPara(dss1[i]["company_na"].ToString().Trim()) + ", '区域','0000'," + OneCompany.company_no + "," + dtWork.addPara(OneCompany.company_id.Trim()) + ",'')"))
                                     {
                                         SetUserSession("ServerUp", "False");
                                         throw CapturingError.throwErrMsg("新增省份失败！" + '\n' + dtWork.Errmsg.Trim());
                                     }
 
-                                    if (!dtWork.GetDataSet("select company_no from company where company_id='" + dss1[i]["company_id"].ToString().Trim() + "' and  company_na='" + dss1[i]["company_na"].ToString().Trim() + "' and compkind='区域' and area_id='0000' and  company_h=" + OneCompany.company_no + " and suser_id='" + OneCompany.company_id + "'", "tmpArea", ref dsTemp))
+                                    if (!dtWork.GetDataSet("select company_no from company where company_id=" + dtWork.addPara(dss1[i]["company_id"].ToString().Trim()) + " and  company_na=" + dtWork.addPara(dss1[i]["company_na"].ToString().Trim()) + " and compkind='区域' and area_id='0000' and  company_h=" + OneCompany.company_no + " and suser_id=" + dtWork.addPara(OneCompany.company_id), "tmpArea", ref dsTemp))
                                     {
                                         SetUserSession("ServerUp", "False");
                                         throw CapturingError.throwErrMsg("下载当前省份流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -258,14 +258,14 @@ namespace priteTor
                                     dss2 = dbaServer.Select("company_h=" + dss1[i]["company_no"]);
                                     for (int j = 0; j <= dss2.Length - 1; j++)
                                     {
-                                        if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind,provice_id,provice_name)  values('" + dss2[j]["company_id"].ToString().Trim() + "', '" + dss2[j]["company_na"].ToString().Trim() + "','区域','',"
-                                            + post + ",'" + OneCompany.company_id.Trim() + "','','" + dss1[i]["company_id"].ToString().Trim() + "','" + dss1[i]["company_na"].ToString().Trim() + "')"))
+                                        if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind,provice_id,provice_name)  values(" + dtWork.addPara(dss2[j]["company_id"].ToString().Trim()) + ", " + dtWork.addPara(dss2[j]["company_na"].ToString().Trim()) + ",'区域','',"
+                                            + post + "," + dtWork.addPara(OneCompany.company_id.Trim()) + ",''," + dtWork.addPara(dss1[i]["company_id"].ToString().Trim()) + "," + dtWork.addPara(dss1[i]["company_na"].ToString().Trim()) + ")"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("新增城市失败！" + '\n' + dtWork.Errmsg.Trim());
                                         }
 
-                                        if (!dtWork.GetDataSet("select company_no from company where company_id='" + dss2[j]["company_id"].ToString().Trim() + "' and  company_na='" + dss2[j]["company_na"].ToString().Trim() + "' and compkind='区域' and  company_h=" + post + " and suser_id='" + OneCompany.company_id.Trim() + "'", "tmpArea", ref dsTemp))
+                                        if (!dtWork.GetDataSet("select company_no from company where company_id=" + dtWork.addPara(dss2[j]["company_id"].ToString().Trim()) + " and  company_na=" + dtWork.addPara(dss2[j]["company_na"].ToString().Trim()) + " and compkind='区域' and  company_h=" + post + " and suser_id=" + dtWork.addPara(OneCompany.company_id.Trim()), "tmpArea", ref dsTemp))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("获取当前城市流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -298,14 +298,14 @@ namespace priteTor
                                         }
                                         else if (int.Parse(dss2[j]["recnstatus"].ToString().Trim()) == 1)
                                         {
-                                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind,provice_id,provice_name)  values('" + dss2[j]["company_id"].ToString().Trim() + "', '" + dss2[j]["company_na"].ToString().Trim() + "','区域','',"
-                                            + dss1[i]["company_no"] + ",'" + OneCompany.company_id.Trim() + "','','" + dss1[i]["company_id"].ToString().Trim() + "','" + dss1[i]["company_na"].ToString() + "')"))
+                                            if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,compkind, area_id, company_h,suser_id,busikind,provice_id,provice_name)  values(" + dtWork.addPara(dss2[j]["company_id"].ToString().Trim()) + ", " + dtWork.addPara(dss2[j]["company_na"].ToString().Trim()) + ",'区域','',"
+                                            + dss1[i]["company_no"] + "," + dtWork.addPara(OneCompany.company_id.Trim()) + ",''," + dtWork.addPara(dss1[i]["company_id"].ToString().Trim()) + "," + dtWork.addPara(dss1[i]["company_na"].ToString()) + ")"))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("新增城市失败！" + '\n' + dtWork.Errmsg.Trim());
                                             }
 
-                                            if (!dtWork.GetDataSet("select company_no from company where  company_id='" + dss2[j]["company_id"].ToString().Trim() + "' and  company_na='" + dss2[j]["company_na"].ToString().Trim() + "' and compkind='区域' and company_h=" + dss1[i]["company_no"] + " and  suser_id='" + OneCompany.company_id.Trim() + "'", "tmpArea", ref dsTemp))
+                                            if (!dtWork.GetDataSet("select company_no from company where  company_id=" + dtWork.addPara(dss2[j]["company_id"].ToString().Trim()) + " and  company_na=" + dtWork.addPara(dss2[j]["company_na"].ToString().Trim()) + " and compkind='区域' and company_h=" + dss1[i]["company_no"] + " and  suser_id=" + dtWork.addPara(OneCompany.company_id.Trim()), "tmpArea", ref dsTemp))
                                             {
                                                 SetUserSession("ServerUp", "False");
                                                 throw CapturingError.throwErrMsg("获取当前城市流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -346,7 +346,7 @@ namespace priteTor
                         }
 
                         brandnames = OneCompany.brand_name.Trim();
-                        if (!dtWork.ExecuteSQL("delete from initialdisc where company_id='" + OneCompany.company_id.Trim() + "'"))
+                        if (!dtWork.ExecuteSQL("delete from initialdisc where company_id=" + dtWork.addPara(OneCompany.company_id.Trim())))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("删除当前代理商初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -362,8 +362,8 @@ namespace priteTor
                                     {
                                         starts = brands[i].ToString().Trim().IndexOf("[") + 1;
                                         ends = brands[i].ToString().Trim().IndexOf("]");
-                                        if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) values('"
-                                          + OneCompany.company_id.Trim() + "','" + brands[i].ToString().Trim().Substring(0, starts - 1) + "'," + decimal.Parse(brands[i].ToString().Trim().Substring(starts, ends - starts)) + ",'1')"))
+                                        if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) values("
+                                          + dtWork.addPara(OneCompany.company_id.Trim()) + "," + dtWork.addPara(brands[i].ToString().Trim().Substring(0, starts - 1)) + "," + decimal.Parse(brands[i].ToString().Trim().Substring(starts, ends - starts)) + ",'1')"))
                                         {
                                             SetUserSession("ServerUp", "False");
                                             throw CapturingError.throwErrMsg("新增代理商初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -381,8 +381,8 @@ namespace priteTor
                             }
                             for (int i = 0; i <= dsTemp.Tables[tFrmName].Rows.Count - 1; i++)
                             {
-                                if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) values('"
-                                    + OneCompany.company_id.Trim() + "','" + dsTemp.Tables[tFrmName].Rows[i]["brand_name"].ToString().Trim() + "',100,'1')"))
+                                if (!dtWork.ExecuteSQL("insert into initialdisc(company_id,brand_name,disc,cumkind) values("
+                                    + dtWork.addPara(OneCompany.company_id.Trim()) + "," + dtWork.addPara(dsTemp.Tables[tFrmName].Rows[i]["brand_name"].ToString().Trim()) + ",100,'1')"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("新增当理商初始折扣失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1077,7 +1077,7 @@ namespace priteTor
                         }
                         for (int i = 0; i <= dbaServer.Rows.Count - 1; i++)
                         {
-                            if (!dtWork.ExecuteSQL("insert into contractbrandseries(contractid,brand_name,prodseries_name,product_id,contractkind,pricedisc)  values('" + ContractDiscModel.contractid.Trim() + "','" + dbaServer.Rows[i]["brand_name"].ToString().Trim() + "','" + dbaServer.Rows[i]["prodseries_name"].ToString().Trim() + "','" + dbaServer.Rows[i]["product_id"].ToString().Trim() + "','" + dbaServer.Rows[i]["contractkind"].ToString().Trim() + "'," + dbaServer.Rows[i]["pricedisc"] + ")"))
+                            if (!dtWork.ExecuteSQL("insert into contractbrandseries(contractid,brand_name,prodseries_name,product_id,contractkind,pricedisc)  values(" + dtWork.addPara(ContractDiscModel.contractid.Trim()) + "," + dtWork.addPara(dbaServer.Rows[i]["brand_name"].ToString().Trim()) + "," + dtWork.addPara(dbaServer.Rows[i]["prodseries_name"].ToString().Trim()) + "," + dtWork.addPara(dbaServer.Rows[i]["product_id"].ToString().Trim()) + "," + dtWork.addPara(dbaServer.Rows[i]["contractkind"].ToString().Trim()) + "," + dtWork.addPara(dbaServer.Rows[i]["pricedisc"].ToString()) + ")"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("插入明细数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1412,7 +1412,7 @@ namespace priteTor
                         for (int i = 0; i <= dbaLocal.Rows.Count - 1; i++)
                         {
                             test = "";
-                            test1 = "select * from Salary where Year='" + dbaLocal.Rows[i]["Year"].ToString().Trim() + "' and Month='" + dbaLocal.Rows[i]["Month"].ToString().Trim() + "' and NO='" + dbaLocal.Rows[i]["NO"].ToString().Trim() + "'";
+                            test1 = "select * from Salary where Year=" + dtWork.addPara(dbaLocal.Rows[i]["Year"].ToString().Trim()) + " and Month=" + dtWork.addPara(dbaLocal.Rows[i]["Month"].ToString().Trim()) + " and NO=" + dtWork.addPara(dbaLocal.Rows[i]["NO"].ToString().Trim());
                             if (!dtWork.GetDataSet(test1, tFrmName, ref dsTemp))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1423,16 +1423,17 @@ namespace priteTor
                             {
                                 for (int j = 0; j <= dbaLocal.Columns.Count - 1; j++)
                                 {
+                                    new SeekConditionParament { Fieldname = dbaLocal.Columns[j].ColumnName, Mark = "=" }.checkSqlText();
                                     if (test == "")
                                     {
-                                        test = dbaLocal.Columns[j].ColumnName + " = '" + dbaLocal.Rows[i][dbaLocal.Columns[j].ColumnName].ToString().Trim() + "'";
+                                        test = dbaLocal.Columns[j].ColumnName + " = " + dtWork.addPara(dbaLocal.Rows[i][dbaLocal.Columns[j].ColumnName].ToString().Trim());
                                     }
                                     else
                                     {
-                                        test = test + "," + dbaLocal.Columns[j].ColumnName + " = '" + dbaLocal.Rows[i][dbaLocal.Columns[j].ColumnName].ToString().Trim() + "'";
+                                        test = test + "," + dbaLocal.Columns[j].ColumnName + " = " + dtWork.addPara(dbaLocal.Rows[i][dbaLocal.Columns[j].ColumnName].ToString().Trim());
                                     }
                                 }
-                                test = "update Salary set " + test + " where Year='" + dbaLocal.Rows[i]["Year"].ToString().Trim() + "' and Month='" + dbaLocal.Rows[i]["Month"].ToString().Trim() + "' and NO='" + dbaLocal.Rows[i]["NO"].ToString().Trim() + "'";
+                                test = "update Salary set " + test + " where Year=" + dtWork.addPara(dbaLocal.Rows[i]["Year"].ToString().Trim()) + " and Month=" + dtWork.addPara(dbaLocal.Rows[i]["Month"].ToString().Trim()) + " and NO=" + dtWork.addPara(dbaLocal.Rows[i]["NO"].ToString().Trim());
                             }
                             else
                             {
@@ -1441,11 +1442,11 @@ namespace priteTor
                                     aa = aa + "|" + dbaLocal.Columns[j].ColumnName + ":" + dbaLocal.Rows[i][j].ToString().Trim();
                                     if (test == "")
                                     {
-                                        test = "'" + dbaLocal.Rows[i][j].ToString().Trim() + "'";
+                                        test = dtWork.addPara(dbaLocal.Rows[i][j].ToString().Trim());
                                     }
                                     else
                                     {
-                                        test = test + ",'" + dbaLocal.Rows[i][j].ToString().Trim() + "'";
+                                        test = test + "," + dtWork.addPara(dbaLocal.Rows[i][j].ToString().Trim());
                                     }
                                 }
                                 test = "insert into Salary values (" + test + ")";
@@ -1457,7 +1458,7 @@ namespace priteTor
                                 throw CapturingError.throwErrMsg("保存失败！" + '\n' + dtWork.Errmsg.Trim());
                             }
 
-                            test1 = "select * from Logs where TypeNo='Salary'and  content3='" + dbaLocal.Rows[i]["Year"].ToString().Trim() + "' and content4='" + dbaLocal.Rows[i]["Month"].ToString().Trim() + "' and content5='" + dbaLocal.Rows[i]["NO"].ToString().Trim() + "'";
+                            test1 = "select * from Logs where TypeNo='Salary'and  content3=" + dtWork.addPara(dbaLocal.Rows[i]["Year"].ToString().Trim()) + " and content4=" + dtWork.addPara(dbaLocal.Rows[i]["Month"].ToString().Trim()) + " and content5=" + dtWork.addPara(dbaLocal.Rows[i]["NO"].ToString().Trim());
                             if (!dtWork.GetDataSet(test1, tFrmName, ref dsTemp))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -1465,7 +1466,7 @@ namespace priteTor
                             }
                             if (dsTemp.Tables[0].Rows.Count == 0)
                             {
-                                test = "insert into Logs (TypeNo,RecordDateTime,content1,content3,content4,content5) values ('Salary','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','已导入','" + dbaLocal.Rows[i]["Year"].ToString().Trim() + "','" + dbaLocal.Rows[i]["Month"].ToString().Trim() + "','" + dbaLocal.Rows[i]["NO"].ToString().Trim() + "')";
+                                test = "insert into Logs (TypeNo,RecordDateTime,content1,content3,content4,content5) values ('Salary','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','已导入'," + dtWork.addPara(dbaLocal.Rows[i]["Year"].ToString().Trim()) + "," + dtWork.addPara(dbaLocal.Rows[i]["Month"].ToString().Trim()) + "," + dtWork.addPara(dbaLocal.Rows[i]["NO"].ToString().Trim()) + ")";
                                 if (!dtWork.ExecuteSQL(test))
                                 {
                                     SetUserSession("ServerUp", "False");
@@ -1474,7 +1475,7 @@ namespace priteTor
                             }
                             else
                             {
-                                test = "update  Logs set content1='已导入' where  TypeNo='Salary'and  content3='" + dbaLocal.Rows[i]["Year"].ToString().Trim() + "' and content4='" + dbaLocal.Rows[i]["Month"].ToString().Trim() + "' and content5='" + dbaLocal.Rows[i]["NO"].ToString().Trim() + "'";
+                                test = "update  Logs set content1='已导入' where  TypeNo='Salary'and  content3=" + dtWork.addPara(dbaLocal.Rows[i]["Year"].ToString().Trim()) + " and content4=" + dtWork.addPara(dbaLocal.Rows[i]["Month"].ToString().Trim()) + " and content5=" + dtWork.addPara(dbaLocal.Rows[i]["NO"].ToString().Trim());
                                 if (!dtWork.ExecuteSQL(test))
                                 {
                                     SetUserSession("ServerUp", "False");
@@ -1650,7 +1651,7 @@ namespace priteTor
                             tmp[4] = dtbTemp.Rows[i]["seriesName"].ToString();
                             if (tmp[0] != "")
                             {
-                                tmpsql = "update product set brand_id=brand_id " + ((tmp[3] != "") ? " ,productyear = '" + tmp[3] + "'" : "") + ((tmp[2] != "") ? " ,mirrorboxid = '" + tmp[2] + "'" : "") + ((tmp[1] != "") ? " ,price = " + tmp[1] + "" : "") + ((tmp[4] != "") ? " ,prodseries_name = '" + tmp[4] + "'" : "") + " where product_id='" + tmp[0] + "'";
+                                tmpsql = "update product set brand_id=brand_id " + ((tmp[3] != "") ? " ,productyear = " + dtWork.addPara(tmp[3]) : "") + ((tmp[2] != "") ? " ,mirrorboxid = " + dtWork.addPara(tmp[2]) : "") + ((tmp[1] != "") ? " ,price = " + dtWork.addPara(tmp[1]) : "") + ((tmp[4] != "") ? " ,prodseries_name = " + dtWork.addPara(tmp[4]) : "") + " where product_id=" + dtWork.addPara(tmp[0]);
                                 if (!dtWork.ExecuteSQL(string.Format(tmpsql)))
                                 {
                                     SetUserSession("ServerUp", "False");

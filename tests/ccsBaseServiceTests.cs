@@ -279,6 +279,9 @@ namespace Tests
             Edit("FRMONECOMPANY", M(new OneCompany { company_id = "A" + u, company_no = agent, company_na = "Agent", accountdate = "2024-02-01", mailingname = "EMS", brand_name = "Brand" + u + "[95]" }),
                 Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no", "recnstatus", "select_log" }, new object[] { "N" + u, "New", "0000", agent, -1, 1, true }));
             Is("Agent|2024-02-01|EMS|95|" + agent, "select company_na, accountdate, Mailingname, (select disc from initialdisc where company_id='A~'), (select company_h from company where company_id='N~') from company where company_id='A~'");
+            Edit("FRMONECOMPANY", M(new OneCompany { company_id = "A" + u, company_no = agent, company_na = "O'Neil" + u, accountdate = "2024-02-01", link = "O'Neil", brand_name = "Brand" + u + "[95]" }),
+                Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no", "recnstatus", "select_log" }, new object[] { "", "", "0000", 0, 0, 0, false }));
+            Is("O'Neil~|O'Neil|95", "select company_na, link, (select disc from initialdisc where company_id='A~') from company where company_id='A~'");
             Edit("FRMTWOCOMPANY", M(new TwoCompany { company_id = "R" + u, company_na = "Retail", accountdate = "2024-02-01", company_h = city, askno = 4, salstatus = false, shopType1 = "T2" }));
             Is("Retail|4|0|T2", "select company_na, askno, salstatus, shoptype1 from company where company_id='R~'");
             Edit("FRMTWOCOMPSHOP", M(new TwoBranch { company_id = "R" + u + "SH", company_na = "Shop", shoparea = 20, shop_type = "Street" }));
@@ -307,6 +310,9 @@ namespace Tests
             Edit("FRMCOMPANYPACTDISC", M(new ContractDisc { recid = Id("select recid from contractdisc where contractid='H~'").ToString(), contractid = "H" + u, contractname = "Pact2", company_id = "A" + u, brandname = "Brand" + u, effstartdate = "2025-01-01", effenddate = "2025-12-31" }),
                 ServiceFixture.Rows(new[] { "brand_name", "prodseries_name", "product_id", "contractkind", "pricedisc" }, new object[] { "Brand" + u, "Series2", "P" + u, "正价", 75 }));
             Is("Pact2|2025-01-01|P~|75", "select contractname, effstartdate, product_id, pricedisc from contractdisc as a join contractbrandseries as b on a.contractid=b.contractid where a.contractid='H~'");
+            Edit("FRMCOMPANYPACTDISC", M(new ContractDisc { recid = Id("select recid from contractdisc where contractid='H~'").ToString(), contractid = "H" + u, contractname = "Pact2", company_id = "A" + u, brandname = "Brand" + u, effstartdate = "2025-01-01", effenddate = "2025-12-31" }),
+                ServiceFixture.Rows(new[] { "brand_name", "prodseries_name", "product_id", "contractkind", "pricedisc" }, new object[] { "Brand" + u, "Men's", "P" + u, "正价", 70 }));
+            Is("Men's|70", "select prodseries_name, pricedisc from contractbrandseries where contractid='H~'");
             Edit("FRMCONTROCTDISCOUNT", M(new ContractDisc { contractid = "H" + u, company_id = "A" + u, brandname = "Brand" + u }), ServiceFixture.Rows(DiscountCols, new object[] { "Brand" + u, "", "月结", "", "", "", "", "", "90", "" }));
             Is("A~|月结|90", "select customer_id, account_type, discount from ContractDiscount where contract_id='H~'");
             Edit("FRMCOMPANYPROMODISC", M(new PromoDisc { promoid = "M" + u, promoname = "Promo2", effstartdate = "2024-01-01", effenddate = "2024-02-01" }), ServiceFixture.Rows(PromoCols,
@@ -346,6 +352,8 @@ namespace Tests
             Edit("FRMSALARY_UPLOAD", new CommonData(), ServiceFixture.Rows(pay, new object[] { "2024", "5", "N" + u, "Li", "3000" }));
             Edit("FRMSALARY_UPLOAD", new CommonData(), ServiceFixture.Rows(pay, new object[] { "2024", "5", "N" + u, "Li", "3100" }));
             Is("3100|已导入", "select Amount, (select content1 from Logs where TypeNo='Salary' and content5='N~') from Salary where NO='N~'");
+            Edit("FRMSALARY_UPLOAD", new CommonData(), ServiceFixture.Rows(pay, new object[] { "2024", "5", "N" + u, "O'Neil", "3200" }, new object[] { "2024", "5", "O" + u, "O'Neil", "900" }));
+            Is("O'Neil|3200;O'Neil|900", "select Name, Amount from Salary where NO in ('N~', 'O~') order by NO");
             Edit("FRMCOMMISION_UPLOAD", new CommonData(), ServiceFixture.Rows(pay, new object[] { "2024", "5", "N" + u, "Li", "200" }));
             Is("200|已导入记录：1条", "select Amount, (select content2 from Logs where TypeNo='Salary' and content5='N~') from Commision where NO='N~'");
             Edit("FRMSALARY_SEND", new CommonData { Field1 = "One" }, ServiceFixture.Rows(new[] { "content3", "content4", "content5" }, new object[] { "2024", "5", "N" + u }));
@@ -353,6 +361,8 @@ namespace Tests
 
             Edit("FRMPRODUCTPDUPDATE", null, ServiceFixture.Rows(new[] { "product_id", "productPrice", "glassesBox", "publishYM", "seriesName" }, new object[] { "P" + u, "130", "BOX1", "2025", "" }));
             Is("130|BOX1|2025", "select price, mirrorboxid, productyear from product where product_id='P~'");
+            Edit("FRMPRODUCTPDUPDATE", null, ServiceFixture.Rows(new[] { "product_id", "productPrice", "glassesBox", "publishYM", "seriesName" }, new object[] { "P" + u, "", "", "", "Men's" }));
+            Is("130|Men's", "select price, prodseries_name from product where product_id='P~'");
             Edit("FRMPRODUCTTYPE1UPDATE", new CommonData { Field1 = "tester" }, ServiceFixture.Rows(new[] { "productID", "productType1" }, new object[] { "P" + u, "T9" }));
             Is("T9|tester|T9", "select ProductType1, (select creator from productType1History where productID='P~'), (select productTyp1 from productType1History where productID='P~') from product where product_id='P~'");
             Edit("FRMPRODUCTPD", null, ServiceFixture.Rows(new[] { "product_id", "producttype", "designrt", "profitrt" }, new object[] { "P" + u, "新品", "", "30%" }));
@@ -367,6 +377,10 @@ namespace Tests
             Add(L, "FRMTWOCOMPANY", M(new TwoCompany { company_id = "R" + k, company_na = "Retail" + k, accountdate = "2024-01-02", suser_id = "A" + k }));
             Edit("FRMBRANCHINPUT", null, ServiceFixture.Rows(new[] { "company_id", "branch_id", "branch_name", "tel", "link", "corpaddr" }, new object[] { "R" + k, "R" + k + "B", "Branch", "1", "Li", "Road" }));
             Is("Branch|分销店", "select company_na, compkind from company where company_id='R~B'");
+            Ex("update company set company_name='O''Neil' where company_id='R~'");
+            Edit("FRMBRANCHINPUT", null, ServiceFixture.Rows(new[] { "company_id", "branch_id", "branch_name", "tel", "link", "corpaddr" }, new object[] { "R" + k, "R" + k + "C", "O'Neil's", "1", "Li", "Road" }));
+            Edit("FRMBRANCHINPUT", null, ServiceFixture.Rows(new[] { "company_id", "branch_id", "branch_name", "tel", "link", "corpaddr" }, new object[] { "R" + k, "R" + k + "B", "O'Neil", "1", "Li", "Road" }));
+            Is("O'Neil|;O'Neil's|O'Neil", "select company_na, company_name from company where company_id in ('R~B', 'R~C') order by company_id");
         }
 
         [Fact]
