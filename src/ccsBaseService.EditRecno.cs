@@ -1049,7 +1049,7 @@ namespace priteTor
                         dbaServer = ConvertTableAndList.ConvertOleListToDataTable(ZipClass.BZipDeCompress<List<ConvertTableAndList.Item>>(tZipByte2), tFrmName);
                         string test = "";
                         string test1 = "";
-                        if (!dtWork.ExecuteSQL("select max(effstartdate) as effstartdate from contractdisc where company_id='" + ContractDiscModel.company_id.Trim() + "' and brandname='" + ContractDiscModel.brandname.Trim() + "'", ref test))
+                        if (!dtWork.ExecuteSQL("select max(effstartdate) as effstartdate from contractdisc where company_id=" + dtWork.addPara(ContractDiscModel.company_id.Trim()) + " and brandname=" + dtWork.addPara(ContractDiscModel.brandname.Trim()), ref test))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库错误！" + dtWork.Errmsg.ToString().Trim());
@@ -1064,13 +1064,13 @@ namespace priteTor
                         }
                         test = "";
                         test1 = "";
-                        if (!dtWork.ExecuteSQL("update contractdisc set contractname='" + ContractDiscModel.contractname.Trim() + "',effstartdate='" + ContractDiscModel.effstartdate.Trim() + "',effenddate='" + ContractDiscModel.effenddate.Trim() + "',brandname='" + ContractDiscModel.brandname.Trim() + "',contractstart='" + ContractDiscModel.contractstart.Trim() + "',contractend='" + ContractDiscModel.contractend.Trim() + "'"
-                          + "  where  recid='" + ContractDiscModel.recid.Trim() + "'"))
+                        if (!dtWork.ExecuteSQL("update contractdisc set contractname=" + dtWork.addPara(ContractDiscModel.contractname.Trim()) + ",effstartdate=" + dtWork.addPara(ContractDiscModel.effstartdate.Trim()) + ",effenddate=" + dtWork.addPara(ContractDiscModel.effenddate.Trim()) + ",brandname=" + dtWork.addPara(ContractDiscModel.brandname.Trim()) + ",contractstart=" + dtWork.addPara(ContractDiscModel.contractstart.Trim()) + ",contractend=" + dtWork.addPara(ContractDiscModel.contractend.Trim())
+                          + "  where  recid=" + dtWork.addPara(ContractDiscModel.recid.Trim())))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("更新数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("delete from contractbrandseries where contractid='" + ContractDiscModel.contractid.Trim() + "' and brand_name= '" + ContractDiscModel.brandname.Trim() + "'"))
+                        if (!dtWork.ExecuteSQL("delete from contractbrandseries where contractid=" + dtWork.addPara(ContractDiscModel.contractid.Trim()) + " and brand_name= " + dtWork.addPara(ContractDiscModel.brandname.Trim())))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("删除原明细数据失败！" + '\n' + dtWork.Errmsg.Trim());

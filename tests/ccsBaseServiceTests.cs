@@ -310,9 +310,9 @@ namespace Tests
             Edit("FRMCOMPANYPACTDISC", M(new ContractDisc { recid = Id("select recid from contractdisc where contractid='H~'").ToString(), contractid = "H" + u, contractname = "Pact2", company_id = "A" + u, brandname = "Brand" + u, effstartdate = "2025-01-01", effenddate = "2025-12-31" }),
                 ServiceFixture.Rows(new[] { "brand_name", "prodseries_name", "product_id", "contractkind", "pricedisc" }, new object[] { "Brand" + u, "Series2", "P" + u, "正价", 75 }));
             Is("Pact2|2025-01-01|P~|75", "select contractname, effstartdate, product_id, pricedisc from contractdisc as a join contractbrandseries as b on a.contractid=b.contractid where a.contractid='H~'");
-            Edit("FRMCOMPANYPACTDISC", M(new ContractDisc { recid = Id("select recid from contractdisc where contractid='H~'").ToString(), contractid = "H" + u, contractname = "Pact2", company_id = "A" + u, brandname = "Brand" + u, effstartdate = "2025-01-01", effenddate = "2025-12-31" }),
+            Edit("FRMCOMPANYPACTDISC", M(new ContractDisc { recid = Id("select recid from contractdisc where contractid='H~'").ToString(), contractid = "H" + u, contractname = "Men's Pact", company_id = "A" + u, brandname = "Brand" + u, effstartdate = "2025-01-01", effenddate = "2025-12-31" }),
                 ServiceFixture.Rows(new[] { "brand_name", "prodseries_name", "product_id", "contractkind", "pricedisc" }, new object[] { "Brand" + u, "Men's", "P" + u, "正价", 70 }));
-            Is("Men's|70", "select prodseries_name, pricedisc from contractbrandseries where contractid='H~'");
+            Is("Men's|70|Men's Pact", "select prodseries_name, pricedisc, (select contractname from contractdisc where contractid='H~') from contractbrandseries where contractid='H~'");
             Edit("FRMCONTROCTDISCOUNT", M(new ContractDisc { contractid = "H" + u, company_id = "A" + u, brandname = "Brand" + u }), ServiceFixture.Rows(DiscountCols, new object[] { "Brand" + u, "", "月结", "", "", "", "", "", "90", "" }));
             Is("A~|月结|90", "select customer_id, account_type, discount from ContractDiscount where contract_id='H~'");
             Edit("FRMCOMPANYPROMODISC", M(new PromoDisc { promoid = "M" + u, promoname = "Promo2", effstartdate = "2024-01-01", effenddate = "2024-02-01" }), ServiceFixture.Rows(PromoCols,
