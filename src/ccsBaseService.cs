@@ -1171,7 +1171,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         dt = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte1), tFrmName);
                         for (i13 = 0; i13 < dt.Rows.Count; i13++)
                         {
-                            if (!dtWork.GetDataSet("select paraId from sparadictionary where parament = '" + dt.Rows[i13]["parament"].ToString().Trim() + "' and  paratype='" + dt.Rows[i13]["paratype"].ToString().Trim() + "'", "tmpPara", ref ds))
+                            if (!dtWork.GetDataSet("select paraId from sparadictionary where parament = " + dtWork.addPara(dt.Rows[i13]["parament"].ToString().Trim()) + " and  paratype=" + dtWork.addPara(dt.Rows[i13]["paratype"].ToString().Trim()), "tmpPara", ref ds))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1180,7 +1180,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             {
                                 tCode = "";
                                 Max1 = 0;
-                                if (!dtWork.GetDataSet("select max(paraId) as paraId from SParaDictionary where paratype = '" + dt.Rows[i13]["paratype"].ToString().Trim() + "' and  paraId like 'AUTO%'", "MaxId", ref ds1))
+                                if (!dtWork.GetDataSet("select max(paraId) as paraId from SParaDictionary where paratype = " + dtWork.addPara(dt.Rows[i13]["paratype"].ToString().Trim()) + " and  paraId like 'AUTO%'", "MaxId", ref ds1))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1199,9 +1199,9 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                                 if (!dtWork.ExecuteSQL("insert into sparadictionary(paraId,parament,paratype) "
                                                        + "values('"
-                                                       + tCode + "','"
-                                                       + dt.Rows[i13]["parament"].ToString().Trim() + "','"
-                                                       + dt.Rows[i13]["paratype"].ToString().Trim() + "')"))
+                                                       + tCode + "',"
+                                                       + dtWork.addPara(dt.Rows[i13]["parament"].ToString().Trim()) + ","
+                                                       + dtWork.addPara(dt.Rows[i13]["paratype"].ToString().Trim()) + ")"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1219,7 +1219,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         c = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("select * from AreaReturnLimit where areaCode = '" + c.Field2 + "' ", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select * from AreaReturnLimit where areaCode = " + dtWork.addPara(c.Field2 ?? "") + " ", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1231,9 +1231,9 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(c.Field2 + "，已经存在，请不要重复添加！");
                         }
                         if (!dtWork.ExecuteSQL("insert into AreaReturnLimit(areaCode,areaName,peiNum,overProtectionNum) "
-                                                + "values('"
-                                                + c.Field2 + "','"
-                                                + c.Field1 + "',"
+                                                + "values("
+                                                + dtWork.addPara(c.Field2 ?? "") + ","
+                                                + dtWork.addPara(c.Field1 ?? "") + ","
                                                 + c.Int_field1 + ","
                                                 + c.Int_field2 + ")"))
                         {
@@ -1242,7 +1242,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
 
 
-                        if (!dtWork.ExecuteSQL("Select recid from AreaReturnLimit where areaCode  = '" + c.Field2 + "' ", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from AreaReturnLimit where areaCode  = " + dtWork.addPara(c.Field2 ?? "") + " ", ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前品牌流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1257,7 +1257,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         brand = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.Brand>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("select brand_id from brand where brand_id = '" + brand.brand_id.Trim() + "' ", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select brand_id from brand where brand_id = " + dtWork.addPara(brand.brand_id.Trim()) + " ", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1269,16 +1269,16 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(brand.brand_id.Trim() + "，已经存在，请不要重复添加！");
                         }
                         if (!dtWork.ExecuteSQL("insert into brand(brand_id,brand_name,showorder,ifshow) "
-                                               + "values('"
-                                               + brand.brand_id.Trim() + "','"
-                                               + brand.brand_name.Trim() + "','"
-                                               + brand.showorder.Trim() + "',"
+                                               + "values("
+                                               + dtWork.addPara(brand.brand_id.Trim()) + ","
+                                               + dtWork.addPara(brand.brand_name.Trim()) + ","
+                                               + dtWork.addPara(brand.showorder.Trim()) + ","
                                                + (brand.ifshow == false ? 0 : 1) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from brand where brand_id  = '" + brand.brand_id.Trim() + "' ", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from brand where brand_id  = " + dtWork.addPara(brand.brand_id.Trim()) + " ", ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前品牌流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1292,7 +1292,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         mateGrp = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.MateGrp>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("select mategrp_id from mategrp where mategrp_id = '" + mateGrp.mategrp_id.Trim() + "' ", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select mategrp_id from mategrp where mategrp_id = " + dtWork.addPara(mateGrp.mategrp_id.Trim()) + " ", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1304,7 +1304,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(mateGrp.mategrp_id.Trim() + "，已经存在，请不要重复添加！");
                         }
 
-                        if (!dtWork.ExecuteSQL("select mategrp_name from mategrp where mategrp_name = '" + mateGrp.mategrp_name.Trim() + "' ", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select mategrp_name from mategrp where mategrp_name = " + dtWork.addPara(mateGrp.mategrp_name.Trim()) + " ", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1316,14 +1316,14 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
 
                         if (!dtWork.ExecuteSQL("insert into mategrp(mategrp_id,mategrp_name) "
-                                               + "values('"
-                                               + mateGrp.mategrp_id.Trim() + "','"
-                                               + mateGrp.mategrp_name.Trim() + "')"))
+                                               + "values("
+                                               + dtWork.addPara(mateGrp.mategrp_id.Trim()) + ","
+                                               + dtWork.addPara(mateGrp.mategrp_name.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from mategrp where mategrp_id  = '" + mateGrp.mategrp_id.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from mategrp where mategrp_id  = " + dtWork.addPara(mateGrp.mategrp_id.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前物料组流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1338,7 +1338,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         prodKind = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ProdKind>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("select paraId from SParaDictionary where paraId = '" + prodKind.prodkind_id.Trim() + "' and paratype='商品类别'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select paraId from SParaDictionary where paraId = " + dtWork.addPara(prodKind.prodkind_id.Trim()) + " and paratype='商品类别'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1352,7 +1352,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
 
 
-                        if (!dtWork.ExecuteSQL("select parament from SParaDictionary where parament = '" + prodKind.prodkind_name.Trim() + "' and paratype='商品类别'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select parament from SParaDictionary where parament = " + dtWork.addPara(prodKind.prodkind_name.Trim()) + " and paratype='商品类别'", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1364,14 +1364,14 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
 
                         if (!dtWork.ExecuteSQL("insert into SParaDictionary(paraId,parament,paratype) "
-                                               + "values('"
-                                               + prodKind.prodkind_id.Trim() + "','"
-                                               + prodKind.prodkind_name.Trim() + "','商品类别')"))
+                                               + "values("
+                                               + dtWork.addPara(prodKind.prodkind_id.Trim()) + ","
+                                               + dtWork.addPara(prodKind.prodkind_name.Trim()) + ",'商品类别')"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from SParaDictionary where paraId  = '" + prodKind.prodkind_id.Trim() + "' and paratype='商品类别'", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from SParaDictionary where paraId  = " + dtWork.addPara(prodKind.prodkind_id.Trim()) + " and paratype='商品类别'", ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前类别流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1386,7 +1386,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         prodSeries = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ProdSeries>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("select series_id from brandseries where series_id = '" + prodSeries.series_id.Trim() + "' and brand_id='" + prodSeries.brand_id + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select series_id from brandseries where series_id = " + dtWork.addPara(prodSeries.series_id.Trim()) + " and brand_id=" + dtWork.addPara(prodSeries.brand_id ?? ""), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1397,7 +1397,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg(prodSeries.series_id.Trim() + "系列与" + prodSeries.brand_name + "品牌组合已经存在，请不要重复添加！");
                         }
-                        if (!dtWork.ExecuteSQL("select series_id from brandseries where series_name = '" + prodSeries.series_name.Trim() + "' and  brand_name='" + prodSeries.brand_name.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select series_id from brandseries where series_name = " + dtWork.addPara(prodSeries.series_name.Trim()) + " and  brand_name=" + dtWork.addPara(prodSeries.brand_name.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1409,7 +1409,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(prodSeries.series_name.Trim() + "已经存在，请不要重复添加！");
                         }
 
-                        if (!dtWork.ExecuteSQL("select series_name from brandseries where series_id = '" + prodSeries.series_id.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select series_name from brandseries where series_id = " + dtWork.addPara(prodSeries.series_id.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1425,16 +1425,16 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
 
                         if (!dtWork.ExecuteSQL("insert into brandseries(series_id,series_name,brand_id,brand_name) "
-                                               + "values('"
-                                               + prodSeries.series_id.Trim() + "','"
-                                               + prodSeries.series_name.Trim() + "','"
-                                               + prodSeries.brand_id.Trim() + "','"
-                                               + prodSeries.brand_name.Trim() + "')"))
+                                               + "values("
+                                               + dtWork.addPara(prodSeries.series_id.Trim()) + ","
+                                               + dtWork.addPara(prodSeries.series_name.Trim()) + ","
+                                               + dtWork.addPara(prodSeries.brand_id.Trim()) + ","
+                                               + dtWork.addPara(prodSeries.brand_name.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from brandseries where series_id  = '" + prodSeries.series_id.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from brandseries where series_id  = " + dtWork.addPara(prodSeries.series_id.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前系列流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1449,7 +1449,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         product = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.Product>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("select product_id from product where product_id = '" + product.product_id.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select product_id from product where product_id = " + dtWork.addPara(product.product_id.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1471,65 +1471,65 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (!dtWork.ExecuteSQL("insert into product(productyear,prodkind_name,brand_id,brand_name,prodseries_name,product_id,product_name,englishname,modelm,colors,sizes,price,costprice,prodstyles,units,glasskflood,glasspflood,winning,factorystyle,saleorganization,prodtype," +
                                                             "labetype,colordescrip,proddescrip,salechannel,subbrand,brandlevel,materialgroup,priceunit,currencycode,glasskcolor,glasspcolor,iislock,mirrorboxid,billingrate,webaddr,picfilepatch,producttype" +
                                                             ",designrt,profitrt,Mirrorboxid2,Mirrorboxid3,PeiJian,PeiJian2,PeiJian3,PJTongHe,PJTongHe2,PJTongHe3,productgrade,ProductType1,GlassFrameShape,SizeBS,BabyTitle) "
-                                                    + "values('"
-                                                    + product.productyear.Trim() + "','"
-                                                    + product.prodkind_name.Trim() + "','"
-                                                    + product.brand_id.Trim() + "','"
-                                                    + product.brand_name.Trim() + "','"
-                                                    + product.prodseries_name.Trim() + "','"
-                                                    + product.product_id.Trim() + "','"
-                                                    + product.product_name.Trim() + "','"
-                                                    + product.englishname.Trim() + "','"
-                                                    + product.modelm.Trim() + "','"           //由imode改为modelm20090924
-                                                    + product.colors.Trim() + "','"
-                                                    + product.sizes.Trim() + "',"
+                                                    + "values("
+                                                    + dtWork.addPara(product.productyear.Trim()) + ","
+                                                    + dtWork.addPara(product.prodkind_name.Trim()) + ","
+                                                    + dtWork.addPara(product.brand_id.Trim()) + ","
+                                                    + dtWork.addPara(product.brand_name.Trim()) + ","
+                                                    + dtWork.addPara(product.prodseries_name.Trim()) + ","
+                                                    + dtWork.addPara(product.product_id.Trim()) + ","
+                                                    + dtWork.addPara(product.product_name.Trim()) + ","
+                                                    + dtWork.addPara(product.englishname.Trim()) + ","
+                                                    + dtWork.addPara(product.modelm.Trim()) + ","           //由imode改为modelm20090924
+                                                    + dtWork.addPara(product.colors.Trim()) + ","
+                                                    + dtWork.addPara(product.sizes.Trim()) + ","
                                                     + product.price + ","
-                                                    + product.costprice + ",'"
-                                                    + product.prodstyles.Trim() + "','"
-                                                    + product.units.Trim() + "','"
-                                                    + product.glasskflood.Trim() + "','"
-                                                    + product.glasspflood.Trim() + "',"
-                                                    + product.winning + ",'"
-                                                    + product.factorystyle.Trim() + "','"
-                                                    + product.saleorganization.Trim() + "','"
-                                                    + product.prodtype.Trim() + "','"
-                                                    + product.labetype.Trim() + "','"
-                                                    + product.colordescrip.Trim() + "','"
-                                                    + product.proddescrip.Trim() + "','"
-                                                    + product.salechannel.Trim() + "','"
-                                                    + product.subbrand.Trim() + "','"
-                                                    + product.brandlevel.Trim() + "','"
-                                                    + product.materialgroup.Trim() + "','"
-                                                    + product.priceunit.Trim() + "','"
-                                                    + product.currencycode.Trim() + "','"
-                                                    + product.glasskcolor.Trim() + "','"
-                                                    + product.glasspcolor.Trim() + "',"
-                                                    + (product.iislock == false ? 0 : 1) + ",'"
-                                                    + product.mirrorboxid.Trim() + "',"
-                                                    + product.billingrate + ",'"
-                                                    + product.webaddr.Trim() + "','"
-                                                    + product.picfilepatch + "','"
-                                                    + product.producttype.Trim() + "','"
-                                                    + product.designproting.Trim() + "','"
-                                                    + product.profitproting.Trim() + "','"
-                                                    + product.mirrorboxid2 + "','"
-                                                    + product.mirrorboxid3 + "','"
-                                                    + product.peiJian + "','"
-                                                    + product.peiJian2 + "','"
-                                                    + product.peiJian3 + "',"
+                                                    + product.costprice + ","
+                                                    + dtWork.addPara(product.prodstyles.Trim()) + ","
+                                                    + dtWork.addPara(product.units.Trim()) + ","
+                                                    + dtWork.addPara(product.glasskflood.Trim()) + ","
+                                                    + dtWork.addPara(product.glasspflood.Trim()) + ","
+                                                    + product.winning + ","
+                                                    + dtWork.addPara(product.factorystyle.Trim()) + ","
+                                                    + dtWork.addPara(product.saleorganization.Trim()) + ","
+                                                    + dtWork.addPara(product.prodtype.Trim()) + ","
+                                                    + dtWork.addPara(product.labetype.Trim()) + ","
+                                                    + dtWork.addPara(product.colordescrip.Trim()) + ","
+                                                    + dtWork.addPara(product.proddescrip.Trim()) + ","
+                                                    + dtWork.addPara(product.salechannel.Trim()) + ","
+                                                    + dtWork.addPara(product.subbrand.Trim()) + ","
+                                                    + dtWork.addPara(product.brandlevel.Trim()) + ","
+                                                    + dtWork.addPara(product.materialgroup.Trim()) + ","
+                                                    + dtWork.addPara(product.priceunit.Trim()) + ","
+                                                    + dtWork.addPara(product.currencycode.Trim()) + ","
+                                                    + dtWork.addPara(product.glasskcolor.Trim()) + ","
+                                                    + dtWork.addPara(product.glasspcolor.Trim()) + ","
+                                                    + (product.iislock == false ? 0 : 1) + ","
+                                                    + dtWork.addPara(product.mirrorboxid.Trim()) + ","
+                                                    + product.billingrate + ","
+                                                    + dtWork.addPara(product.webaddr.Trim()) + ","
+                                                    + dtWork.addPara(product.picfilepatch ?? "") + ","
+                                                    + dtWork.addPara(product.producttype.Trim()) + ","
+                                                    + dtWork.addPara(product.designproting.Trim()) + ","
+                                                    + dtWork.addPara(product.profitproting.Trim()) + ","
+                                                    + dtWork.addPara(product.mirrorboxid2 ?? "") + ","
+                                                    + dtWork.addPara(product.mirrorboxid3 ?? "") + ","
+                                                    + dtWork.addPara(product.peiJian ?? "") + ","
+                                                    + dtWork.addPara(product.peiJian2 ?? "") + ","
+                                                    + dtWork.addPara(product.peiJian3 ?? "") + ","
                                                     + (product.pJTongHe == false ? 0 : 1) + ","
                                                     + (product.pJTongHe2 == false ? 0 : 1) + ","
-                                                    + (product.pJTongHe3 == false ? 0 : 1) + ",'"
-                                                    + product.productgrade.Trim() + "','"
-                                                    + product.productType1 + "','"
-                                                    + product.glassFrameShape + "','"
-                                                    + product.sizeBS + "','"
-                                                    + product.BabyTitle.Trim() + "')"))
+                                                    + (product.pJTongHe3 == false ? 0 : 1) + ","
+                                                    + dtWork.addPara(product.productgrade.Trim()) + ","
+                                                    + dtWork.addPara(product.productType1 ?? "") + ","
+                                                    + dtWork.addPara(product.glassFrameShape ?? "") + ","
+                                                    + dtWork.addPara(product.sizeBS ?? "") + ","
+                                                    + dtWork.addPara(product.BabyTitle.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from product where product_id  = '" + product.product_id.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from product where product_id  = " + dtWork.addPara(product.product_id.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前商品流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1545,9 +1545,9 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         if (dt.Rows.Count > 0)
                         {
-                            if (!dtWork.ExecuteSQL("delete from tnomalset where onecompany_id='"
-                                                   + dt.Rows[0]["onecompany_id"].ToString().Trim() + "' and  cumkind='"
-                                                   + dt.Rows[0]["cumkind"].ToString().Trim() + "'"))
+                            if (!dtWork.ExecuteSQL("delete from tnomalset where onecompany_id="
+                                                   + dtWork.addPara(dt.Rows[0]["onecompany_id"].ToString().Trim()) + " and  cumkind="
+                                                   + dtWork.addPara(dt.Rows[0]["cumkind"].ToString().Trim())))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("删除原有数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1557,11 +1557,11 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         for (j15 = 0; j15 < dt.Rows.Count; j15++)
                         {
                             if (!dtWork.ExecuteSQL("insert into tnomalset(onecompany_id,product_id,price,cumkind) "
-                                                 + "values('"
-                                                 + dt.Rows[j15]["onecompany_id"].ToString().Trim() + "','"
-                                                 + dt.Rows[j15]["product_id"].ToString().Trim() + "',"
-                                                 + decimal.Parse(dt.Rows[j15]["price"].ToString().Trim()) + ",'"
-                                                 + dt.Rows[j15]["cumkind"].ToString().Trim() + "')"))
+                                                 + "values("
+                                                 + dtWork.addPara(dt.Rows[j15]["onecompany_id"].ToString().Trim()) + ","
+                                                 + dtWork.addPara(dt.Rows[j15]["product_id"].ToString().Trim()) + ","
+                                                 + decimal.Parse(dt.Rows[j15]["price"].ToString().Trim()) + ","
+                                                 + dtWork.addPara(dt.Rows[j15]["cumkind"].ToString().Trim()) + ")"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1577,7 +1577,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         contractDisc = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ContractDisc>(tZipByte1);
                         dt = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
-                        if (!dtWork.GetDataSet("select max(effenddate) as effenddate from contractdisc where company_id='" + contractDisc.company_id.Trim() + "' and brandname=  '" + contractDisc.brandname.Trim() + "'", tFrmName, ref ds))
+                        if (!dtWork.GetDataSet("select max(effenddate) as effenddate from contractdisc where company_id=" + dtWork.addPara(contractDisc.company_id.Trim()) + " and brandname=  " + dtWork.addPara(contractDisc.brandname.Trim()), tFrmName, ref ds))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1589,17 +1589,17 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
 
                         if (!dtWork.ExecuteSQL("insert into contractdisc(contractid,contractname,contractkind,effstartdate,effenddate,company_id,cumkind,brandname,contractstart,contractend) "
-                                              + "values('"
-                                              + contractDisc.contractid.Trim() + "','"
-                                              + contractDisc.contractname.Trim() + "','"
-                                              + contractDisc.contractkind.Trim() + "','"
-                                              + contractDisc.effstartdate.Trim() + "','"
-                                              + contractDisc.effenddate.Trim() + "','"
-                                              + contractDisc.company_id.Trim() + "','"
-                                              + contractDisc.cumkind.Trim() + "','"
-                                              + contractDisc.brandname.Trim() + "','"
-                                              + contractDisc.contractstart.Trim() + "','"
-                                              + contractDisc.contractend.Trim() + "')"))
+                                              + "values("
+                                              + dtWork.addPara(contractDisc.contractid.Trim()) + ","
+                                              + dtWork.addPara(contractDisc.contractname.Trim()) + ","
+                                              + dtWork.addPara(contractDisc.contractkind.Trim()) + ","
+                                              + dtWork.addPara(contractDisc.effstartdate.Trim()) + ","
+                                              + dtWork.addPara(contractDisc.effenddate.Trim()) + ","
+                                              + dtWork.addPara(contractDisc.company_id.Trim()) + ","
+                                              + dtWork.addPara(contractDisc.cumkind.Trim()) + ","
+                                              + dtWork.addPara(contractDisc.brandname.Trim()) + ","
+                                              + dtWork.addPara(contractDisc.contractstart.Trim()) + ","
+                                              + dtWork.addPara(contractDisc.contractend.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入表头数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1607,20 +1607,20 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         for (j16 = 0; j16 < dt.Rows.Count; j16++)
                         {
                             if (!dtWork.ExecuteSQL("insert into contractbrandseries(contractid,brand_name,prodseries_name,product_id,contractkind,pricedisc) "
-                                                 + "values('"
-                                                 + contractDisc.contractid.Trim() + "','"
-                                                 + dt.Rows[j16]["brand_name"].ToString().Trim() + "','"
-                                                 + dt.Rows[j16]["prodseries_name"].ToString().Trim() + "','"
-                                                 + dt.Rows[j16]["product_id"].ToString().Trim() + "','"
-                                                 + dt.Rows[j16]["contractkind"].ToString().Trim() + "',"
-                                                 + dt.Rows[j16]["pricedisc"] + ")"))
+                                                 + "values("
+                                                 + dtWork.addPara(contractDisc.contractid.Trim()) + ","
+                                                 + dtWork.addPara(dt.Rows[j16]["brand_name"].ToString().Trim()) + ","
+                                                 + dtWork.addPara(dt.Rows[j16]["prodseries_name"].ToString().Trim()) + ","
+                                                 + dtWork.addPara(dt.Rows[j16]["product_id"].ToString().Trim()) + ","
+                                                 + dtWork.addPara(dt.Rows[j16]["contractkind"].ToString().Trim()) + ","
+                                                 + dtWork.addPara(dt.Rows[j16]["pricedisc"].ToString()) + ")"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("插入明细数据失败！" + '\n' + dtWork.Errmsg.Trim());
                             }
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from contractdisc where contractid  = '" + contractDisc.contractid.Trim() + "' and brandname=  '" + contractDisc.brandname.Trim()
-                                                + "'  and contractstart='" + contractDisc.contractstart.Trim() + "' and contractend='" + contractDisc.contractend.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from contractdisc where contractid  = " + dtWork.addPara(contractDisc.contractid.Trim()) + " and brandname=  " + dtWork.addPara(contractDisc.brandname.Trim())
+                                                + "  and contractstart=" + dtWork.addPara(contractDisc.contractstart.Trim()) + " and contractend=" + dtWork.addPara(contractDisc.contractend.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前类别流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1638,7 +1638,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         dt = ConvertDataTableAndList.ConvertTableAndList.ConvertOleListToDataTable(ConvertDataTableAndList.ZipClass.BZipDeCompress<List<ConvertDataTableAndList.ConvertTableAndList.Item>>(tZipByte2), tFrmName);
 
-                        if (!dtWork.ExecuteSQL("select promoid from promodisc where promoid = '" + promoDisc.promoid.Trim() + "' ", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select promoid from promodisc where promoid = " + dtWork.addPara(promoDisc.promoid.Trim()) + " ", ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1650,14 +1650,14 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(promoDisc.promoid.Trim() + "，已经存在，请不要重复添加！");
                         }
                         if (!dtWork.ExecuteSQL("insert into promodisc(promoid,promoname,promokind,effstartdate,effenddate,contractid,cumkind) "
-                                              + "values('"
-                                              + promoDisc.promoid.Trim() + "','"
-                                              + promoDisc.promoname.Trim() + "','"
-                                              + promoDisc.promokind.Trim() + "','"
-                                              + promoDisc.effstartdate.Trim() + "','"
-                                              + promoDisc.effenddate.Trim() + "','"
-                                              + promoDisc.contractid.Trim() + "','"
-                                              + promoDisc.cumkind.Trim() + "')"))
+                                              + "values("
+                                              + dtWork.addPara(promoDisc.promoid.Trim()) + ","
+                                              + dtWork.addPara(promoDisc.promoname.Trim()) + ","
+                                              + dtWork.addPara(promoDisc.promokind.Trim()) + ","
+                                              + dtWork.addPara(promoDisc.effstartdate.Trim()) + ","
+                                              + dtWork.addPara(promoDisc.effenddate.Trim()) + ","
+                                              + dtWork.addPara(promoDisc.contractid.Trim()) + ","
+                                              + dtWork.addPara(promoDisc.cumkind.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入表头数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1667,12 +1667,12 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             if (dt.Rows[j17]["kindno"].ToString().Trim() == "1")
                             {
                                 if (!dtWork.ExecuteSQL("insert into promobrandseries(promoid,brand_name,prodseries_name,product_id,pricedisc) "
-                                                     + "values('"
-                                                     + promoDisc.promoid.Trim() + "','"
-                                                     + dt.Rows[j17]["brand_name"].ToString().Trim() + "','"
-                                                     + dt.Rows[j17]["prodseries_name"].ToString().Trim() + "','"
-                                                     + dt.Rows[j17]["product_id"].ToString().Trim() + "',"
-                                                     + dt.Rows[j17]["pricedisc"] + ")"))
+                                                     + "values("
+                                                     + dtWork.addPara(promoDisc.promoid.Trim()) + ","
+                                                     + dtWork.addPara(dt.Rows[j17]["brand_name"].ToString().Trim()) + ","
+                                                     + dtWork.addPara(dt.Rows[j17]["prodseries_name"].ToString().Trim()) + ","
+                                                     + dtWork.addPara(dt.Rows[j17]["product_id"].ToString().Trim()) + ","
+                                                     + dtWork.addPara(dt.Rows[j17]["pricedisc"].ToString()) + ")"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("插入明细数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1681,21 +1681,21 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             else
                             {
                                 if (!dtWork.ExecuteSQL("insert into promoareacompany(promoid,city_id,city_name,company_id,city_no,belonecompany_id) "
-                                                      + "values('"
-                                                      + promoDisc.promoid.Trim() + "','"
-                                                      + dt.Rows[j17]["city_id"].ToString().Trim() + "','"
-                                                      + dt.Rows[j17]["city_name"].ToString().Trim() + "','"
-                                                      + dt.Rows[j17]["company_id"].ToString().Trim() + "',"
-                                                      + int.Parse(dt.Rows[j17]["city_no"].ToString().Trim()) + ",'"
-                                                      + dt.Rows[j17]["belonecompany_id"].ToString().Trim()
-                                                      + "')"))
+                                                      + "values("
+                                                      + dtWork.addPara(promoDisc.promoid.Trim()) + ","
+                                                      + dtWork.addPara(dt.Rows[j17]["city_id"].ToString().Trim()) + ","
+                                                      + dtWork.addPara(dt.Rows[j17]["city_name"].ToString().Trim()) + ","
+                                                      + dtWork.addPara(dt.Rows[j17]["company_id"].ToString().Trim()) + ","
+                                                      + int.Parse(dt.Rows[j17]["city_no"].ToString().Trim()) + ","
+                                                      + dtWork.addPara(dt.Rows[j17]["belonecompany_id"].ToString().Trim())
+                                                      + ")"))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("插入明细数据失败！" + '\n' + dtWork.Errmsg.Trim());
                                 }
                             }
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from promodisc where promoid  = '" + promoDisc.promoid.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from promodisc where promoid  = " + dtWork.addPara(promoDisc.promoid.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前类别流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1876,7 +1876,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
                         accountOpenStorage = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenStorage>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("select company_id  from company where company_id= '" + accountOpenStorage.company_id.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select company_id  from company where company_id= " + dtWork.addPara(accountOpenStorage.company_id.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1888,7 +1888,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
                         errMsg = "";
 
-                        if (!dtWork.ExecuteSQL("select brand_id  from brand  where brand_id= '" + accountOpenStorage.brand_id.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select brand_id  from brand  where brand_id= " + dtWork.addPara(accountOpenStorage.brand_id.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1900,11 +1900,11 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
                         errMsg = "";
 
-                        if (!dtWork.ExecuteSQL("select recid from AccountOpenStorage where syear='"
-                                               + accountOpenStorage.syear.Trim() + "' and  company_id = '"
-                                               + accountOpenStorage.company_id.Trim() + "' and brand_id = '"
-                                               + accountOpenStorage.brand_id.Trim() + "' and stype = '"
-                                               + accountOpenStorage.stype.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select recid from AccountOpenStorage where syear="
+                                               + dtWork.addPara(accountOpenStorage.syear.Trim()) + " and  company_id = "
+                                               + dtWork.addPara(accountOpenStorage.company_id.Trim()) + " and brand_id = "
+                                               + dtWork.addPara(accountOpenStorage.brand_id.Trim()) + " and stype = "
+                                               + dtWork.addPara(accountOpenStorage.stype.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1913,7 +1913,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (!string.IsNullOrEmpty(errMsg))
                         {
                             if (!dtWork.ExecuteSQL("update AccountOpenStorage set sqty=" + accountOpenStorage.sqty + ",sprice=" + accountOpenStorage.sprice + " "
-                                                    + " where syear='" + accountOpenStorage.syear.Trim() + "' and   brand_id = '" + accountOpenStorage.brand_id.Trim() + "' and  company_id = '" + accountOpenStorage.company_id.Trim() + "' and stype='" + accountOpenStorage.stype.Trim() + "'"))
+                                                    + " where syear=" + dtWork.addPara(accountOpenStorage.syear.Trim()) + " and   brand_id = " + dtWork.addPara(accountOpenStorage.brand_id.Trim()) + " and  company_id = " + dtWork.addPara(accountOpenStorage.company_id.Trim()) + " and stype=" + dtWork.addPara(accountOpenStorage.stype.Trim())))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("修改数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1922,12 +1922,12 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         else
                         {
                             if (!dtWork.ExecuteSQL("insert into AccountOpenStorage(stype,syear,company_id,brand_name,brand_id,sqty,sprice) "
-                                                  + "values('"
-                                                  + accountOpenStorage.stype.Trim() + "','"
-                                                  + accountOpenStorage.syear.Trim() + "','"
-                                                  + accountOpenStorage.company_id.Trim() + "','"
-                                                  + accountOpenStorage.brand_name.Trim() + "','"
-                                                  + accountOpenStorage.brand_id.Trim() + "',"
+                                                  + "values("
+                                                  + dtWork.addPara(accountOpenStorage.stype.Trim()) + ","
+                                                  + dtWork.addPara(accountOpenStorage.syear.Trim()) + ","
+                                                  + dtWork.addPara(accountOpenStorage.company_id.Trim()) + ","
+                                                  + dtWork.addPara(accountOpenStorage.brand_name.Trim()) + ","
+                                                  + dtWork.addPara(accountOpenStorage.brand_id.Trim()) + ","
                                                   + accountOpenStorage.sqty + ","
                                                   + accountOpenStorage.sprice + ")"))
                             {
@@ -1935,10 +1935,10 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                 throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                             }
                         }
-                        if (!dtWork.ExecuteSQL("select recid from AccountOpenStorage where syear='"
-                                               + accountOpenStorage.syear.Trim() + "' and  company_id = '"
-                                               + accountOpenStorage.company_id.Trim() + "' and brand_id = '"
-                                               + accountOpenStorage.brand_id.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("select recid from AccountOpenStorage where syear="
+                                               + dtWork.addPara(accountOpenStorage.syear.Trim()) + " and  company_id = "
+                                               + dtWork.addPara(accountOpenStorage.company_id.Trim()) + " and brand_id = "
+                                               + dtWork.addPara(accountOpenStorage.brand_id.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1952,7 +1952,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
                         accountOpenBill = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenBill>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("select recid from peigdno where peigoodlno='" + accountOpenBill.peigoodlno.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select recid from peigdno where peigoodlno=" + dtWork.addPara(accountOpenBill.peigoodlno.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -1965,14 +1965,14 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         errMsg = "";
 
 
-                        if (!dtWork.ExecuteSQL("select recid from AccountOpenBill where peigoodlno='" + accountOpenBill.peigoodlno.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select recid from AccountOpenBill where peigoodlno=" + dtWork.addPara(accountOpenBill.peigoodlno.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
                         }
                         if (!string.IsNullOrEmpty(errMsg))
                         {
-                            if (!dtWork.ExecuteSQL("update AccountOpenBill set BankCertificate='" + accountOpenBill.bankCertificate + "' where peigoodlno='" + accountOpenBill.peigoodlno.Trim() + "'"))
+                            if (!dtWork.ExecuteSQL("update AccountOpenBill set BankCertificate=" + dtWork.addPara(accountOpenBill.bankCertificate ?? "") + " where peigoodlno=" + dtWork.addPara(accountOpenBill.peigoodlno.Trim())))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("修改数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -1981,15 +1981,15 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         else
                         {
                             if (!dtWork.ExecuteSQL("insert into AccountOpenBill(peigoodlno,BankCertificate) "
-                                                  + "values('"
-                                                  + accountOpenBill.peigoodlno.Trim() + "','"
-                                                  + accountOpenBill.bankCertificate.Trim() + "')"))
+                                                  + "values("
+                                                  + dtWork.addPara(accountOpenBill.peigoodlno.Trim()) + ","
+                                                  + dtWork.addPara(accountOpenBill.bankCertificate.Trim()) + ")"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                             }
                         }
-                        if (!dtWork.ExecuteSQL("select recid from AccountOpenBill where peigoodlno='" + accountOpenBill.peigoodlno.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("select recid from AccountOpenBill where peigoodlno=" + dtWork.addPara(accountOpenBill.peigoodlno.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2003,7 +2003,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
                         accountOpenGetherRecord = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.AccountOpenGetherRecord>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("select company_id from company where company_id='" + accountOpenGetherRecord.company_id.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select company_id from company where company_id=" + dtWork.addPara(accountOpenGetherRecord.company_id.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -2015,14 +2015,14 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
                         errMsg = "";
                         if (!dtWork.ExecuteSQL("insert into AccountOpenGetherRecord(company_id,getherDate,getherprice) "
-                                                + "values('" + accountOpenGetherRecord.company_id + "','"
-                                                + accountOpenGetherRecord.getherDate.ToString("yyyy-MM-dd") + "','"
-                                                + accountOpenGetherRecord.getherprice + "')"))
+                                                + "values(" + dtWork.addPara(accountOpenGetherRecord.company_id ?? "") + ",'"
+                                                + accountOpenGetherRecord.getherDate.ToString("yyyy-MM-dd") + "',"
+                                                + dtWork.addPara(accountOpenGetherRecord.getherprice ?? "") + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("select max(recid) as recid from AccountOpenGetherRecord where company_id='" + accountOpenGetherRecord.company_id.Trim() + "' and getherDate='" + accountOpenGetherRecord.getherDate.ToString("yyyy-MM-dd") + "' and getherprice='" + accountOpenGetherRecord.getherprice + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("select max(recid) as recid from AccountOpenGetherRecord where company_id=" + dtWork.addPara(accountOpenGetherRecord.company_id.Trim()) + " and getherDate='" + accountOpenGetherRecord.getherDate.ToString("yyyy-MM-dd") + "' and getherprice=" + dtWork.addPara(accountOpenGetherRecord.getherprice ?? ""), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2070,7 +2070,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (tZipByte1 == null) { SetUserSession("ServerUp", "False"); throw CapturingError.throwErrMsg("未传递有效参数！"); };
 
                         downMobilarea = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.DownMobilarea>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("select mobnum from captcha..mobilarea where mobnum = '" + downMobilarea.mobnum.Trim() + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select mobnum from captcha..mobilarea where mobnum = " + dtWork.addPara(downMobilarea.mobnum.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -2082,15 +2082,15 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg(downMobilarea.mobnum.Trim() + "，已经存在，请不要重复添加！");
                         }
                         if (!dtWork.ExecuteSQL("insert into captcha..mobilarea(mobnum,area_id,area_name) "
-                                                 + "values('"
-                                                 + downMobilarea.mobnum.Trim() + "','"
-                                                 + downMobilarea.area_id.Trim() + "','"
-                                                 + downMobilarea.area_name.Trim() + "')"))
+                                                 + "values("
+                                                 + dtWork.addPara(downMobilarea.mobnum.Trim()) + ","
+                                                 + dtWork.addPara(downMobilarea.area_id.Trim()) + ","
+                                                 + dtWork.addPara(downMobilarea.area_name.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from captcha..mobilarea where mobnum  = '" + downMobilarea.mobnum.Trim() + "'", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from captcha..mobilarea where mobnum  = " + dtWork.addPara(downMobilarea.mobnum.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("返回数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2142,13 +2142,13 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         for (i18 = 0; i18 < dt.Rows.Count; i18++)
                         {
                             //更改大店
-                            if (!dtWork.ExecuteSQL("update company set suser_id='"
-                                                    + dt.Rows[i18]["suser_id"].ToString().Trim() + "',provice_id='"
-                                                    + dt.Rows[i18]["provice_id"].ToString().Trim() + "',provice_name='"
-                                                    + dt.Rows[i18]["provice_name"].ToString().Trim() + "',area_id='"
-                                                    + dt.Rows[i18]["area_id"].ToString().Trim() + "',area_name='"
-                                                    + dt.Rows[i18]["area_name"].ToString().Trim() + "',belarea_name='"
-                                                    + dt.Rows[i18]["belarea_name"].ToString().Trim() + "',company_h="
+                            if (!dtWork.ExecuteSQL("update company set suser_id="
+                                                    + dtWork.addPara(dt.Rows[i18]["suser_id"].ToString().Trim()) + ",provice_id="
+                                                    + dtWork.addPara(dt.Rows[i18]["provice_id"].ToString().Trim()) + ",provice_name="
+                                                    + dtWork.addPara(dt.Rows[i18]["provice_name"].ToString().Trim()) + ",area_id="
+                                                    + dtWork.addPara(dt.Rows[i18]["area_id"].ToString().Trim()) + ",area_name="
+                                                    + dtWork.addPara(dt.Rows[i18]["area_name"].ToString().Trim()) + ",belarea_name="
+                                                    + dtWork.addPara(dt.Rows[i18]["belarea_name"].ToString().Trim()) + ",company_h="
                                                     + int.Parse(dt.Rows[i18]["company_h"].ToString().Trim())
                                                     + " where company_no=" + int.Parse(dt.Rows[i18]["company_no"].ToString().Trim()) + " and compkind='零售商'"))
                             {
@@ -2158,14 +2158,14 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                             //更改小店
 
-                            if (!dtWork.ExecuteSQL("update company set suser_id='"
-                                               + dt.Rows[i18]["suser_id"].ToString().Trim() + "',provice_id='"
-                                               + dt.Rows[i18]["provice_id"].ToString().Trim() + "',provice_name='"
-                                               + dt.Rows[i18]["provice_name"].ToString().Trim() + "',area_id='"
-                                               + dt.Rows[i18]["area_id"].ToString().Trim() + "',area_name='"
-                                               + dt.Rows[i18]["area_name"].ToString().Trim() + "',belarea_name='"
-                                               + dt.Rows[i18]["belarea_name"].ToString().Trim() 
-                                               + "' where company_h=" + int.Parse(dt.Rows[i18]["company_no"].ToString().Trim()) + " and compkind='分销店'"))
+                            if (!dtWork.ExecuteSQL("update company set suser_id="
+                                               + dtWork.addPara(dt.Rows[i18]["suser_id"].ToString().Trim()) + ",provice_id="
+                                               + dtWork.addPara(dt.Rows[i18]["provice_id"].ToString().Trim()) + ",provice_name="
+                                               + dtWork.addPara(dt.Rows[i18]["provice_name"].ToString().Trim()) + ",area_id="
+                                               + dtWork.addPara(dt.Rows[i18]["area_id"].ToString().Trim()) + ",area_name="
+                                               + dtWork.addPara(dt.Rows[i18]["area_name"].ToString().Trim()) + ",belarea_name="
+                                               + dtWork.addPara(dt.Rows[i18]["belarea_name"].ToString().Trim()) 
+                                               + " where company_h=" + int.Parse(dt.Rows[i18]["company_no"].ToString().Trim()) + " and compkind='分销店'"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("变更分销店归属区域数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2184,19 +2184,19 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         for (i19 = 0; i19 < dt1.Rows.Count; i19++)
                         {
                             if (!dtWork.ExecuteSQL("insert into ContractDiscount(customer_id,brand,frame_type,account_type,payment_term,rebate_index,rebate_amount,return_rate,special_clause,discount,remark,contract_id)"
-                                                    + "values('"
-                                                    + contractDisc1.company_id.Trim() + "','"
-                                                    + dt1.Rows[i19]["brand"].ToString().Trim() + "','"
-                                                    + dt1.Rows[i19]["frame_type"].ToString().Trim() + "','"
-                                                    + dt1.Rows[i19]["account_type"].ToString().Trim() + "','"
-                                                    + dt1.Rows[i19]["payment_term"].ToString().Trim() + "','"
-                                                    + dt1.Rows[i19]["rebate_index"].ToString().Trim() + "','"
-                                                    + dt1.Rows[i19]["rebate_amount"].ToString().Trim() + "','"
-                                                    + dt1.Rows[i19]["return_rate"].ToString().Trim() + "','"
-                                                    + dt1.Rows[i19]["special_clause"].ToString().Trim() + "','"
-                                                    + dt1.Rows[i19]["discount"].ToString().Trim() + "','"
-                                                    + dt1.Rows[i19]["remark"].ToString().Trim() + "','"
-                                                    + contractDisc1.contractid.Trim() + "' )"))
+                                                    + "values("
+                                                    + dtWork.addPara(contractDisc1.company_id.Trim()) + ","
+                                                    + dtWork.addPara(dt1.Rows[i19]["brand"].ToString().Trim()) + ","
+                                                    + dtWork.addPara(dt1.Rows[i19]["frame_type"].ToString().Trim()) + ","
+                                                    + dtWork.addPara(dt1.Rows[i19]["account_type"].ToString().Trim()) + ","
+                                                    + dtWork.addPara(dt1.Rows[i19]["payment_term"].ToString().Trim()) + ","
+                                                    + dtWork.addPara(dt1.Rows[i19]["rebate_index"].ToString().Trim()) + ","
+                                                    + dtWork.addPara(dt1.Rows[i19]["rebate_amount"].ToString().Trim()) + ","
+                                                    + dtWork.addPara(dt1.Rows[i19]["return_rate"].ToString().Trim()) + ","
+                                                    + dtWork.addPara(dt1.Rows[i19]["special_clause"].ToString().Trim()) + ","
+                                                    + dtWork.addPara(dt1.Rows[i19]["discount"].ToString().Trim()) + ","
+                                                    + dtWork.addPara(dt1.Rows[i19]["remark"].ToString().Trim()) + ","
+                                                    + dtWork.addPara(contractDisc1.contractid.Trim()) + " )"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2213,9 +2213,9 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         c3 = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.CommonSH.CommonData>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("select * from CreditBasicAllocat where CooperativeBrand = '" + c3.Field1.Trim() + "'and StoreKind = '" + c3.Field2.Trim()
-                            + "'and StoreLevel = '" + c3.Field3.Trim() + "'and StandardShowNum = '" + c3.Field5.Trim() + "'and AverUnitPrice = '" + c3.Field4.Trim()
-                            + "'", ref errMsg))
+                        if (!dtWork.ExecuteSQL("select * from CreditBasicAllocat where CooperativeBrand = " + dtWork.addPara(c3.Field1.Trim()) + " and StoreKind = " + dtWork.addPara(c3.Field2.Trim())
+                            + " and StoreLevel = " + dtWork.addPara(c3.Field3.Trim()) + " and StandardShowNum = " + dtWork.addPara(c3.Field5.Trim())
+                            + " and AverUnitPrice = " + dtWork.addPara(c3.Field4.Trim()), ref errMsg))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -2228,14 +2228,14 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         }
 
                         if (!dtWork.ExecuteSQL("insert into CreditBasicAllocat(CooperativeBrand,StoreKind,StoreLevel,AverUnitPrice,StandardShowNum) "
-                            + "values('" + c3.Field1.Trim() + "','" + c3.Field2.Trim() + "','" + c3.Field3.Trim() + "','" + c3.Field4.Trim() + "','" + c3.Field5.Trim()
-                            + " ')"))
+                            + "values(" + dtWork.addPara(c3.Field1.Trim()) + "," + dtWork.addPara(c3.Field2.Trim()) + "," + dtWork.addPara(c3.Field3.Trim()) + "," + dtWork.addPara(c3.Field4.Trim()) + "," + dtWork.addPara(c3.Field5.Trim())
+                            + ")"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from CreditBasicAllocat where CooperativeBrand  = '" + c3.Field1.Trim() + "'and StoreKind = '"
-                            + c3.Field2.Trim() + "'and StoreLevel = '" + c3.Field3.Trim() + "' ", ref i1))
+                        if (!dtWork.ExecuteSQL("Select recid from CreditBasicAllocat where CooperativeBrand  = " + dtWork.addPara(c3.Field1.Trim()) + " and StoreKind = "
+                            + dtWork.addPara(c3.Field2.Trim()) + " and StoreLevel = " + dtWork.addPara(c3.Field3.Trim()) + " ", ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("返回数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2252,16 +2252,16 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         commissionSet = ConvertDataTableAndList.ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.CommissionSet>(tZipByte1);
 
                         if (!dtWork.ExecuteSQL("insert into commissionSet(startdate,enddate,companyType,areaName,IsNewArea,brand,glassName,salesID,salesType,saleSbalance) " +
-                        "values ('" + commissionSet.startdate.Trim() + "','" + commissionSet.enddate.Trim() + "','" + commissionSet.companyType.Trim() +
-                        "','" + commissionSet.areaName.Trim() + "','" + commissionSet.isNewArea.Trim() + "','" + commissionSet.brand.Trim() + "','" + commissionSet.glassName.Trim()
-                        + "','" + commissionSet.salesNo.Trim() + "','" + commissionSet.salesType.Trim() + "','" + commissionSet.saleSbalance.ToString() + "')"))
+                        "values (" + dtWork.addPara(commissionSet.startdate.Trim()) + "," + dtWork.addPara(commissionSet.enddate.Trim()) + "," + dtWork.addPara(commissionSet.companyType.Trim()) +
+                        "," + dtWork.addPara(commissionSet.areaName.Trim()) + "," + dtWork.addPara(commissionSet.isNewArea.Trim()) + "," + dtWork.addPara(commissionSet.brand.Trim()) + "," + dtWork.addPara(commissionSet.glassName.Trim())
+                        + "," + dtWork.addPara(commissionSet.salesNo.Trim()) + "," + dtWork.addPara(commissionSet.salesType.Trim()) + ",'" + commissionSet.saleSbalance.ToString() + "')"))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("select recid from commissionSet where startdate =  '" + commissionSet.startdate.Trim()
-                            +"' and  enddate= '"+ commissionSet.enddate.Trim()+"' and brand ='"+commissionSet.brand.Trim()+"' and  glassName='"+commissionSet.glassName.Trim()+"' and IsNewArea='"+commissionSet.isNewArea.Trim()+
-                            "' and companyType='"+commissionSet.companyType.Trim()+"' and salesID='"+commissionSet.salesNo.Trim()+"' and saleSbalance='"+commissionSet.saleSbalance.ToString()+"'", ref i1))
+                        if (!dtWork.ExecuteSQL("select recid from commissionSet where startdate =  " + dtWork.addPara(commissionSet.startdate.Trim())
+                            +" and  enddate= "+ dtWork.addPara(commissionSet.enddate.Trim())+" and brand ="+dtWork.addPara(commissionSet.brand.Trim())+" and  glassName="+dtWork.addPara(commissionSet.glassName.Trim())+" and IsNewArea="+dtWork.addPara(commissionSet.isNewArea.Trim())+
+                            " and companyType="+dtWork.addPara(commissionSet.companyType.Trim())+" and salesID="+dtWork.addPara(commissionSet.salesNo.Trim())+" and saleSbalance='"+commissionSet.saleSbalance.ToString()+"'", ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("返回数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2296,7 +2296,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         { 
                             //验证客户编码是否已经存在
                             ds2 = new DataSet();
-                            if (!dtWork.GetDataSet("select * from company where compkind<>'区域' and company_id = '" + dt1.Rows[i20]["company_id"].ToString().Trim() + "'", tFrmName, ref ds2))
+                            if (!dtWork.GetDataSet("select * from company where compkind<>'区域' and company_id = " + dtWork.addPara(dt1.Rows[i20]["company_id"].ToString().Trim()), tFrmName, ref ds2))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("查询客户的流水号发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -2308,33 +2308,33 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             }
                             qqCode = "insert into company(company_id,company_na,company_name,tel, mobile,link,corpaddr," +
                              " beat_name, beat_id,sale_name, sale_id,cumtype,intercondition,deliverypriority,salstatus,MobileSend,searchkeywords,EmailSend,EmailSend1,provice_name,provice_id,area_name,area_id,belarea_name,company_h,compkind,busikind,disc,suser_id,accountdate) "
-                             + "values('"
-                             + dt1.Rows[i20]["company_id"].ToString().Trim() + "','"
-                             + dt1.Rows[i20]["company_na"].ToString().Trim() + "','"
-                             + dt1.Rows[i20]["company_name"].ToString().Trim() + "','"
-                             + dt1.Rows[i20]["tel"].ToString().Trim() + "','"
-                             + dt1.Rows[i20]["mobile"].ToString().Trim() + "','"
-                             + dt1.Rows[i20]["link"].ToString().Trim() + "','"
-                             + dt1.Rows[i20]["corpaddr"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["beat_name"].ToString ().Trim ()  + "','"
-                              + dt1.Rows[i20]["beat_id"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["sale_name"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["sale_id"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["cumtype"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["intercondition"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["deliverypriority"].ToString().Trim() + "',"
-                              + " " + (dt1.Rows[i20]["salstatus"].ToString().Trim() == "正常销售" ? 1 : 0) + ",'"
-                              + dt1.Rows[i20]["MobileSend"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["searchkeywords"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["EmailSend"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["EmailSend1"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["provice_name"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["provice_id"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["area_name"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["area_id"].ToString().Trim() + "','"
-                              + dt1.Rows[i20]["belarea_name"].ToString().Trim() + "',"
-                              + dt1.Rows[i20]["company_h"].ToString().Trim() + ",'零售商','直营',100,'"
-                              + dt1.Rows[i20]["beat_id"].ToString().Trim() + "','"
+                             + "values("
+                             + dtWork.addPara(dt1.Rows[i20]["company_id"].ToString().Trim()) + ","
+                             + dtWork.addPara(dt1.Rows[i20]["company_na"].ToString().Trim()) + ","
+                             + dtWork.addPara(dt1.Rows[i20]["company_name"].ToString().Trim()) + ","
+                             + dtWork.addPara(dt1.Rows[i20]["tel"].ToString().Trim()) + ","
+                             + dtWork.addPara(dt1.Rows[i20]["mobile"].ToString().Trim()) + ","
+                             + dtWork.addPara(dt1.Rows[i20]["link"].ToString().Trim()) + ","
+                             + dtWork.addPara(dt1.Rows[i20]["corpaddr"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["beat_name"].ToString ().Trim ())  + ","
+                              + dtWork.addPara(dt1.Rows[i20]["beat_id"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["sale_name"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["sale_id"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["cumtype"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["intercondition"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["deliverypriority"].ToString().Trim()) + ","
+                              + " " + (dt1.Rows[i20]["salstatus"].ToString().Trim() == "正常销售" ? 1 : 0) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["MobileSend"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["searchkeywords"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["EmailSend"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["EmailSend1"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["provice_name"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["provice_id"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["area_name"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["area_id"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["belarea_name"].ToString().Trim()) + ","
+                              + dtWork.addPara(dt1.Rows[i20]["company_h"].ToString().Trim()) + ",'零售商','直营',100,"
+                              + dtWork.addPara(dt1.Rows[i20]["beat_id"].ToString().Trim()) + ",'"
                               + DateTime.Now.ToString("yyyy-MM-dd") + "')";
                                 
                             if (!dtWork.ExecuteSQL(qqCode))
@@ -2343,7 +2343,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                 throw CapturingError.throwErrMsg(dt1.Rows[i20]["company_id"].ToString().Trim() + "客户导入失败,错误为:" + dtWork.Errmsg.Trim());
                             }
                             ds2 = new DataSet();
-                            if (!dtWork.GetDataSet("select company_no from company where compkind<>'区域' and company_id = '" + dt1.Rows[i20]["company_id"].ToString().Trim() + "'", tFrmName, ref ds2))
+                            if (!dtWork.GetDataSet("select company_no from company where compkind<>'区域' and company_id = " + dtWork.addPara(dt1.Rows[i20]["company_id"].ToString().Trim()), tFrmName, ref ds2))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("查询客户的流水号发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -2356,33 +2356,33 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                             qqCode = "insert into company(company_id,company_na,company_name,tel, mobile,link,corpaddr," +
                          " beat_name, beat_id,sale_name, sale_id,cumtype,intercondition,deliverypriority,salstatus,MobileSend,searchkeywords,EmailSend,EmailSend1,provice_name,provice_id,area_name,area_id,belarea_name,company_h,compkind,busikind,disc,suser_id,accountdate) "
-                         + "values('"
-                         + dt1.Rows[i20]["company_id"].ToString().Trim() + "SH','"
-                         + dt1.Rows[i20]["company_na"].ToString().Trim() + "','"
-                         + dt1.Rows[i20]["company_name"].ToString().Trim() + "','"
-                         + dt1.Rows[i20]["tel"].ToString().Trim() + "','"
-                         + dt1.Rows[i20]["mobile"].ToString().Trim() + "','"
-                         + dt1.Rows[i20]["link"].ToString().Trim() + "','"
-                         + dt1.Rows[i20]["corpaddr"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["beat_name"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["beat_id"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["sale_name"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["sale_id"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["cumtype"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["intercondition"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["deliverypriority"].ToString().Trim() + "',"
-                          + " " + (dt1.Rows[i20]["salstatus"].ToString().Trim() == "正常销售" ? 1 : 0) + ",'"
-                          + dt1.Rows[i20]["MobileSend"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["searchkeywords"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["EmailSend"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["EmailSend1"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["provice_name"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["provice_id"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["area_name"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["area_id"].ToString().Trim() + "','"
-                          + dt1.Rows[i20]["belarea_name"].ToString().Trim() + "',"
-                          + ds2.Tables[0].Rows[0][0].ToString() + " ,'分销店','直营',100,'"
-                          + dt1.Rows[i20]["beat_id"].ToString().Trim() + "','"
+                         + "values("
+                         + dtWork.addPara(dt1.Rows[i20]["company_id"].ToString().Trim() + "SH") + ","
+                         + dtWork.addPara(dt1.Rows[i20]["company_na"].ToString().Trim()) + ","
+                         + dtWork.addPara(dt1.Rows[i20]["company_name"].ToString().Trim()) + ","
+                         + dtWork.addPara(dt1.Rows[i20]["tel"].ToString().Trim()) + ","
+                         + dtWork.addPara(dt1.Rows[i20]["mobile"].ToString().Trim()) + ","
+                         + dtWork.addPara(dt1.Rows[i20]["link"].ToString().Trim()) + ","
+                         + dtWork.addPara(dt1.Rows[i20]["corpaddr"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["beat_name"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["beat_id"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["sale_name"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["sale_id"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["cumtype"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["intercondition"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["deliverypriority"].ToString().Trim()) + ","
+                          + " " + (dt1.Rows[i20]["salstatus"].ToString().Trim() == "正常销售" ? 1 : 0) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["MobileSend"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["searchkeywords"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["EmailSend"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["EmailSend1"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["provice_name"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["provice_id"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["area_name"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["area_id"].ToString().Trim()) + ","
+                          + dtWork.addPara(dt1.Rows[i20]["belarea_name"].ToString().Trim()) + ","
+                          + ds2.Tables[0].Rows[0][0].ToString() + " ,'分销店','直营',100,"
+                          + dtWork.addPara(dt1.Rows[i20]["beat_id"].ToString().Trim()) + ",'"
                           + DateTime.Now.ToString("yyyy-MM-dd") + "')";
                             if (!dtWork.ExecuteSQL(qqCode))
                             {
@@ -2409,55 +2409,55 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                                     "brand_name,corpaddr,memo1,accountdate,company_h,provice_name,area_name,beat_name," +
                                                     "evaluate,creditLevel,CompanyType,empLast,DeliveryFormat,DeliveryPrintFormat,ReturnFormat," +
                                                     "companyclass,sale_id,company_id,compkind,busikind)"
-                                                  +"values('"
-                                                  + dt1.Rows[i21]["company_na"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["Latentcompany_id"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["latentcompany_name"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["sale_name"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["intercondition"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["cumspec"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["representative"].ToString().Trim() + "',"
-                                                  + decimal.Parse(dt1.Rows[i21]["registercapital"].ToString().Trim()) + ",'"
-                                                  + dt1.Rows[i21]["registeraddr"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["depositbank"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["invoicekind"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["dutyparagraph"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["tel"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["fax"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["link"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["job"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["mobile"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["MobileSend"].ToString().Trim() + "','"
-                                                  + (dt1.Rows[i21]["EnableMobileSend"].ToString().Trim() == "是" ? 1 : 0) + "','"
-                                                  + dt1.Rows[i21]["EmailSend"].ToString().Trim() + "','"
+                                                  +"values("
+                                                  + dtWork.addPara(dt1.Rows[i21]["company_na"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["Latentcompany_id"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["latentcompany_name"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["sale_name"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["intercondition"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["cumspec"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["representative"].ToString().Trim()) + ","
+                                                  + decimal.Parse(dt1.Rows[i21]["registercapital"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["registeraddr"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["depositbank"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["invoicekind"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["dutyparagraph"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["tel"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["fax"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["link"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["job"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["mobile"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["MobileSend"].ToString().Trim()) + ",'"
+                                                  + (dt1.Rows[i21]["EnableMobileSend"].ToString().Trim() == "是" ? 1 : 0) + "',"
+                                                  + dtWork.addPara(dt1.Rows[i21]["EmailSend"].ToString().Trim()) + ",'"
                                                   + (dt1.Rows[i21]["EnableEmailSend"].ToString().Trim() == "是" ? 1 : 0) + "','"
-                                                  + (dt1.Rows[i21]["EnableEmailSend1"].ToString().Trim() == "是" ? 1 : 0) + "','"
-                                                  + dt1.Rows[i21]["EmailSend1"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["deliverypriority"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["searchkeywords"].ToString().Trim() + "','"
-                                                  + decimal.Parse(dt1.Rows[i21]["storesnub"].ToString().Trim()) + "','"
-                                                  + dt1.Rows[i21]["cumtype"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["kacum"].ToString().Trim() + "','"
-                                                  + (dt1.Rows[i21]["ifwinning"].ToString().Trim() == "是" ? 1 : 0) + "','"
-                                                  + dt1.Rows[i21]["salesgrade"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["brand_name"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["corpaddr"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["memo1"].ToString().Trim() + "','"
+                                                  + (dt1.Rows[i21]["EnableEmailSend1"].ToString().Trim() == "是" ? 1 : 0) + "',"
+                                                  + dtWork.addPara(dt1.Rows[i21]["EmailSend1"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["deliverypriority"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["searchkeywords"].ToString().Trim()) + ",'"
+                                                  + decimal.Parse(dt1.Rows[i21]["storesnub"].ToString().Trim()) + "',"
+                                                  + dtWork.addPara(dt1.Rows[i21]["cumtype"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["kacum"].ToString().Trim()) + ",'"
+                                                  + (dt1.Rows[i21]["ifwinning"].ToString().Trim() == "是" ? 1 : 0) + "',"
+                                                  + dtWork.addPara(dt1.Rows[i21]["salesgrade"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["brand_name"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["corpaddr"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["memo1"].ToString().Trim()) + ",'"
                                                   + DateTime.Now.Date.ToString("yyyy-MM-dd") + "',"
-                                                  + decimal.Parse(dt1.Rows[i21]["company_h"].ToString().Trim()) + ",'"
-                                                  + dt1.Rows[i21]["provice_name"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["area_name"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["beat_name"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["evaluate"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["creditLevel"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["CompanyType"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["empLast"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["DeliveryFormat"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["DeliveryPrintFormat"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["ReturnFormat"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["companyclass"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["sale_id"].ToString().Trim() + "','"
-                                                  + dt1.Rows[i21]["company_id"].ToString().Trim() + "','零售商','直营')"))
+                                                  + decimal.Parse(dt1.Rows[i21]["company_h"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["provice_name"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["area_name"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["beat_name"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["evaluate"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["creditLevel"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["CompanyType"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["empLast"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["DeliveryFormat"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["DeliveryPrintFormat"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["ReturnFormat"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["companyclass"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["sale_id"].ToString().Trim()) + ","
+                                                  + dtWork.addPara(dt1.Rows[i21]["company_id"].ToString().Trim()) + ",'零售商','直营')"))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2479,17 +2479,17 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         {
                             i23 = 0;
                             if (!dtWork.ExecuteSQL("insert into company(company_id,company_na,whetheroffice,tel,link,job,mobile,beat_name,provice_name,area_name,compkind,busikind,company_h)"
-                                                 + "values('"
-                                                 + dt1.Rows[i22]["company_id"].ToString().Trim() + "SH','"
-                                                 + dt1.Rows[i22]["company_na"].ToString().Trim() + "',"
-                                                 + i23 + ",'"
-                                                 + dt1.Rows[i22]["tel"].ToString().Trim() + "','"
-                                                 + dt1.Rows[i22]["link"].ToString().Trim() + "','"
-                                                 + dt1.Rows[i22]["job"].ToString().Trim() + "','"
-                                                 + dt1.Rows[i22]["mobile"].ToString().Trim() + "','"
-                                                 + dt1.Rows[i22]["beat_name"].ToString().Trim() + "','"
-                                                 + dt1.Rows[i22]["provice_name"].ToString().Trim() + "','"
-                                                 + dt1.Rows[i22]["area_name"].ToString().Trim() + "','分销店','直营',"
+                                                 + "values("
+                                                 + dtWork.addPara(dt1.Rows[i22]["company_id"].ToString().Trim() + "SH") + ","
+                                                 + dtWork.addPara(dt1.Rows[i22]["company_na"].ToString().Trim()) + ","
+                                                 + i23 + ","
+                                                 + dtWork.addPara(dt1.Rows[i22]["tel"].ToString().Trim()) + ","
+                                                 + dtWork.addPara(dt1.Rows[i22]["link"].ToString().Trim()) + ","
+                                                 + dtWork.addPara(dt1.Rows[i22]["job"].ToString().Trim()) + ","
+                                                 + dtWork.addPara(dt1.Rows[i22]["mobile"].ToString().Trim()) + ","
+                                                 + dtWork.addPara(dt1.Rows[i22]["beat_name"].ToString().Trim()) + ","
+                                                 + dtWork.addPara(dt1.Rows[i22]["provice_name"].ToString().Trim()) + ","
+                                                 + dtWork.addPara(dt1.Rows[i22]["area_name"].ToString().Trim()) + ",'分销店','直营',"
                                                  + decimal.Parse(c5.Field1) + ")"))
                             {
                                 SetUserSession("ServerUp", "False");
@@ -2508,45 +2508,45 @@ public partial class ccsBaseService : System.Web.Services.WebService
 
                         for (i24 = 0; i24 < dt1.Rows.Count; i24++)
                         {
-                            if (!dtWork.ExecuteSQL("select * from company where company_id = '" + dt1.Rows[i24]["company_id"].ToString().Trim() + "'", ref errMsg))
+                            if (!dtWork.ExecuteSQL("select * from company where company_id = " + dtWork.addPara(dt1.Rows[i24]["company_id"].ToString().Trim()), ref errMsg))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
                             }
                             if (!string.IsNullOrEmpty(errMsg))
                             {
-                                if (!dtWork.ExecuteSQL(string.Format("update company set company_na='{0}',whetheroffice='{1}',district='{2}',tel='{3}',link='{4}',job='{5}',mobile='{6}',"
-                                                                           + "shoparea='{7}',salesmoney='{8}',salesgrade='{9}',mktgrade='{10}',otherbrand='{11}',cooperation='{12}',"
-                                                                           + "lightbrand='{13}',vmchance='{14}',shoplocation='{15}',thefloor='{16}',"
-                                                                           + "brand_name='{17}',brandbar='{18}',brandadvert='{19}',corpaddr='{20}',beat_name='{21}',"
-                                                                           + "provice_name='{22}',area_name='{23}',company_h='{24}'"
-                                                                           + " where company_id='{25}'",
-                                                      dt1.Rows[i24]["company_na"].ToString().Trim(),
+                                if (!dtWork.ExecuteSQL(string.Format("update company set company_na={0},whetheroffice='{1}',district={2},tel={3},link={4},job={5},mobile={6},"
+                                                                           + "shoparea='{7}',salesmoney='{8}',salesgrade={9},mktgrade={10},otherbrand={11},cooperation={12},"
+                                                                           + "lightbrand={13},vmchance={14},shoplocation='{15}',thefloor={16},"
+                                                                           + "brand_name='{17}',brandbar='{18}',brandadvert={19},corpaddr={20},beat_name={21},"
+                                                                           + "provice_name={22},area_name={23},company_h='{24}'"
+                                                                           + " where company_id={25}",
+                                                      dtWork.addPara(dt1.Rows[i24]["company_na"].ToString().Trim()),
                                                       (dt1.Rows[i24]["whetheroffice"].ToString().Trim() == "是" ? 1 : 0),
-                                                      dt1.Rows[i24]["district"].ToString().Trim(),
-                                                      dt1.Rows[i24]["tel"].ToString().Trim(),
-                                                      dt1.Rows[i24]["link"].ToString().Trim(),
-                                                      dt1.Rows[i24]["job"].ToString().Trim(),
-                                                      dt1.Rows[i24]["mobile"].ToString().Trim(),
+                                                      dtWork.addPara(dt1.Rows[i24]["district"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["tel"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["link"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["job"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["mobile"].ToString().Trim()),
                                                       decimal.Parse(dt1.Rows[i24]["shoparea"].ToString().Trim()),
                                                       decimal.Parse(dt1.Rows[i24]["salesmoney"].ToString().Trim()),
-                                                      dt1.Rows[i24]["salesgrade"].ToString().Trim(),
-                                                      dt1.Rows[i24]["mktgrade"].ToString().Trim(),
-                                                      dt1.Rows[i24]["otherbrand"].ToString().Trim(),
-                                                      dt1.Rows[i24]["cooperation"].ToString().Trim(),
-                                                      dt1.Rows[i24]["lightbrand"].ToString().Trim(),
-                                                      dt1.Rows[i24]["vmchance"].ToString().Trim(),
+                                                      dtWork.addPara(dt1.Rows[i24]["salesgrade"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["mktgrade"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["otherbrand"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["cooperation"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["lightbrand"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["vmchance"].ToString().Trim()),
                                                       (dt1.Rows[i24]["shoplocation"].ToString().Trim() == "是" ? 1 : 0),
-                                                      dt1.Rows[i24]["thefloor"].ToString().Trim(),
+                                                      dtWork.addPara(dt1.Rows[i24]["thefloor"].ToString().Trim()),
                                                       (dt1.Rows[i24]["brand_name"].ToString().Trim() == "是" ? 1 : 0),
                                                       (dt1.Rows[i24]["brandbar"].ToString().Trim() == "是" ? 1 : 0),
-                                                      dt1.Rows[i24]["brandadvert"].ToString().Trim(),
-                                                      dt1.Rows[i24]["corpaddr"].ToString().Trim(),
-                                                      dt1.Rows[i24]["beat_name"].ToString().Trim(),
-                                                      dt1.Rows[i24]["provice_name"].ToString().Trim(),
-                                                      dt1.Rows[i24]["area_name"].ToString().Trim(),
+                                                      dtWork.addPara(dt1.Rows[i24]["brandadvert"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["corpaddr"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["beat_name"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["provice_name"].ToString().Trim()),
+                                                      dtWork.addPara(dt1.Rows[i24]["area_name"].ToString().Trim()),
                                                       decimal.Parse(dt1.Rows[i24]["company_h"].ToString().Trim()),
-                                                      dt1.Rows[i24]["company_id"].ToString().Trim())))
+                                                      dtWork.addPara(dt1.Rows[i24]["company_id"].ToString().Trim()))))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg("数据更新失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2559,32 +2559,32 @@ public partial class ccsBaseService : System.Web.Services.WebService
                                                                           + "lightbrand,vmchance,shoplocation,thefloor,"
                                                                           + "brand_name,brandbar,brandadvert,corpaddr,beat_name,"
                                                                           + "provice_name,area_name,company_h,compkind,busikind)"
-                                                                + "values('"
-                                                                + dt1.Rows[i24]["company_id"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["company_na"].ToString().Trim() + "',"
-                                                                + (dt1.Rows[i24]["whetheroffice"].ToString().Trim() == "是" ? 1 : 0) + ",'"
-                                                                + dt1.Rows[i24]["district"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["tel"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["link"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["job"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["mobile"].ToString().Trim() + "',"
+                                                                + "values("
+                                                                + dtWork.addPara(dt1.Rows[i24]["company_id"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["company_na"].ToString().Trim()) + ","
+                                                                + (dt1.Rows[i24]["whetheroffice"].ToString().Trim() == "是" ? 1 : 0) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["district"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["tel"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["link"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["job"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["mobile"].ToString().Trim()) + ","
                                                                 + decimal.Parse(dt1.Rows[i24]["shoparea"].ToString().Trim()) + ","
-                                                                + decimal.Parse(dt1.Rows[i24]["salesmoney"].ToString().Trim()) + ",'"
-                                                                + dt1.Rows[i24]["salesgrade"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["mktgrade"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["otherbrand"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["cooperation"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["lightbrand"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["vmchance"].ToString().Trim() + "',"
-                                                                + (dt1.Rows[i24]["shoplocation"].ToString().Trim() == "是" ? 1 : 0) + ",'"
-                                                                + dt1.Rows[i24]["thefloor"].ToString().Trim() + "',"
+                                                                + decimal.Parse(dt1.Rows[i24]["salesmoney"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["salesgrade"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["mktgrade"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["otherbrand"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["cooperation"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["lightbrand"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["vmchance"].ToString().Trim()) + ","
+                                                                + (dt1.Rows[i24]["shoplocation"].ToString().Trim() == "是" ? 1 : 0) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["thefloor"].ToString().Trim()) + ","
                                                                 + (dt1.Rows[i24]["brand_name"].ToString().Trim() == "是" ? 1 : 0) + ","
-                                                                + (dt1.Rows[i24]["brandbar"].ToString().Trim() == "是" ? 1 : 0) + ",'"
-                                                                + dt1.Rows[i24]["brandadvert"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["corpaddr"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["beat_name"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["provice_name"].ToString().Trim() + "','"
-                                                                + dt1.Rows[i24]["area_name"].ToString().Trim() + "',"
+                                                                + (dt1.Rows[i24]["brandbar"].ToString().Trim() == "是" ? 1 : 0) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["brandadvert"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["corpaddr"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["beat_name"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["provice_name"].ToString().Trim()) + ","
+                                                                + dtWork.addPara(dt1.Rows[i24]["area_name"].ToString().Trim()) + ","
                                                                 + decimal.Parse(dt1.Rows[i24]["company_h"].ToString().Trim()) + ",'分销店','直营')"))
                                 {
                                     SetUserSession("ServerUp", "False");

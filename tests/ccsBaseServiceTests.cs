@@ -158,27 +158,27 @@ namespace Tests
             int dbranch = Add(L, "FRMBUSIBRANCH", M(new BusiBranch { company_id = "E" + u + "01", company_na = "DBranch", company_h = dshop, coperadeBrand_name = "Brand" + u, store_level = "A", salstatus = true, enableEmailSend = true, link = "O'Neil" }));
             Is("直营|Brand~|A|1|1", "select busikind, coperadeBrand_name, storeLevel, salstatus, EnableEmailSend from company where company_no=" + dbranch);
 
-            Add(L, "FRMPARA", ServiceFixture.Rows(new[] { "parament", "paratype" }, new object[] { "Para", "T" + u }, new object[] { "Parb", "T" + u }));
-            Is("AUTO0001|Para;AUTO0002|Parb", "select paraId, parament from sparadictionary where paratype='T~' order by paraId");
-            int limit = Add(L, "FRMAREARETURNLIMIT", new CommonData { Field1 = "Area", Field2 = "AC" + u, Int_field1 = 4, Int_field2 = 2 });
+            Add(L, "FRMPARA", ServiceFixture.Rows(new[] { "parament", "paratype" }, new object[] { "O'Para", "T" + u }, new object[] { "Parb", "T" + u }));
+            Is("AUTO0001|O'Para;AUTO0002|Parb", "select paraId, parament from sparadictionary where paratype='T~' order by paraId");
+            int limit = Add(L, "FRMAREARETURNLIMIT", new CommonData { Field1 = "O'Area", Field2 = "AC" + u, Int_field1 = 4, Int_field2 = 2 });
             Is("AC~|4|2", "select areaCode, peiNum, overProtectionNum from AreaReturnLimit where recid=" + limit);
             int kind = Add(L, "FRMPRODKIND", new ProdKind { prodkind_id = "K" + u, prodkind_name = "Kind" + u });
             Is("K~|Kind~", "select paraId, parament from SParaDictionary where paratype='商品类别' and recid=" + kind);
             int series = Add(L, "FRMPRODSERIES", new ProdSeries { series_id = "S" + u, series_name = "Series" + u, brand_id = "B" + u, brand_name = "Brand" + u });
             Is("S~|Series~", "select series_id, series_name from brandseries where recid=" + series);
-            int product = Add(L, "FRMPRODUCT", M(new Product { product_id = "P" + u, brand_id = "B" + u, brand_name = "Brand" + u, englishname = "Eng", sizes = "52", costprice = 30, price = 99, pJTongHe3 = true, designproting = "D1", profitproting = "F1", productType1 = "T1" }));
-            Is("Eng|52|30|99|0|0|1|D1|F1|T1|0", "select englishname, sizes, costprice, price, PJTongHe, PJTongHe2, PJTongHe3, designrt, profitrt, ProductType1, iislock from product where recid=" + product);
+            int product = Add(L, "FRMPRODUCT", M(new Product { product_id = "P" + u, brand_id = "B" + u, brand_name = "Brand" + u, englishname = "O'Neil", sizes = "52", costprice = 30, price = 99, pJTongHe3 = true, designproting = "D1", profitproting = "F1", productType1 = "T1" }));
+            Is("O'Neil|52|30|99|0|0|1|D1|F1|T1|0", "select englishname, sizes, costprice, price, PJTongHe, PJTongHe2, PJTongHe3, designrt, profitrt, ProductType1, iislock from product where recid=" + product);
 
             Add(L, "FRMCOMPANYSTANDPRICEEDIT", ServiceFixture.Rows(new[] { "onecompany_id", "product_id", "price", "cumkind" }, new object[] { "A" + u, "P" + u, 88, "1" }, new object[] { "A" + u, "P2" + u, 77, "1" }));
             Is("P~|88;P2~|77", "select product_id, price from tnomalset where onecompany_id='A~' and cumkind='1' order by recid");
-            int pact = Add(L, "FRMCOMPANYPACTDISC", M(new ContractDisc { contractid = "H" + u, contractname = "Pact", contractkind = "正价", effstartdate = "2024-01-01", effenddate = "2024-12-31", company_id = "A" + u, cumkind = "1", brandname = "Brand" + u, contractstart = "2024-01", contractend = "2024-12" }),
+            int pact = Add(L, "FRMCOMPANYPACTDISC", M(new ContractDisc { contractid = "H" + u, contractname = "O'Pact", contractkind = "正价", effstartdate = "2024-01-01", effenddate = "2024-12-31", company_id = "A" + u, cumkind = "1", brandname = "Brand" + u, contractstart = "2024-01", contractend = "2024-12" }),
                 ServiceFixture.Rows(new[] { "brand_name", "prodseries_name", "product_id", "contractkind", "pricedisc" }, new object[] { "Brand" + u, "Series" + u, "", "正价", 85 }));
-            Is("Pact|2024-12-31|85", "select contractname, effenddate, (select pricedisc from contractbrandseries where contractid='H~') from contractdisc where recid=" + pact);
+            Is("O'Pact|2024-12-31|85", "select contractname, effenddate, (select pricedisc from contractbrandseries where contractid='H~') from contractdisc where recid=" + pact);
             Assert.Contains("还未失效", Assert.Throws<SoapFault>(() => Add(L, "FRMCOMPANYPACTDISC", M(new ContractDisc { contractid = "I" + u, effstartdate = "2024-06-01", company_id = "A" + u, brandname = "Brand" + u }), ServiceFixture.Rows(new[] { "brand_name" }))).Message);
-            int promo = Add(L, "FRMCOMPANYPROMODISC", M(new PromoDisc { promoid = "M" + u, promoname = "Promo", effstartdate = "2024-01-01", effenddate = "2024-03-31" }),
+            int promo = Add(L, "FRMCOMPANYPROMODISC", M(new PromoDisc { promoid = "M" + u, promoname = "O'Promo", effstartdate = "2024-01-01", effenddate = "2024-03-31" }),
                 ServiceFixture.Rows(PromoCols,
                     new object[] { 1, "Brand" + u, "Series" + u, "P" + u, 70, "", "", "", 0, "" }, new object[] { 2, "", "", "", 0, "C" + u, "City", "R" + u, city, "A" + u }));
-            Is("Promo|P~|70|R~|" + city, "select promoname, b.product_id, b.pricedisc, c.company_id, c.city_no from promodisc as a join promobrandseries as b on a.promoid=b.promoid join promoareacompany as c on a.promoid=c.promoid where a.recid=" + promo);
+            Is("O'Promo|P~|70|R~|" + city, "select promoname, b.product_id, b.pricedisc, c.company_id, c.city_no from promodisc as a join promobrandseries as b on a.promoid=b.promoid join promoareacompany as c on a.promoid=c.promoid where a.recid=" + promo);
 
             int area = Add(L, "FRMAREA", new DownArea { area_id = "AR" + u, area_name = "O'Area" });
             Is("AR~", "select area_id from area where area_no=" + area);
@@ -189,8 +189,8 @@ namespace Tests
             Is("V~|Supp", "select supplier_id, supplier_na from supplier where recid=" + supplier);
             int storage = Add(L, "FRMSTORAGEINSOPEN", M(new AccountOpenStorage { company_id = "A" + u, brand_id = "B" + u, brand_name = "Brand" + u, syear = "2024", stype = "期初", sqty = 5, sprice = 50 }));
             Is("A~|5|50", "select company_id, sqty, sprice from AccountOpenStorage where recid=" + storage);
-            int bill = Add(L, "FRMVATBILLINAOPEN", new AccountOpenBill { peigoodlno = "G" + u, bankCertificate = "BC1" });
-            Is("G~|BC1", "select peigoodlno, BankCertificate from AccountOpenBill where recid=" + bill);
+            int bill = Add(L, "FRMVATBILLINAOPEN", new AccountOpenBill { peigoodlno = "G" + u, bankCertificate = "O'BC" });
+            Is("G~|O'BC", "select peigoodlno, BankCertificate from AccountOpenBill where recid=" + bill);
             int gather = Add(L, "FRMGATHERINGINAOPEN", new AccountOpenGetherRecord { company_id = "A" + u, getherDate = new DateTime(2024, 3, 1), getherprice = "300" });
             Is("A~|2024-03-01|300", "select company_id, getherDate, getherprice from AccountOpenGetherRecord where recid=" + gather);
             int express = Add(L, "FRMEXPRESSCOMPANY", new DownExpresscompany { expressname = "X" + u, expresstel = "1", expressman = "O'Man" });
@@ -198,24 +198,24 @@ namespace Tests
             int deli = Add(L, "FRMDELIPERSON", new DownDeliperson { company_id = "R" + u, deliperson = "Li", linktel = "2", deliaddr = "O'Neil Road" });
             Is("R~|Li", "select company_id, deliperson from delivery where recid=" + deli);
 
-            Add(L, "FRMCUSTCHANGEBEAT", ServiceFixture.Rows(new[] { "suser_id", "provice_id", "provice_name", "area_id", "area_name", "belarea_name", "company_h", "company_no" }, new object[] { "D" + u, "Q" + u, "Prov", "", "", "East", city, shop }));
+            Add(L, "FRMCUSTCHANGEBEAT", ServiceFixture.Rows(new[] { "suser_id", "provice_id", "provice_name", "area_id", "area_name", "belarea_name", "company_h", "company_no" }, new object[] { "D" + u, "Q" + u, "Prov", "", "", "O'East", city, shop }));
             Is("D~|Q~|" + city + ";D~|Q~|" + shop, "select suser_id, provice_id, company_h from company where company_id in ('R~', 'R~SH') order by company_no");
-            Add(L, "FRMCONTROCTDISCOUNT", M(new ContractDisc { company_id = "A" + u, contractid = "H" + u }), ServiceFixture.Rows(DiscountCols, new object[] { "Brand" + u, "光学架", "月结", "30", "1", "100", "5", "", "85", "r" }));
+            Add(L, "FRMCONTROCTDISCOUNT", M(new ContractDisc { company_id = "A" + u, contractid = "H" + u }), ServiceFixture.Rows(DiscountCols, new object[] { "Brand" + u, "光学架", "月结", "30", "1", "100", "5", "", "85", "O'r" }));
             Is("A~|月结|85", "select customer_id, account_type, discount from ContractDiscount where contract_id='H~'");
-            int credit = Add(L, "FRMCREDITBASICALLOCIT", new CommonData { Field1 = "Brand" + u, Field2 = "专卖", Field3 = "A", Field4 = "120.5", Field5 = "10" });
+            int credit = Add(L, "FRMCREDITBASICALLOCIT", new CommonData { Field1 = "Brand" + u, Field2 = "O'Shop", Field3 = "A", Field4 = "120.5", Field5 = "10" });
             Is("Brand~|10|120.5", "select CooperativeBrand, StandardShowNum, AverUnitPrice from CreditBasicAllocat where recid=" + credit);
-            int commission = Add(L, "FRMCOMMISSIONSET", M(new CommissionSet { startdate = "2024-01-01", enddate = "2024-12-31", brand = "B" + u, salesNo = "U" + u, salesType = "T", saleSbalance = 2.5m }));
+            int commission = Add(L, "FRMCOMMISSIONSET", M(new CommissionSet { startdate = "2024-01-01", enddate = "2024-12-31", brand = "B" + u, salesNo = "U" + u, salesType = "O'T", saleSbalance = 2.5m }));
             Is("U~|2.5", "select salesID, saleSbalance from commissionSet where recid=" + commission);
 
             string[] up = { "company_id", "company_na", "company_name", "tel", "mobile", "link", "corpaddr", "beat_name", "beat_id", "sale_name", "sale_id", "cumtype", "intercondition", "deliverypriority", "salstatus", "MobileSend", "searchkeywords", "EmailSend", "EmailSend1", "provice_name", "provice_id", "area_name", "area_id", "belarea_name", "company_h" };
-            Add(L, "FRMCOMPANYDATAUP1", null, ServiceFixture.Rows(up, up.Select(c => c == "company_id" ? "F" + u : c == "salstatus" ? "正常销售" : c == "company_h" ? (object)city : c).ToArray()));
+            Add(L, "FRMCOMPANYDATAUP1", null, ServiceFixture.Rows(up, up.Select(c => c == "company_id" ? "F" + u : c == "salstatus" ? "正常销售" : c == "company_h" ? (object)city : c + "'").ToArray()));
             Is("零售商|1|" + city + ";分销店|1|" + Id("select company_no from company where company_id='F~'"), "select compkind, salstatus, company_h from company where company_id like 'F~%' order by company_no");
-            Add(L, "FRMCOMPANYDATAUP", null, ServiceFixture.Rows(UpCols, UpCols.Select(c => c == "company_id" ? "H" + u : c == "registercapital" || c == "storesnub" || c == "company_h" ? (object)city : c.StartsWith("Enable") || c == "ifwinning" ? "是" : c).ToArray()));
-            Is("零售商|直营|" + city + "|1|Latentcompany_id", "select compkind, busikind, storesnub, EnableMobileSend, latentcompany_id from company where company_id='H~'");
-            Add(L, "FRMCOMPANYDATACHILDUP", new CommonData { Field1 = Convert.ToString(shop) }, ServiceFixture.Rows(new[] { "company_id", "company_na", "tel", "link", "job", "mobile", "beat_name", "provice_name", "area_name" }, new object[] { "J" + u, "Child", "", "", "", "", "", "", "" }));
+            Add(L, "FRMCOMPANYDATAUP", null, ServiceFixture.Rows(UpCols, UpCols.Select(c => c == "company_id" ? "H" + u : c == "registercapital" || c == "storesnub" || c == "company_h" ? (object)city : c.StartsWith("Enable") || c == "ifwinning" ? "是" : c + "'").ToArray()));
+            Is("零售商|直营|" + city + "|1|Latentcompany_id'", "select compkind, busikind, storesnub, EnableMobileSend, latentcompany_id from company where company_id='H~'");
+            Add(L, "FRMCOMPANYDATACHILDUP", new CommonData { Field1 = Convert.ToString(shop) }, ServiceFixture.Rows(new[] { "company_id", "company_na", "tel", "link", "job", "mobile", "beat_name", "provice_name", "area_name" }, new object[] { "J" + u, "O'Child", "", "", "", "", "", "", "" }));
             Is("分销店|0|" + shop, "select compkind, whetheroffice, company_h from company where company_id='J~SH'");
             string[] all = { "company_id", "company_na", "whetheroffice", "district", "tel", "link", "job", "mobile", "shoparea", "salesmoney", "salesgrade", "mktgrade", "otherbrand", "cooperation", "lightbrand", "vmchance", "shoplocation", "thefloor", "brand_name", "brandbar", "brandadvert", "corpaddr", "beat_name", "provice_name", "area_name", "company_h" };
-            Add(L, "FRMCOMPANYDATACHILDALLUP", null, ServiceFixture.Rows(all, all.Select(c => c == "company_id" ? "J" + u + "SH" : c == "whetheroffice" ? "是" : c == "shoparea" || c == "salesmoney" || c == "company_h" ? (object)shop : c).ToArray(), all.Select(c => c == "company_id" ? "K" + u : c == "whetheroffice" ? "否" : c == "shoparea" || c == "salesmoney" || c == "company_h" ? (object)shop : c).ToArray()));
+            Add(L, "FRMCOMPANYDATACHILDALLUP", null, ServiceFixture.Rows(all, all.Select(c => c == "company_id" ? "J" + u + "SH" : c == "whetheroffice" ? "是" : c == "shoparea" || c == "salesmoney" || c == "company_h" ? (object)shop : c + "'").ToArray(), all.Select(c => c == "company_id" ? "K" + u : c == "whetheroffice" ? "否" : c == "shoparea" || c == "salesmoney" || c == "company_h" ? (object)shop : c + "'").ToArray()));
             Is("J~SH|1|" + shop + ";K~|0|" + shop, "select company_id, whetheroffice, shoparea from company where company_id in ('J~SH', 'K~') order by company_no");
         }
 
