@@ -1938,7 +1938,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                         if (!dtWork.ExecuteSQL("select recid from AccountOpenStorage where syear="
                                                + dtWork.addPara(accountOpenStorage.syear.Trim()) + " and  company_id = "
                                                + dtWork.addPara(accountOpenStorage.company_id.Trim()) + " and brand_id = "
-                                               + dtWork.addPara(accountOpenStorage.brand_id.Trim()), ref i1))
+                                               + dtWork.addPara(accountOpenStorage.brand_id.Trim()) + " and stype = " + dtWork.addPara(accountOpenStorage.stype.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("获取当前流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -2235,7 +2235,7 @@ public partial class ccsBaseService : System.Web.Services.WebService
                             throw CapturingError.throwErrMsg("插入数据失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
                         if (!dtWork.ExecuteSQL("Select recid from CreditBasicAllocat where CooperativeBrand  = " + dtWork.addPara(c3.Field1.Trim()) + " and StoreKind = "
-                            + dtWork.addPara(c3.Field2.Trim()) + " and StoreLevel = " + dtWork.addPara(c3.Field3.Trim()) + " ", ref i1))
+                            + dtWork.addPara(c3.Field2.Trim()) + " and StoreLevel = " + dtWork.addPara(c3.Field3.Trim()) + " and StandardShowNum = " + dtWork.addPara(c3.Field5.Trim()) + " and AverUnitPrice = " + dtWork.addPara(c3.Field4.Trim()), ref i1))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("返回数据失败！" + '\n' + dtWork.Errmsg.Trim());

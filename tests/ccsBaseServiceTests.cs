@@ -189,6 +189,8 @@ namespace Tests
             Is("V~|Supp", "select supplier_id, supplier_na from supplier where recid=" + supplier);
             int storage = Add(L, "FRMSTORAGEINSOPEN", M(new AccountOpenStorage { company_id = "A" + u, brand_id = "B" + u, brand_name = "Brand" + u, syear = "2024", stype = "期初", sqty = 5, sprice = 50 }));
             Is("A~|5|50", "select company_id, sqty, sprice from AccountOpenStorage where recid=" + storage);
+            int storage2 = Add(L, "FRMSTORAGEINSOPEN", M(new AccountOpenStorage { company_id = "A" + u, brand_id = "B" + u, brand_name = "Brand" + u, syear = "2024", stype = "O'Type", sqty = 6, sprice = 60 }));
+            Is("O'Type|6", "select stype, sqty from AccountOpenStorage where recid=" + storage2);
             int bill = Add(L, "FRMVATBILLINAOPEN", new AccountOpenBill { peigoodlno = "G" + u, bankCertificate = "O'BC" });
             Is("G~|O'BC", "select peigoodlno, BankCertificate from AccountOpenBill where recid=" + bill);
             int gather = Add(L, "FRMGATHERINGINAOPEN", new AccountOpenGetherRecord { company_id = "A" + u, getherDate = new DateTime(2024, 3, 1), getherprice = "300" });
@@ -204,6 +206,8 @@ namespace Tests
             Is("A~|月结|85", "select customer_id, account_type, discount from ContractDiscount where contract_id='H~'");
             int credit = Add(L, "FRMCREDITBASICALLOCIT", new CommonData { Field1 = "Brand" + u, Field2 = "O'Shop", Field3 = "A", Field4 = "120.5", Field5 = "10" });
             Is("Brand~|10|120.5", "select CooperativeBrand, StandardShowNum, AverUnitPrice from CreditBasicAllocat where recid=" + credit);
+            int credit2 = Add(L, "FRMCREDITBASICALLOCIT", new CommonData { Field1 = "Brand" + u, Field2 = "O'Shop", Field3 = "A", Field4 = "99.5", Field5 = "10" });
+            Is("99.5", "select AverUnitPrice from CreditBasicAllocat where recid=" + credit2);
             int commission = Add(L, "FRMCOMMISSIONSET", M(new CommissionSet { startdate = "2024-01-01", enddate = "2024-12-31", brand = "B" + u, salesNo = "U" + u, salesType = "O'T", saleSbalance = 2.5m }));
             Is("U~|2.5", "select salesID, saleSbalance from commissionSet where recid=" + commission);
 
