@@ -81,18 +81,15 @@ namespace priteTor
                             {
                                 if (tcondition.Fieldname == "company_id")
                                 {
-                                    tcondition.checkSqlText();
-                                    sqlStr = sqlStr + " and company_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
+                                    sqlStr = sqlStr + " and company_id " + ConditionText(tcondition);
                                 }
                                 if (tcondition.Fieldname == "saleid")
                                 {
-                                    tcondition.checkSqlText();
-                                    sqlStr = sqlStr + " and saleid " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
+                                    sqlStr = sqlStr + " and saleid " + ConditionText(tcondition);
                                 }
                                 if (tcondition.Fieldname == "belonecompany_id")
                                 {
-                                    tcondition.checkSqlText();
-                                    sqlStr = sqlStr + " and belonecompany_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
+                                    sqlStr = sqlStr + " and belonecompany_id " + ConditionText(tcondition);
                                 }
                                 if (tcondition.Fieldname == "coid")
                                 {
@@ -147,18 +144,15 @@ namespace priteTor
                             {
                                 if (tcondition.Fieldname == "company_id")
                                 {
-                                    tcondition.checkSqlText();
-                                    sqlStr = sqlStr + " and company.company_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
+                                    sqlStr = sqlStr + " and company.company_id " + ConditionText(tcondition);
                                 }
                                 if (tcondition.Fieldname == "sale_id")
                                 {
-                                    tcondition.checkSqlText();
-                                    sqlStr = sqlStr + " and company.sale_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
+                                    sqlStr = sqlStr + " and company.sale_id " + ConditionText(tcondition);
                                 }
                                 if (tcondition.Fieldname == "suser_id")
                                 {
-                                    tcondition.checkSqlText();
-                                    sqlStr = sqlStr + " and company.suser_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
+                                    sqlStr = sqlStr + " and company.suser_id " + ConditionText(tcondition);
                                 }
                                 if (tcondition.Fieldname == "company_p")
                                 {
@@ -229,18 +223,15 @@ namespace priteTor
                             {
                                 if (tcondition.Fieldname == "company_id")
                                 {
-                                    tcondition.checkSqlText();
-                                    sqlStr = sqlStr + " and company.company_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
+                                    sqlStr = sqlStr + " and company.company_id " + ConditionText(tcondition);
                                 }
                                 if (tcondition.Fieldname == "sale_id")
                                 {
-                                    tcondition.checkSqlText();
-                                    sqlStr = sqlStr + " and company.sale_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
+                                    sqlStr = sqlStr + " and company.sale_id " + ConditionText(tcondition);
                                 }
                                 if (tcondition.Fieldname == "suser_id")
                                 {
-                                    tcondition.checkSqlText();
-                                    sqlStr = sqlStr + " and company.suser_id " + tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
+                                    sqlStr = sqlStr + " and company.suser_id " + ConditionText(tcondition);
                                 }
                                 if (tcondition.Fieldname == "company_p")
                                 {
@@ -451,6 +442,13 @@ namespace priteTor
                 SetUserSession("ServerUp", "False");
                 throw priteTor.CapturingError.throwErrMsg(e.Message.Trim());
             }
+        }
+
+        /// <summary>A condition's operator and value for " and field …": checked by checkSqlText; an in-list as it is, a single value as a parameter of dtWork's next command.</summary>
+        private string ConditionText(SeekConditionParament tcondition)
+        {
+            tcondition.checkSqlText();
+            return tcondition.Mark + "(" + (tcondition.Mark.ToLower().Equals("in") ? tcondition.Value : dtWork.addPara(tcondition.Value)) + ")";
         }
 
     }
