@@ -33,6 +33,8 @@ namespace AccessDataSource
         private readonly string connectionString;
         private readonly DbProviderFactory factory;
         private readonly List<DbParameter> paras = new List<DbParameter>();
+        private DbConnection tranConn;
+        private DbTransaction tran;
 
         public AccessDataSource_Win(string server, string database, string user, string password, conntype type)
         {
@@ -70,6 +72,7 @@ namespace AccessDataSource
             DbCommand cmd = conn.CreateCommand();
             cmd.CommandText = sql;
             cmd.CommandType = type;
+            cmd.Transaction = tran;
             cmd.Parameters.AddRange(paras.ToArray());
             return cmd;
         }
@@ -82,14 +85,40 @@ namespace AccessDataSource
             return conn;
         }
 
-        /// <summary>Runs the command and hands on its connection; false with Errmsg on failure.</summary>
+        /// <summary>The commands up to Commit run on one connection in one transaction; Rollback undoes them.</summary>
+        public void BeginTransaction()
+        {
+            tranConn = Open();
+            tran = tranConn.BeginTransaction();
+        }
+
+        public void Commit()
+        {
+            if (tran != null)
+                tran.Commit();
+            Rollback();
+        }
+
+        /// <summary>Undoes what is not committed (closing the connection rolls it back) and ends the transaction.</summary>
+        public void Rollback()
+        {
+            if (tranConn != null)
+                tranConn.Dispose();
+            tranConn = null;
+            tran = null;
+        }
+
+        /// <summary>Runs the command and hands on its connection (the transaction's, while one is open); false with Errmsg on failure.</summary>
         private bool Run(Action<DbConnection> work)
         {
             Errmsg = "";
             try
             {
-                using (DbConnection conn = Open())
-                    work(conn);
+                if (tranConn != null)
+                    work(tranConn);
+                else
+                    using (DbConnection conn = Open())
+                        work(conn);
                 return true;
             }
             catch (Exception ex)
