@@ -72,7 +72,8 @@ namespace AccessDataSource
             DbCommand cmd = conn.CreateCommand();
             cmd.CommandText = sql;
             cmd.CommandType = type;
-            cmd.Transaction = tran;
+            if (tran != null)
+                cmd.Transaction = tran;
             cmd.Parameters.AddRange(paras.ToArray());
             return cmd;
         }
