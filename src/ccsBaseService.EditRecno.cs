@@ -111,7 +111,7 @@ namespace priteTor
                                 + dtWork.addPara(com["busikind"].ToString().Trim()) + ","
                                 + dtWork.addPara(com["serialnumber"].ToString().Trim()) + ","
                                 + dtWork.addPara(beatName) + ",case when "
-                                + dtWork.addPara(beatName) + "='CHN_E' then '华东区'  when "
+                                + dtWork.addPara(beatName) + "='华东区' then 'CHN_E'  when "
                                 + dtWork.addPara(beatName) + "='西区' then 'CHN_W' when "
                                 + dtWork.addPara(beatName) + "='华南区' then 'CHN_S'  when "
                                 + dtWork.addPara(beatName) + "='华北区' then 'CHN_N' when "
@@ -169,7 +169,7 @@ namespace priteTor
                                 + dtWork.addPara(com["belarea_name"].ToString().Trim()) + ",'分销店',"
                                 + dtWork.addPara(com["busikind"].ToString().Trim()) + ","
                                 + dtWork.addPara(beatName) + ",case when "
-                                + dtWork.addPara(beatName) + "='CHN_E' then '华东区'  when "
+                                + dtWork.addPara(beatName) + "='华东区' then 'CHN_E'  when "
                                 + dtWork.addPara(beatName) + "='西区' then 'CHN_W' when "
                                 + dtWork.addPara(beatName) + "='华南区' then 'CHN_S'  when "
                                 + dtWork.addPara(beatName) + "='华北区' then 'CHN_N' when "
@@ -896,7 +896,7 @@ namespace priteTor
                         }
                         ConvertDataTableAndList.BaseInforManager.ProdSeries ProdSeriesModel = ZipClass.BZipDeCompress<ConvertDataTableAndList.BaseInforManager.ProdSeries>(tZipByte1);
 
-                        if (!dtWork.ExecuteSQL("select series_id from brandseries where series_id = '" + ProdSeriesModel.series_id.Trim() + "' and brand_id='" + ProdSeriesModel.brand_id + "' and recid!=" + ProdSeriesModel.recid, ref aa))
+                        if (!dtWork.ExecuteSQL("select series_id from brandseries where series_id = " + dtWork.addPara(ProdSeriesModel.series_id.Trim()) + " and brand_id=" + dtWork.addPara(ProdSeriesModel.brand_id) + " and recid!=" + ProdSeriesModel.recid, ref aa))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -914,7 +914,7 @@ namespace priteTor
                         }
                         if (aa.Trim() != ProdSeriesModel.series_name.Trim())
                         {
-                            if (!dtWork.ExecuteSQL(string.Format("select series_name from brandseries where series_name= '{0}' and series_id <> '{1}' and brand_name='{2}'", ProdSeriesModel.series_name.Trim(), ProdSeriesModel.series_id.Trim(), ProdSeriesModel.brand_name.Trim()), ref bb))
+                            if (!dtWork.ExecuteSQL(string.Format("select series_name from brandseries where series_name= {0} and series_id <> {1} and brand_name={2}", dtWork.addPara(ProdSeriesModel.series_name.Trim()), dtWork.addPara(ProdSeriesModel.series_id.Trim()), dtWork.addPara(ProdSeriesModel.brand_name.Trim())), ref bb))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据库错误！" + dtWork.Errmsg.ToString().Trim());
@@ -924,24 +924,24 @@ namespace priteTor
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg(ProdSeriesModel.series_name.Trim() + "，已经存在，请不要重复！");
                             }
-                            if (!dtWork.ExecuteSQL("update brandseries set series_name = '" + ProdSeriesModel.series_name.Trim() + "' where series_id='" + ProdSeriesModel.series_id.Trim() + "'"))
+                            if (!dtWork.ExecuteSQL("update brandseries set series_name = " + dtWork.addPara(ProdSeriesModel.series_name.Trim()) + " where recid=" + ProdSeriesModel.recid))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("数据更新失败！" + '\n' + dtWork.Errmsg.Trim());
                             }
 
-                            if (!dtWork.ExecuteSQL(string.Format("update product set prodseries_name = '{0}' where prodseries_name='{1}' and brand_name='{2}'", ProdSeriesModel.series_name.Trim(), aa.Trim(), ProdSeriesModel.brand_name.Trim())))
+                            if (!dtWork.ExecuteSQL(string.Format("update product set prodseries_name = {0} where prodseries_name={1} and brand_name={2}", dtWork.addPara(ProdSeriesModel.series_name.Trim()), dtWork.addPara(aa.Trim()), dtWork.addPara(ProdSeriesModel.brand_name.Trim()))))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("更新产品数据失败！" + '\n' + dtWork.Errmsg.Trim());
                             }
-                            if (!dtWork.ExecuteSQL(string.Format("update contractbrandseries set prodseries_name = '{0}' where prodseries_name='{1}' and brand_name='{2}'", ProdSeriesModel.series_name.Trim(), aa.Trim(), ProdSeriesModel.brand_name.Trim())))
+                            if (!dtWork.ExecuteSQL(string.Format("update contractbrandseries set prodseries_name = {0} where prodseries_name={1} and brand_name={2}", dtWork.addPara(ProdSeriesModel.series_name.Trim()), dtWork.addPara(aa.Trim()), dtWork.addPara(ProdSeriesModel.brand_name.Trim()))))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("更新产品数据失败！" + '\n' + dtWork.Errmsg.Trim());
                             }
 
-                            if (!dtWork.ExecuteSQL(string.Format("update promobrandseries set prodseries_name = '{0}' where prodseries_name='{1}' and brand_name='{2}'", ProdSeriesModel.series_name.Trim(), aa.Trim(), ProdSeriesModel.brand_name.Trim())))
+                            if (!dtWork.ExecuteSQL(string.Format("update promobrandseries set prodseries_name = {0} where prodseries_name={1} and brand_name={2}", dtWork.addPara(ProdSeriesModel.series_name.Trim()), dtWork.addPara(aa.Trim()), dtWork.addPara(ProdSeriesModel.brand_name.Trim()))))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("更新产品数据失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -998,7 +998,7 @@ namespace priteTor
                             conn.Open();
                             for (int i = 0; i <= dbsTemp.Rows.Count - 1; i++)
                             {
-                                if (!dtWork.GetDataSet("select FileName from ProductPicture where [FileName]= '" + dbsTemp.Rows[i]["FileName"].ToString().Trim() + "'", tFrmName, ref dsTemp))
+                                if (!dtWork.GetDataSet("select FileName from ProductPicture where [FileName]= " + dtWork.addPara(dbsTemp.Rows[i]["FileName"].ToString().Trim()), tFrmName, ref dsTemp))
                                 {
                                     SetUserSession("ServerUp", "False");
                                     throw CapturingError.throwErrMsg(dtWork.Errmsg);
@@ -1049,14 +1049,14 @@ namespace priteTor
                         dbaServer = ConvertTableAndList.ConvertOleListToDataTable(ZipClass.BZipDeCompress<List<ConvertTableAndList.Item>>(tZipByte2), tFrmName);
                         string test = "";
                         string test1 = "";
-                        if (!dtWork.ExecuteSQL("select max(effstartdate) as effstartdate from contractdisc where company_id=" + dtWork.addPara(ContractDiscModel.company_id.Trim()) + " and brandname=" + dtWork.addPara(ContractDiscModel.brandname.Trim()), ref test))
+                        if (!dtWork.ExecuteSQL("select max(effstartdate) as effstartdate from contractdisc where company_id=" + dtWork.addPara(ContractDiscModel.company_id.Trim()) + " and brandname=" + dtWork.addPara(ContractDiscModel.brandname.Trim()) + " and effstartdate<(select effstartdate from contractdisc where recid=" + dtWork.addPara(ContractDiscModel.recid.Trim()) + ")", ref test))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库错误！" + dtWork.Errmsg.ToString().Trim());
                         }
-                        if (!string.IsNullOrEmpty(test1))
+                        if (!string.IsNullOrEmpty(test))
                         {
-                            if (DateTime.Parse(ContractDiscModel.effstartdate.Trim()) <= DateTime.Parse(test1))
+                            if (DateTime.Parse(ContractDiscModel.effstartdate.Trim()) <= DateTime.Parse(test))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("生效日期错误，不能小于上期的失效日期！" + dtWork.Errmsg.ToString().Trim());

@@ -1338,9 +1338,9 @@ namespace priteTor
                             }
                             if (!dtWork.GetDataSet("select convert(bit,1) as choicestatus,product.product_name,tnomalset.saleway,\'一级\' as pricgrade,100 as disc," +
                                 " 0 as price,0 as arrate,0 as askno,convert(bit,1) as ifwinning,0 as winning from tnomalset join product on " +
-                                " tnomalset.product_id=product.product_id where " + tStrSql + "  and tnomalset.onecompany_id=\'" + tFilterArray[0].Trim() +
-                                "\' and  tnomalset.product_id not in (select product.product_name from tspectset join product on tspectset.product_id=product.product_id  where twocompany_id=\'" +
-                                tFilterArray[2].Trim() + "\' group by product.product_name)  group by " +
+                                " tnomalset.product_id=product.product_id where (" + tStrSql + ")  and tnomalset.onecompany_id=\'" + EscapeSqlValue(tFilterArray[0].Trim()) +
+                                "\' and  product.product_name not in (select product.product_name from tspectset join product on tspectset.product_id=product.product_id  where twocompany_id=\'" +
+                                EscapeSqlValue(tFilterArray[2].Trim()) + "\' group by product.product_name)  group by " +
                                 " product.product_name, tnomalset.saleway,tnomalset.pricgrade,tnomalset.disc,tnomalset.price,tnomalset.arrate,tnomalset.askno,tnomalset.ifwinning, " +
                                 " tnomalset.winning", tFrmName, ref tDs))
                             {

@@ -278,8 +278,9 @@ namespace Tests
             string u = k;
             Seed();
             int agent = Id("select company_no from company where company_id='A~'"), city = Id("select company_no from company where company_id='C~'");
+            Ex("update company set beat_name='华东区' where company_id='D~'");
             Edit("FRMBRANCHINPUT", null, ServiceFixture.Rows(new[] { "company_id", "branch_id", "branch_name", "tel", "link", "corpaddr" }, new object[] { "D" + u, "D" + u + "B", "Branch", "1", "Li", "Road" }));
-            Is("D~000|NameD~|1|Beat~;D~B|Branch|0|Beat~", "select company_id, company_na, whetheroffice, beat_name from company where company_id like 'D~_%' and compkind='分销店' order by company_id");
+            Is("D~000|NameD~|1|华东区|CHN_E;D~B|Branch|0|华东区|CHN_E", "select company_id, company_na, whetheroffice, beat_name, beat_id from company where company_id like 'D~_%' and compkind='分销店' order by company_id");
             Edit("FRMONECOMPANY", M(new OneCompany { company_id = "A" + u, company_no = agent, company_na = "Agent", accountdate = "2024-02-01", mailingname = "EMS", brand_name = "Brand" + u + "[95]" }),
                 Typed(new[] { "company_id", "company_na", "area_id", "company_h", "company_no", "recnstatus", "select_log" }, new object[] { "N" + u, "New", "0000", agent, -1, 1, true }));
             Is("Agent|2024-02-01|EMS|95|" + agent, "select company_na, accountdate, Mailingname, (select disc from initialdisc where company_id='A~'), (select company_h from company where company_id='N~') from company where company_id='A~'");
@@ -306,9 +307,10 @@ namespace Tests
             Is("Kind2~|Kind2~", "select parament, (select prodkind_name from product where product_id='P~') from SParaDictionary where paraId='K~'");
             Ex("insert into contractdisc(contractid, company_id, brandname, effstartdate, effenddate) values ('H~', 'A~', 'Brand~', '2024-01-01', '2024-12-31')",
                 "insert into contractbrandseries(contractid, brand_name, prodseries_name, pricedisc) values ('H~', 'Brand~', 'Series~', 80)",
-                "insert into promodisc(promoid, promoname) values ('M~', 'Promo')", "insert into promobrandseries(promoid, brand_name, prodseries_name) values ('M~', 'Brand~', 'Series~')");
-            Edit("FRMPRODSERIES", new ProdSeries { recid = Id("select recid from brandseries where series_id='S~'"), series_id = "S" + u, series_name = "Series2", brand_id = "B" + u, brand_name = "Brand" + u });
-            Is("Series2|Series2|Series2|Series2", "select series_name, (select prodseries_name from product where product_id='P~'), (select prodseries_name from contractbrandseries where contractid='H~'), (select prodseries_name from promobrandseries where promoid='M~') from brandseries where series_id='S~'");
+                "insert into promodisc(promoid, promoname) values ('M~', 'Promo')", "insert into promobrandseries(promoid, brand_name, prodseries_name) values ('M~', 'Brand~', 'Series~')",
+                "insert into brandseries(series_id, series_name, brand_id, brand_name) values ('S~', 'Series~', 'B2~', 'Brand2~')");
+            Edit("FRMPRODSERIES", new ProdSeries { recid = Id("select recid from brandseries where brand_id='B~'"), series_id = "S" + u, series_name = "Series2", brand_id = "B" + u, brand_name = "Brand" + u });
+            Is("Series2|Series2|Series2|Series2|Series~", "select series_name, (select prodseries_name from product where product_id='P~'), (select prodseries_name from contractbrandseries where contractid='H~'), (select prodseries_name from promobrandseries where promoid='M~'), (select series_name from brandseries where brand_id='B2~') from brandseries where brand_id='B~'");
             Edit("FRMPRODUCT", M(new Product { product_id = "P" + u, product_name = "Name2", englishname = "Eng2", costprice = 40, iislock = true, pJTongHe3 = true, BabyTitle = "Baby" }));
             Is("Name2|Eng2|40|1|1|Baby", "select product_name, englishname, costprice, iislock, PJTongHe3, BabyTitle from product where product_id='P~'");
             Edit("FRMCOMPANYPACTDISC", M(new ContractDisc { recid = Id("select recid from contractdisc where contractid='H~'").ToString(), contractid = "H" + u, contractname = "Pact2", company_id = "A" + u, brandname = "Brand" + u, effstartdate = "2025-01-01", effenddate = "2025-12-31" }),
@@ -317,6 +319,9 @@ namespace Tests
             Edit("FRMCOMPANYPACTDISC", M(new ContractDisc { recid = Id("select recid from contractdisc where contractid='H~'").ToString(), contractid = "H" + u, contractname = "Men's Pact", company_id = "A" + u, brandname = "Brand" + u, effstartdate = "2025-01-01", effenddate = "2025-12-31" }),
                 ServiceFixture.Rows(new[] { "brand_name", "prodseries_name", "product_id", "contractkind", "pricedisc" }, new object[] { "Brand" + u, "Men's", "P" + u, "正价", 70 }));
             Is("Men's|70|Men's Pact", "select prodseries_name, pricedisc, (select contractname from contractdisc where contractid='H~') from contractbrandseries where contractid='H~'");
+            Ex("insert into contractdisc(contractid, company_id, brandname, effstartdate) values ('G~', 'A~', 'Brand~', '2023-01-01')");
+            Assert.Contains("生效日期错误", Assert.Throws<SoapFault>(() => Edit("FRMCOMPANYPACTDISC", M(new ContractDisc { recid = Id("select recid from contractdisc where contractid='H~'").ToString(), contractid = "H" + u, company_id = "A" + u, brandname = "Brand" + u, effstartdate = "2022-06-01", effenddate = "2022-12-31" }),
+                ServiceFixture.Rows(new[] { "brand_name", "prodseries_name", "product_id", "contractkind", "pricedisc" }, new object[] { "Brand" + u, "Men's", "P" + u, "正价", 70 }))).Message);
             Edit("FRMCONTROCTDISCOUNT", M(new ContractDisc { contractid = "H" + u, company_id = "A" + u, brandname = "Brand" + u }), ServiceFixture.Rows(DiscountCols, new object[] { "Brand" + u, "", "月结", "", "", "", "", "", "90", "" }));
             Is("A~|月结|90", "select customer_id, account_type, discount from ContractDiscount where contract_id='H~'");
             Edit("FRMCOMPANYPROMODISC", M(new PromoDisc { promoid = "M" + u, promoname = "Promo2", effstartdate = "2024-01-01", effenddate = "2024-02-01" }), ServiceFixture.Rows(PromoCols,
@@ -525,6 +530,8 @@ namespace Tests
             Ex("insert into product(product_id, product_name) values ('P1~', 'N1~'), ('P2~', 'N2~')", "insert into tspectset(twocompany_id, product_id) values ('R~', 'P1~')",
                 "insert into tgeneralset(onecompany_id, product_id, saleway, price) values ('A~', 'P1~', '买断', 10), ('B~', 'P1~', '买断', 20), ('A~', 'P2~', '买断', 30)");
             Is("P2~|30", Dl("SELLPRODSPECT", "A~", "N1~,N2~", "R~"), null, "product_id,price");
+            Ex("insert into tnomalset(onecompany_id, product_id, saleway) values ('A~', 'P1~', '买断'), ('B~', 'P1~', '买断'), ('A~', 'P2~', '买断')");
+            Is("N2~", Dl("BSELLPRODSPECT", "A~", "N1~,N2~", "R~"), null, "product_name");
         }
 
         [Fact]
