@@ -458,7 +458,7 @@ namespace priteTor
                             myConnection.Close();
 
 
-                            if (!dtWork.ExecuteSQL("select * from AccountFile where filename='" + SqlText(stProduct.brand_id.Trim()) +"'", ref retvalue))
+                            if (!dtWork.ExecuteSQL("select recid from AccountFile where company_id=" + dtWork.addPara(stProduct.brand_id.Trim()) + " and AccountDate=" + dtWork.addPara(stProduct.productyear.Trim()) + " and filename=" + dtWork.addPara(stProduct.product_id.Trim()), ref retvalue))
                             {
                                 SetUserSession("ServerUp", "False");
                                 throw CapturingError.throwErrMsg("获取当前流水号失败！" + '\n' + dtWork.Errmsg.Trim());

@@ -484,8 +484,8 @@ namespace priteTor
                " smlook.product_id=product.product_id join clerk on smlook.looktel=clerk.mobile join company on " +
                " smlook.onecompany_id=company.company_id where company.compkind='代理商'  "
                  + sqlstr
-               + " group by smlook.onecompany_id, smlook.twocompany_id,clerk.clerk_name,product.product_name,"
-               + " product.prodkind_name,product.modelm, product.colors,smlook.lookdate) as a group by " + tGroup + " order by saleqty desc";
+               + " group by smlook.onecompany_id, smlook.twocompany_id,clerk.clerk_name,product.brand_name,"
+               + " product.prodseries_name,product.modelm, product.colors,smlook.lookdate) as a group by " + tGroup + " order by saleqty desc";
             if (dtWork.GetDataSet(tGroup, "temp", ref tds) == false)
             {
                 throw new Exception(dtWork.Errmsg);

@@ -304,6 +304,11 @@ namespace Tests
                 "tFilter", ServiceFixture.Seek(new[] { "U" + u }, group, "clerk.clerkkind", "=", "回收"), "tFilename", ""), "tFilename").Tables["temp"];
             Assert.Equal(new object[] { m1 }, report("frmMobileDetail", "").Rows.Cast<DataRow>().Select(r => r["looktel"]));
             Assert.Equal(new[] { "AG1" + u + " 1" }, report("frmCorpWinningGoodSum", "onecompany_id").Rows.Cast<DataRow>().Select(r => r["onecompany_id"] + " " + r["saleqty"]));
+            // two brands' frames of one name, scanned at the same time, stay apart by brand
+            fx.Exec("insert into product(product_id, product_name, brand_name) values ('PA" + u + "', 'Same', 'BA" + u + "'), ('PB" + u + "', 'Same', 'BB" + u + "')");
+            fx.Exec("insert into smlook(looktel, lookdate, onecompany_id, twocompany_id, selectway, winning, product_id) values ('" + m1 + "', '2024-03-06 09:00:00', 'AG1" + u + "', 'RT1" + u + "', '回收', 1, 'PA" + u + "'), ('"
+                + m1 + "', '2024-03-06 09:00:00', 'AG1" + u + "', 'RT1" + u + "', '回收', 1, 'PB" + u + "')", "captcha");
+            Assert.Equal(new[] { "BA" + u + " 1", "BB" + u + " 1" }, report("frmCorpWinningGoodSum", "product_name").Select("product_name is not null", "product_name").Select(r => r["product_name"] + " " + r["saleqty"]));
             // so does the clerk list when a lock status is picked
             DataTable unlocked = Report(fx.Call(Svc, "DownLoadFilter20", "pUserLoginId", login, "tFrmName", "frmClerkUnlock",
                 "tFilter", ServiceFixture.Seek(new[] { "U" + u }, "", "clerk.iflock", "=", "未锁定"), "tFilename", ""), "tFilename").Tables["temp"];
