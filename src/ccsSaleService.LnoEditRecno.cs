@@ -32,6 +32,7 @@ namespace priteTor
                 DataTable tmpDt = new DataTable(tTableName);
                 int icode = 0;
                 string strcode = "";
+                dtWork.BeginTransaction();
                 switch (tTableName.ToUpper().Trim())
                 {
                     case "FRMPRODUCTING":
@@ -1226,9 +1227,11 @@ namespace priteTor
                         SetUserSession("ServerUp", "False");
                         throw CapturingError.throwErrMsg(tTableName + "不存在.");
                 }
+                dtWork.Commit();
             }
             catch (Exception ex)
             {
+                dtWork.Rollback();
                 SetUserSession("ServerUp", "False");
                 throw CapturingError.throwErrMsg(ex.Message.Trim());
             }

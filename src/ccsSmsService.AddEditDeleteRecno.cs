@@ -162,6 +162,7 @@ namespace priteTor
             DataTable dtTemp1 = new DataTable("tempa"), dtTemp2 = new DataTable("tempb");
             try
             {
+                dtWork.BeginTransaction();
                 switch (tFrmName.ToUpper().Trim())
                 {
                     case "FRMREABILL":
@@ -201,6 +202,7 @@ namespace priteTor
                             }
 
                         }
+                        dtWork.Commit();
                         return tFillArry[0].Trim();
                     //激情酬宾商家写入
                     case "ACTIVITYSHOPCHOICE":
@@ -218,6 +220,7 @@ namespace priteTor
                                 throw CapturingError.throwErrMsg("写入赠送礼品活动设置表失败！" + '\n' + dtWork.Errmsg.Trim());
                             }
                         }
+                        dtWork.Commit();
                         return "";
                     default: loginchk.set_userSession("ServerUp", "False"); throw CapturingError.throwErrMsg(tFrmName + "不存在.");
                 }
@@ -225,6 +228,7 @@ namespace priteTor
             }
             catch (Exception ex)
             {
+                dtWork.Rollback();
                 loginchk.set_userSession("ServerUp", "False");
                 throw CapturingError.throwErrMsg(ex.Message.Trim());
             }

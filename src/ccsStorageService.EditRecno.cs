@@ -30,6 +30,7 @@ namespace priteTor
                 DataTable tTable = new DataTable(tFrmName);
                 int MaxItemno = 0;//取得项次
                 string MaxItemno1 = "";
+                dtWork.BeginTransaction();
                 switch (tFrmName.ToUpper().Trim())
                 {
                     case "FRMCORPINNO":
@@ -2242,9 +2243,11 @@ namespace priteTor
 
                     #endregion 
                 }
+                dtWork.Commit();
             }
             catch (System.Exception ExceptionMessage)
             {
+                dtWork.Rollback();
                 SetUserSession("ServerUp", "False");
                 throw CapturingError.throwErrMsg(ExceptionMessage.Message.Trim());
             }

@@ -36,6 +36,7 @@ namespace priteTor
             try
             {
 
+                dtWork.BeginTransaction();
                 switch (tFrmName.ToUpper().Trim())
                 {
                     case "FRMCORPINNO": //分公司申请进货
@@ -95,6 +96,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
                         return recno;
                     case "FRMCORPOUTNO": //总公司申请销售发货
@@ -155,6 +157,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -212,6 +215,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -269,6 +273,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -326,6 +331,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -380,6 +386,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -437,6 +444,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -494,6 +502,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -584,6 +593,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -641,6 +651,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -698,6 +709,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -743,6 +755,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -788,6 +801,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回当前笔流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -836,6 +850,7 @@ namespace priteTor
                             throw CapturingError.throwErrMsg("返回错误！" + '\n' + dtWork.Errmsg.Trim());
                         }
 
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
 
                         return recno;
@@ -846,6 +861,7 @@ namespace priteTor
             }
             catch (Exception ex)
             {
+                dtWork.Rollback();
                 SetUserSession("ServerUp", "False");
                 throw CapturingError.throwErrMsg(ex.Message.Trim());
             }

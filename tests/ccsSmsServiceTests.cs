@@ -164,6 +164,14 @@ namespace Tests
             Assert.Equal("2", Scalar("select count(*) from ReaGoods where ReaNo = '" + no + "' and GoodsId like 'X%'"));
             Assert.Equal("2", Scalar("select count(*) from ReaGoods where ReaNo = '" + no + "'"));
             Assert.Equal("R9", Scalar("select RetaId from ReaCust where ReaNo = '" + no + "'"));
+            // a new goods line without an amount fails the edit and keeps the bill and its lines as they were
+            Fault(() => fx.Call(Svc, "EditRecno", "pUserLoginId", login, "tFrmName", "FRMREABILL",
+                "tFillArry", new[] { no, "again" + u, "2024-01-01", "2024-12-31", "2024-02-01", "2024-11-30" },
+                "tZipByte1", ServiceFixture.Rows(GoodsCols, new object[] { "F", "B", "S", "M", "Y1" + u, "5", "1" }, new object[] { "F", "B", "S", "M", "Y2" + u, "", "1" }),
+                "tZipByte2", ServiceFixture.Rows(CustCols, new object[] { "AG2", "P", "C", "R9" })));
+            Assert.Equal("renamed" + u, Scalar("select reaName from ReaBill where ReaNo = '" + no + "'"));
+            Assert.Equal("2", Scalar("select count(*) from ReaGoods where ReaNo = '" + no + "' and GoodsId like 'X%'"));
+            Assert.Equal("2", Scalar("select count(*) from ReaGoods where ReaNo = '" + no + "'"));
 
             string shop = "S" + u;
             fx.Exec("insert into activityShopSet(company_id, isGift, winning) values ('" + shop + "', '否', 1)");

@@ -76,6 +76,12 @@ namespace Tests
             Assert.Equal(0.5m, Convert.ToDecimal(rows.Rows[1]["disc"]));
             Assert.Equal("0T", rows.Rows[1]["transtatus"]);
 
+            // A detail row without a quantity fails the call and leaves neither the header nor the earlier row.
+            string bad = ServiceFixture.Key("ZR");
+            Assert.Throws<SoapFault>(() => Add(login, "FRMCORPINNO", Header(bad, "C1", "SUP1"),
+                Items(new object[] { "P1", 4m, 10m, 0.9m, "00001", "F1", "PO1", "A" }, new object[] { "P2", null, 10m, 0.9m, "00002", "F1", "PO1", "A" })));
+            Assert.Empty(fx.Query("select tranlno from corptrade where tranlno='" + bad + "' union all select lno from productsummertmp where lno='" + bad + "'").Rows);
+
             // Stocktaking: header in pdno, details in pd.
             string pdlno = ServiceFixture.Key("PD");
             int pdRecid = Add(login, "FRMCORPPDNO",
