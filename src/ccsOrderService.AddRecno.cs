@@ -74,6 +74,7 @@ namespace priteTor
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("该宣传品单号已被其他用占用，请再保存！" + '\n' + dtWork.Errmsg.Trim());
                         }
+                        dtWork.BeginTransaction();
                         if (!dtWork.ExecuteSQL("insert into poster(orderslno,orderdate,cumkind,company_id,brand_name,disckind,accountkind,sale_id,torderqty,taffirmqty,tordermoney,gmethod,ordersuser_id,ordersmemo,opstatus,deliverypriority,intercondition,mailingdate,mailingnumber,mailingname,deliveryid,interid,solno,deliperson,linktel,deliaddr,branch_id,branch_name,saleareaname,saleareaid,companygroupname,companygroupid)  values(" + dtWork.addPara(poter.orderslno.Trim()) + ",'" + System.DateTime.Now.ToString("yyyy-MM-dd") + "'," + dtWork.addPara(poter.cumkind.Trim()) + "," + dtWork.addPara(poter.company_id.Trim()) + "," + dtWork.addPara(poter.brand_name.Trim()) + "," + dtWork.addPara(poter.disckind.Trim()) + "," + dtWork.addPara(poter.accountkind.Trim()) + "," + dtWork.addPara(poter.sale_id.Trim()) + "," + poter.torderqty + "," + poter.taffirmqty + "," + poter.tordermoney + ",1, " + dtWork.addPara(poter.ordersuser_id.Trim()) + "," + dtWork.addPara(poter.ordersmemo.Trim()) + "," + dtWork.addPara(poter.opstatus.Trim()) + "," + dtWork.addPara(poter.deliverypriority.Trim()) + ", " + dtWork.addPara(poter.intercondition.Trim()) + "," + dtWork.addPara(poter.mailingdate.Trim()) + "," + dtWork.addPara(poter.mailingnumber.Trim()) + "," + dtWork.addPara(poter.mailingname.Trim()) + "," + dtWork.addPara(poter.deliveryid.Trim()) + "," + dtWork.addPara(poter.interid.Trim()) + "," + dtWork.addPara(poter.solno.Trim()) + "," + dtWork.addPara(poter.deliperson.Trim()) + "," + dtWork.addPara(poter.linktel.Trim()) + "," + dtWork.addPara(poter.deliaddr.Trim()) + "," + dtWork.addPara(poter.branch_id.Trim()) + "," + dtWork.addPara(poter.branch_name.Trim()) + "," + dtWork.addPara(poter.saleareaname.Trim()) + "," + dtWork.addPara(poter.saleareaid.Trim()) + "," + dtWork.addPara(poter.companygroupname.Trim()) + "," + dtWork.addPara(poter.companygroupid.Trim()) + ")"))
                         {
                             SetUserSession("ServerUp", "False");
@@ -103,6 +104,7 @@ namespace priteTor
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("返回当前订单流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
+                        dtWork.Commit();
                         SetUserSession("ServerUp", "True");
                         return a;
                     case "FRMORDERS":
@@ -258,7 +260,7 @@ namespace priteTor
                     case "FRMCVTOPDETAIL":
                       OrderManager.PeiGood ctab = ZipClass.BZipDeCompress<OrderManager.PeiGood>(tZipByte1);
                       DataTable tctab = ConvertTableAndList.ConvertOleListToDataTable(ZipClass.BZipDeCompress<List<ConvertTableAndList.Item>>(tZipByte2), tFrmName);
-                      if (!dtWork.ExecuteSQL("Select peigoodlno from peigdno where peigoodlno = '" + ctab.peigoodlno.Trim() + "'", ref c))
+                      if (!dtWork.ExecuteSQL("Select peigoodlno from peigdno where peigoodlno = " + dtWork.addPara(ctab.peigoodlno.Trim()), ref c))
                       {
                               SetUserSession("ServerUp", "False");
                               throw CapturingError.throwErrMsg("查找当前配货单号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -276,7 +278,7 @@ namespace priteTor
                               peigdqty = peigdqty + int.Parse(tctab.Rows[i]["peigdqty"].ToString().Trim());
                           }
                       }
-                      if (!dtWork.GetDataSet("select taffirmqty,tpeigdqty from orders  where orderslno='" + ctab.solno.Trim() + "'", tFrmName, ref ds))
+                      if (!dtWork.GetDataSet("select taffirmqty,tpeigdqty from orders  where orderslno=" + dtWork.addPara(ctab.solno.Trim()), tFrmName, ref ds))
                       {
                           SetUserSession("ServerUp", "False");
                           throw CapturingError.throwErrMsg("转配货单时回写订单表头失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -291,7 +293,8 @@ namespace priteTor
                           SetUserSession("ServerUp", "False");
                           throw CapturingError.throwErrMsg("当前订单号已转完！" + '\n' + dtWork.Errmsg.Trim());
                       }
-                      if (!dtWork.ExecuteSQL("insert into peigdno(peigoodlno,peigooddate,stock_id,cumkind,company_id,branch_id,brand_name,deliverypriority,intercondition,saleareaid,saleareaname,companygroupid,companygroupname,disckind,discnumber,accountkind,sale_id,sumpeigoodqty,sumoksendqty,peigoodsuser_id,memo1,solno,gmethod,opstatus,lnostatus,lnokind,deliperson,linktel,DeliveryFormat,DeliveryPrintFormat,EmailSend,MobileSend,EnableEmailSend,EnableMobileSend,deliaddr,deliveryid,interid,sopeigdno,branch_name,specialBatch,salesMaintion,ifxdpeigd,PoLno,IisSelfPackage,ShippingRemark,mailingname,Collect,payer,vol,purchaseNote,BuyerNickname,Carriage,FullReward,BuyerMessage,SellerComments,SellerWangwang,FriendlyTips,ProviceName,CityName,CountyName)  values('" + ctab.peigoodlno.Trim() + "','" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','" + ctab.stock_id.Trim() + "','" + ctab.cumkind.Trim() + "','" + ctab.company_id.Trim() + "','" + ctab.branch_id.Trim() + "','" + ctab.brand_name.Trim() + "','" + ctab.deliverypriority.Trim() + "','" + ctab.intercondition.Trim() + "','" + ctab.saleareaid.Trim() + "','" + ctab.saleareaname.Trim() + "','" + ctab.companygroupid.Trim() + "','" + ctab.companygroupname.Trim() + "','" + ctab.disckind.Trim() + "','" + ctab.discnumber.Trim() + "','" + ctab.accountkind.Trim() + "','" + ctab.sale_id.Trim() + "'," + peigdqty + "," + (ctab.accountkind.Trim() == "寄卖销售" || ctab.disckind == "镜盒" || ctab.ifxdpeigd == true ? peigdqty : 0) + ",'" + ctab.peigoodsuser_id.Trim() + "', '" + ctab.memo1.Trim() + "','" + ctab.solno.Trim() + "',0,'" + (ctab.accountkind.Trim() == "寄卖销售" || ctab.disckind == "镜盒" ? "进行中" : "未进行") + "','交易','发货配货','" + ctab.deliperson.Trim() + "','" + ctab.linktel.Trim() + "','" + ctab.deliveryFormat.Trim() + "','" + ctab.deliveryPrintFormat.Trim() + "','" + ctab.emailSend.Trim() + "','" + ctab.mobileSend.Trim() + "'," + (ctab.enableEmailSend == false ? 0 : 1) + "," + (ctab.enableMobileSend == false ? 0 : 1) + ",'" + ctab.deliaddr.Trim() + "','" + ctab.deliveryid.Trim() + "','" + ctab.interid.Trim() + "','','" + ctab.branch_name.Trim() + "','" + ctab.specialBatch + "','" + ctab.salesMaintion + "','" + (ctab.ifxdpeigd == false ? 0 : 1) + "','" + ctab.poLno + "'," + (ctab.IisSelfPackage == true ? 1 : 0) + ",'" + ctab.ShippingRemark.Trim() + "','" + ctab.mailingname.Trim() + "'," + (ctab.Collect == true ? 1 : 0) + ",'" + ctab.payer.Trim() + "','" + ctab.vol.Trim() + "','" + ctab.purchaseNote.Trim() + "','" + ctab.BuyerNickname.Trim() + "'," + ctab.Carriage + ",'" + ctab.FullReward.Trim() + "','" + ctab.BuyerMessage.Trim() + "','" + ctab.SellerComments.Trim() + "','" + ctab.SellerWangwang.Trim() + "','" + ctab.FriendlyTips.Trim() + "','" + ctab.ProviceName.Trim() + "','" + ctab.CityName.Trim() + "','" + ctab.CountyName.Trim() + "')"))
+                      dtWork.BeginTransaction();
+                      if (!dtWork.ExecuteSQL("insert into peigdno(peigoodlno,peigooddate,stock_id,cumkind,company_id,branch_id,brand_name,deliverypriority,intercondition,saleareaid,saleareaname,companygroupid,companygroupname,disckind,discnumber,accountkind,sale_id,sumpeigoodqty,sumoksendqty,peigoodsuser_id,memo1,solno,gmethod,opstatus,lnostatus,lnokind,deliperson,linktel,DeliveryFormat,DeliveryPrintFormat,EmailSend,MobileSend,EnableEmailSend,EnableMobileSend,deliaddr,deliveryid,interid,sopeigdno,branch_name,specialBatch,salesMaintion,ifxdpeigd,PoLno,IisSelfPackage,ShippingRemark,mailingname,Collect,payer,vol,purchaseNote,BuyerNickname,Carriage,FullReward,BuyerMessage,SellerComments,SellerWangwang,FriendlyTips,ProviceName,CityName,CountyName)  values(" + dtWork.addPara(ctab.peigoodlno.Trim()) + ",'" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "'," + dtWork.addPara(ctab.stock_id.Trim()) + "," + dtWork.addPara(ctab.cumkind.Trim()) + "," + dtWork.addPara(ctab.company_id.Trim()) + "," + dtWork.addPara(ctab.branch_id.Trim()) + "," + dtWork.addPara(ctab.brand_name.Trim()) + "," + dtWork.addPara(ctab.deliverypriority.Trim()) + "," + dtWork.addPara(ctab.intercondition.Trim()) + "," + dtWork.addPara(ctab.saleareaid.Trim()) + "," + dtWork.addPara(ctab.saleareaname.Trim()) + "," + dtWork.addPara(ctab.companygroupid.Trim()) + "," + dtWork.addPara(ctab.companygroupname.Trim()) + "," + dtWork.addPara(ctab.disckind.Trim()) + "," + dtWork.addPara(ctab.discnumber.Trim()) + "," + dtWork.addPara(ctab.accountkind.Trim()) + "," + dtWork.addPara(ctab.sale_id.Trim()) + "," + peigdqty + "," + (ctab.accountkind.Trim() == "寄卖销售" || ctab.disckind == "镜盒" || ctab.ifxdpeigd == true ? peigdqty : 0) + "," + dtWork.addPara(ctab.peigoodsuser_id.Trim()) + ", " + dtWork.addPara(ctab.memo1.Trim()) + "," + dtWork.addPara(ctab.solno.Trim()) + ",0,'" + (ctab.accountkind.Trim() == "寄卖销售" || ctab.disckind == "镜盒" ? "进行中" : "未进行") + "','交易','发货配货'," + dtWork.addPara(ctab.deliperson.Trim()) + "," + dtWork.addPara(ctab.linktel.Trim()) + "," + dtWork.addPara(ctab.deliveryFormat.Trim()) + "," + dtWork.addPara(ctab.deliveryPrintFormat.Trim()) + "," + dtWork.addPara(ctab.emailSend.Trim()) + "," + dtWork.addPara(ctab.mobileSend.Trim()) + "," + (ctab.enableEmailSend == false ? 0 : 1) + "," + (ctab.enableMobileSend == false ? 0 : 1) + "," + dtWork.addPara(ctab.deliaddr.Trim()) + "," + dtWork.addPara(ctab.deliveryid.Trim()) + "," + dtWork.addPara(ctab.interid.Trim()) + ",''," + dtWork.addPara(ctab.branch_name.Trim()) + "," + dtWork.addPara(ctab.specialBatch ?? "") + "," + dtWork.addPara(ctab.salesMaintion ?? "") + ",'" + (ctab.ifxdpeigd == false ? 0 : 1) + "'," + dtWork.addPara(ctab.poLno ?? "") + "," + (ctab.IisSelfPackage == true ? 1 : 0) + "," + dtWork.addPara(ctab.ShippingRemark.Trim()) + "," + dtWork.addPara(ctab.mailingname.Trim()) + "," + (ctab.Collect == true ? 1 : 0) + "," + dtWork.addPara(ctab.payer.Trim()) + "," + dtWork.addPara(ctab.vol.Trim()) + "," + dtWork.addPara(ctab.purchaseNote.Trim()) + "," + dtWork.addPara(ctab.BuyerNickname.Trim()) + "," + ctab.Carriage + "," + dtWork.addPara(ctab.FullReward.Trim()) + "," + dtWork.addPara(ctab.BuyerMessage.Trim()) + "," + dtWork.addPara(ctab.SellerComments.Trim()) + "," + dtWork.addPara(ctab.SellerWangwang.Trim()) + "," + dtWork.addPara(ctab.FriendlyTips.Trim()) + "," + dtWork.addPara(ctab.ProviceName.Trim()) + "," + dtWork.addPara(ctab.CityName.Trim()) + "," + dtWork.addPara(ctab.CountyName.Trim()) + ")"))
                       {
                           SetUserSession("ServerUp", "False");
                           throw CapturingError.throwErrMsg("配货单保存时，写入表头失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -300,12 +303,12 @@ namespace priteTor
                       {
                           if (int.Parse(tctab.Rows[i]["peigdqty"].ToString().Trim()) != 0 && !string.IsNullOrEmpty(tctab.Rows[i]["product_id"].ToString().Trim()))
                           {
-                              if (!dtWork.ExecuteSQL("insert into peigddetail(peigoodlno,itemno,product_id,peigoodqty,oksendqty,price,oridisc,disc,discprice,ifspecprice,usestockqty,memo1,skuplace)  values('" + ctab.peigoodlno.Trim() + "','" + tctab.Rows[i]["itemno"].ToString().Trim() + "','" + tctab.Rows[i]["product_id"].ToString().Trim() + "'," + tctab.Rows[i]["peigdqty"] + "," + (ctab.accountkind.Trim() == "寄卖销售" || ctab.disckind == "镜盒" || ctab.ifxdpeigd == true ? tctab.Rows[i]["peigdqty"] : 0) + "," + tctab.Rows[i]["price"] + "," + tctab.Rows[i]["oridisc"] + "," + tctab.Rows[i]["disc"] + "," + tctab.Rows[i]["discprice"] + "," + (ctab.disckind == "促销" ? 1 : 0) + "," + tctab.Rows[i]["usestockqty"] + ",'" + tctab.Rows[i]["memo1"].ToString().Trim() + "','" + tctab.Rows[i]["skuplace"].ToString().Trim() + "')"))
+                              if (!dtWork.ExecuteSQL("insert into peigddetail(peigoodlno,itemno,product_id,peigoodqty,oksendqty,price,oridisc,disc,discprice,ifspecprice,usestockqty,memo1,skuplace)  values(" + dtWork.addPara(ctab.peigoodlno.Trim()) + "," + dtWork.addPara(tctab.Rows[i]["itemno"].ToString().Trim()) + "," + dtWork.addPara(tctab.Rows[i]["product_id"].ToString().Trim()) + "," + tctab.Rows[i]["peigdqty"] + "," + (ctab.accountkind.Trim() == "寄卖销售" || ctab.disckind == "镜盒" || ctab.ifxdpeigd == true ? tctab.Rows[i]["peigdqty"] : 0) + "," + tctab.Rows[i]["price"] + "," + tctab.Rows[i]["oridisc"] + "," + tctab.Rows[i]["disc"] + "," + tctab.Rows[i]["discprice"] + "," + (ctab.disckind == "促销" ? 1 : 0) + "," + tctab.Rows[i]["usestockqty"] + "," + dtWork.addPara(tctab.Rows[i]["memo1"].ToString().Trim()) + "," + dtWork.addPara(tctab.Rows[i]["skuplace"].ToString().Trim()) + ")"))
                               {
                                   SetUserSession("ServerUp", "False");
                                   throw CapturingError.throwErrMsg("转配货单时写入明细失败！" + '\n' + dtWork.Errmsg.Trim());
                               }
-                              if (!dtWork.ExecuteSQL("update orderdetail set peigdqty=peigdqty +" + int.Parse(tctab.Rows[i]["peigdqty"].ToString().Trim()) + " where product_id='" + tctab.Rows[i]["product_id"].ToString().Trim() + "' and orderslno='" + ctab.solno.Trim() + "'"))
+                              if (!dtWork.ExecuteSQL("update orderdetail set peigdqty=peigdqty +" + int.Parse(tctab.Rows[i]["peigdqty"].ToString().Trim()) + " where product_id=" + dtWork.addPara(tctab.Rows[i]["product_id"].ToString().Trim()) + " and orderslno=" + dtWork.addPara(ctab.solno.Trim())))
                               {
                                   SetUserSession("ServerUp", "False");
                                   throw CapturingError.throwErrMsg("转配货单时回写订单明细失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -314,7 +317,7 @@ namespace priteTor
                       }
                       if (ctab.accountkind.Trim() == "寄卖销售" || ctab.disckind == "镜盒")
                       {
-                          if (!dtWork.ExecuteSQL("update peigdno set sumpeigoodqty=" + peigdqty + ",sumoksendqty=" + peigdqty + "  where peigoodlno='" + ctab.peigoodlno.Trim() + "'"))
+                          if (!dtWork.ExecuteSQL("update peigdno set sumpeigoodqty=" + peigdqty + ",sumoksendqty=" + peigdqty + "  where peigoodlno=" + dtWork.addPara(ctab.peigoodlno.Trim())))
                           {
                               SetUserSession("ServerUp", "False");
                               throw CapturingError.throwErrMsg("订单转配货时，更新配货总数量失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -322,27 +325,28 @@ namespace priteTor
                       }
                       else
                       {
-                          if (!dtWork.ExecuteSQL("update peigdno set sumpeigoodqty=" + peigdqty + "  where peigoodlno='" + ctab.peigoodlno.Trim() + "'"))
+                          if (!dtWork.ExecuteSQL("update peigdno set sumpeigoodqty=" + peigdqty + "  where peigoodlno=" + dtWork.addPara(ctab.peigoodlno.Trim())))
                           {
                               SetUserSession("ServerUp", "False");
                               throw CapturingError.throwErrMsg("订单转配货时，更新配货总数量失败！" + '\n' + dtWork.Errmsg.Trim());
                           }
                       }
-                      if (!dtWork.ExecuteSQL("update orders set tpeigdqty=tpeigdqty +" + peigdqty + " where orderslno='" + ctab.solno.Trim() + "'"))
+                      if (!dtWork.ExecuteSQL("update orders set tpeigdqty=tpeigdqty +" + peigdqty + " where orderslno=" + dtWork.addPara(ctab.solno.Trim())))
                       {
                           SetUserSession("ServerUp", "False");
                           throw CapturingError.throwErrMsg("转配货单时回写订单表头失败！" + '\n' + dtWork.Errmsg.Trim());
                       }
-                      if (!dtWork.ExecuteSQL("update orders set opstatus=case torderqty-tpeigdqty when 0 then '已完成' when torderqty then '未配货' else '配货中'  end   where orderslno='" + ctab.solno.Trim() + "'"))
+                      if (!dtWork.ExecuteSQL("update orders set opstatus=case torderqty-tpeigdqty when 0 then '已完成' when torderqty then '未配货' else '配货中'  end   where orderslno=" + dtWork.addPara(ctab.solno.Trim())))
                       {
                           SetUserSession("ServerUp", "False");
                           throw CapturingError.throwErrMsg("订单转配货时，更新订单操作状态失败！" + '\n' + dtWork.Errmsg.Trim());
                       }
-                      if (!dtWork.ExecuteSQL("Select recid from peigdno where peigoodlno = '" + ctab.peigoodlno.Trim() + "'", ref a))
+                      if (!dtWork.ExecuteSQL("Select recid from peigdno where peigoodlno = " + dtWork.addPara(ctab.peigoodlno.Trim()), ref a))
                       {
                               SetUserSession("ServerUp", "False");
                               throw CapturingError.throwErrMsg("返回当前配货单流水号失败！" + '\n' + dtWork.Errmsg.Trim());
                       }
+                      dtWork.Commit();
                       SetUserSession("ServerUp", "True");
                       return a;
                     case "FRMPAIGOOD":
@@ -606,7 +610,7 @@ namespace priteTor
                         BaseInforManager.Product pdbdu = ZipClass.BZipDeCompress<BaseInforManager.Product>(tZipByte1);
                         DataSet ddp = new System.Data.DataSet();
                         int ndu = 0;
-                        if (!dtWork.GetDataSet("select top 1 * from peigdAttachment where peigoodlno='" + pdbdu.brand_id.Trim() + "'", "BACKGOODUPFILE", ref ddp))
+                        if (!dtWork.GetDataSet("select top 1 * from peigdAttachment where peigoodlno=" + dtWork.addPara(pdbdu.brand_id.Trim()), "BACKGOODUPFILE", ref ddp))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -623,7 +627,7 @@ namespace priteTor
                                 conndu.ConnectionString = "Server=" + CCS2012.Pubvar.cServerIp.Trim() + ";database=" + CCS2012.Pubvar.cDbfName.Trim() + ";UID=" + CCS2012.Pubvar.cDbfId.Trim() + ";PWD=" + CCS2012.Pubvar.cDbfPass.Trim();//数据库链接
                                 conndu.Open();
                                 comdu.Connection = conndu;
-                                ndu = comdu.ExecuteNonQuery();
+                                using (conndu) ndu = comdu.ExecuteNonQuery();
                             }
                             else
                             {
@@ -639,7 +643,7 @@ namespace priteTor
                                 conndu.ConnectionString = "Server=" + CCS2012.Pubvar.cServerIp.Trim() + ";database=" + CCS2012.Pubvar.cDbfName.Trim() + ";UID=" + CCS2012.Pubvar.cDbfId.Trim() + ";PWD=" + CCS2012.Pubvar.cDbfPass.Trim();//数据库链接
                                 conndu.Open();
                                 comdu.Connection = conndu;
-                                ndu = comdu.ExecuteNonQuery();
+                                using (conndu) ndu = comdu.ExecuteNonQuery();
                             }
                         }
                         else
@@ -657,14 +661,14 @@ namespace priteTor
                             conndu.ConnectionString = "Server=" + CCS2012.Pubvar.cServerIp.Trim() + ";database=" + CCS2012.Pubvar.cDbfName.Trim() + ";UID=" + CCS2012.Pubvar.cDbfId.Trim() + ";PWD=" + CCS2012.Pubvar.cDbfPass.Trim();//数据库链接
                             conndu.Open();
                             comdu.Connection = conndu;
-                            ndu = comdu.ExecuteNonQuery();
+                            using (conndu) ndu = comdu.ExecuteNonQuery();
                         }
                         return ndu;
                     case "BACKGOODUPFILEX":
                         BaseInforManager.Product pdbdux = ZipClass.BZipDeCompress<BaseInforManager.Product>(tZipByte1);
                         DataSet ddpx = new System.Data.DataSet();
                         int nduX = 0;
-                        if (!dtWork.GetDataSet("select top 1 * from peigdAttachment2 where peigoodlno='" + pdbdux.brand_id.Trim() + "'", "BACKGOODUPFILE", ref ddpx))
+                        if (!dtWork.GetDataSet("select top 1 * from peigdAttachment2 where peigoodlno=" + dtWork.addPara(pdbdux.brand_id.Trim()), "BACKGOODUPFILE", ref ddpx))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -681,7 +685,7 @@ namespace priteTor
                                 conndu.ConnectionString = "Server=" + CCS2012.Pubvar.cServerIp.Trim() + ";database=" + CCS2012.Pubvar.cDbfName.Trim() + ";UID=" + CCS2012.Pubvar.cDbfId.Trim() + ";PWD=" + CCS2012.Pubvar.cDbfPass.Trim();//数据库链接
                                 conndu.Open();
                                 comdu.Connection = conndu;
-                                nduX = comdu.ExecuteNonQuery();
+                                using (conndu) nduX = comdu.ExecuteNonQuery();
                             }
                             else
                             {
@@ -697,7 +701,7 @@ namespace priteTor
                                 conndu.ConnectionString = "Server=" + CCS2012.Pubvar.cServerIp.Trim() + ";database=" + CCS2012.Pubvar.cDbfName.Trim() + ";UID=" + CCS2012.Pubvar.cDbfId.Trim() + ";PWD=" + CCS2012.Pubvar.cDbfPass.Trim();//数据库链接
                                 conndu.Open();
                                 comdu.Connection = conndu;
-                                nduX = comdu.ExecuteNonQuery();
+                                using (conndu) nduX = comdu.ExecuteNonQuery();
                             }
                         }
                         else
@@ -715,14 +719,14 @@ namespace priteTor
                             conndu.ConnectionString = "Server=" + CCS2012.Pubvar.cServerIp.Trim() + ";database=" + CCS2012.Pubvar.cDbfName.Trim() + ";UID=" + CCS2012.Pubvar.cDbfId.Trim() + ";PWD=" + CCS2012.Pubvar.cDbfPass.Trim();//数据库链接
                             conndu.Open();
                             comdu.Connection = conndu;
-                            nduX = comdu.ExecuteNonQuery();
+                            using (conndu) nduX = comdu.ExecuteNonQuery();
                         }
                         return nduX;
                     case "BACKGOODUPFILE3":
                         BaseInforManager.Product pdbdu3 = ZipClass.BZipDeCompress<BaseInforManager.Product>(tZipByte1);
                         DataSet ddp3 = new System.Data.DataSet();
                         int ndu3 = 0;
-                        if (!dtWork.GetDataSet("select top 1 * from peigdAttachment3 where peigoodlno='" + pdbdu3.brand_id.Trim() + "'", "BACKGOODUPFILE", ref ddp3))
+                        if (!dtWork.GetDataSet("select top 1 * from peigdAttachment3 where peigoodlno=" + dtWork.addPara(pdbdu3.brand_id.Trim()), "BACKGOODUPFILE", ref ddp3))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -739,7 +743,7 @@ namespace priteTor
                                 conndu.ConnectionString = "Server=" + CCS2012.Pubvar.cServerIp.Trim() + ";database=" + CCS2012.Pubvar.cDbfName.Trim() + ";UID=" + CCS2012.Pubvar.cDbfId.Trim() + ";PWD=" + CCS2012.Pubvar.cDbfPass.Trim();//数据库链接
                                 conndu.Open();
                                 comdu.Connection = conndu;
-                                ndu3 = comdu.ExecuteNonQuery();
+                                using (conndu) ndu3 = comdu.ExecuteNonQuery();
                             }
                             else
                             {
@@ -755,7 +759,7 @@ namespace priteTor
                                 conndu.ConnectionString = "Server=" + CCS2012.Pubvar.cServerIp.Trim() + ";database=" + CCS2012.Pubvar.cDbfName.Trim() + ";UID=" + CCS2012.Pubvar.cDbfId.Trim() + ";PWD=" + CCS2012.Pubvar.cDbfPass.Trim();//数据库链接
                                 conndu.Open();
                                 comdu.Connection = conndu;
-                                ndu3 = comdu.ExecuteNonQuery();
+                                using (conndu) ndu3 = comdu.ExecuteNonQuery();
                             }
                         }
                         else
@@ -773,14 +777,14 @@ namespace priteTor
                             conndu.ConnectionString = "Server=" + CCS2012.Pubvar.cServerIp.Trim() + ";database=" + CCS2012.Pubvar.cDbfName.Trim() + ";UID=" + CCS2012.Pubvar.cDbfId.Trim() + ";PWD=" + CCS2012.Pubvar.cDbfPass.Trim();//数据库链接
                             conndu.Open();
                             comdu.Connection = conndu;
-                            ndu3 = comdu.ExecuteNonQuery();
+                            using (conndu) ndu3 = comdu.ExecuteNonQuery();
                         }
                         return ndu3;
                     case "BACKGOODUPFILE4":
                         BaseInforManager.Product pdbdu4 = ZipClass.BZipDeCompress<BaseInforManager.Product>(tZipByte1);
                         DataSet ddp4 = new System.Data.DataSet();
                         int ndu4 = 0;
-                        if (!dtWork.GetDataSet("select top 1 * from peigdAttachment4 where peigoodlno='" + pdbdu4.brand_id.Trim() + "'", "BACKGOODUPFILE", ref ddp4))
+                        if (!dtWork.GetDataSet("select top 1 * from peigdAttachment4 where peigoodlno=" + dtWork.addPara(pdbdu4.brand_id.Trim()), "BACKGOODUPFILE", ref ddp4))
                         {
                             SetUserSession("ServerUp", "False");
                             throw CapturingError.throwErrMsg("数据库发生错误！" + '\n' + dtWork.Errmsg.Trim());
@@ -797,7 +801,7 @@ namespace priteTor
                                 conndu.ConnectionString = "Server=" + CCS2012.Pubvar.cServerIp.Trim() + ";database=" + CCS2012.Pubvar.cDbfName.Trim() + ";UID=" + CCS2012.Pubvar.cDbfId.Trim() + ";PWD=" + CCS2012.Pubvar.cDbfPass.Trim();//数据库链接
                                 conndu.Open();
                                 comdu.Connection = conndu;
-                                ndu4 = comdu.ExecuteNonQuery();
+                                using (conndu) ndu4 = comdu.ExecuteNonQuery();
                             }
                             else
                             {
@@ -813,7 +817,7 @@ namespace priteTor
                                 conndu.ConnectionString = "Server=" + CCS2012.Pubvar.cServerIp.Trim() + ";database=" + CCS2012.Pubvar.cDbfName.Trim() + ";UID=" + CCS2012.Pubvar.cDbfId.Trim() + ";PWD=" + CCS2012.Pubvar.cDbfPass.Trim();//数据库链接
                                 conndu.Open();
                                 comdu.Connection = conndu;
-                                ndu4 = comdu.ExecuteNonQuery();
+                                using (conndu) ndu4 = comdu.ExecuteNonQuery();
                             }
                         }
                         else
@@ -831,12 +835,12 @@ namespace priteTor
                             conndu.ConnectionString = "Server=" + CCS2012.Pubvar.cServerIp.Trim() + ";database=" + CCS2012.Pubvar.cDbfName.Trim() + ";UID=" + CCS2012.Pubvar.cDbfId.Trim() + ";PWD=" + CCS2012.Pubvar.cDbfPass.Trim();//数据库链接
                             conndu.Open();
                             comdu.Connection = conndu;
-                            ndu4 = comdu.ExecuteNonQuery();
+                            using (conndu) ndu4 = comdu.ExecuteNonQuery();
                         }
                         return ndu4;
                     case "FRMBACKGOODMAILRECIPIENT":
                         CommonSH.CommonData mc = ZipClass.BZipDeCompress<CommonSH.CommonData>(tZipByte1);
-                        if (!dtWork.ExecuteSQL("Select * from BackGoodMailRecipient where userName = '" + mc.Field1.Trim() + "'and mailAddress='" + mc.Field2.Trim() + "'",ref c))
+                        if (!dtWork.ExecuteSQL("Select * from BackGoodMailRecipient where userName = " + dtWork.addPara(mc.Field1.Trim()) + " and mailAddress=" + dtWork.addPara(mc.Field2.Trim()),ref c))
                         {
                         SetUserSession("ServerUp", "False");
                         throw CapturingError.throwErrMsg("数据加载失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -846,12 +850,12 @@ namespace priteTor
                         SetUserSession("ServerUp", "False");
                         throw CapturingError.throwErrMsg("该用户邮箱配置信息已存在！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("insert into BackGoodMailRecipient(  userName,mailAddress)  values('" + mc.Field1.Trim() + "','" + mc.Field2.Trim() + "')"))
+                        if (!dtWork.ExecuteSQL("insert into BackGoodMailRecipient(  userName,mailAddress)  values(" + dtWork.addPara(mc.Field1.Trim()) + "," + dtWork.addPara(mc.Field2.Trim()) + ")"))
                         {
                         SetUserSession("ServerUp", "False");
                         throw CapturingError.throwErrMsg("该用户邮箱配置信息保存失败！" + '\n' + dtWork.Errmsg.Trim());
                         }
-                        if (!dtWork.ExecuteSQL("Select recid from BackGoodMailRecipient where userName = '" + mc.Field1.Trim() + "'and mailAddress='" + mc.Field2.Trim() + "'", ref a))
+                        if (!dtWork.ExecuteSQL("Select recid from BackGoodMailRecipient where userName = " + dtWork.addPara(mc.Field1.Trim()) + " and mailAddress=" + dtWork.addPara(mc.Field2.Trim()), ref a))
                         {
                         SetUserSession("ServerUp", "False");
                         throw CapturingError.throwErrMsg("返回当前订单流水号失败！" + '\n' + dtWork.Errmsg.Trim());
@@ -865,6 +869,7 @@ namespace priteTor
             }
             catch (Exception ex)
             {
+                dtWork.Rollback();
                 SetUserSession("ServerUp", "False");
                 throw CapturingError.throwErrMsg(ex.Message.Trim());
             }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using ConvertDataTableAndList;
+using ConvertDataTableAndList.CommonSH;
 using ConvertDataTableAndList.OrderManager;
 using Xunit;
 
@@ -41,25 +42,36 @@ namespace Tests
             return int.Parse(ServiceFixture.Text(fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", form, "tZipByte1", ZipClass.BZipCompress(o), "tZipByte2", detail)));
         }
 
-        private int AddPoster(string login, string lno, string company, string memo = "")
+        private int AddPoster(string login, string lno, string company, string memo = "", params object[][] more)
         {
             Poster p = Header<Poster>();
             p.ordersmemo = memo; p.deliaddr = memo;
             p.orderslno = lno; p.company_id = company; p.cumkind = "代理商"; p.brand_name = "BR"; p.opstatus = "未进行"; p.tordermoney = 40;
             byte[] detail = ServiceFixture.Rows(new[] { "itemno", "product_id", "orderqty", "affirmqty", "price", "ordermoney", "memo1" },
-                new object[] { "1", "PS1", 4, 3, 10, 40, "x" });
+                new[] { new object[] { "1", "PS1", 4, 3, 10, 40, "x" } }.Concat(more).ToArray());
             return int.Parse(ServiceFixture.Text(fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "frmPoster", "tZipByte1", ZipClass.BZipCompress(p), "tZipByte2", detail)));
         }
 
         /// <summary>A pick (or return) of an order: the header AddRecno's pick forms read, one line a product (1 each, at 80).</summary>
         private void AddPick(string login, string form, string lno, string order, string company, string disckind, string lnokind, params string[] products)
         {
+            AddPick(login, form, lno, order, company, disckind, lnokind, "", products.Select(x => PickLine(x, 100)).ToArray());
+        }
+
+        /// <summary>The same with a memo and address and the lines as given.</summary>
+        private void AddPick(string login, string form, string lno, string order, string company, string disckind, string lnokind, string memo, object[][] lines)
+        {
             PeiGood p = Header<PeiGood>();
+            p.memo1 = memo; p.deliaddr = memo;
             p.peigoodlno = lno; p.solno = order; p.company_id = company; p.stock_id = "6003"; p.cumkind = "代理商"; p.disckind = disckind;
-            p.accountkind = "购销"; p.lnokind = lnokind; p.sumpeigoodqty = products.Length; p.sumoksendqty = products.Length; p.mailingqty = "1";
-            byte[] lines = ServiceFixture.Rows(new[] { "itemno", "product_id", "peigdqty", "peigoodqty", "labelqty", "unlabelqty", "price", "oridisc", "disc", "discprice", "oksendqty", "ifspecprice", "usestockqty", "memo1", "skuplace" },
-                products.Select(x => new object[] { "1", x, 1, 1, 0, 0, 100, 90, 80, 80, 1, "false", 0, "", "" }).ToArray());
-            fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", form, "tZipByte1", ZipClass.BZipCompress(p), "tZipByte2", lines);
+            p.accountkind = "购销"; p.lnokind = lnokind; p.sumpeigoodqty = lines.Length; p.sumoksendqty = lines.Length; p.mailingqty = "1";
+            byte[] packed = ServiceFixture.Rows(new[] { "itemno", "product_id", "peigdqty", "peigoodqty", "labelqty", "unlabelqty", "price", "oridisc", "disc", "discprice", "oksendqty", "ifspecprice", "usestockqty", "memo1", "skuplace" }, lines);
+            fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", form, "tZipByte1", ZipClass.BZipCompress(p), "tZipByte2", packed);
+        }
+
+        private static object[] PickLine(string product, object price)
+        {
+            return new object[] { "1", product, 1, 1, 0, 0, price, 90, 80, 80, 1, "false", 0, "", "" };
         }
 
         private static string Column(DataTable t, string name)
@@ -79,7 +91,13 @@ namespace Tests
             Assert.Equal("4", Column(fx.Query("select zrqty from corpstorage where product_id='" + p + "1'"), "zrqty"));
             Assert.Equal("2", Column(fx.Query("select zrqty from corpstorage where product_id='" + p + "O''NEILL'"), "zrqty"));
 
-            AddPick(login, "FRMCVTOPDETAIL", ServiceFixture.Key("PG"), order, "C1", "正常", "", p + "1", p + "2");
+            // a line that fails after the first was written (its price left empty) leaves no pick and raises no order line
+            string pick = ServiceFixture.Key("PG");
+            Assert.Throws<SoapFault>(() => AddPick(login, "FRMCVTOPDETAIL", pick, order, "C1", "正常", "", "", new[] { PickLine(p + "1", 100), PickLine(p + "2", "") }));
+            Assert.Equal("0,0", Column(fx.Query("select peigdqty from orderdetail where orderslno='" + order + "'"), "peigdqty"));
+            // the number then saves, and an apostrophe in its memo or address is saved as it is
+            AddPick(login, "FRMCVTOPDETAIL", pick, order, "C1", "正常", "", "O'Neil, St. Mary's Rd", new[] { PickLine(p + "1", 100), PickLine(p + "2", 100) });
+            Assert.Equal("O'Neil, St. Mary's Rd", fx.Query("select deliaddr from peigdno where peigoodlno='" + pick + "'").Rows[0][0]);
             Assert.Equal("1,1", Column(fx.Query("select peigdqty from orderdetail where orderslno='" + order + "'"), "peigdqty"));
             AddPick(login, "FRMCVTGLASSBOX", ServiceFixture.Key("GB"), order, "C1", "镜盒", "", p + "1");
             Assert.Equal("1,2", Column(fx.Query("select peigdqty from orderdetail where orderslno='" + order + "'"), "peigdqty"));
@@ -118,6 +136,17 @@ namespace Tests
             AddOrder(login, "FRMORDERS", order + "O'N", "C1", "P", "O'Neil, St. Mary's Rd");
             Assert.Equal("O'Neil, St. Mary's Rd", fx.Query("select BuyerMessage from orders where orderslno='" + order + "O''N'").Rows[0][0]);
             Assert.Equal(2, fx.Query("select * from orderdetail where orderslno='" + order + "O''N'").Rows.Count);
+            string user = ServiceFixture.Key("O'Neil");
+            int mail = int.Parse(ServiceFixture.Text(fx.Call(Svc, "AddRecno", "pUserLoginId", login, "tFrmName", "FRMBACKGOODMAILRECIPIENT",
+                "tZipByte1", ZipClass.BZipCompress(new CommonData { Field1 = user, Field2 = "o'neil@example.com" }), "tZipByte2", null)));
+            Assert.Equal(user, fx.Query("select userName from BackGoodMailRecipient where recid=" + mail).Rows[0][0]);
+
+            // a detail row that fails after the header and the first row were written (its quantity left empty) leaves no poster, and the number then saves
+            string broken = ServiceFixture.Key("PST");
+            Assert.Throws<SoapFault>(() => AddPoster(login, broken, "C1", "", new object[] { "2", "PS2", "", 1, 10, 10, "y" }));
+            Assert.Equal(0, fx.Query("select * from posterdetail where orderslno='" + broken + "'").Rows.Count);
+            AddPoster(login, broken, "C1");
+            Assert.Equal(1, fx.Query("select * from posterdetail where orderslno='" + broken + "'").Rows.Count);
         }
 
         [Fact]
