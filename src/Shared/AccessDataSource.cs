@@ -93,6 +93,7 @@ namespace AccessDataSource
             tran = tranConn.BeginTransaction();
         }
 
+        /// <summary>Keeps what the commands did, then ends the transaction as Rollback does (nothing is left to undo).</summary>
         public void Commit()
         {
             if (tran != null)
